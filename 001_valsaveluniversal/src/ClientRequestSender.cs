@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+
+internal sealed class ClientRequestSender : RequestHandlerBase
+{
+    internal ClientRequestSender(DeviceController controller, TerminalController terminal, DeviceSession session) : base(controller, terminal, session)
+    {
+    }
+
+    internal void SendDefault()
+    {
+        lock (State.syncLock)
+        {
+            if (!State.EnsureReady())
+            {
+                return;
+            }
+
+            hx.lastStatus = 0;
+            hx.lastPacket = new Packet(ConstantTable.Blob461786728, hx.sessionKey, PriorityLevels.Normal, null);
+            Queue.Enqueue(hx.lastPacket);
+        }
+    }
+
+    internal void SendPayload(Dictionary<string, object> data)
+    {
+        lock (State.syncLock)
+        {
+            if (!State.EnsureReady())
+            {
+                return;
+            }
+
+            string payload = string.Empty;
+
+            string encoded = string.Empty;
+
+            if (data != null)
+            {
+                try
+                {
+                    object value = DictionaryHelper2.ggv(data, ResourceStrings.Text20);
+
+                    if (value != null)
+                    {
+                        encoded = HexCodec.brm(value, TagTable.ehj);
+                        if (encoded != null)
+                        {
+                            payload += encoded;
+                        }
+                        else
+                        {
+                            Session.giz(ErrorCode4.InvalidInput, ResourceStrings.Text20 + StringTable3.gfm(461825895) + ResourceStrings.Text07);
+                            return;
+                        }
+                    }
+                }
+                catch (Exception)
+                {
+                    Session.giz(ErrorCode4.InvalidInput, string.Empty);
+                    return;
+                }
+            }
+
+            hx.lastStatus = 0;
+            hx.lastPacket = new Packet(ConstantTable.Blob461786728, hx.sessionKey, PriorityLevels.Normal, HexCodec.hyf(payload));
+            Queue.Enqueue(hx.lastPacket);
+        }
+    }
+}

@@ -1,0 +1,50 @@
+internal sealed class CountReporter : RequestHandlerBase
+{
+	internal CountReporter(DeviceController controller, TerminalController state, DeviceSession session) : base(controller, state, session)
+	{
+	}
+	/// <summary>
+	/// Queues a count field. Negative counts, or a count the formatter rejects, are reported as
+	/// invalid input and nothing is queued.
+	/// </summary>
+	internal void ReportCount(int count)
+	{
+		lock (State.syncLock)
+		{
+			if (!State.EnsureReady())
+			{
+				return;
+			}
+			// Both checks must pass. Either failure returns quietly with no error reported.
+			if (!State.IsReadyForCommand())
+			{
+				return;
+			}
+			string text = string.Empty;
+			string text2 = string.Empty;
+			if (count >= 0)
+			{
+				text2 = HexCodec.FormatField(count, TagTable.CountTag);
+				if (text2 != null)
+				{
+					text += text2;
+				}
+				else
+				{
+					Session.ReportError(ErrorCode4.InvalidInput, StringTable3.GetString(461797840) + ResourceStrings.Text07);
+					return;
+				}
+			}
+			else
+			{
+				Session.ReportError(ErrorCode4.InvalidInput, StringTable3.GetString(461797840) + ResourceStrings.Text07);
+				return;
+			}
+			// Status is cleared only once the field is valid, so a rejected call leaves the
+			// previous status and packet as they were.
+			TerminalController.lastStatus = 0;
+			TerminalController.lastPacket = new Packet(ConstantTable.Blob461784420, TerminalController.sessionKey, PriorityLevels.Normal, HexCodec.HexToBytes(text));
+			Queue.Enqueue(TerminalController.lastPacket);
+		}
+	}
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+
+internal sealed class EmvResponseHandler : HandlerBase {
+
+
+    #region Constructor, Destructor
+
+    internal EmvResponseHandler(DeviceController o, TerminalController e, DeviceSession af) : base (o, e, af) {
+    }
+
+    #endregion //Constructor, Destructor
+
+
+    internal void HandlePowerResponse(List<TlvNode> data, bool isVersion3) {
+        var powerUp = false;
+
+        var fmt = TlvReader.FindNodeSorted(data, TagTable.dzz).Value;
+        var icr = TlvReader.FindNodeSorted(data, TagTable.edy).Value;
+        var ksn = TlvReader.FindNodeSorted(data, TagTable.emh).Value;
+        var msgTrackII = TlvReader.FindNodeSorted(data, TagTable.emi).Value;
+        var msgTrackIII = TlvReader.FindNodeSorted(data, TagTable.emg).Value;
+
+        msgTrackII = HexCodec.brq(msgTrackII);
+        msgTrackIII = HexCodec.brq(msgTrackIII);
+
+        if (fmt != null) {
+            try {
+                switch (IntParser.ParseInt(fmt, 16)) {
+                case 00:
+                    powerUp = true;
+                    break;
+                case 01:
+                    powerUp = false;
+                    break;
+                default:
+                    resultSink.giz(ErrorCode4.COMMAND_FAILED, ServiceLabels.ServiceLabel22);
+                    return;
+                }
+
+
+                if (powerUp) {
+                    resultSink.giz(powerUp, msgTrackII, msgTrackIII, IntParser.ParseInt(ksn, 16), string.Empty);
+                }
+                else {
+                    if (icr != null) {
+                        resultSink.giz(powerUp, string.Empty, string.Empty, 0, HexCodec.hyh(icr));
+                    }
+                    else {
+                        resultSink.giz(powerUp, string.Empty, string.Empty, 0, string.Empty);
+                    }
+                }
+            }
+            catch (Exception) {
+                resultSink.giz(ErrorCode4.COMMAND_FAILED, ServiceLabels.ServiceLabel23);
+            }
+
+        }
+        else {
+            resultSink.giz(ErrorCode4.COMMAND_FAILED, ServiceLabels.ServiceLabel24);
+            return;
+        }
+    }
+
+}

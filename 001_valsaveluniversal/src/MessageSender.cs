@@ -1,0 +1,31 @@
+internal sealed class MessageSender : RequestHandlerBase
+{
+    internal MessageSender(DeviceController controller, TerminalController terminal, DeviceSession session)
+        : base(controller, terminal, session)
+    {
+    }
+
+    /// <summary>
+    /// The message must be hex. Its byte count, which is half the hex length, is written as one hex
+    /// byte between the header tag and the message.
+    /// </summary>
+    internal void SendCommand(string message)
+    {
+        lock (State.syncLock)
+        {
+            if (State.EnsureReady())
+            {
+                // A non-hex message is reported, but the command is still built and queued.
+                if (!HexCodec.IsHex(message))
+                {
+                    Session.ReportError(ErrorCode4.Notice, StringTable3.Get(461798568));
+                }
+                var str = string.Empty;
+                str = str + TagTable.MessageHeader + HexCodec.ToHexByte(DictionaryHelper2.Length(message) / 2) + message;
+                TerminalController.lastStatus = 0;
+                TerminalController.lastPacket = new Packet(ConstantTable.Blob461786976, TerminalController.sessionKey, PriorityLevels.Normal, HexCodec.ToBytes(str));
+                Queue.Enqueue(TerminalController.lastPacket);
+            }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+internal sealed class PlaceholderType {
+    public PlaceholderType() {
+
+    }
+
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Collections.Generic;
+
+internal sealed class RecordSubmitter : HandlerBase
+{
+
+	internal RecordSubmitter(DeviceController controller, TerminalController terminal, DeviceSession session) : base(controller, terminal, session)
+	{
+
+	}
+	internal void SubmitRecordFields(List<TlvNode> dataTag, Boolean eventMode)
+	{
+		String serialTag = HexCodec.brq(TlvReader.FindNodeSorted(dataTag, TagTable.eoz).Value);
+		String modelTag = HexCodec.brq(TlvReader.FindNodeSorted(dataTag, TagTable.epa).Value);
+		String firmwareTag = HexCodec.brq(TlvReader.FindNodeSorted(dataTag, TagTable.epb).Value);
+
+		statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461784943, PriorityLevels.Normal);
+
+		if (!eventMode)
+		{
+			resultSink.giz(serialTag, modelTag, firmwareTag);
+		}
+	}
+}

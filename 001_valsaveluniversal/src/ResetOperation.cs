@@ -1,0 +1,14 @@
+internal sealed class ResetOperation : HandlerBase
+{
+  internal ResetOperation(DeviceController controller, TerminalController terminal, DeviceSession session)
+    : base(controller, terminal, session)
+  {
+  }
+
+  internal void ResetAndNotify(bool skipResult)
+  {
+    statusNotifier.chd(ConstantTable.Blob461787658, PriorityLevels.Normal);
+    if (!skipResult)
+      resultSink.gjs();
+  }
+}

@@ -1,0 +1,87 @@
+/// <summary>
+/// Static message texts resolved once from the string table when the class is first used. Several
+/// entries share ids with field names used by TlvReader, so changing an id affects both places.
+/// </summary>
+internal sealed class ResourceStrings {
+    public ResourceStrings() {}
+    internal static readonly System.String Text01 = StringTable3.Get(461817024);
+    internal static readonly System.String Text02 = StringTable3.Get(461816913);
+    internal static readonly System.String Text03 = StringTable3.Get(461816935);
+    internal static readonly System.String Text04 = StringTable3.Get(461816959);
+    internal static readonly System.String Text05 = StringTable3.Get(461804878);
+    internal static readonly System.String Text06 = StringTable3.Get(461796190);
+    internal static readonly System.String Text07 = StringTable3.Get(461814881);
+    internal static readonly System.String Text08 = StringTable3.Get(461796205);
+    internal static readonly System.String Text09 = StringTable3.Get(461796217);
+    internal static readonly System.String Text10 = StringTable3.Get(461800215);
+    internal static readonly System.String Text11 = StringTable3.Get(461800242);
+    internal static readonly System.String Text12 = StringTable3.Get(461800269);
+    internal static readonly System.String Text13 = StringTable3.Get(461800226);
+    internal static readonly System.String Text14 = StringTable3.Get(461800253);
+    internal static readonly System.String Text15 = StringTable3.Get(461800280);
+    internal static readonly System.String Text16 = StringTable3.Get(461800324);
+    internal static readonly System.String Text17 = StringTable3.Get(461800345);
+    internal static readonly System.String Text18 = StringTable3.Get(461800366);
+    internal static readonly System.String Text19 = StringTable3.Get(461795998);
+    internal static readonly System.String Text20 = StringTable3.Get(461796013);
+    internal static readonly System.String Text21 = StringTable3.Get(461824299);
+    internal static readonly System.String Text22 = StringTable3.Get(461796037);
+    internal static readonly System.String Text23 = StringTable3.Get(461796050);
+    internal static readonly System.String Text24 = StringTable3.Get(461796063);
+    internal static readonly System.String Text25 = StringTable3.Get(461796068);
+    internal static readonly System.String Text26 = StringTable3.Get(461796081);
+    internal static readonly System.String Text27 = StringTable3.Get(461796094);
+    internal static readonly System.String Text28 = StringTable3.Get(461795851);
+    internal static readonly System.String Text29 = StringTable3.Get(461795856);
+    internal static readonly System.String Text30 = StringTable3.Get(461795869);
+    internal static readonly System.String Text31 = StringTable3.Get(461795882);
+    internal static readonly System.String Text32 = StringTable3.Get(461795895);
+    internal static readonly System.String Text33 = StringTable3.Get(461795900);
+    internal static readonly System.String Text34 = StringTable3.Get(461795913);
+    internal static readonly System.String Text35 = StringTable3.Get(461795926);
+    internal static readonly System.String Text36 = StringTable3.Get(461795939);
+    internal static readonly System.String Text37 = StringTable3.Get(461795944);
+    internal static readonly System.String Text38 = StringTable3.Get(461795957);
+    internal static readonly System.String Text39 = StringTable3.Get(461794690);
+    internal static readonly System.String Text40 = StringTable3.Get(461794703);
+    internal static readonly System.String Text41 = StringTable3.Get(461794708);
+    internal static readonly System.String Text42 = StringTable3.Get(461794731);
+    internal static readonly System.String Text43 = StringTable3.Get(461794750);
+    internal static readonly System.String Text44 = StringTable3.Get(461794767);
+    internal static readonly System.String Text45 = StringTable3.Get(461794773);
+    internal static readonly System.String Text46 = StringTable3.Get(461794788);
+    internal static readonly System.String Text47 = StringTable3.Get(461794563);
+    internal static readonly System.String Text48 = StringTable3.Get(461794587);
+    internal static readonly System.String Text49 = StringTable3.Get(461794604);
+    internal static readonly System.String Text50 = StringTable3.Get(461794629);
+    internal static readonly System.String Text51 = StringTable3.Get(461794651);
+    internal static readonly System.String Text52 = StringTable3.Get(461794665);
+    internal static readonly System.String Text53 = StringTable3.Get(461794447);
+    internal static readonly System.String Text54 = StringTable3.Get(461794477);
+    internal static readonly System.String Text55 = StringTable3.Get(461794505);
+    internal static readonly System.String Text56 = StringTable3.Get(461794533);
+    internal static readonly System.String Text57 = StringTable3.Get(461794306);
+    internal static readonly System.String Text58 = StringTable3.Get(461794335);
+    internal static readonly System.String Text59 = StringTable3.Get(461825013);
+    internal static readonly System.String Text60 = StringTable3.Get(461824786);
+    internal static readonly System.String Text61 = StringTable3.Get(461794369);
+    internal static readonly System.String Text62 = StringTable3.Get(461823914);
+    internal static readonly System.String Text63 = StringTable3.Get(461794399);
+    internal static readonly System.String Text64 = StringTable3.Get(461794415);
+    internal static readonly System.String Text65 = StringTable3.Get(461794431);
+    internal static readonly System.String Text66 = StringTable3.Get(461795215);
+    internal static readonly System.String Text67 = StringTable3.Get(461795229);
+    internal static readonly System.String Text68 = StringTable3.Get(461795251);
+    internal static readonly System.String Text69 = StringTable3.Get(461795265);
+    internal static readonly System.String Text70 = StringTable3.Get(461795291);
+    internal static readonly System.String Text71 = StringTable3.Get(461795309);
+    internal static readonly System.String Text72 = StringTable3.Get(461825483);
+    internal static readonly System.String Text73 = StringTable3.Get(461825445);
+    internal static readonly System.String Text74 = StringTable3.Get(461813860);
+    internal static readonly System.String Text75 = StringTable3.Get(461825456);
+    internal static readonly System.String Text76 = StringTable3.Get(461824988);
+    internal static readonly System.String Text77 = StringTable3.Get(461795079);
+    internal static readonly System.String Text78 = StringTable3.Get(461795104);
+    internal static readonly System.String Text79 = StringTable3.Get(461795137);
+    internal static readonly System.String Text80 = StringTable3.Get(461795178);
+}

@@ -1,0 +1,43 @@
+namespace VelleRex
+{
+	internal sealed class ConfigurationRequestHandler : RequestHandlerBase
+	{
+		internal ConfigurationRequestHandler(DeviceController controller, TerminalController terminal, DeviceSession session) : base(controller, terminal, session)
+		{
+		}
+
+		/// <summary>
+		/// Only the readiness check applies here; there is no command-ready check, unlike cancel
+		/// and authorization. Revision and the cached configuration items are reset on both paths
+		/// before the request is sent.
+		/// </summary>
+		internal void SendConfigurationRequest()
+		{
+			lock (State.syncLock)
+			{
+				if (!State.EnsureReady())
+				{
+					return;
+				}
+				TerminalController.lastStatus = 0;
+				if (State.GetSessionState() == ConnectionKind.fxd)
+				{
+					State.Revision = 1;
+					State.ConfigItems = null;
+					string s = StringTable3.gfm(461829231);
+					// The payload is the tag, then the value's byte length (hex chars / 2), then
+					// the value. A 6-character value gives length 3.
+					string text = TagTable.eel + HexCodec.hyr(s.Length / 2) + s;
+					TerminalController.lastPacket = new Packet(ConstantTable.Blob461785314, TerminalController.sessionKey, PriorityLevels.Normal, HexCodec.hyf(text));
+				}
+				else
+				{
+					State.Revision = 0;
+					State.ConfigItems = null;
+					TerminalController.lastPacket = new Packet(ConstantTable.Blob461785314, TerminalController.sessionKey, PriorityLevels.Normal, null);
+				}
+				Queue.Enqueue(TerminalController.lastPacket);
+			}
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace WebMoneyPayManClient
+{
+    public class ClientSettings
+    {
+        public int AgentId { get; set; }
+        public string PosId { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace WebMoneyPayManClient
+{
+    public class Number
+    {
+        public int Id { get; set; }
+        public int ReqNum { get; set; }
+    }
+}
