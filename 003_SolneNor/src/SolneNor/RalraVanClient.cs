@@ -35,7 +35,7 @@ namespace SolneNor
             Settings = _provider.Get(true);
             Wallets = _provider.GetWallets();
 
-            return ProcessingClientMethodResult.Success;
+            return ProcessingClientMethodResult.Ok;
         }
 
         [DllImport("user32.dll", SetLastError = true)]
@@ -46,7 +46,7 @@ namespace SolneNor
 
         public ProcessingClientMethodResult Done()
         {
-            return ProcessingClientMethodResult.Success;
+            return ProcessingClientMethodResult.Ok;
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace SolneNor
 
                 //Создаем прокси-класс
                 RalraVanProxy ralraVanProxy = new RalraVanProxy(Settings.ProcessingServerAddress, 
-                    useElranexSslCert: true, useElranexSignCert: Settings.UseCert, certCN: Settings.CertCN);
+                    isProdEnv: true, useCert: Settings.UseCert, certCN: Settings.CertCN);
 
                 // The wallet type is picked by matching PaymentTypeCode against
                 // info.ComissionAmount. A missing match, or one with Code 0, stops the payment
@@ -200,7 +200,7 @@ namespace SolneNor
                     //Создаем квитанцию для печати
                     info.StringForPrint = CreateSlips(elranexStartPaymentInfo.Amount, paymentStatus, Settings);
                     _log.Debug("Pay success with OK Status");
-                    return ProcessingClientMethodResult.Success;
+                    return ProcessingClientMethodResult.Ok;
                 }
 
                 //Если дошли досюда, то это провал
@@ -240,7 +240,7 @@ namespace SolneNor
             try
             {
                 RalraVanProxy ralraVanProxy = new RalraVanProxy(Settings.ProcessingServerAddress, 
-                    useElranexSslCert: true, useElranexSignCert: Settings.UseCert, certCN: Settings.CertCN);
+                    isProdEnv: true, useCert: Settings.UseCert, certCN: Settings.CertCN);
 
                 StringBuilder resStr = new StringBuilder();
 
@@ -272,7 +272,7 @@ namespace SolneNor
 
                 info.StringForPrint = resStr.ToString();
                 _log.Debug("CloseDay success");
-                return ProcessingClientMethodResult.Success;           
+                return ProcessingClientMethodResult.Ok;           
             }
             catch (Exception ex)
             {
@@ -752,8 +752,8 @@ namespace SolneNor
 
                 Thread.Sleep(1000);
 
-                RalraVanProxy ralraVanProxy = new RalraVanProxy(Settings.ProcessingServerAddress, useElranexSslCert: true, 
-                    useElranexSignCert: Settings.UseCert, certCN: Settings.CertCN);
+                RalraVanProxy ralraVanProxy = new RalraVanProxy(Settings.ProcessingServerAddress, isProdEnv: true, 
+                    useCert: Settings.UseCert, certCN: Settings.CertCN);
 
                 ElranexStartRefundInfo refundInfo = new ElranexStartRefundInfo
                 {
@@ -801,7 +801,7 @@ namespace SolneNor
                     //Создаем квитанцию для печати
                     info.StringForPrint = CreateRefundSlips(refundInfo.RefundAmount, paymentStatus, Settings);
                     _log.Debug("RefundRequest success with OK Status");
-                    return ProcessingClientMethodResult.Success;
+                    return ProcessingClientMethodResult.Ok;
                 }
 
                 //Если дошли досюда, то это провал

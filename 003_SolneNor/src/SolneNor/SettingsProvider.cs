@@ -7,10 +7,8 @@ namespace SolneNor
     using System;
     using System.IO;
     using System.Windows.Forms;
-    using DiskLists;
     using NLog;
     using ProcessingClient;
-    using ProcessingClient.Models;
 
     /// <summary>
     /// Менеджер настроек приложения
