@@ -4,5 +4,6 @@ namespace WebMoneyPayManClient
     {
         public int AgentId { get; set; }
         public string PosId { get; set; }
+        public string SecretKey { get; set; }
     }
 }

@@ -62,22 +62,22 @@ namespace WebMoneyPayManClient
             var reqn = GetReqN();
             // The signed string concatenates agent, poscode, reqn, crs_id, wmid, orderid and
             // amount in this fixed order. Changing the order changes the signature.
-            var rezstr = invoiceParams.AgentId.ToString() + invoiceParams.Poscode.ToString() + reqn.ToString() + invoiceParams.CrsId.ToString() + invoiceParams.WMID.ToString() + invoiceParams.OrderId.ToString() + invoiceParams.Amount.ToString("{0:0.00}");
+            var rezstr = invoiceParams.AgentId.ToString() + invoiceParams.Poscode.ToString() + reqn.ToString() + invoiceParams.CrsId.ToString() + invoiceParams.WMID.ToString() + invoiceParams.OrderId.ToString() + invoiceParams.Amount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
             var body =
-                WT("<w3s.request>", false) +
+                WT("w3s.request", false) +
                 WT("reqn", true, reqn.ToString()) +
                 WT("agentid", true, invoiceParams.AgentId.ToString()) +
                 WT("сrs_id", true, invoiceParams.CrsId.ToString()) +
                 WT("poscode", true, invoiceParams.Poscode.ToString()) +
                 WT("sign", true, GetSign(rezstr).ToString()) +
-                WT("<sendinvoice>", false);
-            body += WT("<wmid>", true, invoiceParams.WMID.ToString());
-            body += WT("<orderid>", true, invoiceParams.OrderId.ToString());
-            body += WT("<amount>", true, invoiceParams.Amount.ToString(System.Globalization.CultureInfo.InvariantCulture));
-            body += WT("<currency>", true, invoiceParams.Currency.ToString());
-            body += WT("<desc>", true, invoiceParams.Description.ToString());
-            body += WT("</sendinvoice>", false);
-            body += WT("</w3s.request>", false);
+                WT("sendinvoice", false);
+            body += WT("wmid", true, invoiceParams.WMID.ToString());
+            body += WT("orderid", true, invoiceParams.OrderId.ToString());
+            body += WT("amount", true, invoiceParams.Amount.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            body += WT("currency", true, invoiceParams.Currency.ToString());
+            body += WT("desc", true, invoiceParams.Description.ToString());
+            body += WT("/sendinvoice", false);
+            body += WT("/w3s.request", false);
             
             var client = CreateClient(_sett.ServerAddress, _sett.Timeout);
             var recoderContent = new StringContent(body, Encoding.UTF8, "application/xml");

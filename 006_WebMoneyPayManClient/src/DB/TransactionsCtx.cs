@@ -72,6 +72,17 @@ namespace WebMoneyPayManClient.DB
             this.SetProviderFactory("System.Data.SQLite", System.Data.SQLite.SQLiteFactory.Instance);
             this.SetProviderFactory("System.Data.SQLite.EF6", System.Data.SQLite.EF6.SQLiteProviderFactory.Instance);
             this.SetProviderServices("System.Data.SQLite", (DbProviderServices)System.Data.SQLite.EF6.SQLiteProviderFactory.Instance.GetService(typeof(DbProviderServices)));
+            // The netstandard build of System.Data.SQLite gives its connections no provider
+            // factory, so SQLite's own is supplied for them.
+            this.SetProviderFactoryResolver(new SQLiteProviderFactoryResolver());
+        }
+    }
+
+    public class SQLiteProviderFactoryResolver : IDbProviderFactoryResolver
+    {
+        public DbProviderFactory ResolveProviderFactory(DbConnection connection)
+        {
+            return DbProviderFactories.GetFactory(connection) ?? System.Data.SQLite.SQLiteFactory.Instance;
         }
     }
 

@@ -1,0 +1,10 @@
+namespace WebMoneyPayManClient
+{
+    public static class Utils
+    {
+        public static string GetAssemblyDirectory()
+        {
+            return DB.TransactionsCtx.AssemblyDirectory;
+        }
+    }
+}
