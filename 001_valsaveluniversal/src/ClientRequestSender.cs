@@ -16,9 +16,9 @@ internal sealed class ClientRequestSender : RequestHandlerBase
                 return;
             }
 
-            hx.lastStatus = 0;
-            hx.lastPacket = new Packet(ConstantTable.Blob461786728, hx.sessionKey, PriorityLevels.Normal, null);
-            Queue.Enqueue(hx.lastPacket);
+            TerminalController.lastStatus = 0;
+            TerminalController.lastPacket = new Packet(ConstantTable.Blob461786728, TerminalController.sessionKey, PriorityLevels.Normal, null);
+            Queue.Enqueue(TerminalController.lastPacket);
         }
     }
 
@@ -62,9 +62,9 @@ internal sealed class ClientRequestSender : RequestHandlerBase
                 }
             }
 
-            hx.lastStatus = 0;
-            hx.lastPacket = new Packet(ConstantTable.Blob461786728, hx.sessionKey, PriorityLevels.Normal, HexCodec.hyf(payload));
-            Queue.Enqueue(hx.lastPacket);
+            TerminalController.lastStatus = 0;
+            TerminalController.lastPacket = new Packet(ConstantTable.Blob461786728, TerminalController.sessionKey, PriorityLevels.Normal, HexCodec.hyf(payload));
+            Queue.Enqueue(TerminalController.lastPacket);
         }
     }
 }

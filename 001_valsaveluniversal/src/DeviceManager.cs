@@ -1,4 +1,5 @@
 using System;
+using VelleRex;
 
 internal  sealed partial class DeviceManager{
 /// <summary>

@@ -6,6 +6,7 @@ using System.Linq;
 using valsavel_universal;
 using Lorbetix.ValsaVel.ClassicDesktop;
 using LORBETIX_BLUETOOTH;
+using VelleRex;
 
 
 internal sealed partial class TerminalController
@@ -1968,7 +1969,7 @@ internal sealed partial class TerminalController
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral319) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral321) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral323) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral325) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral327) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral329) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral331) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral333) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral335))
             {
-                if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral323) && controller.usbHost.hxk().GetKind() == ErrorDetails.ok.pd)
+                if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral323) && controller.usbHost.hxk().GetKind() == ErrorDetails.Kind.pd)
                 {
                     new ConfigurationResponder(controller, this, session).SendConfiguration(nodes, silent, packet);
                 }
@@ -3121,7 +3122,7 @@ internal sealed partial class TerminalController
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784066))
             {
-                new pp(controller, this, session).Dispatch(nodes, silent);
+                new StatusTagHandler(controller, this, session).Dispatch(nodes, silent);
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784084))
             {

@@ -20,7 +20,7 @@ internal sealed class TerminalInfoCommand : RequestHandlerBase {
 
 
             if (Session.usbHost.GetOutcome() == TransactionContext.CvmOutcome.StreamMediaMsr) {
-                Session.usbHost.GetEventSink().Set(ErrorDetails.ok.DEVICE_INFO);
+                Session.usbHost.GetEventSink().Set(ErrorDetails.Kind.DEVICE_INFO);
 
                 TerminalController.retryCount = 0;
 

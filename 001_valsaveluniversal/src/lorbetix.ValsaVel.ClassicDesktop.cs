@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
+using VelleRex;
 using Classic = Lorbetix.ValsaVel.ClassicDesktop;
 
 internal sealed class DeviceCommandBridge : IDeviceCallbacks {

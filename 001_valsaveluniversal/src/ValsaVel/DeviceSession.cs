@@ -1,12 +1,10 @@
-using ValsaVel.LORBETIX_BLUETOOTH;
+using LORBETIX_BLUETOOTH;
 using System;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 
-namespace ValsaVel
-{
     sealed partial class DeviceSession
     {
         internal object QueueSignal = new object();
@@ -1636,4 +1634,3 @@ namespace ValsaVel
             }
         }
     }
-}

@@ -67,7 +67,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
         {
             public Error error;
             public string message;
-            public ErrorDetails.ok detail;
+            public ErrorDetails.Kind detail;
             public ValsaVelController controller;
 
             /// <summary>
@@ -145,7 +145,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
                 // The more specific case, which needs the APP_RESET detail and a ServiceLabel02
                 // match, is tested first. Because of the return, a message meeting both tests is
                 // reported as APP_RESET_DEVICE and never as RECOVERY_ATTEMPT.
-                if (detail == ErrorDetails.ok.APP_RESET && error == Error.COMM_ERROR && DictionaryHelper.fkz(message, ServiceLabels.ServiceLabel02))
+                if (detail == ErrorDetails.Kind.APP_RESET && error == Error.COMM_ERROR && DictionaryHelper.fkz(message, ServiceLabels.ServiceLabel02))
                 {
                     controller.hgy.onDeviceReset(false, DeviceResetReason.APP_RESET_DEVICE);
                     return;

@@ -1,0 +1,17 @@
+using System;
+
+// Stand-in for the card reader vendor's Bluetooth serial library LORBETIX_BLUETOOTH (not served by
+// any registry): only the members the SDK calls. No Bluetooth device is reachable from here, so
+// nothing ever arrives at the registered receive callback.
+namespace LORBETIX_BLUETOOTH
+{
+    public class BluetoothPort
+    {
+        private Action<byte[]> receive;
+
+        public void setFunc(Action<byte[]> onReceive)
+        {
+            receive = onReceive;
+        }
+    }
+}
