@@ -55,7 +55,7 @@ internal sealed class CheckCardModeHandler : HandlerBase {
                 statusNotifier.chd(ConstantTable.Blob461786653, PriorityLevels.Normal);
 
                 if (!isInternalCode) {
-                    resultSink.giz(cardMode);
+                    resultSink.RaiseRequestCheckCard(cardMode);
                 }
             }
             catch (Exception) {

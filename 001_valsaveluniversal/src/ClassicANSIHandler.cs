@@ -91,7 +91,7 @@ internal sealed class StringFieldHandler : RequestHandlerBase
                         {
                             // Any field that fails to encode stops the whole request. The earlier
                             // pendingRequest and retryCount are left as they were.
-                            Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                            Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                             return;
                         }
                     }
@@ -105,7 +105,7 @@ internal sealed class StringFieldHandler : RequestHandlerBase
                         }
                         else
                         {
-                            Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                            Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                             return;
                         }
                     }
@@ -119,14 +119,14 @@ internal sealed class StringFieldHandler : RequestHandlerBase
                         }
                         else
                         {
-                            Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                            Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                             return;
                         }
                     }
                 }
                 catch (Exception)
                 {
-                    Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                    Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                     return;
                 }
                 TerminalController.retryCount = 0;
@@ -155,7 +155,7 @@ internal sealed class StringFieldHandler : RequestHandlerBase
                         }
                         else
                         {
-                            Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                            Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                             return;
                         }
                     }
@@ -169,7 +169,7 @@ internal sealed class StringFieldHandler : RequestHandlerBase
                         }
                         else
                         {
-                            Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                            Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                             return;
                         }
                     }
@@ -183,7 +183,7 @@ internal sealed class StringFieldHandler : RequestHandlerBase
                         }
                         else
                         {
-                            Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                            Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                             return;
                         }
                     }
@@ -197,14 +197,14 @@ internal sealed class StringFieldHandler : RequestHandlerBase
                         }
                         else
                         {
-                            Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                            Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                             return;
                         }
                     }
                 }
                 catch (Exception)
                 {
-                    Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                    Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                     return;
                 }
             }
@@ -252,7 +252,7 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                        Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                         return;
                     }
                 }
@@ -267,13 +267,13 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     {
                         if (!HexCodec.IsHexString((String)value))
                         {
-                            Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461797649));
+                            Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461797649));
                             return;
                         }
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461797649));
+                        Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461797649));
                         return;
                     }
                     // Even after the hex check passes, EncodeField can still return null, for
@@ -286,7 +286,7 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                        Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                         return;
                     }
                 }
@@ -298,13 +298,13 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     {
                         if (!HexCodec.IsHexString((String)value))
                         {
-                            Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461797714));
+                            Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461797714));
                             return;
                         }
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461797714));
+                        Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461797714));
                         return;
                     }
                     String hexValue = HexCodec.EncodeField(value, TagTable.ObjectField3);
@@ -314,7 +314,7 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                        Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                         return;
                     }
                 }
@@ -326,13 +326,13 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     {
                         if (!HexCodec.IsHexString((String)value))
                         {
-                            Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461797527));
+                            Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461797527));
                             return;
                         }
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461797527));
+                        Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461797527));
                         return;
                     }
                     String hexValue = HexCodec.EncodeField(value, TagTable.ObjectField4);
@@ -342,7 +342,7 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                        Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                         return;
                     }
                 }
@@ -354,13 +354,13 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     {
                         if (!HexCodec.IsHexString((String)value))
                         {
-                            Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461797596));
+                            Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461797596));
                             return;
                         }
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461797596));
+                        Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461797596));
                         return;
                     }
                     String hexValue = HexCodec.EncodeField(value, TagTable.ObjectField5);
@@ -370,7 +370,7 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                        Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                         return;
                     }
                 }
@@ -382,13 +382,13 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     {
                         if (!HexCodec.IsHexString((String)value))
                         {
-                            Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461797416));
+                            Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461797416));
                             return;
                         }
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461797416));
+                        Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461797416));
                         return;
                     }
                     String hexValue = HexCodec.EncodeField(value, TagTable.ObjectField6);
@@ -398,7 +398,7 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                        Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                         return;
                     }
                 }
@@ -410,13 +410,13 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     {
                         if (!HexCodec.IsHexString((String)value))
                         {
-                            Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461797493));
+                            Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461797493));
                             return;
                         }
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461797493));
+                        Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461797493));
                         return;
                     }
                     String hexValue = HexCodec.EncodeField(value, TagTable.ObjectField7);
@@ -426,7 +426,7 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                        Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                         return;
                     }
                 }
@@ -438,13 +438,13 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     {
                         if (!HexCodec.IsHexString((String)value))
                         {
-                            Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461798347));
+                            Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461798347));
                             return;
                         }
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461798347));
+                        Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461798347));
                         return;
                     }
                     String hexValue = HexCodec.EncodeField(value, TagTable.ObjectField8);
@@ -454,7 +454,7 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                        Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                         return;
                     }
                 }
@@ -472,13 +472,13 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     {
                         if (!HexCodec.IsHexString((String)value))
                         {
-                            Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461798207));
+                            Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461798207));
                             return;
                         }
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461798207));
+                        Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461798207));
                         return;
                     }
                     String hexValue = HexCodec.EncodeField(value, TagTable.ObjectField9);
@@ -488,7 +488,7 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                        Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                         return;
                     }
                 }
@@ -506,13 +506,13 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     {
                         if (!HexCodec.IsHexString((String)value))
                         {
-                            Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461798048));
+                            Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461798048));
                             return;
                         }
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461798048));
+                        Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461798048));
                         return;
                     }
                     String hexValue = HexCodec.EncodeField(value, TagTable.ObjectField10);
@@ -522,7 +522,7 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                        Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                         return;
                     }
                 }
@@ -540,13 +540,13 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     {
                         if (!HexCodec.IsHexString((String)value))
                         {
-                            Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461797900));
+                            Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461797900));
                             return;
                         }
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461797900));
+                        Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461797900));
                         return;
                     }
                     String hexValue = HexCodec.EncodeField(value, TagTable.ObjectField11);
@@ -556,14 +556,14 @@ internal sealed class ObjectFieldHandler : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                        Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                         return;
                     }
                 }
             }
             catch (Exception)
             {
-                Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                 return;
             }
             // The retry counter is cleared before the new request is stored, so the new request

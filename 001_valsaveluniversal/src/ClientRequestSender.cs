@@ -50,14 +50,14 @@ internal sealed class ClientRequestSender : RequestHandlerBase
                         }
                         else
                         {
-                            Session.giz(ErrorCode4.InvalidInput, ResourceStrings.Text20 + StringTable3.gfm(461825895) + ResourceStrings.Text07);
+                            Session.RaiseError(ErrorCode4.InvalidInput, ResourceStrings.Text20 + StringTable3.gfm(461825895) + ResourceStrings.Text07);
                             return;
                         }
                     }
                 }
                 catch (Exception)
                 {
-                    Session.giz(ErrorCode4.InvalidInput, string.Empty);
+                    Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                     return;
                 }
             }

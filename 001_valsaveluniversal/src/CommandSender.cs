@@ -25,7 +25,7 @@ internal sealed class CommandSender : RequestHandlerBase
             // resumed, and nothing is sent.
             if (command == null || !Regex.Match(command, StringTable3.Get(461797955)).Success)
             {
-                Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+                Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
                 State.RunAppOperation();
                 return;
             }

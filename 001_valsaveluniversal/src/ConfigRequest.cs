@@ -16,7 +16,7 @@ internal sealed class ConfigRequest : RequestHandlerBase {
 			// Null input takes the same InvalidInput error path and nothing is queued.
 			if (data != null) {
 				if (!HexCodec.IsHexString(data) || DictionaryHelper2.GetLength(data) != 8) {
-					Session.ReportError(ErrorCode4.InvalidInput, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text08);
+					Session.RaiseError(ErrorCode4.InvalidInput, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text08);
 					return;
 				}
 				// Valid hex of length eight can still be rejected here when the lookup against
@@ -26,11 +26,11 @@ internal sealed class ConfigRequest : RequestHandlerBase {
 				if (selected_token_value_ != null) {
 					decodedInput += selected_token_value_;
 				} else {
-					Session.ReportError(ErrorCode4.InvalidInput, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text08);
+					Session.RaiseError(ErrorCode4.InvalidInput, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text08);
 					return;
 				}
 			} else {
-				Session.ReportError(ErrorCode4.InvalidInput, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text08);
+				Session.RaiseError(ErrorCode4.InvalidInput, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text08);
 				return;
 			}
 			// Retry count is reset before the new packet becomes the pending request, all under

@@ -59,6 +59,6 @@ sealed class ConfigurationResponder : HandlerBase
             }
         } ////--FOREACH END
 
-        resultSink.ReportSettings(settings);
+        resultSink.RaiseReadUltralightResult(settings);
     } ////--~~~
 } //--CLASS END

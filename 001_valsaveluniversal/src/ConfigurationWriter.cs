@@ -47,7 +47,7 @@ internal sealed class ConfigurationWriter : RequestHandlerBase
                         }
                         else
                         {
-                            Session.SendError(ErrorCode4.INVALID_INPUT, string.Empty);
+                            Session.RaiseError(ErrorCode4.INVALID_INPUT, string.Empty);
                             return;
                         }
                     }
@@ -62,7 +62,7 @@ internal sealed class ConfigurationWriter : RequestHandlerBase
                         }
                         else
                         {
-                            Session.SendError(ErrorCode4.INVALID_INPUT, string.Empty);
+                            Session.RaiseError(ErrorCode4.INVALID_INPUT, string.Empty);
                             return;
                         }
                     }
@@ -77,14 +77,14 @@ internal sealed class ConfigurationWriter : RequestHandlerBase
                         }
                         else
                         {
-                            Session.SendError(ErrorCode4.INVALID_INPUT, string.Empty);
+                            Session.RaiseError(ErrorCode4.INVALID_INPUT, string.Empty);
                             return;
                         }
                     }
                 }
                 catch (Exception)
                 {
-                    Session.SendError(ErrorCode4.INVALID_INPUT, string.Empty);
+                    Session.RaiseError(ErrorCode4.INVALID_INPUT, string.Empty);
                     return;
                 }
             }

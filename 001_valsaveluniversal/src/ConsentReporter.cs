@@ -79,7 +79,7 @@ internal sealed class ConsentReporter : HandlerBase
 
                 if (!silent)
                 {
-                    resultSink.ReturnWriteResult(isSelect, hasMap);
+                    resultSink.RaiseMsrDataResult(isSelect, hasMap);
                 }
 
             }

@@ -31,13 +31,13 @@ internal sealed class CountReporter : RequestHandlerBase
 				}
 				else
 				{
-					Session.ReportError(ErrorCode4.InvalidInput, StringTable3.GetString(461797840) + ResourceStrings.Text07);
+					Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.GetString(461797840) + ResourceStrings.Text07);
 					return;
 				}
 			}
 			else
 			{
-				Session.ReportError(ErrorCode4.InvalidInput, StringTable3.GetString(461797840) + ResourceStrings.Text07);
+				Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.GetString(461797840) + ResourceStrings.Text07);
 				return;
 			}
 			// Status is cleared only once the field is valid, so a rejected call leaves the

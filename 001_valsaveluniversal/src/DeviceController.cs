@@ -1283,7 +1283,7 @@ internal sealed class DeviceController
     internal void LoadPageTable(Dictionary<String, Object> timeouts)
     {
         if (this.CheckState(true, true, true, false, true, true))
-            terminal.LoadPageTable(timeouts);
+            terminal.RunNsOperation(timeouts);
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -1355,7 +1355,7 @@ internal sealed class DeviceController
     internal void LoadPageTable(Dictionary<String, String> argument)
     {
         if (this.CheckState(true, true, true, false, true, true))
-            terminal.LoadPageTable(argument);
+            terminal.RunOaOperation(argument);
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -1553,7 +1553,7 @@ internal sealed class DeviceController
                 // In mode 0, "adhoc" takes precedence over the notification keys.
                 if (deviceInfos.ContainsKey("adhoc"))
                 {
-                    this.terminal.RunQgOperation(deviceInfos);
+                    this.terminal.SendPromptRequest(deviceInfos);
                 }
                 else if (deviceInfos.ContainsKey("notification") && deviceInfos.ContainsKey("notificationSerialNumber") && deviceInfos.ContainsKey("notificationTime"))
                 {
@@ -1597,7 +1597,7 @@ internal sealed class DeviceController
                 }
                 else if (deviceInfos.ContainsKey("notificationSerialNumber") && !deviceInfos.ContainsKey("notification"))
                 {
-                    this.terminal.RunWnOperation(deviceInfos);
+                    this.terminal.SendTertiaryPromptRequest(deviceInfos);
                 }
                 else
                 {
@@ -1607,7 +1607,7 @@ internal sealed class DeviceController
             }
             else if (TerminalController.LastState == 1)
             {
-                this.terminal.RunQgOperation(deviceInfos);
+                this.terminal.SendPromptRequest(deviceInfos);
             }
             else
             {
@@ -1635,7 +1635,7 @@ internal sealed class DeviceController
     internal void RunBbOperation(Dictionary<String, String> apdus)
     {
         if (this.CheckState(true, true, true, false, true, true))
-            terminal.RunBbOperation(apdus);
+            terminal.RunHOperation(apdus);
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -1649,7 +1649,7 @@ internal sealed class DeviceController
     internal void RunNwOperation(Dictionary<String, String> apdus)
     {
         if (this.CheckState(true, true, true, false, true, true))
-            terminal.RunNwOperation(apdus);
+            terminal.SendSecondaryPromptRequest(apdus);
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -1992,7 +1992,7 @@ internal sealed class DeviceController
         if (this.CheckState(true, true, true, false, true, true))
         {
             checkCardMode = ResponseMode.MENU;
-            terminal.RunEjOperation(arguments);
+            terminal.SendTerminalParameters(arguments);
         }
     }
 
@@ -2012,7 +2012,7 @@ internal sealed class DeviceController
         if (this.CheckState(true, true, true, false, true, true))
         {
             checkCardMode = ResponseMode.MENU;
-            terminal.RunWvOperation(arguments);
+            terminal.SendTagValues(arguments);
         }
     }
 
@@ -2022,7 +2022,7 @@ internal sealed class DeviceController
         if (this.CheckState(true, true, true, false, true, true))
         {
             checkCardMode = ResponseMode.NUMBER_INPUTTER;
-            terminal.RunEvOperation(arguments);
+            terminal.SendCredentials(arguments);
         }
     }
 
@@ -2062,7 +2062,7 @@ internal sealed class DeviceController
         if (this.CheckState(true, true, true, false, true, true))
         {
             checkCardMode = ResponseMode.SELECT_AID_LIST;
-            terminal.SendDictionaryPayload(arguments);
+            terminal.SendNetworkSettings(arguments);
         }
     }
 

@@ -13,9 +13,9 @@ callbackAdapter=new  CallbackAdapter(this);
 resultForwarder=new  ResultForwarder(this);
 // Both drivers are created and wired up here, but only one is used at a time; controllerActive
 // decides which one each request is routed to.
-this.controller=DeviceController.giz(context);
-this.controller.giz(commandBridge);
-this.controller.giz(resultForwarder);
+this.controller=DeviceController.GetInstance(context);
+this.controller.SetCallbacks(commandBridge);
+this.controller.SetDisplayCallback(resultForwarder);
 this.controller.SetBusy(false);
 this.legacyListener=IDataListener.fvv(context);
 this.legacyListener.fvv(callbackAdapter);
@@ -61,8 +61,8 @@ return this.readerCallbacks;
 /// </summary>
 internal  void SetDevice(IReaderCallbacks callbacks){
 this.readerCallbacks=callbacks;
-this.controller.giz(commandBridge);
-this.controller.giz(resultForwarder);
+this.controller.SetCallbacks(commandBridge);
+this.controller.SetDisplayCallback(resultForwarder);
 this.legacyListener.fvv(callbackAdapter);
 }
 internal  ISessionCallbacks GetEventSink(){
@@ -587,7 +587,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gky();
+this.controller.RunGpOperation();
 }else{
 this.legacyListener.fwg();
 }
@@ -601,7 +601,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gjb(items);
+this.controller.RunSvOperation(items);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -615,7 +615,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gjc(number);
+this.controller.RunFrOperation(number);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,RecordLabels.RecordLabel11+UiText.LookupText21);
 }
@@ -629,7 +629,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.glc();
+this.controller.RunCOperation();
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,RecordLabels.RecordLabel11+UiText.LookupText22);
 }
@@ -643,7 +643,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gkx();
+this.controller.RunAxOperation();
 }else{
 this.legacyListener.fwh();
 }
@@ -657,7 +657,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gjp(text);
+this.controller.SendEncryptedData(text);
 }else{
 this.legacyListener.fwh(text);
 }
@@ -671,7 +671,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gjh(data);
+this.controller.ForwardDisplayData(data);
 }else{
 this.legacyListener.fvz(data);
 }
@@ -685,7 +685,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gja(RecordConverter.ConvertReadingToRecordA(texts));
+this.controller.RunVnOperation(RecordConverter.ConvertReadingToRecordA(texts));
 }else{
 this.legacyListener.fvw(RecordConverter.ConvertReadingToRecordB(texts));
 }
@@ -699,7 +699,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.glb();
+this.controller.RunBfOperation();
 }else{
 this.legacyListener.fwi();
 }
@@ -713,7 +713,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gjq(text);
+this.controller.RunSrOperation(text);
 }else{
 this.legacyListener.fwi(text);
 }
@@ -810,7 +810,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gkt();
+this.controller.RunAppOperation();
 }else{
 this.legacyListener.fwj();
 }
@@ -962,7 +962,7 @@ TextAndDictionaryExtensions.SetObjectValue(request,StringTable3.gfm(461825445),(
 if(options.ContainsKey(StringTable3.gfm(461825038))==true){
 TextAndDictionaryExtensions.SetObjectValue(request,StringTable3.gfm(461825038),TextAndDictionaryExtensions.GetFormatValue(options,StringTable3.gfm(461825038)));
 }
-this.controller.gjc(request);
+this.controller.LoadPageTable(request);
 }else{
 // The legacy listener only receives timeout, fieldA and fieldB. Empty strings are left out, so the
 // listener falls back to its own handling for them.
@@ -991,7 +991,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gko();
+this.controller.RaiseDeviceReady();
 }else{
 this.legacyListener.fwl();
 }
@@ -1008,7 +1008,7 @@ if(DeviceManager.controllerActive==true){
 global::System.Collections.Generic.Dictionary<string,object> request=new  global::System.Collections.Generic.Dictionary<string,object>();
 TextAndDictionaryExtensions.SetObjectValue(request,StringTable3.gfm(461799155),(object)first);
 TextAndDictionaryExtensions.SetObjectValue(request,StringTable3.gfm(461799494),(object)second);
-this.controller.gjh(request);
+this.controller.RunEjOperation(request);
 }else{
 this.legacyListener.fvv(first,second);
 }
@@ -1022,7 +1022,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gjh(data);
+this.controller.RunEjOperation(data);
 }else{
 // Values that are not strings throw on the cast here. This path does not catch the exception.
 string first=(string)TextAndDictionaryExtensions.GetFormatValue(data,StringTable3.gfm(461799155));
@@ -1041,7 +1041,7 @@ if(this.CheckCallbacks()==false){
 if(DeviceManager.controllerActive==true){
 global::System.Collections.Generic.Dictionary<string,object> request=new  global::System.Collections.Generic.Dictionary<string,object>();
 TextAndDictionaryExtensions.SetObjectValue(request,StringTable3.gfm(461825025),(object)text);
-this.controller.gjg(request);
+this.controller.RunBbOperation(request);
 }else{
 this.legacyListener.fwj(text);
 }
@@ -1086,7 +1086,7 @@ request.Add(StringTable3.gfm(461822069),RecordConverter.ConvertKeyTypeSelector((
 if(data.ContainsKey(StringTable3.gfm(461799135))==true){
 request.Add(StringTable3.gfm(461799135),data[StringTable3.gfm(461799135)]);
 }
-this.controller.gjg(request);
+this.controller.RunBbOperation(request);
 }catch(global::System.Exception){
 this.SendGoTextAsync(ResponseSet.INPUT_INVALID,string.Empty);
 }
@@ -1131,7 +1131,7 @@ this.SendGoTextAsync(ResponseSet.INPUT_INVALID,string.Empty);
 }
 // The check-card mode is always set to INSERT here, whatever the caller intended.
 request.Add(StringTable3.gfm(461825158),valsavel_universal.CheckCardMode.INSERT);
-this.controller.gjp(request);
+this.controller.TryProcessCommand(request);
 }else{
 // The legacy side converts the option itself and does not add a mode.
 this.legacyListener.fvv(RecordConverter.ConvertEmvOptionToHz(option));
@@ -1356,7 +1356,7 @@ TextAndDictionaryExtensions.SetObjectValue(request,UiText.LookupText115,TextAndD
 if(data.ContainsKey(UiText.LookupText120)==true){
 TextAndDictionaryExtensions.SetObjectValue(request,UiText.LookupText120,TextAndDictionaryExtensions.GetFormatValue(data,UiText.LookupText120));
 }
-this.controller.gjp(request);
+this.controller.TryProcessCommand(request);
 }else{
 // The legacy path supports only START and START_WITH_FORCE_ONLINE. They are sent back as their
 // string forms.
@@ -1452,7 +1452,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gkr();
+this.controller.RunKsOperation();
 }else{
 this.legacyListener.fwm();
 }
@@ -1466,7 +1466,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gks();
+this.controller.RunFirmwareOperation();
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1480,7 +1480,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gjf(number);
+this.controller.SendIntValue(number);
 }else{
 this.legacyListener.fvv(number);
 }
@@ -1494,7 +1494,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gjg(number);
+this.controller.SetDisplayOption(number);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1508,7 +1508,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gkq();
+this.controller.CancelOperation();
 }else{
 this.legacyListener.fwo();
 }
@@ -1522,7 +1522,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gkm();
+this.controller.RaiseFirmwareUpdateEnd();
 }else{
 this.legacyListener.fwn();
 }
@@ -1536,7 +1536,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gjv(text);
+this.controller.RunCrOperation(text);
 }else{
 this.legacyListener.fwk(text);
 }
@@ -1550,7 +1550,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gjw(flag);
+this.controller.SendDisplayFlag(flag);
 }else{
 this.legacyListener.fwa(flag);
 }
@@ -1578,7 +1578,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gju(text);
+this.controller.SendHexTagList(text);
 }else{
 this.legacyListener.fwl(text);
 }
@@ -1592,7 +1592,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gjx(text);
+this.controller.RunHwOperation(text);
 }else{
 this.legacyListener.fwm(text);
 }
@@ -1620,7 +1620,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gju(flag);
+this.controller.RunSOperation(flag);
 }else{
 this.legacyListener.fwc(flag);
 }
@@ -1634,7 +1634,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gjk(flag,text);
+this.controller.RunSOperationWithText(flag,text);
 }else{
 this.legacyListener.fwc(flag);
 }
@@ -1648,7 +1648,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.glo();
+this.controller.SendClearRequest();
 }else{
 this.legacyListener.fwq();
 }
@@ -1662,7 +1662,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gln();
+this.controller.RunEfOperation();
 }else{
 this.legacyListener.fwr();
 }
@@ -1679,7 +1679,7 @@ if(DeviceManager.controllerActive==true){
 global::System.Collections.Generic.Dictionary<string,object> request=new  global::System.Collections.Generic.Dictionary<string,object>();
 request.Add(StringTable3.gfm(461824286),text);
 request.Add(StringTable3.gfm(461824299),number);
-this.controller.gjo(request);
+this.controller.RunRfOperation(request);
 }else{
 this.legacyListener.fvv(text,number);
 }
@@ -1707,7 +1707,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gkc(text);
+this.controller.SendPayload(text);
 }else{
 this.legacyListener.fwo(text);
 }
@@ -1721,7 +1721,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.BuildQueryString(data);
+this.controller.LoadPageTable(data);
 }else{
 this.legacyListener.fvv(data);
 }
@@ -1735,7 +1735,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gji(data);
+this.controller.RunWvOperation(data);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1749,7 +1749,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gjk(data);
+this.controller.SendDictionaryPayload(data);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1763,7 +1763,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gjj(data);
+this.controller.RunEvOperation(data);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1777,7 +1777,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gkz();
+this.controller.RunSfOperation();
 }else{
 this.legacyListener.fws();
 }
@@ -1791,7 +1791,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gla();
+this.controller.RunWrOperation();
 }else{
 this.legacyListener.fwt();
 }
@@ -1805,7 +1805,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gli();
+this.controller.SendFlagRequestTwo();
 }else{
 this.legacyListener.fwv();
 }
@@ -1819,7 +1819,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gka(text);
+this.controller.SendPayloadWithCheck(text);
 }else{
 this.legacyListener.fwr(text);
 }
@@ -1833,7 +1833,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gkb(text);
+this.controller.SendTlvString(text);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1847,7 +1847,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gjs(text);
+this.controller.SendTimedValue(text);
 }else{
 this.legacyListener.fws(text);
 }
@@ -1861,7 +1861,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gjr(text);
+this.controller.RunOlOperation(text);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1875,7 +1875,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gjm(data);
+this.controller.RunAdOperation(data);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1889,7 +1889,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gjz(text);
+this.controller.SetPinMode(text);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1903,7 +1903,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.glm();
+this.controller.StartSwipeRequest();
 }else{
 this.legacyListener.fww();
 }
@@ -1930,7 +1930,7 @@ valsavel_universal.VASTerminalMode terminalMode=RecordConverter.ToVasTerminalMod
 // terminal mode.
 TextAndDictionaryExtensions.SetObjectValue(data,StringTable3.gfm(461822720),terminalMode);
 }
-this.controller.gjq(data);
+this.controller.RunCzOperation(data);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1944,7 +1944,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gjt(data);
+this.controller.SendAmountData(data);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1963,7 +1963,7 @@ if(data.ContainsKey(StringTable3.gfm(461822797))==true){
 // and this path does not catch it.
 TextAndDictionaryExtensions.SetObjectValue(data,StringTable3.gfm(461822797),RecordConverter.ToReadNdefRecord((ReadMode)TextAndDictionaryExtensions.GetFormatValue(data,StringTable3.gfm(461822797))));
 }
-this.controller.gjl(data);
+this.controller.RunMOperation(data);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1977,7 +1977,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.glu();
+this.controller.SendDefaultTagList();
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1991,7 +1991,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.glv();
+this.controller.ResetGain();
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -2005,7 +2005,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.glw();
+this.controller.SendStopRequest();
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -2019,7 +2019,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gje(data);
+this.controller.RunNwOperation(data);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -2033,7 +2033,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gku();
+this.controller.RunGlOperation();
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -2075,7 +2075,7 @@ TextAndDictionaryExtensions.SetObjectValue(data,key,ledOptions);
 }
 }
 }
-this.controller.gju(data);
+this.controller.SendCashbackData(data);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -2089,7 +2089,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gkj(text);
+this.controller.RunSjOperation(text);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -2108,7 +2108,7 @@ return DeviceManager.controllerActive==true&&this.controller.HasPendingKeyword()
 /// </summary>
 internal  void SendNamedCommandY(){
 if(DeviceManager.controllerActive==true){
-this.controller.gma();
+this.controller.SendFinishRequest();
 }
 }
 internal  void ParseAndRoute(string text){
@@ -2180,7 +2180,7 @@ return;
 }
 }
 }
-this.controller.gkn(text);
+this.controller.ConnectUsbByPath(text);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -2194,7 +2194,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.gmn();
+this.controller.DisconnectBluetooth();
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -2206,19 +2206,19 @@ this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 /// active.
 /// </summary>
 private  void ForwardPair(string first,string second){
-this.controller.gjc(first,second);
+this.controller.RunOvOperation(first,second);
 }
 private  void ForwardText(string value){
-this.controller.gkf(value);
+this.controller.SendDataString(value);
 }
 private  void ForwardTriple(string first,string second,string third){
-this.controller.gja(first,second,third);
+this.controller.RunQzOperation(first,second,third);
 }
 private  void ForwardPairB(string first,string second){
-this.controller.gjd(first,second);
+this.controller.RunHqOperation(first,second);
 }
 private  void ForwardPairC(string first,string second){
-this.controller.gje(first,second);
+this.controller.RunTgOperation(first,second);
 }
 [global::System.Serializable()] private sealed partial class  AsyncDelegateCache
 {

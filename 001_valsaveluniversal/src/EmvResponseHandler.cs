@@ -34,30 +34,30 @@ internal sealed class EmvResponseHandler : HandlerBase {
                     powerUp = false;
                     break;
                 default:
-                    resultSink.giz(ErrorCode4.COMMAND_FAILED, ServiceLabels.ServiceLabel22);
+                    resultSink.RaiseError(ErrorCode4.COMMAND_FAILED, ServiceLabels.ServiceLabel22);
                     return;
                 }
 
 
                 if (powerUp) {
-                    resultSink.giz(powerUp, msgTrackII, msgTrackIII, IntParser.ParseInt(ksn, 16), string.Empty);
+                    resultSink.RaiseIccResult(powerUp, msgTrackII, msgTrackIII, IntParser.ParseInt(ksn, 16), string.Empty);
                 }
                 else {
                     if (icr != null) {
-                        resultSink.giz(powerUp, string.Empty, string.Empty, 0, HexCodec.hyh(icr));
+                        resultSink.RaiseIccResult(powerUp, string.Empty, string.Empty, 0, HexCodec.hyh(icr));
                     }
                     else {
-                        resultSink.giz(powerUp, string.Empty, string.Empty, 0, string.Empty);
+                        resultSink.RaiseIccResult(powerUp, string.Empty, string.Empty, 0, string.Empty);
                     }
                 }
             }
             catch (Exception) {
-                resultSink.giz(ErrorCode4.COMMAND_FAILED, ServiceLabels.ServiceLabel23);
+                resultSink.RaiseError(ErrorCode4.COMMAND_FAILED, ServiceLabels.ServiceLabel23);
             }
 
         }
         else {
-            resultSink.giz(ErrorCode4.COMMAND_FAILED, ServiceLabels.ServiceLabel24);
+            resultSink.RaiseError(ErrorCode4.COMMAND_FAILED, ServiceLabels.ServiceLabel24);
             return;
         }
     }

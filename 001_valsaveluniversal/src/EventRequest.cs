@@ -34,7 +34,7 @@ internal sealed class EventRequest : RequestHandlerBase
 								// request after reporting invalid input; nothing is queued.
 								if (str == null)
 								{
-									this.Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+									this.Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
 									return;
 								}
 								// The tagged values are concatenated in a fixed order, each
@@ -48,7 +48,7 @@ internal sealed class EventRequest : RequestHandlerBase
 								str = HexCodec.ToHexString(obj, TagTable.SecondTag);
 								if (str == null)
 								{
-									this.Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+									this.Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
 									return;
 								}
 								text += str;
@@ -59,7 +59,7 @@ internal sealed class EventRequest : RequestHandlerBase
 								str = HexCodec.ToHexString(obj, TagTable.ThirdTag);
 								if (str == null)
 								{
-									this.Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+									this.Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
 									return;
 								}
 								text += str;
@@ -67,7 +67,7 @@ internal sealed class EventRequest : RequestHandlerBase
 						}
 						catch (Exception)
 						{
-							this.Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+							this.Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
 							return;
 						}
 					}

@@ -18,7 +18,7 @@ internal sealed class MessageSender : RequestHandlerBase
                 // A non-hex message is reported, but the command is still built and queued.
                 if (!HexCodec.IsHex(message))
                 {
-                    Session.ReportError(ErrorCode4.Notice, StringTable3.Get(461798568));
+                    Session.RaiseError(ErrorCode4.Notice, StringTable3.Get(461798568));
                 }
                 var str = string.Empty;
                 str = str + TagTable.MessageHeader + HexCodec.ToHexByte(DictionaryHelper2.Length(message) / 2) + message;

@@ -32,7 +32,7 @@ internal sealed class PasswordCommand : RequestHandlerBase
 
 		    if (!password.Equals(string.Empty) && !HexCodec.IsHex(password))
             {
-                Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461798987));
+                Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461798987));
                 return;
             }
 

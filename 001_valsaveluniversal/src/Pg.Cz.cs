@@ -49,7 +49,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461796705));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461796705));
                         return;
                     }
                 }
@@ -64,7 +64,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461798687));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461798687));
                         return;
                     }
                 }
@@ -79,7 +79,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461798705));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461798705));
                         return;
                     }
                 }
@@ -94,7 +94,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461796730));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461796730));
                         return;
                     }
                 }
@@ -109,7 +109,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461798882));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461798882));
                         return;
                     }
                 }
@@ -124,7 +124,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461798910));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461798910));
                         return;
                     }
                 }
@@ -139,7 +139,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461796500));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461796500));
                         return;
                     }
                 }
@@ -154,7 +154,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461796534));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461796534));
                         return;
                     }
                 }
@@ -169,7 +169,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461799189));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461799189));
                         return;
                     }
                 }
@@ -184,7 +184,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461796575));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461796575));
                         return;
                     }
                 }
@@ -199,7 +199,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461796604));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461796604));
                         return;
                     }
                 }
@@ -216,7 +216,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text77);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text77);
                         return;
                     }
                 }
@@ -231,7 +231,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text78);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text78);
                         return;
                     }
                 }
@@ -256,54 +256,54 @@ internal sealed class TransactionCommand : RequestHandlerBase
 
                     if (encoded == null && errorCodes[0] == 1) 
                     {
-                        Session.ReportError(ErrorCode4.INPUT_INVALID, StringTable3.Get(461797970));
+                        Session.RaiseError(ErrorCode4.INPUT_INVALID, StringTable3.Get(461797970));
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 2) 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text72 + StringTable3.Get(461825895) + ResourceStrings.Text06);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text72 + StringTable3.Get(461825895) + ResourceStrings.Text06);
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 3)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461797997));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461797997));
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 4) 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461799248));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461799248));
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 5)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461799281));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461799281));
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 6)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461799066));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461799066));
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 7) 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461796748));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461796748));
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 8) 
                     {
                         // Codes 8 and 9 name the first and second amount key respectively in the
                         // message.
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461796791) + ResourceStrings.Text73 + StringTable3.Get(461796799) + ResourceStrings.Text09);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461796791) + ResourceStrings.Text73 + StringTable3.Get(461796799) + ResourceStrings.Text09);
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 9)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461796791) + ResourceStrings.Text75 + StringTable3.Get(461796799) + ResourceStrings.Text09);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461796791) + ResourceStrings.Text75 + StringTable3.Get(461796799) + ResourceStrings.Text09);
                         return;
                     }
                     else if (encoded == null)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, string.Empty);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, string.Empty);
                         return;
                     } else
                     {
@@ -329,7 +329,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461796386));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461796386));
                         return;
                     }
                 }
@@ -355,7 +355,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461825414));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461825414));
                         return;
                     }
                 }
@@ -370,7 +370,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461796415));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461796415));
                         return;
                     }
                 }
@@ -385,7 +385,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461796468));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461796468));
                         return;
                     }
                 }
@@ -400,7 +400,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461797298));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461797298));
                         return;
                     }
                 }
@@ -415,7 +415,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461797353));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461797353));
                         return;
                     }
                 }
@@ -430,7 +430,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461798734));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461798734));
                         return;
                     }
                 }
@@ -445,7 +445,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461798758));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461798758));
                         return;
                     }
                 }
@@ -460,7 +460,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461798781));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461798781));
                         return;
                     }
                 }
@@ -475,7 +475,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461798568));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461798568));
                         return;
                     }
                 }
@@ -490,7 +490,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, StringTable3.Get(461797135));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, StringTable3.Get(461797135));
                         return;
                     }
                 }
@@ -507,7 +507,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, UiText.LookupText67 + StringTable3.Get(461825895) + UiText.LookupText120);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, UiText.LookupText67 + StringTable3.Get(461825895) + UiText.LookupText120);
                         return;
                     }
                 }
@@ -523,7 +523,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                         }
                         else 
                         {
-                            Session.ReportError(ErrorCode4.EXCEPTION, UiText.LookupText67 + StringTable3.Get(461825895) + UiText.LookupText119);
+                            Session.RaiseError(ErrorCode4.EXCEPTION, UiText.LookupText67 + StringTable3.Get(461825895) + UiText.LookupText119);
                             return;
                         }
                     }
@@ -540,7 +540,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     else 
                     {
                         // Fields 26 to 28 report failure with an empty message.
-                        Session.ReportError(ErrorCode4.EXCEPTION, string.Empty);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, string.Empty);
                         return;
                     }
                 }
@@ -555,7 +555,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, string.Empty);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, string.Empty);
                         return;
                     }
                 }
@@ -570,7 +570,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, string.Empty);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, string.Empty);
                         return;
                     }
                 }
@@ -585,7 +585,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, UiText.LookupText67 + StringTable3.Get(461825895) + UiText.LookupText204);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, UiText.LookupText67 + StringTable3.Get(461825895) + UiText.LookupText204);
                         return;
                     }
                 }
@@ -639,7 +639,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                                     amountInputType2 = AmountInputType.AMOUNT_AND_CASHBACK;
                                     if (!((amountInputType.GetValueOrDefault() == amountInputType2 ? amountInputType.HasValue : false)))
                                     {
-                                        Session.ReportError(ErrorCode4.EXCEPTION, UiText.LookupText67 + StringTable3.Get(461825895) + ResourceStrings.Text62);
+                                        Session.RaiseError(ErrorCode4.EXCEPTION, UiText.LookupText67 + StringTable3.Get(461825895) + ResourceStrings.Text62);
                                         return;
                                     }
                                 }
@@ -653,7 +653,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                         }
                         else 
                         {
-                            Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text62);
+                            Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text62);
                             return;
                         }
                     }
@@ -675,7 +675,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
 
                         if (items.Length == 0) 
                         {
-                            Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText111);
+                            Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText111);
                             return;
                         } 
                         else 
@@ -718,14 +718,14 @@ internal sealed class TransactionCommand : RequestHandlerBase
                             // rejected.
                             if (count == 0) 
                             {
-                                Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText111);
+                                Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText111);
                                 return;
                             }
                         }
                     } 
                     else 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText111);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText111);
                         return;
                     }
                 }
@@ -742,22 +742,22 @@ internal sealed class TransactionCommand : RequestHandlerBase
 
                     if (encoded == null && errorCodes[0] == 2) 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text72 + StringTable3.Get(461825895) + ResourceStrings.Text06);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text72 + StringTable3.Get(461825895) + ResourceStrings.Text06);
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 4) 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text76);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text76);
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 5) 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text76 + StringTable3.Get(461799313));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text76 + StringTable3.Get(461799313));
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 6) 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799338));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799338));
                         return;
                     }
                     else if (encoded != null)
@@ -766,7 +766,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799367));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799367));
                         return;
                     }
                 }
@@ -780,22 +780,22 @@ internal sealed class TransactionCommand : RequestHandlerBase
 
                     if (encoded == null && errorCodes[0] == 2)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text72 + StringTable3.Get(461825895) + ResourceStrings.Text06);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text72 + StringTable3.Get(461825895) + ResourceStrings.Text06);
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 4)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text76);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text76);
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 5)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text76 + StringTable3.Get(461799313));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text76 + StringTable3.Get(461799313));
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 6)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799338));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799338));
                         return;
                     }
                     else if (encoded != null)
@@ -804,7 +804,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799367));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799367));
                         return;
                     }
                 }
@@ -818,22 +818,22 @@ internal sealed class TransactionCommand : RequestHandlerBase
 
                     if (encoded == null && errorCodes[0] == 2)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text72 + StringTable3.Get(461825895) + ResourceStrings.Text06);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text72 + StringTable3.Get(461825895) + ResourceStrings.Text06);
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 4)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text76);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text76);
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 5)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text76 + StringTable3.Get(461799313));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text76 + StringTable3.Get(461799313));
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 6)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799338));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799338));
                         return;
                     }
                     else if (encoded != null)
@@ -842,7 +842,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799367));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799367));
                         return;
                     }
                 }
@@ -857,7 +857,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                         Object[] items = (Object[])value;
                         if (items.Length == 0) 
                         {
-                            Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText112);
+                            Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText112);
                             return;
                         } 
                         else 
@@ -893,14 +893,14 @@ internal sealed class TransactionCommand : RequestHandlerBase
 
                             if (count == 0) 
                             {
-                                Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText112);
+                                Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText112);
                                 return;
                             }
                         }
                     } 
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText112);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText112);
                         return;
                     }
                 }
@@ -917,7 +917,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799380));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799380));
                         return;
                     }
                 }
@@ -932,7 +932,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799380));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799380));
                         return;
                     }
                 }
@@ -947,7 +947,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799380));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799380));
                         return;
                     }
                 }
@@ -962,7 +962,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                         Object[] items = (Object[])value;
                         if (items.Length == 0) 
                         {
-                            Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText110);
+                            Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText110);
                             return;
                         }
                         else 
@@ -998,14 +998,14 @@ internal sealed class TransactionCommand : RequestHandlerBase
 
                             if (count == 0) 
                             {
-                                Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText110);
+                                Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText110);
                                 return;
                             }
                         }
                     } 
                     else 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText110);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText110);
                         return;
                     }
                 }
@@ -1020,22 +1020,22 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     
                     if (encoded == null && errorCodes[0] == 2) 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text72 + StringTable3.Get(461825895) + ResourceStrings.Text06);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text72 + StringTable3.Get(461825895) + ResourceStrings.Text06);
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 4)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text76);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text76);
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 5)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text76 + StringTable3.Get(461799313));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text76 + StringTable3.Get(461799313));
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 6)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799405));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799405));
                         return;
                     }
                     else if (encoded != null)
@@ -1044,7 +1044,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799173));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799173));
                         return;
                     }
                 }
@@ -1057,22 +1057,22 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     
                     if (encoded == null && errorCodes[0] == 2)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text72 + StringTable3.Get(461825895) + ResourceStrings.Text06);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text72 + StringTable3.Get(461825895) + ResourceStrings.Text06);
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 4)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text76);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text76);
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 5)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text76 + StringTable3.Get(461799313));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text76 + StringTable3.Get(461799313));
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 6)
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799405));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799405));
                         return;
                     }
                     else if (encoded != null)
@@ -1081,7 +1081,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799173));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799173));
                         return;
                     }
                 }
@@ -1094,22 +1094,22 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     
                     if (encoded == null && errorCodes[0] == 2) 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text72 + StringTable3.Get(461825895) + ResourceStrings.Text06);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text72 + StringTable3.Get(461825895) + ResourceStrings.Text06);
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 4) 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text76);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + ResourceStrings.Text76);
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 5) 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text76 + StringTable3.Get(461799313));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text76 + StringTable3.Get(461799313));
                         return;
                     }
                     else if (encoded == null && errorCodes[0] == 6) 
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799405));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799405));
                         return;
                     }
                     else if (encoded != null)
@@ -1118,7 +1118,7 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799173));
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461799173));
                         return;
                     }
                 }
@@ -1133,14 +1133,14 @@ internal sealed class TransactionCommand : RequestHandlerBase
                     }
                     else
                     {
-                        Session.ReportError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText115);
+                        Session.RaiseError(ErrorCode4.EXCEPTION, ResourceStrings.Text07 + StringTable3.Get(461825895) + UiText.LookupText115);
                         return;
                     }
                 }
             }
             catch (Exception) 
             {
-                Session.ReportError(ErrorCode4.EXCEPTION, string.Empty);
+                Session.RaiseError(ErrorCode4.EXCEPTION, string.Empty);
                 return;
             }
 

@@ -45,11 +45,11 @@ internal sealed class PowerStatusCommand : HandlerBase
             // receives the power source alone.
             if (ConfigBuilder.ParseInt(batteryFlag, 0) == 1)
             {
-                resultSink.Deliver(powerSource, batteryStatus);
+                resultSink.RaisePowerConnected(powerSource, batteryStatus);
                 return;
             }
 
-            resultSink.Deliver(powerSource);
+            resultSink.RaisePowerSourceChanged(powerSource);
         }
     }
 }

@@ -66,7 +66,7 @@ sealed class ReadDataResponder : HandlerBase
                         status = TlvStatus.USER_DEFINED_DATA_NOT_ENALBLED;
                         break;
                     default:
-                        resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                        resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                         return;
                 } //--SWITCH..CASE END
 
@@ -99,15 +99,15 @@ sealed class ReadDataResponder : HandlerBase
                     // an empty success.
                     if (resultValue.Equals(string.Empty, StringComparison.OrdinalIgnoreCase))
                     {
-                        resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                        resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                         return;
                     }
                 }
-                resultSink.Report(status, resultValue);
+                resultSink.RaiseTlvStatus(status, resultValue);
             }
             catch (Exception)
             {
-                resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
             }
             //--TRY..CATCH END
         }
@@ -162,7 +162,7 @@ sealed class ReadDataResponder : HandlerBase
                                         DictionaryHelper2.Set(results, StringTable3.Get(461796351), HexCodec.HexToText(thirdValue));
                                         DictionaryHelper2.Set(results, StringTable3.Get(461796104), HexCodec.HexToText(fourthValue));
 
-                                        resultSink.Report(true, results);
+                                        resultSink.RaiseOperationResult(true, results);
                                         break;
                                     } //--IF END
 
@@ -233,7 +233,7 @@ sealed class ReadDataResponder : HandlerBase
                                                 DictionaryHelper2.Set(regionalValues, StringTable3.Get(461796104), value);
                                             } ////--IF END
 
-                                            resultSink.ReportSettings(true, regionalValues);
+                                            resultSink.RaiseSettingsResult(true, regionalValues);
                                             break;
                                         }
                                     } //--IF END
@@ -243,7 +243,7 @@ sealed class ReadDataResponder : HandlerBase
                                     results = new Dictionary<string, object>();
                                     DictionaryHelper2.Set(results, key, DictionaryHelper2.Get(tree, key));
 
-                                    resultSink.ReportData(results);
+                                    resultSink.RaiseConfigData(results);
                                     break;
                                 } //--FOREACH END
                                 break;
@@ -279,7 +279,7 @@ sealed class ReadDataResponder : HandlerBase
                                                 status = TlvStatus.USER_DEFINED_DATA_NOT_ENALBLED;
                                                 break;
                                             default:
-                                                resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                                                resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                                                 return;
                                         } //--SWITCH..CASE END
 
@@ -287,7 +287,7 @@ sealed class ReadDataResponder : HandlerBase
                                         {
                                             results = new Dictionary<string, object>();
                                             DictionaryHelper2.Set(results, StringTable3.Get(461796163), status);
-                                            resultSink.Report(false, results);
+                                            resultSink.RaiseOperationResult(false, results);
                                         } //--IF END
                                         else if (resultSink.checkCardMode == ResponseMode.RegionalSku &&
                                             (key.Equals(TagTable.PnTag, StringComparison.OrdinalIgnoreCase) || key.Equals(TagTable.SkuTag, StringComparison.OrdinalIgnoreCase) ||
@@ -312,14 +312,14 @@ sealed class ReadDataResponder : HandlerBase
                                                 DictionaryHelper2.Set(regionalValues, StringTable3.Get(461796140), status);
                                             } ////--IF END
 
-                                            resultSink.ReportSettings(false, regionalValues);
+                                            resultSink.RaiseSettingsResult(false, regionalValues);
                                         } ////--ELSIF END
                                         else
                                         {
                                             results = new Dictionary<string, Object>();
                                             DictionaryHelper2.Set(results, key, status);
 
-                                            resultSink.ReportData(results);
+                                            resultSink.RaiseConfigData(results);
                                         } ////--IF..ELSE END
                                         // Only the first sorted key is reported, as in the success
                                         // branch.
@@ -327,25 +327,25 @@ sealed class ReadDataResponder : HandlerBase
                                     }
                                     catch (Exception)
                                     {
-                                        resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                                        resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                                         return;
                                     } //--TRY..CATCH END
                                 } //--FOREACH END
                                 break;
                             default:
-                                resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                                resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                                 break;
                         } ////--SWITCH..CASE END
                     }
                     catch (Exception)
                     {
-                        resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                        resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                     }
                     //--TRY..CATCH END
                 }
                 else
                 {
-                    resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                    resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                     return;
                 }
             }
@@ -395,7 +395,7 @@ sealed class ReadDataResponder : HandlerBase
                         }
                         catch (Exception)
                         {
-                            resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                            resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                             return;
                         } //--TRY..CATCH END
                     } //--FOREACH END
@@ -433,7 +433,7 @@ sealed class ReadDataResponder : HandlerBase
                                     status = TlvStatus.USER_DEFINED_DATA_NOT_ENALBLED;
                                     break;
                                 default:
-                                    resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                                    resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                                     return;
                             } //--SWITCH..CASE END
 
@@ -457,14 +457,14 @@ sealed class ReadDataResponder : HandlerBase
                         }
                         catch (Exception)
                         {
-                            resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                            resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                             return;
                         } //--TRY..CATCH END
                     } //--FOREACH END
                 }
                 else
                 {
-                    resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                    resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                     return;
                 }
 
@@ -472,10 +472,10 @@ sealed class ReadDataResponder : HandlerBase
                 // callback.
                 if (resultSink.checkCardMode == ResponseMode.RawIcd)
                 {
-                    resultSink.Report(results);
+                    resultSink.RaiseSessionData(results);
                     return;
                 } ////--IF END
-                resultSink.ReportData(results);
+                resultSink.RaiseConfigData(results);
                 return;
             }
             else if (regionalData != null && (resultSink.checkCardMode == ResponseMode.RegionalSku || resultSink.checkCardMode == ResponseMode.Default))
@@ -576,11 +576,11 @@ sealed class ReadDataResponder : HandlerBase
                                 // only the remaining values.
                                 if (resultSink.checkCardMode == ResponseMode.RegionalSku)
                                 {
-                                    resultSink.ReportSettings(true, regionalValues);
+                                    resultSink.RaiseSettingsResult(true, regionalValues);
                                 } ////--IF..ELSE END
                                 else
                                 {
-                                    resultSink.ReportData(otherValues);
+                                    resultSink.RaiseConfigData(otherValues);
                                 } ////--IF..ELSE END
                                 break;
                             case 0x01:
@@ -612,7 +612,7 @@ sealed class ReadDataResponder : HandlerBase
                                                 status = TlvStatus.USER_DEFINED_DATA_NOT_ENALBLED;
                                                 break;
                                             default:
-                                                resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                                                resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                                                 return;
                                         } //--SWITCH..CASE END
 
@@ -644,39 +644,39 @@ sealed class ReadDataResponder : HandlerBase
                                     }
                                     catch (Exception)
                                     {
-                                        resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                                        resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                                         return;
                                     } ////--TRY..CATCH END
                                 } ////--FOREACH END
 
                                 if (resultSink.checkCardMode == ResponseMode.RegionalSku)
                                 {
-                                    resultSink.ReportSettings(false, regionalValues);
+                                    resultSink.RaiseSettingsResult(false, regionalValues);
                                 }
                                 else
                                 {
-                                    resultSink.ReportData(otherValues);
+                                    resultSink.RaiseConfigData(otherValues);
                                 } ////--IF..ELSE END
                                 break;
                             default:
-                                resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                                resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                                 break;
                         } ////--SWITCH..CASE END
                     }
                     catch (Exception)
                     {
-                        resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                        resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                     } ////--TRY..CATCH END
                 } ////--IF END
                 else
                 {
-                    resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                    resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                     return;
                 } ////--IF..ELSE END
             }
             else
             {
-                resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                 return;
             }
         } //--IF END
@@ -702,7 +702,7 @@ sealed class ReadDataResponder : HandlerBase
                                 DictionaryHelper2.Set(results, key, DictionaryHelper2.Get(tree, key));
                             } ////--FOREACH END
 
-                            resultSink.ReportData(results);
+                            resultSink.RaiseConfigData(results);
                             break;
                         // Any known failure code switches to reading each nested value as a
                         // per-tag result code.
@@ -739,7 +739,7 @@ sealed class ReadDataResponder : HandlerBase
                                             status = TlvStatus.USER_DEFINED_DATA_NOT_ENALBLED;
                                             break;
                                         default:
-                                            resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                                            resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                                             return;
                                     } ////--SWITCH..CASE
 
@@ -747,21 +747,21 @@ sealed class ReadDataResponder : HandlerBase
                                 }
                                 catch (Exception)
                                 {
-                                    resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                                    resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                                     return;
                                 } //--TRY..CATCH END
                             } ////--FOREACH END
 
-                            resultSink.ReportData(results);
+                            resultSink.RaiseConfigData(results);
                             break;
                         default:
-                            resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                            resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                             break;
                     } ////--SWITCH..CASE END
                 }
                 catch (Exception)
                 {
-                    resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                    resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                 } //--TRY..CATCH END
             } ////--IF END
             else
@@ -791,15 +791,15 @@ sealed class ReadDataResponder : HandlerBase
                             status = TlvStatus.USER_DEFINED_DATA_NOT_ENALBLED;
                             break;
                         default:
-                            resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                            resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                             return;
                     } ////--SWITCH..CASE END
 
-                    resultSink.Report(status, string.Empty);
+                    resultSink.RaiseTlvStatus(status, string.Empty);
                 }
                 catch (Exception)
                 {
-                    resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                    resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                     return;
                 } //--TRY..CATCH END
                 return;
@@ -807,7 +807,7 @@ sealed class ReadDataResponder : HandlerBase
         } ////--IF END
         else
         {
-            resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+            resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
             return;
         }
     } //--~~~

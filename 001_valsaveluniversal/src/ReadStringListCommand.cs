@@ -34,7 +34,7 @@ internal sealed class ReadStringListCommand : HandlerBase
             statusNotifier.Report(ConstantTable.Blob461787025, PriorityLevels.Normal);
             if (!suppressCallback)
             {
-                resultSink.Deliver(new List<string>(), false);
+                resultSink.RaiseReadCardResult(new List<string>(), false);
             }
 
             return;
@@ -125,7 +125,7 @@ internal sealed class ReadStringListCommand : HandlerBase
         statusNotifier.Report(ConstantTable.Blob461787025, PriorityLevels.Normal);
         if (!suppressCallback)
         {
-            resultSink.Deliver(strings, flag);
+            resultSink.RaiseReadCardResult(strings, flag);
         }
     }
 }

@@ -33,13 +33,13 @@ internal sealed class RecordSender : RequestHandlerBase
 					}
 					else
 					{
-						Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+						Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
 						return;
 					}
 				}
 				else
 				{
-					Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+					Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
 					return;
 				}
 				// An absent optional field is skipped. A present value that fails to format aborts
@@ -54,7 +54,7 @@ internal sealed class RecordSender : RequestHandlerBase
 					}
 					else
 					{
-						Session.ReportError(ErrorCode4.InvalidInput, ResourceStrings.Text21 + StringTable3.GetString(461825895) + ResourceStrings.Text07);
+						Session.RaiseError(ErrorCode4.InvalidInput, ResourceStrings.Text21 + StringTable3.GetString(461825895) + ResourceStrings.Text07);
 						return;
 					}
 				}
@@ -68,14 +68,14 @@ internal sealed class RecordSender : RequestHandlerBase
 					}
 					else
 					{
-						Session.ReportError(ErrorCode4.InvalidInput, ResourceStrings.Text20 + StringTable3.GetString(461825895) + ResourceStrings.Text07);
+						Session.RaiseError(ErrorCode4.InvalidInput, ResourceStrings.Text20 + StringTable3.GetString(461825895) + ResourceStrings.Text07);
 						return;
 					}
 				}
 			}
 			catch (Exception)
 			{
-				Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+				Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
 				return;
 			}
 			TerminalController.lastStatus = 0;

@@ -18,7 +18,7 @@ internal sealed class RecordSubmitter : HandlerBase
 
 		if (!eventMode)
 		{
-			resultSink.giz(serialTag, modelTag, firmwareTag);
+			resultSink.RaiseConnectionInfo(serialTag, modelTag, firmwareTag);
 		}
 	}
 }

@@ -32,7 +32,7 @@ internal sealed class ReloadHandler : HandlerBase
 
     if (!fromRawDataOutputReceiver)
     {
-      resultSink.gjn(encryption);
+      resultSink.RaiseQueryResult(encryption);
     } //if
   //-----
     return;

@@ -41,7 +41,7 @@ internal sealed class ResetHandler2 : HandlerBase
 
         if (!suppressResult)
         {
-            resultSink.Report(true, reason);
+            resultSink.RaiseDeviceReset(true, reason);
         }
     }
 }

@@ -9,6 +9,6 @@ internal sealed class ResetOperation : HandlerBase
   {
     statusNotifier.chd(ConstantTable.Blob461787658, PriorityLevels.Normal);
     if (!skipResult)
-      resultSink.gjs();
+      resultSink.RaiseRequestOnlineProcess();
   }
 }

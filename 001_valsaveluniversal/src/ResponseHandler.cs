@@ -303,7 +303,7 @@ internal sealed class ResponseHandler : HandlerBase
                     {
                         keyData = new Dictionary<string, string>();
                     }
-                    this.resultSink.Send(keyStatus, keyData);
+                    this.resultSink.RaiseEmvReportResult(keyStatus, keyData);
                 }
                 return;
             }
@@ -354,17 +354,17 @@ internal sealed class ResponseHandler : HandlerBase
                 // processing.
                 case 7:
                     this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.Normal);
-                    this.resultSink.Send(ErrorCode4.Notice, string.Empty);
+                    this.resultSink.RaiseError(ErrorCode4.Notice, string.Empty);
                     return;
 
                 default:
                     this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
-                    this.resultSink.Send(ErrorCode4.Unsupported, StringTable3.Get(461795802));
+                    this.resultSink.RaiseError(ErrorCode4.Unsupported, StringTable3.Get(461795802));
                     return;
             }
             if (!silent)
             {
-                this.resultSink.Send(mode, new Dictionary<string, string>());
+                this.resultSink.RaiseProtocolData(mode, new Dictionary<string, string>());
             }
         }
         // Enable state takes precedence over card type. When both are present, no card data is
@@ -393,7 +393,7 @@ internal sealed class ResponseHandler : HandlerBase
                 this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.Normal, HexCodec.ToBytes(StringTable3.Get(461795829)));
                 if (!silent)
                 {
-                    this.resultSink.SendEnabledState(enabled);
+                    this.resultSink.RaiseStartAudioSyncResult(enabled);
                 }
             }
             catch (Exception)
@@ -428,7 +428,7 @@ internal sealed class ResponseHandler : HandlerBase
                             if (reader.HasError)
                             {
                                 this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.Normal);
-                                this.resultSink.Send(ErrorCode4.PayloadError, ServiceLabels.ServiceLabel19);
+                                this.resultSink.RaiseError(ErrorCode4.PayloadError, ServiceLabels.ServiceLabel19);
                                 return;
                             }
                             cardData = reader.ToDictionary();
@@ -758,7 +758,7 @@ internal sealed class ResponseHandler : HandlerBase
                         {
                             string message = HexCodec.ToAscii(messageText);
                             this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.Normal);
-                            this.resultSink.Send(ErrorCode4.Notice, message);
+                            this.resultSink.RaiseError(ErrorCode4.Notice, message);
                             return;
                         }
 
@@ -769,7 +769,7 @@ internal sealed class ResponseHandler : HandlerBase
                     // An unsupported card type sends an error even in silent mode. The message
                     // includes the tag and the decimal type code.
                     default:
-                        this.resultSink.Send(ErrorCode4.Unsupported, StringTable3.Get(461795564) + TagTable.CardType + StringTable3.Get(461795343) + typeCode + StringTable3.Get(461795352));
+                        this.resultSink.RaiseError(ErrorCode4.Unsupported, StringTable3.Get(461795564) + TagTable.CardType + StringTable3.Get(461795343) + typeCode + StringTable3.Get(461795352));
                         this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
                         return;
                 }
@@ -796,7 +796,7 @@ internal sealed class ResponseHandler : HandlerBase
                     }
                     if (!silent)
                     {
-                        this.resultSink.Send(status, token);
+                        this.resultSink.RaiseReaderStatus(status, token);
                     }
                 }
                 else
@@ -845,7 +845,7 @@ internal sealed class ResponseHandler : HandlerBase
                     }
                     // This send is not gated by silent, so the card result always reaches the host
                     // on this path.
-                    this.resultSink.Send(status, cardData);
+                    this.resultSink.RaiseEmvReportResult(status, cardData);
                 }
             }
             catch (Exception)

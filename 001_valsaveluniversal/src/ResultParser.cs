@@ -42,14 +42,14 @@ internal sealed class ResultParser : HandlerBase
                     }
                     if (!silent)
                     {
-                        this.resultSink.SendMaskedScanResult(true, masked);
+                        this.resultSink.RaiseTransactionFailedReason(true, masked);
                     }
                 }
                 catch (Exception)
                 {
                     if (!silent)
                     {
-                        this.resultSink.SendMaskedScanResult(false, String.Empty);
+                        this.resultSink.RaiseTransactionFailedReason(false, String.Empty);
                     }
                 }
                 // In cashback mode, the unmasked track data is never sent, not even when parsing
@@ -58,7 +58,7 @@ internal sealed class ResultParser : HandlerBase
             }
             if (!silent)
             {
-                this.resultSink.SendScanResult(true, trackData);
+                this.resultSink.RaiseCheckCardReason(true, trackData);
             }
         }
         else
@@ -67,12 +67,12 @@ internal sealed class ResultParser : HandlerBase
             {
                 if (!silent)
                 {
-                    this.resultSink.SendMaskedScanResult(false, String.Empty);
+                    this.resultSink.RaiseTransactionFailedReason(false, String.Empty);
                 }
             }
             else if (!silent)
             {
-                this.resultSink.SendScanResult(false, null);
+                this.resultSink.RaiseCheckCardReason(false, null);
             }
         }
     }

@@ -19,7 +19,7 @@ internal sealed class SequenceCheckHandler : HandlerBase
 		if (TerminalController.IsFirstPacket)
 		{
 			TerminalController.IsFirstPacket = false;
-			resultSink.ForwardChallengeResponse(strChallengeResponse);
+			resultSink.RaiseDisplayMessageResult(strChallengeResponse);
 			return;
 		}
 

@@ -21,7 +21,7 @@ sealed class SetModeCommand : HandlerBase
         if (modeValue == null)
         {
             statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461784469, PriorityLevels.AboveNormal);
-            resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+            resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
             return;
         } //--IF END
 
@@ -35,14 +35,14 @@ sealed class SetModeCommand : HandlerBase
                     // nothing is reported to the caller.
                     if (!silent)
                     {
-                        resultSink.Report(ModeCode.Success);
+                        resultSink.RaiseRequestNfcPpse(ModeCode.Success);
                     } ////--IF END
                     break;
                 case 0x02:
                     statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461784469, PriorityLevels.Normal);
                     if (!silent)
                     {
-                        resultSink.Report(ModeCode.FailedFtl);
+                        resultSink.RaiseRequestNfcPpse(ModeCode.FailedFtl);
                     } ////--IF END
 
                     break;
@@ -50,28 +50,28 @@ sealed class SetModeCommand : HandlerBase
                     statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461784469, PriorityLevels.Normal);
                     if (!silent)
                     {
-                        resultSink.Report(ModeCode.FailedCrc);
+                        resultSink.RaiseRequestNfcPpse(ModeCode.FailedCrc);
                     } ////--IF END
                     break;
                 case 0x04:
                     statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461784469, PriorityLevels.Normal);
                     if (!silent)
                     {
-                        resultSink.Report(ModeCode.IntegrityFail);
+                        resultSink.RaiseRequestNfcPpse(ModeCode.IntegrityFail);
                     } ////--IF END
                     break;
                 default:
                     // Unknown codes are still acknowledged to the device, at raised priority, and
                     // are reported even in silent mode.
                     statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461784469, PriorityLevels.AboveNormal);
-                    resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                    resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                     break;
             } ////--SWITCH..CASE END
         } ////--TRY
         catch (Exception)
         {
             statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461784469, PriorityLevels.AboveNormal);
-            resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+            resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
         } ////--TRY..CATCH END
     } //--~~~
 } //--CLASS END

@@ -57,7 +57,7 @@ internal sealed class SettingsUploader : RequestHandlerBase
 							}
 							else
 							{
-								Session.ReportError(ErrorCode4.InvalidArgument, StringTable3.Get(errorIds[i]));
+								Session.RaiseError(ErrorCode4.InvalidArgument, StringTable3.Get(errorIds[i]));
 								return;
 							}
 						}
@@ -98,7 +98,7 @@ internal sealed class SettingsUploader : RequestHandlerBase
 									}
 									else
 									{
-										Session.ReportError(ErrorCode4.InvalidArgument, StringTable3.Get(461798612));
+										Session.RaiseError(ErrorCode4.InvalidArgument, StringTable3.Get(461798612));
 										return;
 									}
 								}
@@ -111,7 +111,7 @@ internal sealed class SettingsUploader : RequestHandlerBase
 				}
 				catch (Exception)
 				{
-					Session.ReportError(ErrorCode4.InvalidArgument, StringTable3.Get(461798637));
+					Session.RaiseError(ErrorCode4.InvalidArgument, StringTable3.Get(461798637));
 					return;
 				}
 			}

@@ -35,7 +35,7 @@ internal sealed class SingleTagReadCommand : HandlerBase
                         isSuccess = false;
                         break;
                     default:
-                        resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                        resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
                         return;
                 }
 
@@ -45,21 +45,21 @@ internal sealed class SingleTagReadCommand : HandlerBase
                 // as a null result.
                 if (isSuccess && fields.Count > 0)
                 {
-                    resultSink.Report(fields[0]);
+                    resultSink.RaiseCheckCardResult(fields[0]);
                 }
                 else
                 {
-                    resultSink.Report((ParsedFields)null);
+                    resultSink.RaiseCheckCardResult((ParsedFields)null);
                 }
             }
             catch (Exception)
             {
-                resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+                resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
             }
         }
         else
         {
-            resultSink.Report(ErrorCode4.InvalidResponse, string.Empty);
+            resultSink.RaiseError(ErrorCode4.InvalidResponse, string.Empty);
             return;
         }
     } //--~~~

@@ -28,7 +28,7 @@ internal sealed class StatusCommandSender : RequestHandlerBase
             }
             else
             {
-                Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461797179));
+                Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461797179));
                 return;
             }
 

@@ -287,7 +287,7 @@ internal sealed class StatusReportSender : HandlerBase
                 string forward = TagTable.ForwardTag + HexCodec.LengthToHex(ConstantTable.Text461784899.Length / 2) + ConstantTable.Text461784899;
                 forward += HexCodec.BytesToHex(request.GetPayload());
                 Packet forwardPacket = new Packet(ConstantTable.Blob461784873, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(forward));
-                resultSink.SendHexCommand(HexCodec.BytesToHex(forwardPacket.ToBytes()), false);
+                resultSink.RaiseDisplayTextResult(HexCodec.BytesToHex(forwardPacket.ToBytes()), false);
                 return;
             }
 
@@ -652,7 +652,7 @@ internal sealed class StatusReportSender : HandlerBase
             // notification goes out.
             if (TerminalController.HasPendingPrompt)
             {
-                resultSink.NotifyPendingPrompt(true);
+                resultSink.RaisePromptResult(true);
                 return;
             }
 
@@ -661,11 +661,11 @@ internal sealed class StatusReportSender : HandlerBase
                 try
                 {
                     DictionaryHelper2.Put(hasMap, UiText.LookupText183, bool.TrueString);
-                    resultSink.ReturnInsertedCardData(hasMap);
+                    resultSink.RaiseReadUltralightResult(hasMap);
                 }
                 catch (Exception)
                 {
-                    resultSink.ReportError(ErrorCode4.CommandFailed, string.Empty);
+                    resultSink.RaiseError(ErrorCode4.CommandFailed, string.Empty);
                 }
             }
             else
@@ -678,11 +678,11 @@ internal sealed class StatusReportSender : HandlerBase
                     HexCodec.Reset();
                     HexCodec.Reset();
                     HexCodec.Reset();
-                    resultSink.ReportError(ErrorCode4.Unknown, ServiceLabels.ServiceLabel26);
+                    resultSink.RaiseError(ErrorCode4.Unknown, ServiceLabels.ServiceLabel26);
                     return;
                 }
 
-                resultSink.ReturnCardData(hasMap);
+                resultSink.RaiseReadUltralightResult(hasMap);
             }
         }
     }

@@ -23,7 +23,7 @@ internal sealed class StatusTagHandler : HandlerBase
 		statusNotifier.Report(ConstantTable.Blob461784079, PriorityLevels.Normal);
 		if (!suppressResult)
 		{
-			resultSink.Send(ConfigBuilder.Build(value, 0));
+			resultSink.RaiseBluetoothRssi(ConfigBuilder.Build(value, 0));
 		}
 	}
 }

@@ -94,14 +94,14 @@ internal sealed class TagResponseHandler : HandlerBase
                 // is reported as COMMAND_FAILED.
                 if (!TryGetStatus(Convert.ToInt32(valueForDeviceUpdateEmvSettingsCommandStatusTag, 16), out parsedDeviceUpdateEmvSettingsResult))
                 {
-                    resultSink.SendError(ErrorCode4.COMMAND_FAILED, string.Empty);
+                    resultSink.RaiseError(ErrorCode4.COMMAND_FAILED, string.Empty);
                     return;
                 }
-                resultSink.SendStatus(parsedDeviceUpdateEmvSettingsResult);
+                resultSink.RaiseTlvStatus(parsedDeviceUpdateEmvSettingsResult);
             }
             catch (Exception)
             {
-                resultSink.SendError(ErrorCode4.COMMAND_FAILED, string.Empty);
+                resultSink.RaiseError(ErrorCode4.COMMAND_FAILED, string.Empty);
             }
         }
         else if (valueForDeviceUpdateEmvSettingsCommandResultTag != null)
@@ -119,7 +119,7 @@ internal sealed class TagResponseHandler : HandlerBase
                         bool success;
                         if (!TryGetSuccessFlag(valueForDeviceUpdateEmvSettingsCommandResultTag, out success))
                         {
-                            resultSink.SendError(ErrorCode4.COMMAND_FAILED, string.Empty);
+                            resultSink.RaiseError(ErrorCode4.COMMAND_FAILED, string.Empty);
                             return;
                         }
 
@@ -140,7 +140,7 @@ internal sealed class TagResponseHandler : HandlerBase
                             // nothing partial is sent.
                             if (!TryGetStatus(Convert.ToInt32(DictionaryHelper2.GetValue(terminalStatusListDict, key), 16), out status))
                             {
-                                resultSink.SendError(ErrorCode4.COMMAND_FAILED, string.Empty);
+                                resultSink.RaiseError(ErrorCode4.COMMAND_FAILED, string.Empty);
                                 return;
                             }
 
@@ -150,7 +150,7 @@ internal sealed class TagResponseHandler : HandlerBase
                             if (resultSink.checkCardMode == ResponseMode.Basic && key.Equals(TagTable.DEVICE_UPDATE_EMV_SETTINGS_COMMAND_TERMINAL_SETTING_STATUS_TAG, StringComparison.OrdinalIgnoreCase))
                             {
                                 DictionaryHelper2.SetValue(responseDict, StringTable3.Get(461796163), status);
-                                resultSink.SendSettingsResult(success, responseDict);
+                                resultSink.RaiseTlvCheckResult(success, responseDict);
                                 break;
                             }
 
@@ -177,25 +177,25 @@ internal sealed class TagResponseHandler : HandlerBase
                                     {
                                         DictionaryHelper2.SetValue(responseDict, StringTable3.Get(461796140), status);
                                     }
-                                    resultSink.SendActionCodesResult(success, responseDict);
+                                    resultSink.RaiseTlvUpdateResult(success, responseDict);
                                     break;
                                 }
                             }
 
                             // This is reached for any key or mode not handled above, and sends
                             // just that key's status.
-                            resultSink.SendStatus(status);
+                            resultSink.RaiseTlvStatus(status);
                             break;
                         }
                     }
                     catch (Exception)
                     {
-                        resultSink.SendError(ErrorCode4.COMMAND_FAILED, string.Empty);
+                        resultSink.RaiseError(ErrorCode4.COMMAND_FAILED, string.Empty);
                     }
                 }
                 else
                 {
-                    resultSink.SendError(ErrorCode4.COMMAND_FAILED, string.Empty);
+                    resultSink.RaiseError(ErrorCode4.COMMAND_FAILED, string.Empty);
                     return;
                 }
             }
@@ -210,7 +210,7 @@ internal sealed class TagResponseHandler : HandlerBase
                         bool success;
                         if (!TryGetSuccessFlag(valueForDeviceUpdateEmvSettingsCommandResultTag, out success))
                         {
-                            resultSink.SendError(ErrorCode4.COMMAND_FAILED, string.Empty);
+                            resultSink.RaiseError(ErrorCode4.COMMAND_FAILED, string.Empty);
                             return;
                         }
 
@@ -235,7 +235,7 @@ internal sealed class TagResponseHandler : HandlerBase
                                 TlvStatus status;
                                 if (!TryGetStatus(Convert.ToInt32(DictionaryHelper2.GetValue(terminalAidListDict, key), 16), out status))
                                 {
-                                    resultSink.SendError(ErrorCode4.COMMAND_FAILED, string.Empty);
+                                    resultSink.RaiseError(ErrorCode4.COMMAND_FAILED, string.Empty);
                                     return;
                                 }
 
@@ -294,37 +294,37 @@ internal sealed class TagResponseHandler : HandlerBase
                         {
                             // responseDict may be empty here if no action code entry could be
                             // stored. It is still sent, along with the success flag.
-                            resultSink.SendActionCodesResult(success, responseDict);
+                            resultSink.RaiseTlvUpdateResult(success, responseDict);
                         }
                         else if (resultSink.checkCardMode == ResponseMode.Compact)
                         {
-                            resultSink.SendAidResultsByKey(responseDict);
+                            resultSink.RaiseTlvUpdateResults(responseDict);
                         }
                         else
                         {
-                            resultSink.SendAidResults(responseDict);
+                            resultSink.RaiseTlvResults(responseDict);
                         }
                     }
                     catch (Exception)
                     {
-                        resultSink.SendError(ErrorCode4.COMMAND_FAILED, string.Empty);
+                        resultSink.RaiseError(ErrorCode4.COMMAND_FAILED, string.Empty);
                     }
                 }
                 else
                 {
-                    resultSink.SendError(ErrorCode4.COMMAND_FAILED, string.Empty);
+                    resultSink.RaiseError(ErrorCode4.COMMAND_FAILED, string.Empty);
                     return;
                 }
             }
             else
             {
-                resultSink.SendError(ErrorCode4.COMMAND_FAILED, string.Empty);
+                resultSink.RaiseError(ErrorCode4.COMMAND_FAILED, string.Empty);
                 return;
             }
         }
         else
         {
-            resultSink.SendError(ErrorCode4.COMMAND_FAILED, string.Empty);
+            resultSink.RaiseError(ErrorCode4.COMMAND_FAILED, string.Empty);
             return;
         }
     }

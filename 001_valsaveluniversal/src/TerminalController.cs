@@ -128,7 +128,7 @@ internal sealed partial class TerminalController
             }
             else
             {
-                controller.giz(ErrorCode4.pz, String.Empty);
+                controller.RaiseError(ErrorCode4.pz, String.Empty);
             }
             return 0;
         }
@@ -171,14 +171,14 @@ internal sealed partial class TerminalController
                     }
                     if (received.ibs() == StatusCodes.Pending)
                     {
-                        controller.giz(PromptKind.we);
+                        controller.RaiseRequestPrompt(PromptKind.we);
                         IsPoweredOn = true;
                     }
                     else if (received.ibs() == StatusCodes.Done)
                     {
                         if (!ByteArrayComparer2.CompareBytes(received.dpc(), ConstantTable.Blob461785979) && !ByteArrayComparer2.CompareBytes(received.dpc(), ConstantTable.Blob461786528) && !ByteArrayComparer2.CompareBytes(received.dpc(), ConstantTable.Blob461787888) && !ByteArrayComparer2.CompareBytes(received.dpc(), ConstantTable.Blob461785816) && !ByteArrayComparer2.CompareBytes(received.dpc(), ConstantTable.Blob461784415) && !ByteArrayComparer2.CompareBytes(received.dpc(), ConstantTable.Blob461785829) && !ByteArrayComparer2.CompareBytes(received.dpc(), ConstantTable.Blob461785741))
                         {
-                            controller.giz(PromptKind.wf);
+                            controller.RaiseRequestPrompt(PromptKind.wf);
                             return;
                         }
                     }
@@ -196,11 +196,11 @@ internal sealed partial class TerminalController
                     }
                     else if (received.dpd() == PriorityLevels.High)
                     {
-                        controller.giz(ErrorCode4.qb, StringTable3.gfm(461792141) + HexCodec.brm(received.dpc()));
+                        controller.RaiseError(ErrorCode4.qb, StringTable3.gfm(461792141) + HexCodec.brm(received.dpc()));
                     }
                     else if (received.dpd() == PriorityLevels.AboveNormal)
                     {
-                        controller.giz(ErrorCode4.tm, String.Empty);
+                        controller.RaiseError(ErrorCode4.tm, String.Empty);
                     }
                     else if (received.dpd() == PriorityLevels.Elevated)
                     {
@@ -296,14 +296,14 @@ internal sealed partial class TerminalController
                                 message += StringTable3.gfm(461791811) + commandText + StringTable3.gfm(461805609);
                             }
                         }
-                        controller.giz(ErrorCode4.sp, message);
+                        controller.RaiseError(ErrorCode4.sp, message);
                     }
                     else if (received.dpd() == PriorityLevels.Low)
                     {
                     }
                     else if (received.dpd() == PriorityLevels.Minimal)
                     {
-                        controller.giz(ErrorCode4.se, String.Empty);
+                        controller.RaiseError(ErrorCode4.se, String.Empty);
                     }
                     EmptyByteSink.Consume(received.ibv());
                 }
@@ -340,7 +340,7 @@ internal sealed partial class TerminalController
                 DictionaryHelper2.ggv(debugInfo, UiText.LookupText205, (Object)DateTime.Now.ToString(StringTable3.gfm(461805460), new CultureInfo(StringTable3.gfm(461805499))));
                 DictionaryHelper2.ggv(debugInfo, UiText.LookupText206, (Object)MessageKind.EXTRA_DEBUG_MESSAGE);
                 DictionaryHelper2.ggv(debugInfo, UiText.LookupText209, (Object)debugText);
-                controller.gjb(debugInfo);
+                controller.RaisePowerSaveTimer(debugInfo);
             }
             String errorText = TlvReader.FindNodeSorted(nodes, TagTable.edy).Value;
             if (errorText != null)
@@ -544,7 +544,7 @@ internal sealed partial class TerminalController
                 }
                 if (acknowledged)
                 {
-                    controller.giz(HexCodec.hyi(errorText), HexCodec.hyh(errorText));
+                    controller.RaiseError(HexCodec.hyi(errorText), HexCodec.hyh(errorText));
                     return;
                 }
             }
@@ -579,7 +579,7 @@ internal sealed partial class TerminalController
                     }
                     if (!silent)
                     {
-                        controller.giz(level);
+                        controller.RaiseRequestSelectAccountType(level);
                     }
                 }
                 catch (Exception e)
@@ -644,8 +644,8 @@ internal sealed partial class TerminalController
                     }
                     if (!silent)
                     {
-                        controller.giz(level.Value);
-                        controller.giz(source.Value);
+                        controller.RaiseUpdateFirmwareResult(level.Value);
+                        controller.RaiseRequestUpdateFirmware(source.Value);
                     }
                 }
                 catch (Exception e)
@@ -663,7 +663,7 @@ internal sealed partial class TerminalController
                 String messageText = TlvReader.FindNodeSorted(nodes, TagTable.edy).Value;
                 if (messageText != null)
                 {
-                    controller.giz(ErrorCode4.tm, HexCodec.hyh(messageText));
+                    controller.RaiseError(ErrorCode4.tm, HexCodec.hyh(messageText));
                 }
                 else if (resultText != null)
                 {
@@ -673,19 +673,19 @@ internal sealed partial class TerminalController
                         switch (code)
                         {
                             case 0:
-                                controller.gjd(true);
+                                controller.RaiseStartPairingResult(true);
                                 break;
                             case 1:
-                                controller.gjd(false);
+                                controller.RaiseStartPairingResult(false);
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 break;
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else if (modeText != null)
@@ -696,50 +696,50 @@ internal sealed partial class TerminalController
                         switch (code)
                         {
                             case 1:
-                                controller.giz(CheckCardMode.SWIPE);
+                                controller.RaiseRequestCheckCard(CheckCardMode.SWIPE);
                                 break;
                             case 2:
-                                controller.giz(CheckCardMode.INSERT);
+                                controller.RaiseRequestCheckCard(CheckCardMode.INSERT);
                                 break;
                             case 3:
-                                controller.giz(CheckCardMode.SWIPE_OR_INSERT);
+                                controller.RaiseRequestCheckCard(CheckCardMode.SWIPE_OR_INSERT);
                                 break;
                             case 4:
-                                controller.giz(CheckCardMode.TAP);
+                                controller.RaiseRequestCheckCard(CheckCardMode.TAP);
                                 break;
                             case 5:
-                                controller.giz(CheckCardMode.SWIPE_OR_TAP);
+                                controller.RaiseRequestCheckCard(CheckCardMode.SWIPE_OR_TAP);
                                 break;
                             case 6:
-                                controller.giz(CheckCardMode.INSERT_OR_TAP);
+                                controller.RaiseRequestCheckCard(CheckCardMode.INSERT_OR_TAP);
                                 break;
                             case 7:
-                                controller.giz(CheckCardMode.SWIPE_OR_INSERT_OR_TAP);
+                                controller.RaiseRequestCheckCard(CheckCardMode.SWIPE_OR_INSERT_OR_TAP);
                                 break;
                             case 9:
-                                controller.giz(CheckCardMode.MANUAL_PAN_ENTRY);
+                                controller.RaiseRequestCheckCard(CheckCardMode.MANUAL_PAN_ENTRY);
                                 break;
                             case 10:
-                                controller.giz(CheckCardMode.QR_CODE);
+                                controller.RaiseRequestCheckCard(CheckCardMode.QR_CODE);
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 break;
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786585))
             {
-                controller.giz(CheckCardMode.SWIPE);
+                controller.RaiseRequestCheckCard(CheckCardMode.SWIPE);
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786598))
             {
@@ -774,18 +774,18 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
                         if (success)
                         {
                             Dictionary<String, String> data = new Dictionary<String, String>();
-                            controller.giz(ProtocolMode.nx, data);
+                            controller.RaiseProtocolData(ProtocolMode.nx, data);
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else if (statusText != null)
@@ -803,18 +803,18 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
                         if (!success)
                         {
                             if (messageText != null)
                             {
-                                controller.giz(ErrorCode4.qc, StringTable3.gfm(461790602) + HexCodec.hyh(messageText) + StringTable3.gfm(461805609));
+                                controller.RaiseError(ErrorCode4.qc, StringTable3.gfm(461790602) + HexCodec.hyh(messageText) + StringTable3.gfm(461805609));
                             }
                             else
                             {
-                                controller.giz(ErrorCode4.qc, StringTable3.gfm(461790706));
+                                controller.RaiseError(ErrorCode4.qc, StringTable3.gfm(461790706));
                             }
                         }
                         else if (!silent)
@@ -842,18 +842,18 @@ internal sealed partial class TerminalController
                             }
                             if (controller.GetCurrentStateKind() != ConnectionKind.cs || DeviceController.GetDefaultMode() != og.ob || result != sl.sp)
                             {
-                                controller.giz(result);
+                                controller.RaiseLedStatus(result);
                             }
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786404))
@@ -898,7 +898,7 @@ internal sealed partial class TerminalController
                                 break;
                             case 7:
                                 SendRawRequestWithoutData(ConstantTable.Blob461786417, PriorityLevels.Normal);
-                                controller.giz(ErrorCode4.tm, String.Empty);
+                                controller.RaiseError(ErrorCode4.tm, String.Empty);
                                 return;
                             default:
                                 SendRawRequestWithoutData(ConstantTable.Blob461786417, PriorityLevels.AboveNormal);
@@ -912,7 +912,7 @@ internal sealed partial class TerminalController
                         SendRawRequestWithoutData(ConstantTable.Blob461786417, PriorityLevels.Normal);
                         if (!silent)
                         {
-                            controller.giz(mode, data);
+                            controller.RaiseProtocolData(mode, data);
                         }
                     }
                     catch (Exception e)
@@ -965,7 +965,7 @@ internal sealed partial class TerminalController
                         {
                             if (!SkipNextResponse)
                             {
-                                controller.giz(mode, data);
+                                controller.RaiseProtocolData(mode, data);
                             }
                             SkipNextResponse = false;
                         }
@@ -1018,7 +1018,7 @@ internal sealed partial class TerminalController
                                 break;
                             case 7:
                                 SendRawRequestWithoutData(ConstantTable.Blob461786015, PriorityLevels.Normal);
-                                controller.giz(ErrorCode4.tm, String.Empty);
+                                controller.RaiseError(ErrorCode4.tm, String.Empty);
                                 return;
                             default:
                                 SendRawRequestWithoutData(ConstantTable.Blob461786015, PriorityLevels.AboveNormal);
@@ -1032,7 +1032,7 @@ internal sealed partial class TerminalController
                         SendRawRequestWithoutData(ConstantTable.Blob461786015, PriorityLevels.Normal);
                         if (!silent)
                         {
-                            controller.giz(mode, data);
+                            controller.RaiseProtocolData(mode, data);
                         }
                     }
                     catch (Exception e)
@@ -1054,10 +1054,10 @@ internal sealed partial class TerminalController
                         case 0:
                             break;
                         case 1:
-                            controller.giz(ErrorCode4.qc, StringTable3.gfm(461790548));
+                            controller.RaiseError(ErrorCode4.qc, StringTable3.gfm(461790548));
                             break;
                         default:
-                            controller.giz(ErrorCode4.tt, String.Empty);
+                            controller.RaiseError(ErrorCode4.tt, String.Empty);
                             break;
                     }
                 }
@@ -1074,7 +1074,7 @@ internal sealed partial class TerminalController
                 SendRawRequestWithoutData(ConstantTable.Blob461786337, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.gjx();
+                    controller.RaiseRequestMerchantSignature();
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786125))
@@ -1099,18 +1099,18 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
                         if (!success)
                         {
                             String text = HexCodec.hyh(messageText);
-                            controller.giz(HexCodec.hyi(messageText), text);
+                            controller.RaiseError(HexCodec.hyi(messageText), text);
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
             }
@@ -1138,22 +1138,22 @@ internal sealed partial class TerminalController
                     {
                         if (inputTypeText == null)
                         {
-                            controller.gjw();
+                            controller.RaiseRequestPrintTagged();
                         }
                         else
                         {
                             Int32 inputType = IntParser.ParseInt(inputTypeText, 16);
                             if (inputType == 2)
                             {
-                                controller.giz(AmountInputType.CASHBACK_ONLY);
+                                controller.RaiseRequestAmountInput(AmountInputType.CASHBACK_ONLY);
                             }
                             else if (inputType == 3)
                             {
-                                controller.giz(AmountInputType.TIPS_ONLY);
+                                controller.RaiseRequestAmountInput(AmountInputType.TIPS_ONLY);
                             }
                             else
                             {
-                                controller.gjw();
+                                controller.RaiseRequestPrintTagged();
                             }
                         }
                     }
@@ -1177,17 +1177,17 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
                         if (!success)
                         {
-                            controller.giz(ErrorCode4.tm, String.Empty);
+                            controller.RaiseError(ErrorCode4.tm, String.Empty);
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
             }
@@ -1203,7 +1203,7 @@ internal sealed partial class TerminalController
                 SendRawRequestWithoutData(ConstantTable.Blob461784221, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.gjv();
+                    controller.RaiseReceiveCommandApdu();
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784247))
@@ -1250,7 +1250,7 @@ internal sealed partial class TerminalController
                     {
                         result = sl.sp;
                     }
-                    controller.giz(result);
+                    controller.RaiseLedStatus(result);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784570))
@@ -1262,7 +1262,7 @@ internal sealed partial class TerminalController
                 String firstText = TlvReader.FindNodeSorted(nodes, TagTable.ekn).Value;
                 String secondText = TlvReader.FindNodeSorted(nodes, TagTable.eko).Value;
                 SendRawRequestWithoutData(ConstantTable.Blob461784513, PriorityLevels.Normal);
-                controller.giz(HexCodec.brm(packet.dpe()), true);
+                controller.RaiseDisplayTextResult(HexCodec.brm(packet.dpe()), true);
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787113))
             {
@@ -1283,7 +1283,7 @@ internal sealed partial class TerminalController
                 SendRawRequestWithoutData(ConstantTable.Blob461786927, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.gjt();
+                    controller.RaiseRequestMsrData();
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786945))
@@ -1301,7 +1301,7 @@ internal sealed partial class TerminalController
                 SendRawRequestWithoutData(ConstantTable.Blob461784185, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.gju();
+                    controller.RaiseReceiveInterac();
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784966))
@@ -1326,7 +1326,7 @@ internal sealed partial class TerminalController
                     SendRawRequestWithoutData(ConstantTable.Blob461784979, PriorityLevels.Normal);
                     if (!silent)
                     {
-                        controller.gjm(success);
+                        controller.RaiseContactlessResult(success);
                     }
                 }
                 catch (Exception e)
@@ -1347,23 +1347,23 @@ internal sealed partial class TerminalController
                             case 0:
                                 if (IsCashbackEnabled)
                                 {
-                                    controller.gjc(false, String.Empty);
+                                    controller.RaiseTransactionFailedReason(false, String.Empty);
                                 }
                                 else
                                 {
-                                    controller.gjb(false, String.Empty);
+                                    controller.RaiseCheckCardReason(false, String.Empty);
                                 }
                                 break;
                             case 1:
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 break;
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
             }
@@ -1376,7 +1376,7 @@ internal sealed partial class TerminalController
                 SendRawRequestWithoutData(ConstantTable.Blob461786777, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.gjc(HexCodec.brm(packet.ibv()));
+                    controller.RaiseReadError(HexCodec.brm(packet.ibv()));
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786971))
@@ -1391,7 +1391,7 @@ internal sealed partial class TerminalController
                 String fifthText = TlvReader.FindNodeSorted(nodes, TagTable.ebx).Value;
                 if (firstText == null || secondText == null || thirdText == null || fourthText == null)
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
                 else
                 {
@@ -1402,7 +1402,7 @@ internal sealed partial class TerminalController
                     DictionaryHelper2.ggv(data, UiText.LookupText138, thirdText);
                     DictionaryHelper2.ggv(data, UiText.LookupText141, fourthText);
                     DictionaryHelper2.ggv(data, UiText.LookupText140, fifthText);
-                    controller.gje(data);
+                    controller.RaiseEmvTagData(data);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786723))
@@ -1455,34 +1455,34 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
                         if (success)
                         {
-                            if (controller.gix == 0 || controller.gix == DisplayPromptOption.DISPLAY_ONLY_WITHOUT_TIMEOUT)
+                            if (controller.displayPromptOption == 0 || controller.displayPromptOption == DisplayPromptOption.DISPLAY_ONLY_WITHOUT_TIMEOUT)
                             {
-                                controller.gjy();
+                                controller.RaiseRequestBypassAmountConfirmation();
                             }
                             else
                             {
-                                controller.gjz();
+                                controller.RaiseFirmwareUpdateBatteryCheck();
                             }
                         }
                         else
                         {
-                            controller.giz(ErrorCode4.tt, String.Empty);
+                            controller.RaiseError(ErrorCode4.tt, String.Empty);
                             return;
                         }
                     }
                     else
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral239))
@@ -1504,30 +1504,30 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
                         if (success)
                         {
-                            controller.gjd(true, String.Empty);
+                            controller.RaiseEncryptDataResult(true, String.Empty);
                         }
                         else if (messageText != null)
                         {
-                            controller.gjd(false, HexCodec.hyh(messageText));
+                            controller.RaiseEncryptDataResult(false, HexCodec.hyh(messageText));
                         }
                         else
                         {
-                            controller.gjd(false, String.Empty);
+                            controller.RaiseEncryptDataResult(false, String.Empty);
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral241))
@@ -1569,10 +1569,10 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
-                        controller.gjf(success);
+                        controller.RaiseBatteryLevelResult(success);
                     }
                     else if (statusText != null)
                     {
@@ -1587,19 +1587,19 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
-                        controller.gji(success);
+                        controller.RaiseVerifyPinResult(success);
                     }
                     else
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786182))
@@ -1672,7 +1672,7 @@ internal sealed partial class TerminalController
                                         SendRawRequestWithoutData(ConstantTable.Blob461786195, PriorityLevels.Normal);
                                         if (!silent)
                                         {
-                                            controller.gja(data);
+                                            controller.RaisePrintData(data);
                                         }
                                     }
                                     else
@@ -1691,19 +1691,19 @@ internal sealed partial class TerminalController
                                 SendRawRequestWithoutData(ConstantTable.Blob461786195, PriorityLevels.Normal);
                                 if (!silent)
                                 {
-                                    controller.gjf(true);
+                                    controller.RaiseBatteryLevelResult(true);
                                 }
                                 break;
                             case 2:
                                 SendRawRequestWithoutData(ConstantTable.Blob461786195, PriorityLevels.Normal);
                                 if (!silent)
                                 {
-                                    controller.gjf(true);
+                                    controller.RaiseBatteryLevelResult(true);
                                 }
                                 break;
                             case 7:
                                 SendRawRequestWithoutData(ConstantTable.Blob461786195, PriorityLevels.Normal);
-                                controller.giz(ErrorCode4.tm, String.Empty);
+                                controller.RaiseError(ErrorCode4.tm, String.Empty);
                                 break;
                             default:
                                 SendRawRequestWithoutData(ConstantTable.Blob461786195, PriorityLevels.AboveNormal);
@@ -1736,12 +1736,12 @@ internal sealed partial class TerminalController
                                 SendRawRequestWithoutData(ConstantTable.Blob461786635, PriorityLevels.Normal);
                                 if (!silent)
                                 {
-                                    controller.giz(qe.qh, String.Empty);
+                                    controller.RaiseResult(qe.qh, String.Empty);
                                 }
                                 break;
                             case 1:
                                 SendRawRequestWithoutData(ConstantTable.Blob461786635, PriorityLevels.Normal);
-                                controller.giz(ErrorCode4.qc, StringTable3.gfm(461795444));
+                                controller.RaiseError(ErrorCode4.qc, StringTable3.gfm(461795444));
                                 break;
                             default:
                                 SendRawRequestWithoutData(ConstantTable.Blob461786635, PriorityLevels.AboveNormal);
@@ -1791,7 +1791,7 @@ internal sealed partial class TerminalController
                         SendRawRequestWithoutData(ConstantTable.Blob461786635, PriorityLevels.Normal);
                         if (!silent)
                         {
-                            controller.giz(kind, dataText);
+                            controller.RaiseResult(kind, dataText);
                         }
                     }
                     else
@@ -1811,7 +1811,7 @@ internal sealed partial class TerminalController
                 String commandText = TlvReader.FindNodeSorted(nodes, TagTable.edc).Value;
                 if (statusText == null || commandText == null || commandText.Length != 4)
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
                 else
                 {
@@ -1824,104 +1824,104 @@ internal sealed partial class TerminalController
                             case 0:
                                 if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461786567) || ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461786572))
                                 {
-                                    controller.gjd(true);
+                                    controller.RaiseStartPairingResult(true);
                                 }
                                 else if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461786852))
                                 {
-                                    controller.giz(qe.qh, String.Empty);
+                                    controller.RaiseResult(qe.qh, String.Empty);
                                 }
                                 else if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461787100))
                                 {
-                                    controller.giz(ProtocolMode.nx, (Dictionary<String, String>)null);
+                                    controller.RaiseProtocolData(ProtocolMode.nx, (Dictionary<String, String>)null);
                                 }
                                 else if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461787038) || ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461784234) || ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461786200))
                                 {
                                 }
                                 else if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461786156))
                                 {
-                                    controller.gjf(true);
+                                    controller.RaiseBatteryLevelResult(true);
                                 }
                                 else if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461786386))
                                 {
-                                    controller.giz(ProtocolMode.nx, (Dictionary<String, String>)null);
+                                    controller.RaiseProtocolData(ProtocolMode.nx, (Dictionary<String, String>)null);
                                 }
                                 else if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461786976))
                                 {
-                                    controller.gjd(true);
+                                    controller.RaiseStartPairingResult(true);
                                 }
                                 else if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461785767))
                                 {
-                                    controller.gje(true);
+                                    controller.RaiseWaitingForCardResult(true);
                                 }
                                 else if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461785692))
                                 {
-                                    controller.giz(OrderSource.rz);
+                                    controller.RaiseRequestPersistentConfig(OrderSource.rz);
                                 }
                                 else
                                 {
-                                    controller.giz(ErrorCode4.tt, String.Empty);
+                                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                                     return;
                                 }
                                 break;
                             case 1:
                                 if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461786567) || ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461786572))
                                 {
-                                    controller.gjd(false);
+                                    controller.RaiseStartPairingResult(false);
                                 }
                                 else if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461786852))
                                 {
-                                    controller.giz(ErrorCode4.qc, StringTable3.gfm(461795444));
+                                    controller.RaiseError(ErrorCode4.qc, StringTable3.gfm(461795444));
                                 }
                                 else if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461787100))
                                 {
-                                    controller.giz(ErrorCode4.qc, StringTable3.gfm(461790404));
+                                    controller.RaiseError(ErrorCode4.qc, StringTable3.gfm(461790404));
                                 }
                                 else if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461787038))
                                 {
-                                    controller.giz(ErrorCode4.qc, StringTable3.gfm(461790257));
+                                    controller.RaiseError(ErrorCode4.qc, StringTable3.gfm(461790257));
                                 }
                                 else if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461784234))
                                 {
-                                    controller.giz(ErrorCode4.qc, ResourceStrings.Text05 + StringTable3.gfm(461825895) + UiText.LookupText13);
+                                    controller.RaiseError(ErrorCode4.qc, ResourceStrings.Text05 + StringTable3.gfm(461825895) + UiText.LookupText13);
                                 }
                                 else if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461786200))
                                 {
-                                    controller.giz(ErrorCode4.qc, StringTable3.gfm(461791135));
+                                    controller.RaiseError(ErrorCode4.qc, StringTable3.gfm(461791135));
                                 }
                                 else if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461786156))
                                 {
-                                    controller.gjf(false);
+                                    controller.RaiseBatteryLevelResult(false);
                                 }
                                 else if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461786386))
                                 {
-                                    controller.giz(ErrorCode4.qc, StringTable3.gfm(461790706));
+                                    controller.RaiseError(ErrorCode4.qc, StringTable3.gfm(461790706));
                                 }
                                 else if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461786976))
                                 {
-                                    controller.gjd(false);
+                                    controller.RaiseStartPairingResult(false);
                                 }
                                 else if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461785767))
                                 {
-                                    controller.gje(false);
+                                    controller.RaiseWaitingForCardResult(false);
                                 }
                                 else if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461785692))
                                 {
-                                    controller.giz(OrderSource.rz);
+                                    controller.RaiseRequestPersistentConfig(OrderSource.rz);
                                 }
                                 else
                                 {
-                                    controller.giz(ErrorCode4.tt, String.Empty);
+                                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                                     return;
                                 }
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 break;
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
             }
@@ -1931,11 +1931,11 @@ internal sealed partial class TerminalController
                 String labelText = TlvReader.FindNodeSorted(nodes, TagTable.ebv).Value;
                 if (pageText == null)
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
                 else if (!isPageMode)
                 {
-                    controller.gji(pageText);
+                    controller.RaiseCommandResult(pageText);
                 }
                 else
                 {
@@ -1953,7 +1953,7 @@ internal sealed partial class TerminalController
                         DictionaryHelper2.ggv(pageResults, pageKeys[pageIndex - 1], pageText);
                         if (!pageText.EndsWith(StringTable3.gfm(461791229)))
                         {
-                            controller.giz(pageResults);
+                            controller.RaiseIndexedData(pageResults);
                         }
                         else
                         {
@@ -1965,7 +1965,7 @@ internal sealed partial class TerminalController
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785425))
             {
                 String dataText = HexCodec.brm(packet.ibv());
-                controller.gjj(false, dataText);
+                controller.ForwardDisplayResult(false, dataText);
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral319) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral321) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral323) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral325) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral327) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral329) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral331) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral333) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral335))
             {
@@ -1977,7 +1977,7 @@ internal sealed partial class TerminalController
                 {
                     String responseText = HexCodec.brm(packet.ibv());
                     responseText = TagTable.emc + HexCodec.hyr(packet.dpc().Length) + HexCodec.brm(packet.dpc()) + responseText;
-                    controller.gjj(false, responseText);
+                    controller.ForwardDisplayResult(false, responseText);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786461))
@@ -2009,8 +2009,8 @@ internal sealed partial class TerminalController
                     }
                     if (!silent && state != az.ba)
                     {
-                        controller.giz(state);
-                        controller.gjo();
+                        controller.RaiseRequestSelection(state);
+                        controller.RaiseDevicePlugged();
                     }
                 }
             }
@@ -2040,7 +2040,7 @@ internal sealed partial class TerminalController
                     SendRawRequestWithoutData(ConstantTable.Blob461786487, PriorityLevels.Normal);
                     if (!silent)
                     {
-                        controller.giz(count - 1, flag);
+                        controller.RaiseBypassAmountConfirmationResult(count - 1, flag);
                     }
                 }
             }
@@ -2078,8 +2078,8 @@ internal sealed partial class TerminalController
                     SendRawRequestWithoutData(ConstantTable.Blob461786293, PriorityLevels.Normal);
                     if (!silent)
                     {
-                        controller.giz(state);
-                        controller.gjo();
+                        controller.RaiseRequestSelection(state);
+                        controller.RaiseDevicePlugged();
                     }
                 }
                 else
@@ -2111,11 +2111,11 @@ internal sealed partial class TerminalController
                     {
                         if (enabled)
                         {
-                            controller.gkb();
+                            controller.RaisePrinterHot();
                         }
                         else
                         {
-                            controller.gka();
+                            controller.RaiseRequestFinalConfirm();
                         }
                     }
                 }
@@ -2135,18 +2135,18 @@ internal sealed partial class TerminalController
                         switch (code)
                         {
                             case 0:
-                                controller.gja(false, String.Empty);
+                                controller.RaiseStartEmvReason(false, String.Empty);
                                 break;
                             case 1:
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 break;
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
             }
@@ -2176,7 +2176,7 @@ internal sealed partial class TerminalController
                         detailText = detailText == null ? String.Empty : detailText;
                         if (!silent)
                         {
-                            controller.gja(success, detailText);
+                            controller.RaiseStartEmvReason(success, detailText);
                         }
                     }
                     catch (Exception e)
@@ -2200,18 +2200,18 @@ internal sealed partial class TerminalController
                         switch (code)
                         {
                             case 0:
-                                controller.gja((String[])null);
+                                controller.RaiseCertificateList((String[])null);
                                 break;
                             case 1:
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 break;
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
             }
@@ -2240,7 +2240,7 @@ internal sealed partial class TerminalController
                             }
                             if (!silent)
                             {
-                                controller.gja(items);
+                                controller.RaiseCertificateList(items);
                             }
                         }
                         else
@@ -2269,18 +2269,18 @@ internal sealed partial class TerminalController
                         switch (code)
                         {
                             case 0:
-                                controller.giz((String[])null);
+                                controller.RaiseDetectedUsbDevices((String[])null);
                                 break;
                             case 1:
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 break;
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
             }
@@ -2309,7 +2309,7 @@ internal sealed partial class TerminalController
                             }
                             if (!silent)
                             {
-                                controller.giz(items);
+                                controller.RaiseDetectedUsbDevices(items);
                             }
                         }
                         else
@@ -2361,26 +2361,26 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
                         if (success)
                         {
-                            controller.gjd(HexCodec.hyw(nodes));
+                            controller.RaiseWriteUltralightResult(HexCodec.hyw(nodes));
                         }
                         else
                         {
-                            controller.gjd((Dictionary<String, String>)null);
+                            controller.RaiseWriteUltralightResult((Dictionary<String, String>)null);
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785177))
@@ -2401,7 +2401,7 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
                         if (success)
@@ -2415,21 +2415,21 @@ internal sealed partial class TerminalController
                                     responseText += node.Id + node.Name + node.Value;
                                 }
                             }
-                            controller.gjg(responseText);
+                            controller.RaisePrinterError(responseText);
                         }
                         else
                         {
-                            controller.gjg(String.Empty);
+                            controller.RaisePrinterError(String.Empty);
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786033))
@@ -2456,7 +2456,7 @@ internal sealed partial class TerminalController
                 {
                     Dictionary<String, String> errorData = new Dictionary<String, String>();
                     DictionaryHelper2.ggv(errorData, StringTable3.gfm(461811932), StringTable3.gfm(461790986));
-                    controller.gjc(false, errorData);
+                    controller.RaiseBatchData(false, errorData);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786059))
@@ -2483,7 +2483,7 @@ internal sealed partial class TerminalController
                 {
                     Dictionary<String, String> errorData = new Dictionary<String, String>();
                     DictionaryHelper2.ggv(errorData, StringTable3.gfm(461811932), StringTable3.gfm(461791010));
-                    controller.gjc(false, errorData);
+                    controller.RaiseBatchData(false, errorData);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786077))
@@ -2510,20 +2510,20 @@ internal sealed partial class TerminalController
                 {
                     Dictionary<String, String> errorData = new Dictionary<String, String>();
                     DictionaryHelper2.ggv(errorData, StringTable3.gfm(461811932), StringTable3.gfm(461791033));
-                    controller.gjc(false, errorData);
+                    controller.RaiseBatchData(false, errorData);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786103))
             {
                 if (packet.ibv().Length == 1 && packet.ibv()[0] == 0x00)
                 {
-                    controller.gjc(true, (Dictionary<String, String>)null);
+                    controller.RaiseBatchData(true, (Dictionary<String, String>)null);
                 }
                 else
                 {
                     Dictionary<String, String> errorData = new Dictionary<String, String>();
                     DictionaryHelper2.ggv(errorData, StringTable3.gfm(461811932), StringTable3.gfm(461791033));
-                    controller.gjc(false, errorData);
+                    controller.RaiseBatchData(false, errorData);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785891))
@@ -2546,7 +2546,7 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
                         valueText = valueText == null ? String.Empty : valueText;
@@ -2560,16 +2560,16 @@ internal sealed partial class TerminalController
                         {
                             DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), errorValue);
                         }
-                        controller.gjc(success, data);
+                        controller.RaiseBatchData(success, data);
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785865))
@@ -2592,7 +2592,7 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
                         valueText = valueText == null ? String.Empty : valueText;
@@ -2606,16 +2606,16 @@ internal sealed partial class TerminalController
                         {
                             DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), errorValue);
                         }
-                        controller.gjd(success, data);
+                        controller.RaiseSetMasterKeyResult(success, data);
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784123))
@@ -2638,7 +2638,7 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
                         Dictionary<String, String> data = new Dictionary<String, String>();
@@ -2654,16 +2654,16 @@ internal sealed partial class TerminalController
                                 DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), errorValue);
                             }
                         }
-                        controller.gjc(success, data);
+                        controller.RaiseBatchData(success, data);
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784141))
@@ -2684,19 +2684,19 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
-                        controller.gjk(success);
+                        controller.RaiseReadStandardCardResult(success);
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785922))
@@ -2717,20 +2717,20 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
                         Dictionary<String, String> data = new Dictionary<String, String>();
-                        controller.gje(success, data);
+                        controller.RaiseUpdateAidResult(success, data);
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784167))
@@ -2754,7 +2754,7 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
                         Dictionary<String, String> data = new Dictionary<String, String>();
@@ -2775,16 +2775,16 @@ internal sealed partial class TerminalController
                                 DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), errorValue);
                             }
                         }
-                        controller.gje(success, data);
+                        controller.RaiseUpdateAidResult(success, data);
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784997))
@@ -2805,19 +2805,19 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
-                        controller.gjl(success);
+                        controller.RaiseLedsFirmwareUpdateCancelled(success);
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786554))
@@ -2838,19 +2838,19 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
-                        controller.gjg(success);
+                        controller.RaiseLedsPowerLow(success);
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786528))
@@ -2871,7 +2871,7 @@ internal sealed partial class TerminalController
                 }
                 else
                 {
-                    controller.gkg();
+                    controller.RaiseDisplayDataResult();
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785023))
@@ -2883,11 +2883,11 @@ internal sealed partial class TerminalController
                     Dictionary<String, String> data = new Dictionary<String, String>();
                     DictionaryHelper2.ggv(data, StringTable3.gfm(461825213), firstText == null ? String.Empty : firstText);
                     DictionaryHelper2.ggv(data, StringTable3.gfm(461802716), secondText == null ? String.Empty : secondText);
-                    controller.gjf(data);
+                    controller.RaiseSetTerminalSettingResult(data);
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785041))
@@ -2908,19 +2908,19 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
-                        controller.gjq(success);
+                        controller.RaiseReadDesfireResult(success);
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785067))
@@ -2928,11 +2928,11 @@ internal sealed partial class TerminalController
                 String valueText = TlvReader.FindNodeSorted(nodes, TagTable.egj).Value;
                 if (valueText != null)
                 {
-                    controller.gjk(valueText);
+                    controller.RaiseRequestEnableInputAmount(valueText);
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785505))
@@ -2940,7 +2940,7 @@ internal sealed partial class TerminalController
                 String messageText = TlvReader.FindNodeSorted(nodes, TagTable.edy).Value;
                 if (messageText != null)
                 {
-                    controller.giz(ErrorCode4.tm, HexCodec.hyh(messageText));
+                    controller.RaiseError(ErrorCode4.tm, HexCodec.hyh(messageText));
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785531))
@@ -2965,25 +2965,25 @@ internal sealed partial class TerminalController
                             success = false;
                             break;
                         default:
-                            controller.giz(ErrorCode4.tt, String.Empty);
+                            controller.RaiseError(ErrorCode4.tt, String.Empty);
                             return;
                     }
                     if (!success)
                     {
                         Dictionary<String, String> data = new Dictionary<String, String>();
                         DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), HexCodec.hyh(messageText));
-                        controller.gjf(success, data);
+                        controller.RaiseReadCardDataResult(success, data);
                     }
                     else
                     {
                         Dictionary<String, String> data = new Dictionary<String, String>();
                         DictionaryHelper2.ggv(data, StringTable3.gfm(461791062), valueText != null ? valueText : String.Empty);
-                        controller.gjf(success, data);
+                        controller.RaiseReadCardDataResult(success, data);
                     }
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785562))
@@ -3022,7 +3022,7 @@ internal sealed partial class TerminalController
                             mode = LegacyMode.gv;
                             break;
                         default:
-                            controller.giz(ErrorCode4.tt, String.Empty);
+                            controller.RaiseError(ErrorCode4.tt, String.Empty);
                             return;
                     }
                     Dictionary<String, Object> data = new Dictionary<String, Object>();
@@ -3038,11 +3038,11 @@ internal sealed partial class TerminalController
                     {
                         DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), (Object)HexCodec.hyh(messageText));
                     }
-                    controller.giz(mode.Value, data);
+                    controller.RaiseLegacyModeData(mode.Value, data);
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785896))
@@ -3056,16 +3056,16 @@ internal sealed partial class TerminalController
                     if (DictionaryHelper2.ggv(checkText, 0, 6).Equals(DictionaryHelper2.ggv(envelopeText, 16, 22), StringComparison.OrdinalIgnoreCase))
                     {
                         controller.SetPendingKeyword(keywordText);
-                        controller.gkf();
+                        controller.RaiseTrackDataCancelled();
                     }
                     else
                     {
-                        controller.giz(LegacyEnvelopeState.qj, String.Empty);
+                        controller.RaiseLegacyEnvelope(LegacyEnvelopeState.qj, String.Empty);
                     }
                 }
                 else if (HexCodec.hyy(controller.GetPendingInput()))
                 {
-                    controller.giz(LegacyEnvelopeState.ql, StringTable3.gfm(461790886));
+                    controller.RaiseLegacyEnvelope(LegacyEnvelopeState.ql, StringTable3.gfm(461790886));
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785661))
@@ -3076,7 +3076,7 @@ internal sealed partial class TerminalController
                 String versionText = StringTable3.gfm(461791524) + firstText + StringTable3.gfm(461791551) + secondText + StringTable3.gfm(461791574) + thirdText;
                 controller.usbHost.bop(true);
                 controller.usbHost.bpf(versionText);
-                controller.giz(ErrorCode4.to, versionText);
+                controller.RaiseError(ErrorCode4.to, versionText);
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785674))
             {
@@ -3106,14 +3106,14 @@ internal sealed partial class TerminalController
                 }
                 controller.usbHost.bop(true);
                 controller.usbHost.bpf(versionText);
-                controller.giz(ErrorCode4.to, versionText);
+                controller.RaiseError(ErrorCode4.to, versionText);
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785935))
             {
                 SendRawRequestWithoutData(ConstantTable.Blob461785940, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.gkh();
+                    controller.RaiseCommandApduResult();
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785953))
@@ -3133,7 +3133,7 @@ internal sealed partial class TerminalController
                 SendRawRequestWithoutData(ConstantTable.Blob461785728, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.gkg();
+                    controller.RaiseDisplayDataResult();
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785829))
@@ -3141,7 +3141,7 @@ internal sealed partial class TerminalController
                 SendRawRequestWithoutData(ConstantTable.Blob461785842, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.gkj();
+                    controller.RaiseRequestLedsBeepOption();
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787888))
@@ -3166,22 +3166,22 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
                         if (!success && messageText != null)
                         {
-                            controller.giz(ErrorCode4.pz, HexCodec.hyh(messageText));
+                            controller.RaiseError(ErrorCode4.pz, HexCodec.hyh(messageText));
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784415))
@@ -3190,7 +3190,7 @@ internal sealed partial class TerminalController
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785741))
             {
                 SendRawRequestWithoutData(ConstantTable.Blob461785754, PriorityLevels.Normal);
-                controller.gki();
+                controller.RaiseModemSessionMessageResult();
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785604))
             {
@@ -3211,26 +3211,26 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
                         if (!success && messageText != null)
                         {
-                            controller.gjf(success, HexCodec.hyh(messageText));
+                            controller.RaiseHmacResult(success, HexCodec.hyh(messageText));
                         }
                         else
                         {
-                            controller.gjf(success, String.Empty);
+                            controller.RaiseHmacResult(success, String.Empty);
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785617))
@@ -3271,18 +3271,18 @@ internal sealed partial class TerminalController
                             level = LevelSource.qw;
                             break;
                         default:
-                            controller.giz(ErrorCode4.tt, String.Empty);
+                            controller.RaiseError(ErrorCode4.tt, String.Empty);
                             return;
                     }
                     Dictionary<String, Object> data = new Dictionary<String, Object>();
                     DictionaryHelper2.ggv(data, StringTable3.gfm(461790910), (Object)firstText);
                     DictionaryHelper2.ggv(data, StringTable3.gfm(461790924), (Object)secondText);
                     DictionaryHelper2.ggv(data, StringTable3.gfm(461790942), (Object)thirdText);
-                    controller.giz(level, data);
+                    controller.RaiseRequestOnlineProcess(level, data);
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785643))
@@ -3290,7 +3290,7 @@ internal sealed partial class TerminalController
                 SendRawRequestWithoutData(ConstantTable.Blob461785648, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.gkk();
+                    controller.RaiseRequestCardGuideStyle();
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785203))
@@ -3349,7 +3349,7 @@ internal sealed partial class TerminalController
                                 option = DataTag.ew;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
                         if (flagText != null)
@@ -3358,30 +3358,30 @@ internal sealed partial class TerminalController
                             {
                                 if (Convert.ToInt32(flagText, 16) == 0)
                                 {
-                                    controller.giz(option.Value, true);
+                                    controller.RaiseRequestPrintData(option.Value, true);
                                 }
                                 else
                                 {
-                                    controller.giz(option.Value, false);
+                                    controller.RaiseRequestPrintData(option.Value, false);
                                 }
                             }
                             catch (Exception e)
                             {
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                             }
                             return;
                         }
                         valueText = valueText == null ? String.Empty : valueText;
-                        controller.giz(option.Value, valueText);
+                        controller.RaiseRequestPrintData(option.Value, valueText);
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785989))
@@ -3440,7 +3440,7 @@ internal sealed partial class TerminalController
                                 option = DataTag.ew;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
                         Int32 stateCode = Convert.ToInt32(stateText, 16);
@@ -3466,19 +3466,19 @@ internal sealed partial class TerminalController
                                 state = gr.gu;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
                         SendRawRequestWithoutData(ConstantTable.Blob461785208, PriorityLevels.Normal);
                         valueText = valueText == null ? String.Empty : valueText;
                         if (!silent)
                         {
-                            controller.giz(option.Value, state.Value, valueText);
+                            controller.RaiseRequestPrintData(option.Value, state.Value, valueText);
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
             }
@@ -3490,16 +3490,16 @@ internal sealed partial class TerminalController
                     try
                     {
                         Int32 count = Convert.ToInt32(countText, 16);
-                        controller.gjb(count);
+                        controller.RaiseStartBeepResult(count);
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784855))
@@ -3520,24 +3520,24 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
-                        controller.gjr(success);
+                        controller.RaiseReadPairingKeyResult(success);
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784873))
             {
-                controller.giz(HexCodec.brm(packet.dpe()), false);
+                controller.RaiseDisplayTextResult(HexCodec.brm(packet.dpe()), false);
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784495))
             {
@@ -3558,17 +3558,17 @@ internal sealed partial class TerminalController
                             success = false;
                             break;
                         default:
-                            controller.giz(ErrorCode4.tt, String.Empty);
+                            controller.RaiseError(ErrorCode4.tt, String.Empty);
                             return;
                     }
                     if (!silent)
                     {
-                        controller.gja(success);
+                        controller.RaiseStopAudioResult(success);
                     }
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784345) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784371))
@@ -3587,17 +3587,17 @@ internal sealed partial class TerminalController
                             success = false;
                             break;
                         default:
-                            controller.giz(ErrorCode4.tt, String.Empty);
+                            controller.RaiseError(ErrorCode4.tt, String.Empty);
                             return;
                     }
                     if (!silent)
                     {
-                        controller.gjb(success);
+                        controller.RaiseAudioAutoConfigCompleted(success);
                     }
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784389))
@@ -3619,26 +3619,26 @@ internal sealed partial class TerminalController
                                 success = false;
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, String.Empty);
+                                controller.RaiseError(ErrorCode4.tt, String.Empty);
                                 return;
                         }
                         if (!success && messageText != null)
                         {
-                            controller.giz(success, HexCodec.hyh(messageText));
+                            controller.RaiseEmvCardDataResult(success, HexCodec.hyh(messageText));
                         }
                         else
                         {
-                            controller.giz(success, String.Empty);
+                            controller.RaiseEmvCardDataResult(success, String.Empty);
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, String.Empty);
+                        controller.RaiseError(ErrorCode4.tt, String.Empty);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, String.Empty);
+                    controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784291))
@@ -3668,24 +3668,24 @@ internal sealed partial class TerminalController
                         switch (code)
                         {
                             case 0:
-                                controller.giz(true, firstText, secondText, IntParser.ParseInt(countText, 16));
+                                controller.RaisePowerOnIccResult(true, firstText, secondText, IntParser.ParseInt(countText, 16));
                                 break;
                             case 1:
-                                controller.giz(false, String.Empty, String.Empty, 0);
+                                controller.RaisePowerOnIccResult(false, String.Empty, String.Empty, 0);
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, ServiceLabels.ServiceLabel04);
+                                controller.RaiseError(ErrorCode4.tt, ServiceLabels.ServiceLabel04);
                                 break;
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, ServiceLabels.ServiceLabel05);
+                        controller.RaiseError(ErrorCode4.tt, ServiceLabels.ServiceLabel05);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, ServiceLabels.ServiceLabel06);
+                    controller.RaiseError(ErrorCode4.tt, ServiceLabels.ServiceLabel06);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784203))
@@ -3699,24 +3699,24 @@ internal sealed partial class TerminalController
                         switch (code)
                         {
                             case 0:
-                                controller.gjj(true);
+                                controller.RaiseTransactionResult(true);
                                 break;
                             case 1:
-                                controller.gjj(false);
+                                controller.RaiseTransactionResult(false);
                                 break;
                             default:
-                                controller.giz(ErrorCode4.tt, ServiceLabels.ServiceLabel07);
+                                controller.RaiseError(ErrorCode4.tt, ServiceLabels.ServiceLabel07);
                                 break;
                         }
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, ServiceLabels.ServiceLabel08);
+                        controller.RaiseError(ErrorCode4.tt, ServiceLabels.ServiceLabel08);
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, ServiceLabels.ServiceLabel09);
+                    controller.RaiseError(ErrorCode4.tt, ServiceLabels.ServiceLabel09);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral247))
@@ -3724,11 +3724,11 @@ internal sealed partial class TerminalController
                 Byte[] payload = packet.ibv();
                 if (payload == null)
                 {
-                    controller.giz(ErrorCode4.tt, ServiceLabels.ServiceLabel21);
+                    controller.RaiseError(ErrorCode4.tt, ServiceLabels.ServiceLabel21);
                 }
                 else
                 {
-                    controller.gjb(HexCodec.brm(payload));
+                    controller.RaisePinKey(HexCodec.brm(payload));
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.fix))
@@ -3739,16 +3739,16 @@ internal sealed partial class TerminalController
                     try
                     {
                         Int32 count = IntParser.ParseInt(countText, 16);
-                        controller.gjb(count);
+                        controller.RaiseStartBeepResult(count);
                     }
                     catch (Exception e)
                     {
-                        controller.giz(ErrorCode4.tt, StringTable3.gfm(461790957));
+                        controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461790957));
                     }
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, StringTable3.gfm(461790957));
+                    controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461790957));
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral303))
@@ -3756,11 +3756,11 @@ internal sealed partial class TerminalController
                 String valueText = TlvReader.FindNodeSorted(nodes, TagTable.epi).Value;
                 if (valueText != null)
                 {
-                    controller.gjl(valueText);
+                    controller.RaiseNfcDataExchangeResult(valueText);
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, StringTable3.gfm(461790741));
+                    controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461790741));
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral305))
@@ -3768,11 +3768,11 @@ internal sealed partial class TerminalController
                 String valueText = TlvReader.FindNodeSorted(nodes, TagTable.epi).Value;
                 if (valueText != null)
                 {
-                    controller.gjl(valueText);
+                    controller.RaiseNfcDataExchangeResult(valueText);
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, StringTable3.gfm(461790773));
+                    controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461790773));
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral307))
@@ -3785,22 +3785,22 @@ internal sealed partial class TerminalController
                 {
                     if (IntParser.ParseInt(statusText, 16) != 0)
                     {
-                        controller.giz(ErrorCode4.tt, StringTable3.gfm(461790805) + nameText + StringTable3.gfm(461805609));
+                        controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461790805) + nameText + StringTable3.gfm(461805609));
                         return;
                     }
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tt, StringTable3.gfm(461790805) + nameText + StringTable3.gfm(461805609));
+                    controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461790805) + nameText + StringTable3.gfm(461805609));
                     return;
                 }
                 if (nameText != null && valueText != null)
                 {
-                    controller.giz(nameText, valueText);
+                    controller.RaiseLcdDisplayModeResult(nameText, valueText);
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, StringTable3.gfm(461790805) + nameText + StringTable3.gfm(461805609));
+                    controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461790805) + nameText + StringTable3.gfm(461805609));
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral309))
@@ -3813,22 +3813,22 @@ internal sealed partial class TerminalController
                 {
                     if (IntParser.ParseInt(statusText, 16) != 0)
                     {
-                        controller.giz(ErrorCode4.tt, StringTable3.gfm(461790841) + nameText + StringTable3.gfm(461805609));
+                        controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461790841) + nameText + StringTable3.gfm(461805609));
                         return;
                     }
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tt, StringTable3.gfm(461790841) + nameText + StringTable3.gfm(461805609));
+                    controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461790841) + nameText + StringTable3.gfm(461805609));
                     return;
                 }
                 if (nameText != null && valueText != null)
                 {
-                    controller.giz(nameText, valueText);
+                    controller.RaiseLcdDisplayModeResult(nameText, valueText);
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, StringTable3.gfm(461790841) + nameText + StringTable3.gfm(461805609));
+                    controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461790841) + nameText + StringTable3.gfm(461805609));
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral311))
@@ -3841,22 +3841,22 @@ internal sealed partial class TerminalController
                 {
                     if (IntParser.ParseInt(statusText, 16) != 0)
                     {
-                        controller.giz(ErrorCode4.tt, StringTable3.gfm(461789597) + nameText + StringTable3.gfm(461805609));
+                        controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461789597) + nameText + StringTable3.gfm(461805609));
                         return;
                     }
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tt, StringTable3.gfm(461789597) + nameText + StringTable3.gfm(461805609));
+                    controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461789597) + nameText + StringTable3.gfm(461805609));
                     return;
                 }
                 if (nameText != null && valueText != null)
                 {
-                    controller.giz(nameText, valueText);
+                    controller.RaiseLcdDisplayModeResult(nameText, valueText);
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, StringTable3.gfm(461789597) + nameText + StringTable3.gfm(461805609));
+                    controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461789597) + nameText + StringTable3.gfm(461805609));
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral313))
@@ -3869,22 +3869,22 @@ internal sealed partial class TerminalController
                 {
                     if (IntParser.ParseInt(statusText, 16) != 0)
                     {
-                        controller.giz(ErrorCode4.tt, StringTable3.gfm(461789640) + nameText + StringTable3.gfm(461805609));
+                        controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461789640) + nameText + StringTable3.gfm(461805609));
                         return;
                     }
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tt, StringTable3.gfm(461789640) + nameText + StringTable3.gfm(461805609));
+                    controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461789640) + nameText + StringTable3.gfm(461805609));
                     return;
                 }
                 if (nameText != null && valueText != null)
                 {
-                    controller.giz(nameText, valueText);
+                    controller.RaiseLcdDisplayModeResult(nameText, valueText);
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, StringTable3.gfm(461789640) + nameText + StringTable3.gfm(461805609));
+                    controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461789640) + nameText + StringTable3.gfm(461805609));
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral315))
@@ -3897,22 +3897,22 @@ internal sealed partial class TerminalController
                 {
                     if (IntParser.ParseInt(statusText, 16) != 0)
                     {
-                        controller.giz(ErrorCode4.tt, StringTable3.gfm(461789691) + nameText + StringTable3.gfm(461805609));
+                        controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461789691) + nameText + StringTable3.gfm(461805609));
                         return;
                     }
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tt, StringTable3.gfm(461789691) + nameText + StringTable3.gfm(461805609));
+                    controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461789691) + nameText + StringTable3.gfm(461805609));
                     return;
                 }
                 if (nameText != null && valueText != null)
                 {
-                    controller.gja(nameText, valueText);
+                    controller.RaiseKeyValue(nameText, valueText);
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, StringTable3.gfm(461789691) + nameText + StringTable3.gfm(461805609));
+                    controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461789691) + nameText + StringTable3.gfm(461805609));
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral317))
@@ -3925,22 +3925,22 @@ internal sealed partial class TerminalController
                 {
                     if (IntParser.ParseInt(statusText, 16) != 0)
                     {
-                        controller.giz(ErrorCode4.tt, StringTable3.gfm(461789461) + nameText + StringTable3.gfm(461805609));
+                        controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461789461) + nameText + StringTable3.gfm(461805609));
                         return;
                     }
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tt, StringTable3.gfm(461789461) + nameText + StringTable3.gfm(461805609));
+                    controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461789461) + nameText + StringTable3.gfm(461805609));
                     return;
                 }
                 if (nameText != null && valueText != null)
                 {
-                    controller.gja(nameText, valueText);
+                    controller.RaiseKeyValue(nameText, valueText);
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tt, StringTable3.gfm(461789461) + nameText + StringTable3.gfm(461805609));
+                    controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461789461) + nameText + StringTable3.gfm(461805609));
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784917))
@@ -3950,14 +3950,14 @@ internal sealed partial class TerminalController
                 {
                     if (IntParser.ParseInt(statusText, 16) == 0)
                     {
-                        controller.gjs(true);
+                        controller.RaisePrintResult(true);
                         return;
                     }
-                    controller.gjs(false);
+                    controller.RaisePrintResult(false);
                 }
                 catch (Exception e)
                 {
-                    controller.gjs(false);
+                    controller.RaisePrintResult(false);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral285))
@@ -3968,21 +3968,21 @@ internal sealed partial class TerminalController
                 {
                     if (IntParser.ParseInt(statusText, 16) == 0)
                     {
-                        controller.gjg(true, detailText);
+                        controller.RaiseBarcodeResult(true, detailText);
                         return;
                     }
-                    controller.gjg(false, detailText);
+                    controller.RaiseBarcodeResult(false, detailText);
                 }
                 catch (Exception e)
                 {
-                    controller.gjg(false, detailText);
+                    controller.RaiseBarcodeResult(false, detailText);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral287))
             {
                 String valueText = HexCodec.brq(TlvReader.FindNodeSorted(nodes, TagTable.epl).Value);
                 String detailText = TlvReader.FindNodeSorted(nodes, TagTable.epp).Value;
-                controller.giz(true, valueText, detailText);
+                controller.RaiseTransferResult(true, valueText, detailText);
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral289))
             {
@@ -3992,14 +3992,14 @@ internal sealed partial class TerminalController
                 {
                     if (IntParser.ParseInt(statusText, 16) == 0)
                     {
-                        controller.gjh(true, detailText);
+                        controller.RaiseExchangeResult(true, detailText);
                         return;
                     }
-                    controller.gjh(false, detailText);
+                    controller.RaiseExchangeResult(false, detailText);
                 }
                 catch (Exception e)
                 {
-                    controller.gjh(false, detailText);
+                    controller.RaiseExchangeResult(false, detailText);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral291))
@@ -4010,14 +4010,14 @@ internal sealed partial class TerminalController
                 {
                     if (IntParser.ParseInt(statusText, 16) == 0)
                     {
-                        controller.gji(true, detailText);
+                        controller.RaiseUpdateResult(true, detailText);
                         return;
                     }
-                    controller.gji(false, detailText);
+                    controller.RaiseUpdateResult(false, detailText);
                 }
                 catch (Exception e)
                 {
-                    controller.gji(false, detailText);
+                    controller.RaiseUpdateResult(false, detailText);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral293))
@@ -4038,7 +4038,7 @@ internal sealed partial class TerminalController
             }
             else
             {
-                controller.giz(ErrorCode4.tt, StringTable3.gfm(461789495));
+                controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461789495));
                 Byte[] command = packet.dpc();
                 if ((command[0] & 128) == 0)
                 {
@@ -4093,11 +4093,11 @@ internal sealed partial class TerminalController
         {
             if (priority == PriorityLevels.Normal || priority == PriorityLevels.Critical)
             {
-                controller.giz(ErrorCode4.um, ServiceLabels.ServiceLabel20);
+                controller.RaiseError(ErrorCode4.um, ServiceLabels.ServiceLabel20);
             }
             else
             {
-                controller.giz(ErrorCode4.um, ServiceLabels.ServiceLabel17);
+                controller.RaiseError(ErrorCode4.um, ServiceLabels.ServiceLabel17);
             }
         }
     }
@@ -4106,12 +4106,12 @@ internal sealed partial class TerminalController
     {
         if (session == null)
         {
-            controller.giz(ErrorCode4.uo, String.Empty);
+            controller.RaiseError(ErrorCode4.uo, String.Empty);
             return false;
         }
         if (!controller.IsReadyForCommand())
         {
-            controller.gkc();
+            controller.RaiseRequestAudioSync();
             return false;
         }
         return true;
@@ -4127,7 +4127,7 @@ internal sealed partial class TerminalController
         Log(StringTable3.gfm(461789393));
         if (!controller.IsReadyForCommand())
         {
-            controller.gkc();
+            controller.RaiseRequestAudioSync();
             return false;
         }
         String payload = String.Empty;
@@ -4157,7 +4157,7 @@ internal sealed partial class TerminalController
         Log(StringTable3.gfm(461789419));
         if (!controller.IsReadyForCommand())
         {
-            controller.gkc();
+            controller.RaiseRequestAudioSync();
             return false;
         }
         String payload = String.Empty;
@@ -4192,7 +4192,7 @@ internal sealed partial class TerminalController
             }
             if (!HexCodec.hyg(data))
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461798987));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
             }
             String payload = TagTable.ecp + HexCodec.hyr(DictionaryHelper2.ggv(data) / 2) + data;
@@ -4209,12 +4209,12 @@ internal sealed partial class TerminalController
         {
             if (session == null)
             {
-                controller.giz(ErrorCode4.uo, String.Empty);
+                controller.RaiseError(ErrorCode4.uo, String.Empty);
                 return;
             }
             if (!controller.IsReadyForCommand())
             {
-                controller.gkc();
+                controller.RaiseRequestAudioSync();
                 return;
             }
             String type = pageTypes[pageIndex];
@@ -4238,17 +4238,17 @@ internal sealed partial class TerminalController
         Log(StringTable3.gfm(461789215));
         if (extraPages == null || extraPageIndex >= extraPages.Length)
         {
-            controller.giz(pageResults);
+            controller.RaiseIndexedData(pageResults);
             return;
         }
         if (session == null)
         {
-            controller.giz(ErrorCode4.uo, String.Empty);
+            controller.RaiseError(ErrorCode4.uo, String.Empty);
             return;
         }
         if (!controller.IsReadyForCommand())
         {
-            controller.gkc();
+            controller.RaiseRequestAudioSync();
             return;
         }
         String payload = String.Empty;
@@ -4265,12 +4265,12 @@ internal sealed partial class TerminalController
         {
             if (session == null)
             {
-                controller.giz(ErrorCode4.uo, String.Empty);
+                controller.RaiseError(ErrorCode4.uo, String.Empty);
                 return;
             }
             if (!controller.IsReadyForCommand())
             {
-                controller.gkc();
+                controller.RaiseRequestAudioSync();
                 return;
             }
             String field;
@@ -4474,7 +4474,7 @@ internal sealed partial class TerminalController
                         }
                         else
                         {
-                            controller.giz(ErrorCode4.tm, String.Empty);
+                            controller.RaiseError(ErrorCode4.tm, String.Empty);
                             return;
                         }
                     }
@@ -4488,7 +4488,7 @@ internal sealed partial class TerminalController
                         }
                         else
                         {
-                            controller.giz(ErrorCode4.tm, String.Empty);
+                            controller.RaiseError(ErrorCode4.tm, String.Empty);
                             return;
                         }
                     }
@@ -4502,14 +4502,14 @@ internal sealed partial class TerminalController
                         }
                         else
                         {
-                            controller.giz(ErrorCode4.tm, String.Empty);
+                            controller.RaiseError(ErrorCode4.tm, String.Empty);
                             return;
                         }
                     }
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tm, String.Empty);
+                    controller.RaiseError(ErrorCode4.tm, String.Empty);
                     return;
                 }
             }
@@ -4685,13 +4685,13 @@ internal sealed partial class TerminalController
                 }
                 else
                 {
-                    controller.giz(ErrorCode4.tm, String.Empty);
+                    controller.RaiseError(ErrorCode4.tm, String.Empty);
                     return;
                 }
             }
             catch (Exception e)
             {
-                controller.giz(ErrorCode4.tm, String.Empty);
+                controller.RaiseError(ErrorCode4.tm, String.Empty);
                 return;
             }
             retryCount = 0;
@@ -4755,14 +4755,14 @@ internal sealed partial class TerminalController
                         }
                         else
                         {
-                            controller.giz(ErrorCode4.tm, String.Empty);
+                            controller.RaiseError(ErrorCode4.tm, String.Empty);
                             return;
                         }
                     }
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tm, String.Empty);
+                    controller.RaiseError(ErrorCode4.tm, String.Empty);
                     return;
                 }
             }
@@ -4799,14 +4799,14 @@ internal sealed partial class TerminalController
                         }
                         else
                         {
-                            controller.giz(ErrorCode4.tm, String.Empty);
+                            controller.RaiseError(ErrorCode4.tm, String.Empty);
                             return;
                         }
                     }
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tm, String.Empty);
+                    controller.RaiseError(ErrorCode4.tm, String.Empty);
                     return;
                 }
             }
@@ -4843,14 +4843,14 @@ internal sealed partial class TerminalController
                         }
                         else
                         {
-                            controller.giz(ErrorCode4.tm, String.Empty);
+                            controller.RaiseError(ErrorCode4.tm, String.Empty);
                             return;
                         }
                     }
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tm, String.Empty);
+                    controller.RaiseError(ErrorCode4.tm, String.Empty);
                     return;
                 }
             }
@@ -4899,17 +4899,17 @@ internal sealed partial class TerminalController
             }
             if (value == null)
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461789826));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789826));
                 return;
             }
             if (value.Equals(String.Empty, StringComparison.OrdinalIgnoreCase))
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461789855));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789855));
                 return;
             }
             if (!HexCodec.hyg(value))
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461798987));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
             }
             retryCount = 0;
@@ -4946,12 +4946,12 @@ internal sealed partial class TerminalController
         Log(StringTable3.gfm(461789883));
         if (session == null)
         {
-            controller.giz(ErrorCode4.uo, String.Empty);
+            controller.RaiseError(ErrorCode4.uo, String.Empty);
             return;
         }
         if (session.GetKind() != ConnectionKind.cp)
         {
-            controller.giz(ErrorCode4.pz, String.Empty);
+            controller.RaiseError(ErrorCode4.pz, String.Empty);
             return;
         }
         ProtocolConstants.ggp(true);
@@ -4971,7 +4971,7 @@ internal sealed partial class TerminalController
             }
             if (!HexCodec.hyg(value))
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461789919));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789919));
                 return;
             }
             String padded = value;
@@ -5002,12 +5002,12 @@ internal sealed partial class TerminalController
             }
             if (!HexCodec.hyg(value))
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461789919));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789919));
                 return;
             }
             if (!HexCodec.hyg(tags))
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461798987));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
             }
             String padded = value;
@@ -5042,23 +5042,23 @@ internal sealed partial class TerminalController
             }
             if (tag.Length == 0 || tag.Length % 2 != 0)
             {
-                controller.giz(ErrorCode4.tm, String.Empty);
+                controller.RaiseError(ErrorCode4.tm, String.Empty);
                 return;
             }
             if (!HexCodec.hyg(tag))
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461798987));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
             }
             List<String> tagList = HexCodec.hyj(tag);
             if (tagList.Count > 1)
             {
-                controller.gjt(tag);
+                controller.SendHexTagList(tag);
                 return;
             }
             else if (tagList.Count == 0)
             {
-                controller.giz(TlvStatus.INVALID_TLV_FORMAT, String.Empty);
+                controller.RaiseTlvStatus(TlvStatus.INVALID_TLV_FORMAT, String.Empty);
                 return;
             }
             Int32 tagValue = 0;
@@ -5068,13 +5068,13 @@ internal sealed partial class TerminalController
             }
             catch (Exception e)
             {
-                controller.giz(ErrorCode4.tm, String.Empty);
+                controller.RaiseError(ErrorCode4.tm, String.Empty);
             }
             if (!DictionaryHelper2.ggw(tag, StringTable3.gfm(461789727)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789732)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789745)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789758)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789771)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789776)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789789)) && !DictionaryHelper2.ggw(tag, TagTable.egk) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789802)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789813)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788544)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788563)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788574)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788585)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788596)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788609)) && !DictionaryHelper2.ggw(tag, TagTable.ehn) && !DictionaryHelper2.ggw(tag, TagTable.eho) && !DictionaryHelper2.ggw(tag, TagTable.ehq) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788622)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788633)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788644)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788663)) && !DictionaryHelper2.ggw(tag, TagTable.ekl) && !DictionaryHelper2.ggw(tag, TagTable.eml))
             {
                 if (tagValue < 0xDF8400 || tagValue > 0xDF847F)
                 {
-                    controller.giz(ErrorCode4.tm, StringTable3.gfm(461823577) + tag + StringTable3.gfm(461823590));
+                    controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461823577) + tag + StringTable3.gfm(461823590));
                     return;
                 }
             }
@@ -5099,12 +5099,12 @@ internal sealed partial class TerminalController
             }
             if (tags.Length == 0 || tags.Length % 2 != 0)
             {
-                controller.giz(ErrorCode4.tm, String.Empty);
+                controller.RaiseError(ErrorCode4.tm, String.Empty);
                 return;
             }
             if (!HexCodec.hyg(tags))
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461798987));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
             }
             String tag;
@@ -5123,13 +5123,13 @@ internal sealed partial class TerminalController
                         }
                         catch (Exception e)
                         {
-                            controller.giz(ErrorCode4.tm, String.Empty);
+                            controller.RaiseError(ErrorCode4.tm, String.Empty);
                         }
                         if (!DictionaryHelper2.ggw(tag, StringTable3.gfm(461789727)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789732)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789745)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789758)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789771)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789776)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789789)) && !DictionaryHelper2.ggw(tag, TagTable.egk) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789802)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789813)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788544)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788563)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788574)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788585)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788596)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788609)) && !DictionaryHelper2.ggw(tag, TagTable.ehn) && !DictionaryHelper2.ggw(tag, TagTable.eho) && !DictionaryHelper2.ggw(tag, TagTable.ehq) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788622)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788633)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788644)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788663)) && !DictionaryHelper2.ggw(tag, TagTable.ekl) && !DictionaryHelper2.ggw(tag, TagTable.eml))
                         {
                             if (tagValue < 0xDF8400 || tagValue > 0xDF847F)
                             {
-                                controller.giz(ErrorCode4.tm, StringTable3.gfm(461823577) + tag + StringTable3.gfm(461823590));
+                                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461823577) + tag + StringTable3.gfm(461823590));
                                 return;
                             }
                         }
@@ -5138,7 +5138,7 @@ internal sealed partial class TerminalController
             }
             else if (tagList.Count == 0)
             {
-                controller.giz(TlvStatus.INVALID_TLV_FORMAT, String.Empty);
+                controller.RaiseTlvStatus(TlvStatus.INVALID_TLV_FORMAT, String.Empty);
                 return;
             }
             String payload;
@@ -5197,7 +5197,7 @@ internal sealed partial class TerminalController
             }
             else
             {
-                controller.giz(ErrorCode4.tm, String.Empty);
+                controller.RaiseError(ErrorCode4.tm, String.Empty);
                 return;
             }
             retryCount = 0;
@@ -5258,7 +5258,7 @@ internal sealed partial class TerminalController
             }
             if (!HexCodec.hyg(payload))
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461798987));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
             }
             payload = StringTable3.gfm(461788494) + payload;
@@ -5281,7 +5281,7 @@ internal sealed partial class TerminalController
             }
             if (!HexCodec.hyg(frame))
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461798987));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
             }
             retryCount = 0;
@@ -5356,12 +5356,12 @@ internal sealed partial class TerminalController
         }
         if (session.GetKind() != ConnectionKind.cp)
         {
-            controller.giz(ErrorCode4.pz, String.Empty);
+            controller.RaiseError(ErrorCode4.pz, String.Empty);
             return;
         }
         if (ProtocolConstants.gfw)
         {
-            controller.giz(ErrorCode4.sp, String.Empty);
+            controller.RaiseError(ErrorCode4.sp, String.Empty);
             return;
         }
         ProtocolConstants.ggo(mode);
@@ -5375,12 +5375,12 @@ internal sealed partial class TerminalController
         }
         if (session.GetKind() != ConnectionKind.cp)
         {
-            controller.giz(ErrorCode4.pz, String.Empty);
+            controller.RaiseError(ErrorCode4.pz, String.Empty);
             return;
         }
         if (ProtocolConstants.gfw)
         {
-            controller.giz(ErrorCode4.sp, String.Empty);
+            controller.RaiseError(ErrorCode4.sp, String.Empty);
             return;
         }
         System.Threading.Tasks.Task.Factory.StartNew(InstanceHolder.CachedAction ?? (InstanceHolder.CachedAction = new Action(InstanceHolder.Instance.cjc)));
@@ -5441,7 +5441,7 @@ internal sealed partial class TerminalController
                     }
                     else
                     {
-                        controller.giz(ErrorCode4.tm, String.Empty);
+                        controller.RaiseError(ErrorCode4.tm, String.Empty);
                         return;
                     }
                 }
@@ -5455,14 +5455,14 @@ internal sealed partial class TerminalController
                     }
                     else
                     {
-                        controller.giz(ErrorCode4.tm, String.Empty);
+                        controller.RaiseError(ErrorCode4.tm, String.Empty);
                         return;
                     }
                 }
             }
             catch (Exception e)
             {
-                controller.giz(ErrorCode4.tm, String.Empty);
+                controller.RaiseError(ErrorCode4.tm, String.Empty);
                 return;
             }
             retryCount = 0;
@@ -5495,14 +5495,14 @@ internal sealed partial class TerminalController
                     }
                     else
                     {
-                        controller.giz(ErrorCode4.tm, String.Empty);
+                        controller.RaiseError(ErrorCode4.tm, String.Empty);
                         return;
                     }
                 }
             }
             catch (Exception e)
             {
-                controller.giz(ErrorCode4.tm, String.Empty);
+                controller.RaiseError(ErrorCode4.tm, String.Empty);
                 return;
             }
             retryCount = 0;
@@ -5602,7 +5602,7 @@ internal sealed partial class TerminalController
                 String serial = DictionaryHelper2.ggv(parameters, ResourceStrings.Text43);
                 if (!HexCodec.hyg(serial))
                 {
-                    controller.giz(ErrorCode4.tm, StringTable3.gfm(461789919));
+                    controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789919));
                     return;
                 }
                 while (serial.Length > 8)
@@ -5617,7 +5617,7 @@ internal sealed partial class TerminalController
             }
             else
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461788167));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461788167));
                 return;
             }
             result = HexCodec.brm(parameters, ResourceStrings.Text45, TagTable.ehy, true, true, 0, controller);
@@ -5781,7 +5781,7 @@ internal sealed partial class TerminalController
             }
             if (DictionaryHelper2.ggw(payload, String.Empty))
             {
-                controller.giz(ErrorCode4.tm, String.Empty);
+                controller.RaiseError(ErrorCode4.tm, String.Empty);
                 return;
             }
             SendPayload(payload);
@@ -5807,7 +5807,7 @@ internal sealed partial class TerminalController
                 {
                     if (!HexCodec.hyg(tag) || !HexCodec.hyg(value))
                     {
-                        controller.giz(ErrorCode4.tm, StringTable3.gfm(461798987));
+                        controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                         return;
                     }
                 }
@@ -5826,7 +5826,7 @@ internal sealed partial class TerminalController
             }
             if (DictionaryHelper2.ggw(payload, String.Empty))
             {
-                controller.giz(ErrorCode4.tm, String.Empty);
+                controller.RaiseError(ErrorCode4.tm, String.Empty);
                 return;
             }
             SendPayload(payload);
@@ -5845,7 +5845,7 @@ internal sealed partial class TerminalController
         }
         if (DictionaryHelper2.ggw(payload, String.Empty))
         {
-            controller.giz(ErrorCode4.tm, String.Empty);
+            controller.RaiseError(ErrorCode4.tm, String.Empty);
             return;
         }
         SendPayload(payload);
@@ -5864,56 +5864,56 @@ internal sealed partial class TerminalController
             }
             if (!credentials.ContainsKey(StringTable3.gfm(461796320)))
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461788184));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461788184));
                 return;
             }
             if (!credentials.ContainsKey(StringTable3.gfm(461796337)))
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461788219));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461788219));
                 return;
             }
             if (!credentials.ContainsKey(StringTable3.gfm(461796351)))
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461788243));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461788243));
                 return;
             }
             if (!credentials.ContainsKey(StringTable3.gfm(461796104)))
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461788270));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461788270));
                 return;
             }
             String first = DictionaryHelper2.ggv(credentials, StringTable3.gfm(461796320));
             if (first.Length <= 0)
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461789065));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789065));
                 return;
             }
             if (first.Length >= 0x40)
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461789065));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789065));
                 return;
             }
             String second = DictionaryHelper2.ggv(credentials, StringTable3.gfm(461796337));
             if (second.Length <= 0)
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461789149));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789149));
                 return;
             }
             if (second.Length >= 0x40)
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461789149));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789149));
                 return;
             }
             String third = DictionaryHelper2.ggv(credentials, StringTable3.gfm(461796351));
             if (third.Length >= 0x40)
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461788974));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461788974));
                 return;
             }
             String fourth = DictionaryHelper2.ggv(credentials, StringTable3.gfm(461796104));
             if (fourth.Length >= 0x40)
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461789036));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789036));
                 return;
             }
             String payload = String.Empty;
@@ -5944,18 +5944,18 @@ internal sealed partial class TerminalController
             }
             if (!HexCodec.hyg(tlv))
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461798987));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
             }
             Dictionary<String, String> tagMap = TlvReader.ParseNodeTree(tlv);
             if (tagMap.Count > 1)
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461788876));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461788876));
                 return;
             }
             else if (tagMap.Count == 0)
             {
-                controller.giz(TlvStatus.INVALID_TLV_FORMAT);
+                controller.RaiseTlvStatus(TlvStatus.INVALID_TLV_FORMAT);
                 return;
             }
             List<String> keys = tagMap.Keys.ToList();
@@ -5970,7 +5970,7 @@ internal sealed partial class TerminalController
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tm, String.Empty);
+                    controller.RaiseError(ErrorCode4.tm, String.Empty);
                 }
                 if (DictionaryHelper2.ggw(tag, StringTable3.gfm(461789727)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461789732)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461789745)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461789758)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461789771)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461789776)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461789789)) || DictionaryHelper2.ggw(tag, TagTable.egk) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461789802)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461789813)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461788544)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461788563)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461788574)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461788585)) || DictionaryHelper2.ggw(tag, TagTable.ehn) || DictionaryHelper2.ggw(tag, TagTable.eho) || DictionaryHelper2.ggw(tag, TagTable.ehq) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461788622)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461788633)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461788644)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461788663)))
                 {
@@ -5983,7 +5983,7 @@ internal sealed partial class TerminalController
                         }
                         else
                         {
-                            controller.giz(ErrorCode4.tm, StringTable3.gfm(461788897));
+                            controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461788897));
                             return;
                         }
                     }
@@ -5995,7 +5995,7 @@ internal sealed partial class TerminalController
                         }
                         else
                         {
-                            controller.giz(ErrorCode4.tm, StringTable3.gfm(461788686));
+                            controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461788686));
                             return;
                         }
                     }
@@ -6007,7 +6007,7 @@ internal sealed partial class TerminalController
                         }
                         else
                         {
-                            controller.giz(ErrorCode4.tm, StringTable3.gfm(461788731));
+                            controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461788731));
                             return;
                         }
                     }
@@ -6019,7 +6019,7 @@ internal sealed partial class TerminalController
                         }
                         else
                         {
-                            controller.giz(ErrorCode4.tm, StringTable3.gfm(461788768));
+                            controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461788768));
                             return;
                         }
                     }
@@ -6035,7 +6035,7 @@ internal sealed partial class TerminalController
                         }
                         else
                         {
-                            controller.giz(ErrorCode4.tm, StringTable3.gfm(461787533));
+                            controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787533));
                             return;
                         }
                     }
@@ -6047,7 +6047,7 @@ internal sealed partial class TerminalController
                         }
                         else
                         {
-                            controller.giz(ErrorCode4.tm, StringTable3.gfm(461787577));
+                            controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787577));
                             return;
                         }
                     }
@@ -6059,7 +6059,7 @@ internal sealed partial class TerminalController
                         }
                         else
                         {
-                            controller.giz(ErrorCode4.tm, StringTable3.gfm(461787622));
+                            controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787622));
                             return;
                         }
                     }
@@ -6071,7 +6071,7 @@ internal sealed partial class TerminalController
                         }
                         else
                         {
-                            controller.giz(ErrorCode4.tm, StringTable3.gfm(461787409));
+                            controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787409));
                             return;
                         }
                     }
@@ -6083,7 +6083,7 @@ internal sealed partial class TerminalController
                         }
                         else
                         {
-                            controller.giz(ErrorCode4.tm, StringTable3.gfm(461787463));
+                            controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787463));
                             return;
                         }
                     }
@@ -6092,7 +6092,7 @@ internal sealed partial class TerminalController
                 {
                     if (tagValue < 0xDF8400 || tagValue > 0xDF847F)
                     {
-                        controller.giz(TlvStatus.TAG_NOT_ALLOWED_TO_ACCESS);
+                        controller.RaiseTlvStatus(TlvStatus.TAG_NOT_ALLOWED_TO_ACCESS);
                         return;
                     }
                 }
@@ -6120,7 +6120,7 @@ internal sealed partial class TerminalController
             }
             if (!HexCodec.hyg(tlv))
             {
-                controller.giz(ErrorCode4.tm, StringTable3.gfm(461798987));
+                controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
             }
             String payload = String.Empty;
@@ -6157,12 +6157,12 @@ internal sealed partial class TerminalController
                 String first = DictionaryHelper2.ggv(settings, StringTable3.gfm(461796121));
                 if (first.Length <= 0)
                 {
-                    controller.giz(ErrorCode4.tm, StringTable3.gfm(461787506));
+                    controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787506));
                     return;
                 }
                 if (first.Length >= 0x40)
                 {
-                    controller.giz(ErrorCode4.tm, StringTable3.gfm(461787506));
+                    controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787506));
                     return;
                 }
                 String firstHex = HexCodec.brn(DictionaryHelper2.ggv(settings, StringTable3.gfm(461796121)));
@@ -6173,12 +6173,12 @@ internal sealed partial class TerminalController
                 String second = DictionaryHelper2.ggv(settings, StringTable3.gfm(461796104));
                 if (second.Length < 0)
                 {
-                    controller.giz(ErrorCode4.tm, StringTable3.gfm(461787330));
+                    controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787330));
                     return;
                 }
                 if (second.Length >= 0x40)
                 {
-                    controller.giz(ErrorCode4.tm, StringTable3.gfm(461787330));
+                    controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787330));
                     return;
                 }
                 String secondHex = HexCodec.brn(DictionaryHelper2.ggv(settings, StringTable3.gfm(461796104)));
@@ -6189,12 +6189,12 @@ internal sealed partial class TerminalController
                 String third = DictionaryHelper2.ggv(settings, StringTable3.gfm(461796134));
                 if (third.Length <= 0)
                 {
-                    controller.giz(ErrorCode4.tm, StringTable3.gfm(461787170));
+                    controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787170));
                     return;
                 }
                 if (third.Length >= 0x40)
                 {
-                    controller.giz(ErrorCode4.tm, StringTable3.gfm(461787170));
+                    controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787170));
                     return;
                 }
                 String thirdHex = HexCodec.brn(DictionaryHelper2.ggv(settings, StringTable3.gfm(461796134)));
@@ -6208,12 +6208,12 @@ internal sealed partial class TerminalController
                     port = Convert.ToInt32(portText);
                     if (port < 0)
                     {
-                        controller.giz(ErrorCode4.tm, StringTable3.gfm(461787251));
+                        controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787251));
                         return;
                     }
                     if (port >= 0x10000)
                     {
-                        controller.giz(ErrorCode4.tm, StringTable3.gfm(461787251));
+                        controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787251));
                         return;
                     }
                     portBytes = new Byte[4];
@@ -6226,13 +6226,13 @@ internal sealed partial class TerminalController
                 }
                 catch (Exception e)
                 {
-                    controller.giz(ErrorCode4.tm, StringTable3.gfm(461788121));
+                    controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461788121));
                     return;
                 }
             }
             if (payload.Equals(String.Empty, StringComparison.OrdinalIgnoreCase))
             {
-                controller.giz(ErrorCode4.tm, String.Empty);
+                controller.RaiseError(ErrorCode4.tm, String.Empty);
                 return;
             }
             SendPayload(payload);
@@ -6261,7 +6261,7 @@ internal sealed partial class TerminalController
             }
             if (pages == null || pages.Count == 0)
             {
-                controller.giz(ErrorCode4.tm, String.Empty);
+                controller.RaiseError(ErrorCode4.tm, String.Empty);
                 return;
             }
             String[] entry;
@@ -6279,12 +6279,12 @@ internal sealed partial class TerminalController
                 entry = pages[keys[index]];
                 if (entry == null || entry.Length < 3)
                 {
-                    controller.giz(ErrorCode4.tm, String.Empty);
+                    controller.RaiseError(ErrorCode4.tm, String.Empty);
                     return;
                 }
                 if (!entry[0].Equals(StringTable3.gfm(461787927), StringComparison.OrdinalIgnoreCase) && entry.Length != 3)
                 {
-                    controller.giz(ErrorCode4.tm, String.Empty);
+                    controller.RaiseError(ErrorCode4.tm, String.Empty);
                     return;
                 }
                 for (Int32 part = 0; part < entry.Length; part++)
@@ -6292,23 +6292,23 @@ internal sealed partial class TerminalController
                     String partText = entry[part];
                     if (partText == null || partText.Length == 0)
                     {
-                        controller.giz(ErrorCode4.tm, String.Empty);
+                        controller.RaiseError(ErrorCode4.tm, String.Empty);
                         return;
                     }
                 }
                 if (entry[0].Length != 2)
                 {
-                    controller.giz(ErrorCode4.tm, String.Empty);
+                    controller.RaiseError(ErrorCode4.tm, String.Empty);
                     return;
                 }
                 if (entry[1].Length != 14)
                 {
-                    controller.giz(ErrorCode4.tm, String.Empty);
+                    controller.RaiseError(ErrorCode4.tm, String.Empty);
                     return;
                 }
                 if (!HexCodec.hyg(entry[2]))
                 {
-                    controller.giz(ErrorCode4.tm, String.Empty);
+                    controller.RaiseError(ErrorCode4.tm, String.Empty);
                     return;
                 }
                 typeList.Add(entry[0]);
@@ -6321,7 +6321,7 @@ internal sealed partial class TerminalController
                     {
                         if (!HexCodec.hyg(entry[extraIndex + 3]))
                         {
-                            controller.giz(ErrorCode4.tm, String.Empty);
+                            controller.RaiseError(ErrorCode4.tm, String.Empty);
                             return;
                         }
                         extraPages[extraIndex] = entry[extraIndex + 3];
@@ -6366,7 +6366,7 @@ internal sealed partial class TerminalController
             }
             if (!HexCodec.hyg(data))
             {
-                controller.giz(ErrorCode4.tm, String.Empty);
+                controller.RaiseError(ErrorCode4.tm, String.Empty);
                 return;
             }
             extraPages = null;
@@ -6400,7 +6400,7 @@ internal sealed partial class TerminalController
                 {
                     if (!records.ContainsKey(StringTable3.gfm(461787977)))
                     {
-                        controller.giz(ErrorCode4.tm, String.Empty);
+                        controller.RaiseError(ErrorCode4.tm, String.Empty);
                         return;
                     }
                     Object value = DictionaryHelper2.ggv(records, StringTable3.gfm(461787977));
@@ -6413,7 +6413,7 @@ internal sealed partial class TerminalController
                         }
                         else
                         {
-                            controller.giz(ErrorCode4.tm, String.Empty);
+                            controller.RaiseError(ErrorCode4.tm, String.Empty);
                             return;
                         }
                     }
@@ -6428,7 +6428,7 @@ internal sealed partial class TerminalController
                             Dictionary<String, Object> record = (Dictionary<String, Object>)DictionaryHelper2.ggv(records, key);
                             if (!record.ContainsKey(StringTable3.gfm(461822671)))
                             {
-                                controller.giz(ErrorCode4.tm, String.Empty);
+                                controller.RaiseError(ErrorCode4.tm, String.Empty);
                                 return;
                             }
                             String recordPayload;
@@ -6444,7 +6444,7 @@ internal sealed partial class TerminalController
                                 }
                                 else
                                 {
-                                    controller.giz(ErrorCode4.tm, String.Empty);
+                                    controller.RaiseError(ErrorCode4.tm, String.Empty);
                                     return;
                                 }
                             }
@@ -6458,7 +6458,7 @@ internal sealed partial class TerminalController
                                 }
                                 else
                                 {
-                                    controller.giz(ErrorCode4.tm, String.Empty);
+                                    controller.RaiseError(ErrorCode4.tm, String.Empty);
                                     return;
                                 }
                             }
@@ -6472,7 +6472,7 @@ internal sealed partial class TerminalController
                                 }
                                 else
                                 {
-                                    controller.giz(ErrorCode4.tm, String.Empty);
+                                    controller.RaiseError(ErrorCode4.tm, String.Empty);
                                     return;
                                 }
                             }
@@ -6486,7 +6486,7 @@ internal sealed partial class TerminalController
                                 }
                                 else
                                 {
-                                    controller.giz(ErrorCode4.tm, String.Empty);
+                                    controller.RaiseError(ErrorCode4.tm, String.Empty);
                                     return;
                                 }
                             }
@@ -6495,7 +6495,7 @@ internal sealed partial class TerminalController
                     }
                     if (recordCount == 0)
                     {
-                        controller.giz(ErrorCode4.tm, String.Empty);
+                        controller.RaiseError(ErrorCode4.tm, String.Empty);
                         return;
                     }
                 }
@@ -6605,12 +6605,12 @@ internal sealed partial class TerminalController
         {
             if (session == null)
             {
-                controller.giz(ErrorCode4.uo, String.Empty);
+                controller.RaiseError(ErrorCode4.uo, String.Empty);
                 return;
             }
             if (!controller.IsReadyForCommand())
             {
-                controller.gkc();
+                controller.RaiseRequestAudioSync();
                 return;
             }
             String payload = String.Empty;
@@ -6680,12 +6680,12 @@ internal sealed partial class TerminalController
         {
             if (session == null)
             {
-                controller.giz(ErrorCode4.uo, String.Empty);
+                controller.RaiseError(ErrorCode4.uo, String.Empty);
                 return;
             }
             if (!controller.IsReadyForCommand())
             {
-                controller.gkc();
+                controller.RaiseRequestAudioSync();
                 return;
             }
             String optionCode;
@@ -6772,7 +6772,7 @@ internal sealed partial class TerminalController
             }
             else
             {
-                controller.giz(ErrorCode4.tm, String.Empty);
+                controller.RaiseError(ErrorCode4.tm, String.Empty);
                 return;
             }
             retryCount = 0;

@@ -232,7 +232,7 @@ internal sealed class TerminalMessageHandler : HandlerBase
 			// forwarded.
 			if (!isAutoResponse)
 			{
-				resultSink.SendDisplayMessage(displayMessage, sourceString);
+				resultSink.RaiseDisplayMessage(displayMessage, sourceString);
 			}
 		}
 		catch (Exception)

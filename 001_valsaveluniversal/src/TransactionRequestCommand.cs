@@ -31,7 +31,7 @@ internal sealed class TransactionRequestCommand : RequestHandlerBase {
                     msg += (tat);
                 }
                 else {
-                    Session.giz(ErrorCode4.INVALID_INPUT, string.Empty);
+                    Session.RaiseError(ErrorCode4.INVALID_INPUT, string.Empty);
                     return;
                 }
             }
@@ -43,7 +43,7 @@ internal sealed class TransactionRequestCommand : RequestHandlerBase {
                     msg += (sat);
                 }
                 else {
-                    Session.giz(ErrorCode4.INVALID_INPUT, string.Empty);
+                    Session.RaiseError(ErrorCode4.INVALID_INPUT, string.Empty);
                     return;
                 }
             }
@@ -65,7 +65,7 @@ internal sealed class TransactionRequestCommand : RequestHandlerBase {
                     msg += (result);
                 }
                 else {
-                    Session.giz(ErrorCode4.INVALID_INPUT, string.Empty);
+                    Session.RaiseError(ErrorCode4.INVALID_INPUT, string.Empty);
                     return;
                 }
             }
@@ -78,7 +78,7 @@ internal sealed class TransactionRequestCommand : RequestHandlerBase {
                     msg += (r1);
                 }
                 else {
-                    Session.giz(ErrorCode4.INVALID_INPUT, string.Empty);
+                    Session.RaiseError(ErrorCode4.INVALID_INPUT, string.Empty);
                     return;
                 }
             }
@@ -91,7 +91,7 @@ internal sealed class TransactionRequestCommand : RequestHandlerBase {
                     msg += (r2);
                 }
                 else {
-                    Session.giz(ErrorCode4.INVALID_INPUT, string.Empty);
+                    Session.RaiseError(ErrorCode4.INVALID_INPUT, string.Empty);
                     return;
                 }
             }
@@ -104,7 +104,7 @@ internal sealed class TransactionRequestCommand : RequestHandlerBase {
                     msg += (r3);
                 }
                 else {
-                    Session.giz(ErrorCode4.INVALID_INPUT, string.Empty);
+                    Session.RaiseError(ErrorCode4.INVALID_INPUT, string.Empty);
                     return;
                 }
             }

@@ -152,7 +152,7 @@ internal sealed class DeviceCommand : RequestHandlerBase
 
             if (!HexCodec.hyg(POS_SET_TAG))
             {
-                Session.giz(ErrorCode4.INPUT_INVALID_FORMAT, "Invalid hex format");
+                Session.RaiseError(ErrorCode4.INPUT_INVALID_FORMAT, "Invalid hex format");
                 return;
             }
 
@@ -160,7 +160,7 @@ internal sealed class DeviceCommand : RequestHandlerBase
             {
                 if (TlvReader.ParseNodeTree(POS_SET_TAG).Count == 0)
                 {
-                    Session.giz(TlvStatus.INVALID_TLV_FORMAT);
+                    Session.RaiseTlvStatus(TlvStatus.INVALID_TLV_FORMAT);
                     return;
                 }
                 data += TagTable.ecf + HexCodec.hyr(POS_SET_TAG.Length / 2) + POS_SET_TAG;

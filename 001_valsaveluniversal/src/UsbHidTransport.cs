@@ -214,7 +214,7 @@ internal sealed class UsbHidTransport : MessageBase
 		int remaining = base.GetCommandCode();
 		if (!base.Enabled)
 		{
-			this.controller.ReportError(ErrorCode4.DeviceNotConnected, string.Empty);
+			this.controller.RaiseError(ErrorCode4.DeviceNotConnected, string.Empty);
 			return false;
 		}
 		int lastIndex = this.GetLastFrameIndex(remaining);
@@ -258,7 +258,7 @@ internal sealed class UsbHidTransport : MessageBase
 					this.Log(StringTable3.Get(461778003) + HexCodec.ToHexString(frame));
 					if (!this.device.USB_WriteData(ref frame))
 					{
-						this.controller.ReportError(ErrorCode4.CommunicationError, string.Empty);
+						this.controller.RaiseError(ErrorCode4.CommunicationError, string.Empty);
 						return false;
 					}
 					this.pendingCount++;
@@ -481,7 +481,7 @@ internal sealed class UsbHidTransport : MessageBase
 			{
 				if (Encoding.UTF8.GetString(array, 0, array.Length).Replace(StringTable3.Get(461795381), string.Empty) != string.Empty)
 				{
-					this.controller.ReportError(ErrorCode4.CommunicationError, string.Empty);
+					this.controller.RaiseError(ErrorCode4.CommunicationError, string.Empty);
 				}
 				this.device.USB_HID_Dev_Open(this.vendorId, this.productId);
 				this.pendingCount = 0;

@@ -44,13 +44,13 @@ internal sealed class ValueSubmitter : RequestHandlerBase
 				}
 				else
 				{
-					Session.ReportError(ErrorCode4.InvalidArgument, String.Empty);
+					Session.RaiseError(ErrorCode4.InvalidArgument, String.Empty);
 					return;
 				}
 			}
 			else
 			{
-				Session.ReportError(ErrorCode4.InvalidArgument, String.Empty);
+				Session.RaiseError(ErrorCode4.InvalidArgument, String.Empty);
 				return;
 			}
 
@@ -66,13 +66,13 @@ internal sealed class ValueSubmitter : RequestHandlerBase
 				}
 				else
 				{
-					Session.ReportError(ErrorCode4.InvalidArgument, String.Empty);
+					Session.RaiseError(ErrorCode4.InvalidArgument, String.Empty);
 					return;
 				}
 			}
 			else
 			{
-				Session.ReportError(ErrorCode4.InvalidArgument, String.Empty);
+				Session.RaiseError(ErrorCode4.InvalidArgument, String.Empty);
 				return;
 			}
 
@@ -107,7 +107,7 @@ internal sealed class PairSubmitter : RequestHandlerBase
 			// treated depends on HasValidEntries.
 			if (!HexCodec.HasValidEntries(pair))
 			{
-				Session.ReportError(ErrorCode4.InvalidArgument, StringTable3.Get(461798941));
+				Session.RaiseError(ErrorCode4.InvalidArgument, StringTable3.Get(461798941));
 				return;
 			}
 
@@ -130,7 +130,7 @@ internal sealed class PairSubmitter : RequestHandlerBase
 						}
 						else
 						{
-							Session.ReportError(ErrorCode4.InvalidArgument, String.Empty);
+							Session.RaiseError(ErrorCode4.InvalidArgument, String.Empty);
 							return;
 						}
 					}
@@ -145,14 +145,14 @@ internal sealed class PairSubmitter : RequestHandlerBase
 						}
 						else
 						{
-							Session.ReportError(ErrorCode4.InvalidArgument, String.Empty);
+							Session.RaiseError(ErrorCode4.InvalidArgument, String.Empty);
 							return;
 						}
 					}
 				}
 				catch (Exception)
 				{
-					Session.ReportError(ErrorCode4.InvalidArgument, String.Empty);
+					Session.RaiseError(ErrorCode4.InvalidArgument, String.Empty);
 					return;
 				}
 			}
@@ -238,7 +238,7 @@ internal sealed class HexPayloadSender : RequestHandlerBase
 			// digits.
 			if (!HexCodec.IsHexString(hexCharacters))
 			{
-				Session.ReportError(ErrorCode4.InvalidArgument, StringTable3.Get(461798987));
+				Session.RaiseError(ErrorCode4.InvalidArgument, StringTable3.Get(461798987));
 				return;
 			}
 

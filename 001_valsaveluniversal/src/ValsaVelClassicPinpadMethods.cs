@@ -24,13 +24,13 @@ internal sealed class HexStatusHandler : HandlerBase
 				switch (Convert.ToInt32(resultCode, 16))
 				{
 					case 0:
-						resultSink.ReportStatus(OperationStatus.Succeeded, String.Empty);
+						resultSink.RaiseResult(OperationStatus.Succeeded, String.Empty);
 						return;
 					case 1:
-						resultSink.ReportError(ErrorCode4.OperationFailed, StringTable3.Get(461795444));
+						resultSink.RaiseError(ErrorCode4.OperationFailed, StringTable3.Get(461795444));
 						return;
 					default:
-						resultSink.ReportError(ErrorCode4.InvalidResponse, String.Empty);
+						resultSink.RaiseError(ErrorCode4.InvalidResponse, String.Empty);
 						return;
 				}
 			}
@@ -42,21 +42,21 @@ internal sealed class HexStatusHandler : HandlerBase
 				// success.
 				if (status == 1)
 				{
-					resultSink.ReportError(ErrorCode4.OperationFailed, StringTable3.Get(461795444));
+					resultSink.RaiseError(ErrorCode4.OperationFailed, StringTable3.Get(461795444));
 				}
 				else if (status != 0)
 				{
-					resultSink.ReportError(ErrorCode4.InvalidResponse, String.Empty);
+					resultSink.RaiseError(ErrorCode4.InvalidResponse, String.Empty);
 				}
 			}
 			else
 			{
-				resultSink.ReportError(ErrorCode4.InvalidResponse, String.Empty);
+				resultSink.RaiseError(ErrorCode4.InvalidResponse, String.Empty);
 			}
 		}
 		catch (Exception)
 		{
-			resultSink.ReportError(ErrorCode4.InvalidResponse, String.Empty);
+			resultSink.RaiseError(ErrorCode4.InvalidResponse, String.Empty);
 		}
 	}
 }
@@ -140,7 +140,7 @@ internal sealed class ResponseCodeHandler : HandlerBase
 
 				if (extendedCode != 0)
 				{
-					resultSink.ReportError(ErrorCode4.ExtendedError, StringTable3.Get(461796168) + extendedError);
+					resultSink.RaiseError(ErrorCode4.ExtendedError, StringTable3.Get(461796168) + extendedError);
 				}
 			}
 
@@ -150,11 +150,11 @@ internal sealed class ResponseCodeHandler : HandlerBase
 			{
 				if (!DictionaryHelper2.AreEqual(message, String.Empty))
 				{
-					resultSink.ReportResult(result, message);
+					resultSink.RaiseErrorA(result, message);
 				}
 				else
 				{
-					resultSink.ReportResult(result);
+					resultSink.RaiseErrorA(result);
 				}
 			}
 		}

@@ -135,7 +135,7 @@ internal sealed class ListSyncHandler : HandlerBase
 
           default:
             // Returns straight away, so no list is reported for an unknown code.
-            resultSink.giz(ErrorCode4.erz, string.Empty);
+            resultSink.RaiseError(ErrorCode4.erz, string.Empty);
 
             return;
         } //switch
@@ -214,35 +214,35 @@ internal sealed class ListSyncHandler : HandlerBase
 
               // The merged list is the stored ConfigItems itself, so the sink receives that same
               // list object.
-              resultSink.giz(statusNotifier.ConfigItems);
+              resultSink.RaiseCheckCardResult(statusNotifier.ConfigItems);
             }
             else
             {
-              resultSink.giz(cardReaderList);
+              resultSink.RaiseCheckCardResult(cardReaderList);
             } //if
           }
           else
           {
             // Any revision other than 1 or 2 reports this reply's list as it stands, with no
             // merge.
-            resultSink.giz(HexCodec.brm(tlvList));
+            resultSink.RaiseCheckCardResult(HexCodec.brm(tlvList));
           } //if
           //---
         } //if
         else
         {
           // A start mode of 1 reports a null list rather than an error.
-          resultSink.giz((System.Collections.Generic.List<ParsedFields>)null);
+          resultSink.RaiseCheckCardResult((System.Collections.Generic.List<ParsedFields>)null);
         } //if
       } //try
       catch (System.Exception)
       {
-        resultSink.giz(ErrorCode4.erz, string.Empty);
+        resultSink.RaiseError(ErrorCode4.erz, string.Empty);
       } //catch
     }
     else
     {
-      resultSink.giz(ErrorCode4.erz, string.Empty);
+      resultSink.RaiseError(ErrorCode4.erz, string.Empty);
     } //if
 
     return;
@@ -376,7 +376,7 @@ internal sealed class ResponseCodeHandler2 : HandlerBase
       // default case and parse failures.
       statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461784451, PriorityLevels.AboveNormal);
 
-      resultSink.giz(ErrorCode4.erz, string.Empty);
+      resultSink.RaiseError(ErrorCode4.erz, string.Empty);
 
       return;
     } //if
@@ -395,7 +395,7 @@ internal sealed class ResponseCodeHandler2 : HandlerBase
           
           if (!fromRawDataOutputReceiver)
 				  {
-            resultSink.giz((OrderSource)2);
+            resultSink.RaiseRequestPersistentConfig((OrderSource)2);
           } //if
         break; /////////
 
@@ -404,7 +404,7 @@ internal sealed class ResponseCodeHandler2 : HandlerBase
           
           if (!fromRawDataOutputReceiver)
 				  {
-            resultSink.giz((OrderSource)3);
+            resultSink.RaiseRequestPersistentConfig((OrderSource)3);
           } //if
         break; /////////
 
@@ -413,7 +413,7 @@ internal sealed class ResponseCodeHandler2 : HandlerBase
           
           if (!fromRawDataOutputReceiver)
 				  {
-            resultSink.giz((OrderSource)4);
+            resultSink.RaiseRequestPersistentConfig((OrderSource)4);
           } //if
         break; /////////
 
@@ -423,7 +423,7 @@ internal sealed class ResponseCodeHandler2 : HandlerBase
           if (!fromRawDataOutputReceiver)
 				  {
             // Code 3 maps to order source 1, not 3; the mapping is not in numeric order.
-            resultSink.giz((OrderSource)1);
+            resultSink.RaiseRequestPersistentConfig((OrderSource)1);
           } //if
         break; /////////
 
@@ -434,7 +434,7 @@ internal sealed class ResponseCodeHandler2 : HandlerBase
 				  {
             // 255 is reported as a separate error kind, and only when the reply did not come from
             // the raw data output receiver.
-            resultSink.giz(ErrorCode4.erq, string.Empty);
+            resultSink.RaiseError(ErrorCode4.erq, string.Empty);
           } //if
         break; /////////
 
@@ -442,7 +442,7 @@ internal sealed class ResponseCodeHandler2 : HandlerBase
           statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461784451, PriorityLevels.AboveNormal);
           
           // Unknown codes report an error even for replies from the raw data output receiver.
-          resultSink.giz(ErrorCode4.erz, string.Empty);
+          resultSink.RaiseError(ErrorCode4.erz, string.Empty);
         break; /////////
       } //switch
     } //try
@@ -450,7 +450,7 @@ internal sealed class ResponseCodeHandler2 : HandlerBase
     {
       statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461784451, PriorityLevels.AboveNormal);
 
-      resultSink.giz(ErrorCode4.erz, string.Empty);
+      resultSink.RaiseError(ErrorCode4.erz, string.Empty);
     } //catch
   //----------
 
@@ -505,7 +505,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
           (!DictionaryHelper2.ifb(dictionary, UiText.LookupText202)) &&
           (!DictionaryHelper2.ifb(dictionary, UiText.LookupText203)))
       {
-        Session.giz(ErrorCode4.erq, ResourceStrings.Text41 + StringTable3.gfm(461799583) + 
+        Session.RaiseError(ErrorCode4.erq, ResourceStrings.Text41 + StringTable3.gfm(461799583) + 
                                   ResourceStrings.Text42 + StringTable3.gfm(461799583) +
                                   UiText.LookupText201 + StringTable3.gfm(461799583) +
                                   UiText.LookupText202 + StringTable3.gfm(461798653) +
@@ -527,14 +527,14 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
           // The first two entries must be strings that pass the hex check before they are encoded.
           if (!HexCodec.hyg((string)value))
           {
-            Session.giz(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text41);
+            Session.RaiseError(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text41);
 
             return;
           } //if
         }
         else
         {
-          Session.giz(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text41);
+          Session.RaiseError(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text41);
 
           return;
         } //if
@@ -546,7 +546,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         }
         else
         {
-          Session.giz(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text41);
+          Session.RaiseError(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text41);
 
           return;
         } //if 
@@ -561,14 +561,14 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         {
           if (!HexCodec.hyg((string)value))
           {
-            Session.giz(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text42);
+            Session.RaiseError(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text42);
 
             return;
           } //if
         }
         else
         {
-          Session.giz(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text42);
+          Session.RaiseError(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text42);
 
           return;
         } //if
@@ -580,7 +580,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         }
         else
         {
-          Session.giz(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text42);
+          Session.RaiseError(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text42);
 
           return;
         } //if 
@@ -595,12 +595,12 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         // depends on it.
         if (value is valsavel_universal.DisplayPromptOption)
         {
-          Session.gix = 
+          Session.displayPromptOption = 
                 (valsavel_universal.DisplayPromptOption)value;
         }
         else
         {
-          Session.giz(ErrorCode4.erq,
+          Session.RaiseError(ErrorCode4.erq,
                         StringTable3.gfm(461823117));
 
           return;
@@ -613,7 +613,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         }
         else
         {
-          Session.giz(ErrorCode4.erq,
+          Session.RaiseError(ErrorCode4.erq,
                         StringTable3.gfm(461823117));
 
           return;
@@ -622,7 +622,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
       else
       {
         // The display prompt option is required; without it the request is rejected.
-        Session.giz(ErrorCode4.erq, StringTable3.gfm(461798409));
+        Session.RaiseError(ErrorCode4.erq, StringTable3.gfm(461798409));
 
         return;
       } //if
@@ -639,7 +639,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         }
         else
         {
-          Session.giz(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText201);
+          Session.RaiseError(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText201);
 
           return;
         } //if
@@ -667,7 +667,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         string checkCardTimeout;
         
         //------
-        if (Session.gix == valsavel_universal.DisplayPromptOption.
+        if (Session.displayPromptOption == valsavel_universal.DisplayPromptOption.
                                                           DISPLAY_ONLY_WITHOUT_TIMEOUT)
         {
           // For display-only without timeout, the caller's timeout is ignored and a fixed value is
@@ -686,12 +686,12 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         }
         else
         {
-          Session.giz(ErrorCode4.erq, StringTable3.gfm(461798451));
+          Session.RaiseError(ErrorCode4.erq, StringTable3.gfm(461798451));
 
           return;
         } //if
       }
-      else if (Session.gix == valsavel_universal.DisplayPromptOption.
+      else if (Session.displayPromptOption == valsavel_universal.DisplayPromptOption.
                                                         DISPLAY_ONLY_WITHOUT_TIMEOUT)
       {
         // The fixed timeout is also added when the caller gave no timeout at all.
@@ -702,7 +702,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         }
         else
         {
-          Session.giz(ErrorCode4.erq, StringTable3.gfm(461798451));
+          Session.RaiseError(ErrorCode4.erq, StringTable3.gfm(461798451));
 
           return;
         } //if
@@ -722,7 +722,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         }
         else
         {
-          Session.giz(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText101);
+          Session.RaiseError(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText101);
 
           return;
         } //if
@@ -740,7 +740,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         }
         else
         {
-          Session.giz(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText102);
+          Session.RaiseError(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText102);
 
           return;
         } //if
@@ -757,7 +757,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         }
         else
         {
-          Session.giz(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText103);
+          Session.RaiseError(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText103);
 
           return;
         } //if
@@ -774,7 +774,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         }
         else
         {
-          Session.giz(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText202);
+          Session.RaiseError(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText202);
 
           return;
         } //if
@@ -791,7 +791,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         }
         else
         {
-          Session.giz(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText203);
+          Session.RaiseError(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText203);
 
           return;
         } //if
@@ -848,16 +848,16 @@ internal sealed class ValidityHandler : HandlerBase
 			// failure reports false.
 			if (IntParser.ParseInt(isFirmwarePresent, 16) == 0)
 			{
-			  resultSink.gjt(true);
+			  resultSink.RaiseSignatureResult(true);
 			}
 			else
       {
-				resultSink.gjt(false);
+				resultSink.RaiseSignatureResult(false);
 			} //if
 		} //try
 		catch (System.Exception)
 		{
-			resultSink.gjt(false);
+			resultSink.RaiseSignatureResult(false);
 		} //catch
   //--------
 
@@ -945,7 +945,7 @@ internal sealed class ResetHandler3 : HandlerBase
                 bool fromRawDataOutputReceiver)
   {
     // The reset is reported whatever the reply holds; the TLV list is not read.
-    resultSink.gkl();
+    resultSink.RaiseFirmwareUpdateBegin();
 
     return;
   } //Reset

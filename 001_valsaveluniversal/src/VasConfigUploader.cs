@@ -39,7 +39,7 @@ sealed class VasConfigUploader : RequestHandlerBase
 					if ( res != null )
 						payload += res;
 					else {
-						Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+						Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
 						return ;
 					}
 				}
@@ -57,7 +57,7 @@ sealed class VasConfigUploader : RequestHandlerBase
 						// mode.
 						nodes = TlvReader.ParseNodes (kid);
 					} else {
-						Session.ReportError(ErrorCode4.InvalidInput, string.Empty);
+						Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
 						return ;
 					}
 				}
@@ -68,7 +68,7 @@ sealed class VasConfigUploader : RequestHandlerBase
 					if ( res != null )
 						payload += res;
 					else {
-						Session.ReportError( ErrorCode4.InvalidInput, string.Empty );
+						Session.RaiseError( ErrorCode4.InvalidInput, string.Empty );
 						return ;
 					}
 
@@ -85,12 +85,12 @@ sealed class VasConfigUploader : RequestHandlerBase
 								|| vasTerminalMode == valsavel_universal.VASTerminalMode.SINGLE 
 								|| vasTerminalMode == valsavel_universal.VASTerminalMode.PAYMENT  ) {
 
-								Session.ReportError( ErrorCode4.InvalidInput, StringTable3.GetString(461796998) );
+								Session.RaiseError( ErrorCode4.InvalidInput, StringTable3.GetString(461796998) );
 
 								return ;
 							}
 						}
-					} catch (Exception){ Session.ReportError( ErrorCode4.InvalidInput, string.Empty );return ;}
+					} catch (Exception){ Session.RaiseError( ErrorCode4.InvalidInput, string.Empty );return ;}
 				}
 				value = DictionaryHelper2.GetValue (config, StringTable3.GetString(461797024));
 				if (value != null)
@@ -108,13 +108,13 @@ sealed class VasConfigUploader : RequestHandlerBase
 						if ( encoded != null )
 							merchantData += encoded;
 						else {
-							Session.ReportError( ErrorCode4.InvalidInput, StringTable3.GetString(461797055) );
+							Session.RaiseError( ErrorCode4.InvalidInput, StringTable3.GetString(461797055) );
 							return ;
 						}
 						// An ONLINE merchant must have a url. This is checked before any url is
 						// encoded.
 						if ( merchant.protocolMode == valsavel_universal.VASProtocolMode.ONLINE ) {
-                            if( merchant.url == null || merchant.url.Equals( string.Empty )) { Session.ReportError( ErrorCode4.InvalidInput, StringTable3.GetString(461797076) ); return ; }
+                            if( merchant.url == null || merchant.url.Equals( string.Empty )) { Session.RaiseError( ErrorCode4.InvalidInput, StringTable3.GetString(461797076) ); return ; }
 						}
                         // A null or empty merchantID rejects the whole config, not just this
                         // merchant.
@@ -123,11 +123,11 @@ sealed class VasConfigUploader : RequestHandlerBase
 							if ( encoded != null )
 								merchantData += encoded;
 							else {
-								Session.ReportError( ErrorCode4.InvalidInput, StringTable3.GetString(461797098) );
+								Session.RaiseError( ErrorCode4.InvalidInput, StringTable3.GetString(461797098) );
 								return ;
 							}
 						} else {
-							Session.ReportError( ErrorCode4.InvalidInput, StringTable3.GetString(461796865) );
+							Session.RaiseError( ErrorCode4.InvalidInput, StringTable3.GetString(461796865) );
 							return ;
 						}
 						// The index is 1-based, so the merchants are numbered 1 to 200 in list
@@ -136,7 +136,7 @@ sealed class VasConfigUploader : RequestHandlerBase
 						if ( encoded != null )
 							merchantData += encoded;
 						else {
-							Session.ReportError( ErrorCode4.InvalidInput, StringTable3.GetString(461796888) );
+							Session.RaiseError( ErrorCode4.InvalidInput, StringTable3.GetString(461796888) );
 							return ;
 						}
 						if ( merchant.url != null && !merchant.url.Equals( string.Empty ) ) {
@@ -144,7 +144,7 @@ sealed class VasConfigUploader : RequestHandlerBase
 							if ( encoded != null )
 								merchantData += encoded;
 							else {
-								Session.ReportError( ErrorCode4.InvalidInput, StringTable3.GetString(461796908) );
+								Session.RaiseError( ErrorCode4.InvalidInput, StringTable3.GetString(461796908) );
 								return ;
 							}
 						}
@@ -153,7 +153,7 @@ sealed class VasConfigUploader : RequestHandlerBase
 							if ( encoded != null )
 								merchantData += encoded;
 							else {
-								Session.ReportError( ErrorCode4.InvalidInput, StringTable3.GetString(461796930) );
+								Session.RaiseError( ErrorCode4.InvalidInput, StringTable3.GetString(461796930) );
 								return ;
 							}
 						}
@@ -165,7 +165,7 @@ sealed class VasConfigUploader : RequestHandlerBase
 					}
 				 }
 			} catch (Exception ) {
-				Session.ReportError (ErrorCode4.InvalidInput, string.Empty);
+				Session.RaiseError (ErrorCode4.InvalidInput, string.Empty);
 				return;
 			}
 				

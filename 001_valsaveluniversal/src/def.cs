@@ -575,7 +575,7 @@ internal sealed class SingleValueCommand : RequestHandlerBase
 			}
 			if (!HexCodec.IsHex(value))
 			{
-				Session.ReportError(ErrorCode4.InvalidInput, StringTable3.Get(461798568));
+				Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461798568));
 			}
 			string payload = string.Empty;
 			payload = payload + TagTable.ValueTag + HexCodec.IntToHex(DictionaryHelper2.GetHexLength(value) / 2) + value;

@@ -567,13 +567,13 @@ internal sealed class HexFlagCommand : HandlerBase {
             }
             break;
             default: {
-                resultSink.giz(ErrorCode4.eyt, string.Empty);
+                resultSink.RaiseError(ErrorCode4.eyt, string.Empty);
                 return;
             }
             }
-            resultSink.gjn(result);
+            resultSink.RaiseContactlessCancelled(result);
         } catch (Exception) {
-            resultSink.giz(ErrorCode4.eyt, string.Empty);
+            resultSink.RaiseError(ErrorCode4.eyt, string.Empty);
         }
     }
 }
@@ -592,7 +592,7 @@ internal sealed class HexFlagErrorCommand : HandlerBase {
         string value = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
         string error = TlvReader.FindNodeSorted(nodes, TagTable.edy).Value;
         if (error != null) {
-            resultSink.giz(ErrorCode4.eys, HexCodec.hyh(error));
+            resultSink.RaiseError(ErrorCode4.eys, HexCodec.hyh(error));
             return;
         }
         if (value != null) {
@@ -609,20 +609,20 @@ internal sealed class HexFlagErrorCommand : HandlerBase {
                 }
                 break;
                 default: {
-                    resultSink.giz(ErrorCode4.eyt, string.Empty);
+                    resultSink.RaiseError(ErrorCode4.eyt, string.Empty);
                     return;
                 }
                 }
                 if (result) {
-                    resultSink.gjo(true);
+                    resultSink.RaiseStartAudioOutResult(true);
                 } else {
-                    resultSink.gjo(false);
+                    resultSink.RaiseStartAudioOutResult(false);
                 }
             } catch (Exception) {
-                resultSink.giz(ErrorCode4.eyt, string.Empty);
+                resultSink.RaiseError(ErrorCode4.eyt, string.Empty);
             }
         } else {
-            resultSink.giz(ErrorCode4.eyt, string.Empty);
+            resultSink.RaiseError(ErrorCode4.eyt, string.Empty);
             return;
         }
     }

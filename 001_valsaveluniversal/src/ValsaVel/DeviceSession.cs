@@ -109,7 +109,7 @@ using System.Collections.Generic;
                     }
                     else
                     {
-                        controller.giz(ErrorCode4.CommLinkUninitialized, String.Empty);
+                        controller.RaiseError(ErrorCode4.CommLinkUninitialized, String.Empty);
                         controller.DisconnectBluetooth();
                         return;
                     }
@@ -137,7 +137,7 @@ using System.Collections.Generic;
                 case ConnectionKind.Usb:
                     if (profile == null)
                     {
-                        controller.giz(ErrorCode4.CommLinkUninitialized, String.Empty);
+                        controller.RaiseError(ErrorCode4.CommLinkUninitialized, String.Empty);
                         controller.DisconnectUsb();
                         return;
                     }
@@ -147,7 +147,7 @@ using System.Collections.Generic;
                     this.command.Execute();
                     break;
                 default:
-                    controller.giz(ErrorCode4.CommLinkUninitialized, String.Empty);
+                    controller.RaiseError(ErrorCode4.CommLinkUninitialized, String.Empty);
                     terminal.CloseSession(kind);
                     return;
             }
@@ -209,7 +209,7 @@ using System.Collections.Generic;
             Log(StringTable3.gfm(461793230));
             if (this.awaitingReply)
             {
-                this.Host.giz(ErrorCode4.DeviceBusy, String.Empty);
+                this.Host.RaiseError(ErrorCode4.DeviceBusy, String.Empty);
             }
             else
             {
@@ -217,7 +217,7 @@ using System.Collections.Generic;
                 {
                     if (!ByteArrayComparer.afc(packet.dpc(), ConstantTable.Blob461786510) && !packet.ibt() && ProtocolConstants.gfw)
                     {
-                        this.Host.giz(ErrorCode4.DeviceBusy, String.Empty);
+                        this.Host.RaiseError(ErrorCode4.DeviceBusy, String.Empty);
                         return;
                     }
                     else if (packet.ibt())
@@ -325,12 +325,12 @@ using System.Collections.Generic;
                     this.terminal.ClearPendingRequest();
                     if (this.IsReady)
                     {
-                        this.Host.gjp(true);
+                        this.Host.RaisePromptResult(true);
                         return;
                     }
                     else
                     {
-                        this.Host.gjp(false);
+                        this.Host.RaisePromptResult(false);
                         return;
                     }
                 }
@@ -378,7 +378,7 @@ using System.Collections.Generic;
                 byte[] payload = packet.dpe();
                 if (DeviceSession.logPayloads)
                 {
-                    this.Host.gjj(StringTable3.gfm(461793065) + HexCodec.brm(payload));
+                    this.Host.RaiseLog(StringTable3.gfm(461793065) + HexCodec.brm(payload));
                 }
                 if(DeviceSession.IsEncrypted && payload != null)
                 {
@@ -440,7 +440,7 @@ using System.Collections.Generic;
                 {
                     isResend = true;
                 }
-                this.Host.gjj(StringTable3.gfm(461805452) + HexCodec.brn() + StringTable3.gfm(461793105) + HexCodec.brm(frame) + (isResend ? StringTable3.gfm(461793131) : String.Empty));
+                this.Host.RaiseLog(StringTable3.gfm(461805452) + HexCodec.brn() + StringTable3.gfm(461793105) + HexCodec.brm(frame) + (isResend ? StringTable3.gfm(461793131) : String.Empty));
             }
             this.responseHandler.HandleResponse(frame);
         }
@@ -605,7 +605,7 @@ using System.Collections.Generic;
                 int expectedLength = DeviceSession.ExpectedLengthByKind[this.ConnectionKind];
                 if (expectedLength <= 0)
                 {
-                    this.Host.giz(ErrorCode4.CommLinkUninitialized, String.Empty);
+                    this.Host.RaiseError(ErrorCode4.CommLinkUninitialized, String.Empty);
                     return;
                 }
                 frame.WriteByte((byte)((expectedLength >> 8) & 0xFF));
@@ -627,7 +627,7 @@ using System.Collections.Generic;
                 int expectedLength = DeviceSession.ExpectedLengthByKind[this.ConnectionKind];
                 if (expectedLength <= 0)
                 {
-                    this.Host.giz(ErrorCode4.CommLinkUninitialized, String.Empty);
+                    this.Host.RaiseError(ErrorCode4.CommLinkUninitialized, String.Empty);
                     return;
                 }
                 frame.WriteByte((byte)((expectedLength >> 8) & 0xFF));
@@ -669,17 +669,17 @@ using System.Collections.Generic;
                     this.Host.HandleBluetoothConnected();
                     return;
                 }
-                this.Host.giz(ErrorCode4.BluetoothConnectFailed, StringTable3.gfm(461793021));
+                this.Host.RaiseError(ErrorCode4.BluetoothConnectFailed, StringTable3.gfm(461793021));
                 this.terminal.CloseSession(this.ConnectionKind);
             }
             else if (this.ConnectionKind == ConnectionKind.Serial)
             {
                 if (this.IsReady)
                 {
-                    this.Host.gji();
+                    this.Host.HandleBluetoothIdle();
                     return;
                 }
-                this.Host.giz(ErrorCode4.SerialConnectFailed, StringTable3.gfm(461792797));
+                this.Host.RaiseError(ErrorCode4.SerialConnectFailed, StringTable3.gfm(461792797));
                 this.terminal.CloseSession(this.ConnectionKind);
             }
             else if (this.ConnectionKind == ConnectionKind.Usb)
@@ -689,7 +689,7 @@ using System.Collections.Generic;
                     this.Host.HandleUsbConnected();
                     return;
                 }
-                this.Host.giz(ErrorCode4.UsbConnectFailed, StringTable3.gfm(461792819));
+                this.Host.RaiseError(ErrorCode4.UsbConnectFailed, StringTable3.gfm(461792819));
                 this.terminal.CloseSession(this.ConnectionKind);
             }
         }
@@ -728,7 +728,7 @@ using System.Collections.Generic;
                 int expectedLength = DeviceSession.ExpectedLengthByKind[this.ConnectionKind];
                 if (expectedLength <= 0)
                 {
-                    this.Host.giz(ErrorCode4.CommLinkUninitialized, String.Empty);
+                    this.Host.RaiseError(ErrorCode4.CommLinkUninitialized, String.Empty);
                     return;
                 }
                 frame.WriteByte((byte)((expectedLength >> 8) & 0xFF));
@@ -747,13 +747,13 @@ using System.Collections.Generic;
                 }
                 else
                 {
-                    this.Host.giz(ErrorCode4.InvalidInput, String.Empty);
+                    this.Host.RaiseError(ErrorCode4.InvalidInput, String.Empty);
                     return;
                 }
             }
             catch (System.Exception)
             {
-                this.Host.giz(ErrorCode4.InvalidInput, String.Empty);
+                this.Host.RaiseError(ErrorCode4.InvalidInput, String.Empty);
                 return;
             }
             this.Host.SetPendingInput(text);
@@ -764,7 +764,7 @@ using System.Collections.Generic;
             }
             catch (System.IO.IOException)
             {
-                this.Host.giz(ErrorCode4.InvalidInput, String.Empty);
+                this.Host.RaiseError(ErrorCode4.InvalidInput, String.Empty);
             }
 
             if (this.ConnectionKind == ConnectionKind.Usb)
@@ -804,13 +804,13 @@ using System.Collections.Generic;
             Log(StringTable3.gfm(461792833) + BitConverter.ToString(data));
             if (DeviceSession.logFrames)
             {
-                this.Host.gjj(StringTable3.gfm(461805452) + HexCodec.brn() + StringTable3.gfm(461792857) + HexCodec.brm(data));
+                this.Host.RaiseLog(StringTable3.gfm(461805452) + HexCodec.brn() + StringTable3.gfm(461792857) + HexCodec.brm(data));
             }
             if (this.Host.usbHost.GetTransactionResult() == TransactionContext.TransactionResultCode.Passthrough)
             {
                 if (data != null && data.Length != 0)
                 {
-                    this.Host.gjm(HexCodec.brm(data));
+                    this.Host.RaiseRequestTrackData(HexCodec.brm(data));
                 }
                 return;
             }
@@ -848,7 +848,7 @@ using System.Collections.Generic;
                             if (Checksum.afl(frame) == data[frame.Length])
                             {
                                 StopFrameSender();
-                                this.Host.giz(ErrorCode4.DeviceResponseError, StringTable3.gfm(461792876));
+                                this.Host.RaiseError(ErrorCode4.DeviceResponseError, StringTable3.gfm(461792876));
                                 lock (this.ReplyLock)
                                 {
                                     Monitor.Pulse(this.ReplyLock);
@@ -856,12 +856,12 @@ using System.Collections.Generic;
                             }
                             else
                             {
-                                this.Host.gjj(StringTable3.gfm(461791620));
+                                this.Host.RaiseLog(StringTable3.gfm(461791620));
                             }
                         }
                         else
                         {
-                            this.Host.gjj(StringTable3.gfm(461791640));
+                            this.Host.RaiseLog(StringTable3.gfm(461791640));
                         }
                     }
                 }
@@ -892,7 +892,7 @@ using System.Collections.Generic;
                         }
                         else
                         {
-                            this.Host.gjj(StringTable3.gfm(461791669));
+                            this.Host.RaiseLog(StringTable3.gfm(461791669));
                         }
 
                     }
@@ -933,7 +933,7 @@ using System.Collections.Generic;
                                                 String errorText = TlvReader.FindNodeSorted(nodes, TagTable.elk).Value;
                                                 if (errorText != null && !DictionaryHelper2.ggw(errorText, String.Empty))
                                                 {
-                                                    this.Host.giz(ErrorCode4.CommLinkUninitialized, StringTable3.gfm(461791698) + errorText);
+                                                    this.Host.RaiseError(ErrorCode4.CommLinkUninitialized, StringTable3.gfm(461791698) + errorText);
                                                     return;
                                                 }
                                                 String versionHex = TlvReader.FindNodeSorted(nodes, TagTable.dzp).Value;
@@ -1073,13 +1073,13 @@ using System.Collections.Generic;
                                             }
                                             else
                                             {
-                                                this.Host.gjj(StringTable3.gfm(461791739));
+                                                this.Host.RaiseLog(StringTable3.gfm(461791739));
                                             }
 
                                         }
                                         else
                                         {
-                                            this.Host.gjj(StringTable3.gfm(461791503));
+                                            this.Host.RaiseLog(StringTable3.gfm(461791503));
                                         }
                                     }
                                 }
@@ -1104,16 +1104,16 @@ using System.Collections.Generic;
                                                 String message = StringTable3.gfm(461791524) + first + StringTable3.gfm(461791551) + second + StringTable3.gfm(461791574) + third;
                                                 this.Host.usbHost.SetIsProcessing(true);
                                                 this.Host.usbHost.SetErrorMessage(message);
-                                                this.Host.giz(ErrorCode4.DeviceFault, message);
+                                                this.Host.RaiseError(ErrorCode4.DeviceFault, message);
                                             }
                                             else
                                             {
-                                                this.Host.gjj(StringTable3.gfm(461791599));
+                                                this.Host.RaiseLog(StringTable3.gfm(461791599));
                                             }
                                         }
                                         else
                                         {
-                                            this.Host.gjj(StringTable3.gfm(461791363));
+                                            this.Host.RaiseLog(StringTable3.gfm(461791363));
                                         }
 
                                     }
@@ -1158,16 +1158,16 @@ using System.Collections.Generic;
                                                 }
                                                 this.Host.usbHost.SetIsProcessing(true);
                                                 this.Host.usbHost.SetErrorMessage(message);
-                                                this.Host.giz(ErrorCode4.DeviceFault, message);
+                                                this.Host.RaiseError(ErrorCode4.DeviceFault, message);
                                             }
                                             else
                                             {
-                                                this.Host.gjj(StringTable3.gfm(461791428));
+                                                this.Host.RaiseLog(StringTable3.gfm(461791428));
                                             }
                                         }
                                         else
                                         {
-                                            this.Host.gjj(StringTable3.gfm(461791448));
+                                            this.Host.RaiseLog(StringTable3.gfm(461791448));
                                         }
 
                                     }
@@ -1180,7 +1180,7 @@ using System.Collections.Generic;
                         }
                         else
                         {
-                            this.Host.gjj(StringTable3.gfm(461791477));
+                            this.Host.RaiseLog(StringTable3.gfm(461791477));
                         }
                     }
                 }
@@ -1224,17 +1224,17 @@ using System.Collections.Generic;
                                 {
                                     if (payload[6] == 0x3B && !DeviceSession.firstEventRaised)
                                     {
-                                        this.Host.gjq();
+                                        this.Host.HandleUsbIdle();
                                         DeviceSession.firstEventRaised = true;
                                     }
                                     else if (payload[6] == 0x3C && !DeviceSession.secondEventRaised)
                                     {
-                                        this.Host.gjp();
+                                        this.Host.HandleUsbConnected();
                                         DeviceSession.secondEventRaised = true;
                                     }
                                     else if (payload[6] == 0x3D && !DeviceSession.thirdEventRaised)
                                     {
-                                        this.Host.gjr();
+                                        this.Host.RaiseRequestSelectApplication();
                                         DeviceSession.thirdEventRaised = true;
                                     }
                                 }
@@ -1246,7 +1246,7 @@ using System.Collections.Generic;
                                     Monitor.PulseAll(this.ReadySignal);
                                 }
                                 StopFrameSender();
-                                this.Host.giz(LegacyEnvelopeState.Aborted, String.Empty);
+                                this.Host.RaiseLegacyEnvelope(LegacyEnvelopeState.Aborted, String.Empty);
                                 return;
                             }
                             else if (frameType == ByteConstants.Code5)
@@ -1256,7 +1256,7 @@ using System.Collections.Generic;
                                     Monitor.PulseAll(this.ReadySignal);
                                 }
                                 StopFrameSender();
-                                this.Host.giz(ErrorCode4.DeviceReset, String.Empty);
+                                this.Host.RaiseError(ErrorCode4.DeviceReset, String.Empty);
                                 return;
                             }
                             else if (frameType == ByteConstants.Code7)
@@ -1266,7 +1266,7 @@ using System.Collections.Generic;
                                     Monitor.PulseAll(this.ReadySignal);
                                 }
                                 StopFrameSender();
-                                this.Host.giz(ErrorCode4.CommError, ServiceLabels.ServiceLabel14);
+                                this.Host.RaiseError(ErrorCode4.CommError, ServiceLabels.ServiceLabel14);
                                 return;
                             }
                             else if (frameType == ByteConstants.Code6)
@@ -1396,12 +1396,12 @@ using System.Collections.Generic;
                                     }
                                     catch (System.Exception)
                                     {
-                                        this.Host.gjj(StringTable3.gfm(461791241) + HexCodec.brm(failedPlain));
+                                        this.Host.RaiseLog(StringTable3.gfm(461791241) + HexCodec.brm(failedPlain));
                                     }
 
                                     if (DeviceSession.logPayloads)
                                     {
-                                        this.Host.gjj(StringTable3.gfm(461791273) + HexCodec.brm(message));
+                                        this.Host.RaiseLog(StringTable3.gfm(461791273) + HexCodec.brm(message));
                                     }
                                     if (message.Length > 5)
                                     {
@@ -1428,13 +1428,13 @@ using System.Collections.Generic;
                         }
                         else
                         {
-                            this.Host.gjj(StringTable3.gfm(461791294));
+                            this.Host.RaiseLog(StringTable3.gfm(461791294));
                             if (this.ConnectionKind == ConnectionKind.Audio)
                             {
                                 this.frameErrorCount++;
                                 if (this.frameErrorCount == DeviceSession.MaxFrameErrors)
                                 {
-                                    this.Host.giz(ErrorCode4.CommError, ServiceLabels.ServiceLabel18);
+                                    this.Host.RaiseError(ErrorCode4.CommError, ServiceLabels.ServiceLabel18);
                                 }
 
                             }
@@ -1442,21 +1442,21 @@ using System.Collections.Generic;
                     }
                     else if (this.ConnectionKind == ConnectionKind.Audio)
                     {
-                        this.Host.gjj(ServiceLabels.ServiceLabel15);
+                        this.Host.RaiseLog(ServiceLabels.ServiceLabel15);
                         this.frameErrorCount++;
                         if (this.frameErrorCount == DeviceSession.MaxFrameErrors)
                         {
-                            this.Host.giz(ErrorCode4.CommError, ServiceLabels.ServiceLabel15);
+                            this.Host.RaiseError(ErrorCode4.CommError, ServiceLabels.ServiceLabel15);
                         }
                     }
                 }
                 else if (this.ConnectionKind == ConnectionKind.Audio)
                 {
-                    this.Host.gjj(ServiceLabels.ServiceLabel16);
+                    this.Host.RaiseLog(ServiceLabels.ServiceLabel16);
                     this.frameErrorCount++;
                     if (this.frameErrorCount == DeviceSession.MaxFrameErrors)
                     {
-                        this.Host.giz(ErrorCode4.CommError, ServiceLabels.ServiceLabel16);
+                        this.Host.RaiseError(ErrorCode4.CommError, ServiceLabels.ServiceLabel16);
                     }
                 }
             }

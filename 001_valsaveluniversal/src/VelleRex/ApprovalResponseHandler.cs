@@ -33,19 +33,19 @@ namespace VelleRex
 						flag2 = false;
 						break;
 					default:
-						resultSink.giz(ErrorCode4.fzf, string.Empty);
+						resultSink.RaiseError(ErrorCode4.fzf, string.Empty);
 						return;
 					}
-					resultSink.gjh(flag2);
+					resultSink.RaiseLedsFirmwareUpdate(flag2);
 				}
 				else
 				{
-					resultSink.giz(ErrorCode4.fzf, string.Empty);
+					resultSink.RaiseError(ErrorCode4.fzf, string.Empty);
 				}
 			}
 			catch (Exception)
 			{
-				resultSink.giz(ErrorCode4.fzf, string.Empty);
+				resultSink.RaiseError(ErrorCode4.fzf, string.Empty);
 			}
 		}
 	}

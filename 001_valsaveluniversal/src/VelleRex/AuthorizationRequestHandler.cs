@@ -41,7 +41,7 @@ namespace VelleRex
 					}
 					else
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text62);
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text62);
 						return;
 					}
 					// The cast happens only after encoding succeeded, so a value of the wrong type
@@ -58,7 +58,7 @@ namespace VelleRex
 						object[] array = (object[])obj;
 						if (array.Length == 0)
 						{
-							Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText111);
+							Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText111);
 							return;
 						}
 						DictionaryHelper2.ifc(parameters, ResourceStrings.Text66);
@@ -92,13 +92,13 @@ namespace VelleRex
 						}
 						if (num == 0)
 						{
-							Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText111);
+							Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText111);
 							return;
 						}
 					}
 					else
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText111);
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText111);
 						return;
 					}
 				}
@@ -115,22 +115,22 @@ namespace VelleRex
 					// in, so that a missing currency can be reported.
 					if (text3 == null && array2[0] == 2)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
 						return;
 					}
 					if (text3 == null && array2[0] == 4)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text76);
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text76);
 						return;
 					}
 					if (text3 == null && array2[0] == 5)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text76 + StringTable3.gfm(461799313));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text76 + StringTable3.gfm(461799313));
 						return;
 					}
 					if (text3 == null && array2[0] == 6)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799338));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799338));
 						return;
 					}
 					if (text3 != null)
@@ -139,7 +139,7 @@ namespace VelleRex
 					}
 					else
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799367));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799367));
 						return;
 					}
 				}
@@ -151,22 +151,22 @@ namespace VelleRex
 						DictionaryHelper2.ggv(parameters, ResourceStrings.Text76), array3);
 					if (text4 == null && array3[0] == 2)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
 						return;
 					}
 					if (text4 == null && array3[0] == 4)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text76);
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text76);
 						return;
 					}
 					if (text4 == null && array3[0] == 5)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text76 + StringTable3.gfm(461799313));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text76 + StringTable3.gfm(461799313));
 						return;
 					}
 					if (text4 == null && array3[0] == 6)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799338));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799338));
 						return;
 					}
 					if (text4 != null)
@@ -175,7 +175,7 @@ namespace VelleRex
 					}
 					else
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799367));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799367));
 						return;
 					}
 				}
@@ -187,22 +187,22 @@ namespace VelleRex
 						DictionaryHelper2.ggv(parameters, ResourceStrings.Text76), array4);
 					if (text5 == null && array4[0] == 2)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
 						return;
 					}
 					if (text5 == null && array4[0] == 4)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text76);
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text76);
 						return;
 					}
 					if (text5 == null && array4[0] == 5)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text76 + StringTable3.gfm(461799313));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text76 + StringTable3.gfm(461799313));
 						return;
 					}
 					if (text5 == null && array4[0] == 6)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799338));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799338));
 						return;
 					}
 					if (text5 != null)
@@ -211,7 +211,7 @@ namespace VelleRex
 					}
 					else
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799367));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799367));
 						return;
 					}
 				}
@@ -224,7 +224,7 @@ namespace VelleRex
 						object[] array5 = (object[])obj;
 						if (array5.Length == 0)
 						{
-							Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText112);
+							Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText112);
 							return;
 						}
 						DictionaryHelper2.ifc(parameters, ResourceStrings.Text69);
@@ -255,13 +255,13 @@ namespace VelleRex
 						}
 						if (num2 == 0)
 						{
-							Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText112);
+							Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText112);
 							return;
 						}
 					}
 					else
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText112);
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText112);
 						return;
 					}
 				}
@@ -277,7 +277,7 @@ namespace VelleRex
 					}
 					else
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799380));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799380));
 						return;
 					}
 				}
@@ -291,7 +291,7 @@ namespace VelleRex
 					}
 					else
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799380));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799380));
 						return;
 					}
 				}
@@ -305,7 +305,7 @@ namespace VelleRex
 					}
 					else
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799380));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799380));
 						return;
 					}
 				}
@@ -319,7 +319,7 @@ namespace VelleRex
 						object[] array6 = (object[])obj;
 						if (array6.Length == 0)
 						{
-							Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText110);
+							Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText110);
 							return;
 						}
 						DictionaryHelper2.ifc(parameters, ResourceStrings.Text63);
@@ -350,13 +350,13 @@ namespace VelleRex
 						}
 						if (num3 == 0)
 						{
-							Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText110);
+							Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText110);
 							return;
 						}
 					}
 					else
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText110);
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText110);
 						return;
 					}
 				}
@@ -368,22 +368,22 @@ namespace VelleRex
 						DictionaryHelper2.ggv(parameters, ResourceStrings.Text76), array7);
 					if (text9 == null && array7[0] == 2)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
 						return;
 					}
 					if (text9 == null && array7[0] == 4)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text76);
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text76);
 						return;
 					}
 					if (text9 == null && array7[0] == 5)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text76 + StringTable3.gfm(461799313));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text76 + StringTable3.gfm(461799313));
 						return;
 					}
 					if (text9 == null && array7[0] == 6)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799405));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799405));
 						return;
 					}
 					if (text9 != null)
@@ -392,7 +392,7 @@ namespace VelleRex
 					}
 					else
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799173));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799173));
 						return;
 					}
 				}
@@ -404,22 +404,22 @@ namespace VelleRex
 						DictionaryHelper2.ggv(parameters, ResourceStrings.Text76), array8);
 					if (text10 == null && array8[0] == 2)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
 						return;
 					}
 					if (text10 == null && array8[0] == 4)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text76);
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text76);
 						return;
 					}
 					if (text10 == null && array8[0] == 5)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text76 + StringTable3.gfm(461799313));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text76 + StringTable3.gfm(461799313));
 						return;
 					}
 					if (text10 == null && array8[0] == 6)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799405));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799405));
 						return;
 					}
 					if (text10 != null)
@@ -428,7 +428,7 @@ namespace VelleRex
 					}
 					else
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799173));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799173));
 						return;
 					}
 				}
@@ -440,22 +440,22 @@ namespace VelleRex
 						DictionaryHelper2.ggv(parameters, ResourceStrings.Text76), array9);
 					if (text11 == null && array9[0] == 2)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
 						return;
 					}
 					if (text11 == null && array9[0] == 4)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text76);
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text76);
 						return;
 					}
 					if (text11 == null && array9[0] == 5)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text76 + StringTable3.gfm(461799313));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text76 + StringTable3.gfm(461799313));
 						return;
 					}
 					if (text11 == null && array9[0] == 6)
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799405));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799405));
 						return;
 					}
 					if (text11 != null)
@@ -464,7 +464,7 @@ namespace VelleRex
 					}
 					else
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799173));
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461799173));
 						return;
 					}
 				}
@@ -482,7 +482,7 @@ namespace VelleRex
 					}
 					else
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text76);
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text76);
 						return;
 					}
 				}
@@ -490,7 +490,7 @@ namespace VelleRex
 					|| amountInputType ==
 					valsavel_universal.AmountInputType.AMOUNT_AND_TIPS_IN_PERCENTAGE)
 				{
-					Session.giz(ErrorCode4.fze, ResourceStrings.Text76 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
+					Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text76 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
 					return;
 				}
 				obj = DictionaryHelper2.ggv(parameters, StringTable3.gfm(461826671));
@@ -511,7 +511,7 @@ namespace VelleRex
 					}
 					else
 					{
-						Session.giz(ErrorCode4.fze, StringTable3.gfm(461825414));
+						Session.RaiseError(ErrorCode4.fze, StringTable3.gfm(461825414));
 						return;
 					}
 				}
@@ -532,13 +532,13 @@ namespace VelleRex
 					}
 					else
 					{
-						Session.giz(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text72);
+						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text72);
 						return;
 					}
 				}
 				else
 				{
-					Session.giz(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
+					Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
 					return;
 				}
 				obj = DictionaryHelper2.ggv(parameters, StringTable3.gfm(461824239));
@@ -551,7 +551,7 @@ namespace VelleRex
 					}
 					else
 					{
-						Session.giz(ErrorCode4.fze, StringTable3.gfm(461799189));
+						Session.RaiseError(ErrorCode4.fze, StringTable3.gfm(461799189));
 						return;
 					}
 				}
@@ -563,22 +563,22 @@ namespace VelleRex
 						DictionaryHelper2.ggv(parameters, StringTable3.gfm(461824988)), array10);
 					if (text17 == null && array10[0] == 2)
 					{
-						Session.giz(ErrorCode4.fze, StringTable3.gfm(461799222));
+						Session.RaiseError(ErrorCode4.fze, StringTable3.gfm(461799222));
 						return;
 					}
 					if (text17 == null && array10[0] == 4)
 					{
-						Session.giz(ErrorCode4.fze, StringTable3.gfm(461799248));
+						Session.RaiseError(ErrorCode4.fze, StringTable3.gfm(461799248));
 						return;
 					}
 					if (text17 == null && array10[0] == 5)
 					{
-						Session.giz(ErrorCode4.fze, StringTable3.gfm(461799281));
+						Session.RaiseError(ErrorCode4.fze, StringTable3.gfm(461799281));
 						return;
 					}
 					if (text17 == null && array10[0] == 6)
 					{
-						Session.giz(ErrorCode4.fze, StringTable3.gfm(461799066));
+						Session.RaiseError(ErrorCode4.fze, StringTable3.gfm(461799066));
 						return;
 					}
 					if (text17 != null)
@@ -587,7 +587,7 @@ namespace VelleRex
 					}
 					else
 					{
-						Session.giz(ErrorCode4.fze, StringTable3.gfm(461798549));
+						Session.RaiseError(ErrorCode4.fze, StringTable3.gfm(461798549));
 						return;
 					}
 				}
@@ -601,7 +601,7 @@ namespace VelleRex
 					}
 					else
 					{
-						Session.giz(ErrorCode4.fze, UiText.LookupText67 + StringTable3.gfm(461825895) + UiText.LookupText115);
+						Session.RaiseError(ErrorCode4.fze, UiText.LookupText67 + StringTable3.gfm(461825895) + UiText.LookupText115);
 						return;
 					}
 				}

@@ -32,7 +32,7 @@ namespace VelleRex
 					flag2 = false;
 					break;
 				default:
-					resultSink.giz(ErrorCode4.fzf, string.Empty);
+					resultSink.RaiseError(ErrorCode4.fzf, string.Empty);
 					return;
 				}
 				// Missing fields become defaults so the dictionary always holds all three keys.
@@ -45,11 +45,11 @@ namespace VelleRex
 				// "31". Bad hex throws and is reported as an error.
 				dictionary.Add(StringTable3.gfm(461802700), Convert.ToInt32(text3, 16).ToString());
 				dictionary.Add(StringTable3.gfm(461802716), text4);
-				resultSink.gjg(flag2, dictionary);
+				resultSink.RaiseWriteCardDataResult(flag2, dictionary);
 			}
 			catch (Exception)
 			{
-				resultSink.giz(ErrorCode4.fzf, string.Empty);
+				resultSink.RaiseError(ErrorCode4.fzf, string.Empty);
 			}
 		}
 	}
