@@ -1,5 +1,5 @@
 internal sealed class PulseDetector2 {
-    private AudioFrameDecoder decoder;
+    private TapeCodec decoder;
 
     private int sampleIndex;
     private int edgeIndex;
@@ -56,7 +56,7 @@ internal sealed class PulseDetector2 {
     private int cycleSum;
 
     internal PulseDetector2() {
-        decoder = new AudioFrameDecoder();
+        decoder = new TapeCodec();
 
         rawSamples = new double[64];
         levelSamples = new double[64];
@@ -83,7 +83,7 @@ internal sealed class PulseDetector2 {
     #region Common Functions
 
     internal void Reset() {
-        decoder.Reset();
+        decoder.ResetState();
 
         sampleIndex = 0;
         edgeIndex = OffsetIndex(sampleIndex, 10, 64);
@@ -351,129 +351,129 @@ internal sealed class PulseDetector2 {
                 if (available >= 5) {
                     if (decoder.BaudRate > 3000 && InRange(bitIntervals[first] + bitIntervals[second] + bitIntervals[third] + bitIntervals[fourth], 1.875, 2.125)) {
                         outputBit = lastBit;
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         outputBit = lastBit;
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         lastSymbol = 0;
                     } else if (decoder.BaudRate > 3000 && InRange(bitIntervals[first] + bitIntervals[second] + bitIntervals[third], 1.75, 2.25) && InRange(bitIntervals[first], 0.2, 0.8) && InRange(bitIntervals[second], 0.2, 0.8) && InRange(bitIntervals[third], 0.7, 1.3)) {
                         outputBit = lastBit;
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
 
                         outputBit = Invert(lastBit);
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         lastBit = outputBit;
                         bitReadIndex = NextIndex(bitReadIndex, 20);
 
                         lastSymbol = 1;
                     } else if (decoder.BaudRate > 3000 && InRange(bitIntervals[first] + bitIntervals[second] + bitIntervals[third], 1.75, 2.25) && InRange(bitIntervals[first], 0.7, 1.3) && InRange(bitIntervals[second], 0.2, 0.8) && InRange(bitIntervals[third], 0.2, 0.8)) {
                         outputBit = Invert(lastBit);
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         lastBit = outputBit;
                         bitReadIndex = NextIndex(bitReadIndex, 20);
 
                         outputBit = lastBit;
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         lastSymbol = 0;
                     } else if (decoder.BaudRate > 3000 && InRange(bitIntervals[first] + bitIntervals[second], 1.75, 2.25) && InRange(bitIntervals[first], 0.7, 1.3) && InRange(bitIntervals[second], 0.7, 1.3)) {
                         outputBit = Invert(lastBit);
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         lastBit = outputBit;
                         bitReadIndex = NextIndex(bitReadIndex, 20);
 
                         outputBit = Invert(lastBit);
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         lastBit = outputBit;
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         lastSymbol = 1;
                     } else if (InRange(bitIntervals[first] + bitIntervals[second] + bitIntervals[third] + bitIntervals[fourth], 1.75, 2.25)) {
                         outputBit = lastBit;
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         outputBit = lastBit;
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         lastSymbol = 0;
                     } else if (InRange(bitIntervals[first] + bitIntervals[second] + bitIntervals[third], 1.75, 2.25) && InRange(bitIntervals[first], 0.2, 0.8) && InRange(bitIntervals[second], 0.2, 0.8) && InRange(bitIntervals[third], 0.7, 1.3)) {
                         outputBit = lastBit;
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
 
                         outputBit = Invert(lastBit);
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         lastBit = outputBit;
                         bitReadIndex = NextIndex(bitReadIndex, 20);
 
                         lastSymbol = 1;
                     } else if (InRange(bitIntervals[first] + bitIntervals[second] + bitIntervals[third], 1.75, 2.25) && InRange(bitIntervals[first], 0.7, 1.3) && InRange(bitIntervals[second], 0.2, 0.8) && InRange(bitIntervals[third], 0.2, 0.8)) {
                         outputBit = Invert(lastBit);
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         lastBit = outputBit;
                         bitReadIndex = NextIndex(bitReadIndex, 20);
 
                         outputBit = lastBit;
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         lastSymbol = 0;
                     } else if (InRange(bitIntervals[first] + bitIntervals[second], 1.75, 2.25) && InRange(bitIntervals[first], 0.7, 1.3) && InRange(bitIntervals[second], 0.7, 1.3)) {
                         outputBit = Invert(lastBit);
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         lastBit = outputBit;
                         bitReadIndex = NextIndex(bitReadIndex, 20);
 
                         outputBit = Invert(lastBit);
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         lastBit = outputBit;
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         lastSymbol = 1;
                     } else if (InRange(bitIntervals[first] + bitIntervals[second], 0.75, 1.25)) {
                         outputBit = lastBit;
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         lastSymbol = 0;
                     } else if (InRange(bitIntervals[first], 0.75, 1.25)) {
                         outputBit = Invert(lastBit);
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         lastBit = outputBit;
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         lastSymbol = 1;
                     } else if (InRange(bitIntervals[first], 0.75, 2.0)) {
                         outputBit = Invert(lastBit);
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         lastBit = outputBit;
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         lastSymbol = 1;
                     } else if (InRange(bitIntervals[second] + bitIntervals[third], 0.75, 1.25)) {
                         outputBit = Invert(lastBit);
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         lastBit = outputBit;
                         bitReadIndex = NextIndex(bitReadIndex, 20);
 
                         outputBit = lastBit;
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         lastSymbol = 0;
                     } else if (InRange(bitIntervals[second], 0.75, 2.0)) {
                         outputBit = Invert(lastBit);
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         lastBit = outputBit;
                         bitReadIndex = NextIndex(bitReadIndex, 20);
 
                         outputBit = Invert(lastBit);
-                        decoder.AppendBit(outputBit);
+                        decoder.WriteBit(outputBit);
                         lastBit = outputBit;
                         bitReadIndex = NextIndex(bitReadIndex, 20);
                         lastSymbol = 1;
@@ -535,11 +535,11 @@ internal sealed class PulseDetector2 {
         }
 
         sampleCount++;
-        return decoder.FrameReady;
+        return decoder.BufferReady;
     }
 
     internal byte[] GetOutputBytes() {
-        return decoder.TakeFrame();
+        return decoder.TakeBuffer();
     }
 
     internal int GetMode() {

@@ -85,8 +85,8 @@ internal sealed class UsbHidSession2
         {
             // Failure to show the message window is ignored; the session still starts without
             // device-change handling.
-            MessageWindow.Show();
-            MessageWindow.AddHandler(new MessageWindow.MessageHandler(HandleDeviceChange));
+            MessageWindow2.StartWindowThread();
+            MessageWindow2.AddMessageHandler(new MessageWindow2.MessageHandler(HandleDeviceChange));
         }
         catch (Exception)
         {
@@ -304,7 +304,7 @@ internal sealed class UsbHidSession2
 
         try
         {
-            MessageWindow.Hide();
+            MessageWindow2.StopWindowThread();
         }
         catch (Exception)
         {

@@ -4,10 +4,13 @@ using System.Text;
 using System.Threading.Tasks;
 
 /// <summary>
-/// Splits each command into checksummed frames with sequence headers, writes them as feature or
-/// output reports, and reassembles and acknowledges replies from a background poll loop.
+/// The USB HID side of a device session. A link frame of the session ([header][length][payload]
+/// [CRC-8]) has the layout of a report without its report id: HandleData writes each frame the
+/// session builds as one feature or output report, and the background poll loop hands each frame
+/// it reads to the session, which acknowledges and reassembles them. TryProcess still splits a
+/// whole command into checksummed frames with sequence headers of its own.
 /// </summary>
-internal sealed class UsbHidTransport : MessageBase
+internal sealed class DeviceProfile : MessageBase
 {
 	private usb_hid device;
 
@@ -33,7 +36,19 @@ internal sealed class UsbHidTransport : MessageBase
 
 	private Task pollTask;
 
-	internal UsbHidTransport(DeviceController controller)
+	private string devicePath;
+
+	private usb_hid.UsbConnectStatus openStatus;
+
+	/// <summary>
+	/// Nothing on the USB path reports these counts, so they stay null, which the controller reads
+	/// as 0.
+	/// </summary>
+	internal string AttemptCountHex;
+
+	internal string PinTryCountHex;
+
+	internal DeviceProfile(DeviceController controller)
 	{
 		this.controller = controller;
 		base.Signature = new byte[2000];
@@ -57,25 +72,73 @@ internal sealed class UsbHidTransport : MessageBase
 		this.session = handler;
 	}
 
-	public bool Connect()
+	public usb_hid.UsbConnectStatus Connect()
 	{
-		base.SetCommandCode(6);
-		base.SetRequestBuffer(HexCodec.HexToBytes(StringTable3.Get(461778137)));
-		if (this.TryProcess(false, 1000))
+		this.devicePath = null;
+		return this.Open();
+	}
+
+	public usb_hid.UsbConnectStatus ConnectByPath(string path)
+	{
+		this.devicePath = path;
+		return this.Open();
+	}
+
+	/// <summary>
+	/// Once the reader is open, the poll loop starts and then the USB session, whose handshake
+	/// sends the init probe and reports the connection.
+	/// </summary>
+	private usb_hid.UsbConnectStatus Open()
+	{
+		if (this.IsOpen())
 		{
 			this.StartPolling();
-			this.controller.HandleUsbConnected();
-			return true;
+			this.controller.StartCardPolling();
 		}
-		this.controller.ReportError(ErrorCode4.ConnectFailed, string.Empty);
-		return false;
+		return this.openStatus;
+	}
+
+	/// <summary>
+	/// Closes the reader if it is open and reports the USB link as gone.
+	/// </summary>
+	public void Disconnect()
+	{
+		if (base.Enabled)
+		{
+			this.Close();
+			this.controller.HandleUsbIdle();
+		}
+	}
+
+	/// <summary>
+	/// Writes one link frame of the session as a report: the report id, then the frame as it is;
+	/// an output report is padded to the report size.
+	/// </summary>
+	public void HandleData(byte[] data)
+	{
+		byte[] report;
+		if (this.reportMode == ReportMode.Feature)
+		{
+			report = new byte[data.Length + 1];
+			report[0] = 3;
+			Array.Copy(data, 0, report, 1, data.Length);
+			this.device.USB_WriteFeatureReport(ref report);
+			return;
+		}
+		report = new byte[this.reportSize];
+		report[0] = 1;
+		Array.Copy(data, 0, report, 1, Math.Min(data.Length, report.Length - 1));
+		this.device.USB_WriteData(ref report);
 	}
 
 	public override bool IsOpen()
 	{
 		this.device = new usb_hid();
 		this.device.Async_mode = true;
-		if (usb_hid.USB_HID_Detect(StringTable3.Get(461827552), StringTable3.Get(461827547)))
+		bool detected = this.devicePath == null
+			? usb_hid.USB_HID_Detect(StringTable3.Get(461827552), StringTable3.Get(461827547))
+			: usb_hid.USB_HID_Detect(StringTable3.Get(461827552), StringTable3.Get(461827547), this.devicePath);
+		if (detected)
 		{
 			this.vendorId = StringTable3.Get(461827552);
 			this.productId = StringTable3.Get(461827547);
@@ -89,7 +152,10 @@ internal sealed class UsbHidTransport : MessageBase
 			this.reportMode = ReportMode.Output;
 			this.Log(StringTable3.Get(461792440));
 		}
-		if (this.device.USB_HID_Dev_Open(this.vendorId, this.productId) != usb_hid.UsbConnectStatus.TARGET_DEVICE_OPENED)
+		this.openStatus = this.devicePath == null
+			? this.device.USB_HID_Dev_Open(this.vendorId, this.productId)
+			: this.device.USB_HID_Dev_Open(this.vendorId, this.productId, this.devicePath);
+		if (this.openStatus != usb_hid.UsbConnectStatus.TARGET_DEVICE_OPENED)
 		{
 			return false;
 		}
@@ -359,7 +425,7 @@ internal sealed class UsbHidTransport : MessageBase
 		byte[] array = new byte[this.reportSize];
 		while (num > 0)
 		{
-			TaskEx.Delay(10).Wait();
+			Task.Delay(10).Wait();
 			array[0] = 3;
 			flag = this.device.USB_ReadFeatureReport(ref array);
 			this.Log(StringTable3.Get(461778615) + HexCodec.ToHexString(array));
@@ -370,69 +436,23 @@ internal sealed class UsbHidTransport : MessageBase
 				// The first byte of the report is stripped, so the length sits at indices 3-4 of
 				// the copy and the checksum directly after the payload.
 				int num2 = ((int)array2[3] << 8) + (int)array2[4];
-				if (num2 > 0)
+				// Rejects lengths that would overrun the report.
+				if (num2 + 6 > array2.Length)
 				{
-					// Rejects lengths that would overrun the report or the 2000-byte reassembly
-					// buffer, and restarts reassembly.
-					if (num2 + 6 > array2.Length || base.Attempts + num2 > base.Signature.Length)
-					{
-						base.Attempts = 0;
-						this.controller.ReportError(ErrorCode4.CommunicationError, string.Empty);
-						this.pendingCount--;
-						return false;
-					}
-					// Once a frame arrives, the remaining polls are reset to 500, giving later
-					// frames about five seconds.
-					num = 500;
-					byte[] array3 = new byte[num2 + 4];
-					Array.Copy(array2, 1, array3, 0, num2 + 4);
-					if (array2[num2 + 5] != Checksum.Compute(array3))
-					{
-						this.controller.ReportError(ErrorCode4.CommunicationError, ServiceLabels.ServiceLabel27);
-						this.pendingCount--;
-						return false;
-					}
-					int header = ((int)array2[1] << 8) + (int)array2[2];
-					bool flagA;
-					bool flagB;
-					int status;
-					int lastIndex;
-					int frameIndex;
-					this.DecodeHeader(header, out flagA, out flagB, out this.receivedSequence, out status, out lastIndex, out frameIndex);
-					if (status != 0)
-					{
-						this.controller.ReportError(ErrorCode4.CommunicationError, string.Empty);
-						this.pendingCount--;
-						return false;
-					}
-					byte[] array4 = new byte[num2];
-					Array.Copy(array3, 4, array4, 0, num2);
-					Array.Copy(array4, 0, base.Signature, base.Attempts, num2);
-					base.Attempts += num2;
-					// Only the last frame delivers the reassembled bytes; every intermediate
-					// frame, and the last one of a multi-frame reply, is acknowledged through
-					// SetState.
-					if (frameIndex == lastIndex)
-					{
-						if (lastIndex > 0)
-						{
-							this.SetState(lastIndex, frameIndex);
-						}
-						base.SetDataLength(base.Attempts);
-						base.Attempts = 0;
-						this.pendingCount--;
-						byte[] array5 = new byte[base.GetDataLength()];
-						Array.Copy(base.Signature, array5, base.GetDataLength());
-						this.session.OnDataReceived(array5);
-						return true;
-					}
-					this.SetState(lastIndex, frameIndex);
+					this.controller.RaiseError(ErrorCode4.CommunicationError, string.Empty);
+					return false;
 				}
-				else
+				byte[] array3 = new byte[num2 + 4];
+				Array.Copy(array2, 1, array3, 0, num2 + 4);
+				if (array2[num2 + 5] != Checksum.Compute(array3))
 				{
-					this.pendingCount--;
-					return true;
+					this.controller.RaiseError(ErrorCode4.CommunicationError, ServiceLabels.ServiceLabel27);
+					return false;
 				}
+				// The frame from header to checksum goes to the session, which acknowledges it and
+				// reassembles the message; a frame of length 0 is an acknowledgement.
+				this.Deliver(array2, 1, num2);
+				return true;
 			}
 			else
 			{
@@ -488,58 +508,37 @@ internal sealed class UsbHidTransport : MessageBase
 				return false;
 			}
 			int num3 = ((int)array[3] << 8) + (int)array[4];
-			if (num3 > 0)
+			if (num3 + 6 > array.Length)
 			{
-				if (num3 + 6 > array.Length || base.Attempts + num3 > base.Signature.Length)
-				{
-					base.Attempts = 0;
-					this.controller.ReportError(ErrorCode4.CommunicationError, string.Empty);
-					return false;
-				}
-				byte[] array2 = new byte[num3 + 4];
-				Array.Copy(array, 1, array2, 0, num3 + 4);
-				if (array[num3 + 5] != Checksum.Compute(array2))
-				{
-					this.controller.ReportError(ErrorCode4.CommunicationError, ServiceLabels.ServiceLabel28);
-					return false;
-				}
-				int header = ((int)array[1] << 8) + (int)array[2];
-				bool flagA;
-				bool flagB;
-				int status;
-				int lastIndex;
-				int frameIndex;
-				this.DecodeHeader(header, out flagA, out flagB, out this.receivedSequence, out status, out lastIndex, out frameIndex);
-				byte[] array3 = new byte[num3];
-				Array.Copy(array2, 4, array3, 0, num3);
-				Array.Copy(array3, 0, base.Signature, base.Attempts, num3);
-				base.Attempts += num3;
-				if (frameIndex == lastIndex)
-				{
-					if (lastIndex > 0)
-					{
-						this.SetState(lastIndex, frameIndex);
-					}
-					base.SetDataLength(base.Attempts);
-					base.Attempts = 0;
-					this.pendingCount--;
-					byte[] array4 = new byte[base.GetDataLength()];
-					Array.Copy(base.Signature, array4, base.GetDataLength());
-					this.session.OnDataReceived(array4);
-					return true;
-				}
-				this.SetState(lastIndex, frameIndex);
+				this.controller.RaiseError(ErrorCode4.CommunicationError, string.Empty);
+				return false;
 			}
-			else
+			byte[] array2 = new byte[num3 + 4];
+			Array.Copy(array, 1, array2, 0, num3 + 4);
+			if (array[num3 + 5] != Checksum.Compute(array2))
 			{
-				this.Log(StringTable3.Get(461778544));
-				this.pendingCount--;
-				return true;
+				this.controller.RaiseError(ErrorCode4.CommunicationError, ServiceLabels.ServiceLabel28);
+				return false;
 			}
-			HexCodec.Sleep(100);
+			this.Deliver(array, 1, num3);
+			return true;
 		}
 		this.pendingCount = 0;
 		return false;
+	}
+
+	/// <summary>
+	/// Hands the frame of the given payload length, starting at offset, to the session.
+	/// </summary>
+	private void Deliver(byte[] report, int offset, int length)
+	{
+		byte[] frame = new byte[length + 5];
+		Array.Copy(report, offset, frame, 0, frame.Length);
+		DeviceSession target = this.session;
+		if (target != null)
+		{
+			target.OnDataReceived(frame);
+		}
 	}
 
 	/// <summary>
@@ -581,7 +580,7 @@ internal sealed class UsbHidTransport : MessageBase
 					this.ReadData(1000);
 				}
 			}
-			await TaskEx.Delay(100);
+			await Task.Delay(100);
 		}
 	}
 }

@@ -13,5 +13,10 @@ namespace LORBETIX_BLUETOOTH
         {
             receive = onReceive;
         }
+
+        // Sends bytes to the paired reader; with no reader reachable they go nowhere.
+        public void write(byte[] data)
+        {
+        }
     }
 }
