@@ -513,7 +513,7 @@ internal sealed class DeviceController
         new System.Threading.Tasks.Task(InvokeRequestMerchantSignature).Start();
     }
 
-    internal void RaiseLedStatus(LedStatus status)
+    internal void RaiseLedStatus(sl status)
     {
         new System.Threading.Tasks.Task(() => { GetCallbacks().OnReturnLedStatus(status); }).Start();
     }
@@ -788,7 +788,7 @@ internal sealed class DeviceController
         new System.Threading.Tasks.Task(() => { GetCallbacks().OnReturnContactlessTransactionResult(result); }).Start();
     }
 
-    internal void RaiseResult(ResultKind kind, String data)
+    internal void RaiseResult(qe kind, String data)
     {
         new System.Threading.Tasks.Task(() => { GetCallbacks().OnReturnResult(kind, data); }).Start();
     }
@@ -812,7 +812,7 @@ internal sealed class DeviceController
     /// Selection requests are delivered under callbackLock, as are application selection requests,
     /// so the host never receives two of these at once.
     /// </summary>
-    internal void RaiseRequestSelection(SelectionKind selection)
+    internal void RaiseRequestSelection(az selection)
     {
         new System.Threading.Tasks.Task(() =>
         {
@@ -927,7 +927,7 @@ internal sealed class DeviceController
         new System.Threading.Tasks.Task(() => { GetCallbacks().OnReturnInjectKeyResult(status, data); }).Start();
     }
 
-    internal void RaiseNotification(NotificationKind notification)
+    internal void RaiseNotification(dx notification)
     {
         new System.Threading.Tasks.Task(() => { GetCallbacks().OnNotify(notification); }).Start();
     }

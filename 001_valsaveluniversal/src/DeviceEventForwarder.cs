@@ -33,7 +33,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     {
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300()
+    void IDeviceCallbacks.OnAudioDevicePlugged()
     {
         LogEvent(StringTable3.gfm(461805562));
         // This parameterless overload hands the controller a fixed pair of flags, false then true,
@@ -41,71 +41,71 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         Controller.hhz(false, true);
     }
 
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5()
+    void IDeviceCallbacks.OnDeviceDisconnected()
     {
         LogEvent(StringTable3.gfm(461805324));
         Controller.hio();
     }
-    void IDeviceCallbacks.__n290d747114bbe31c0e820bb7()
+    void IDeviceCallbacks.OnUnraisedEvent()
     {
         LogEvent(StringTable3.gfm(461805355));
         Controller.hip();
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(List<string> items)
+    void IDeviceCallbacks.OnReceiveApduCommands(List<string> items)
     {
         // The list is dropped; only the callback's name is logged.
         LogEvent(StringTable3.gfm(461805383));
     }
 
-    void IDeviceCallbacks.__ne69bcf7513af4f3bc6a2b7ec()
+    void IDeviceCallbacks.OnBluetoothConnected()
     {
         LogEvent(StringTable3.gfm(461805415));
         Controller.hii();
     }
 
-    void IDeviceCallbacks.__n589de5e1fa982ab6bf3e4429()
+    void IDeviceCallbacks.OnBluetoothDisconnected()
     {
         LogEvent(StringTable3.gfm(461805439));
         Controller.hik();
     }
 
-    void IDeviceCallbacks.__n4bba0b9ed7b2a5e7e040ebc0()
+    void IDeviceCallbacks.OnDevicePluggedIn()
     {
         LogEvent(StringTable3.gfm(461805204));
     }
 
-    void IDeviceCallbacks.__n579ac27850b3ab37a9aa698d()
+    void IDeviceCallbacks.OnDeviceUnplugged()
     {
         LogEvent(StringTable3.gfm(461805234));
     }
 
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(List<string> items)
+    void IDeviceCallbacks.OnReceiveMsrData(List<string> items)
     {
         LogEvent(StringTable3.gfm(461805256));
     }
 
-    void IDeviceCallbacks.__n347edbba7b152a0585ee159b()
+    void IDeviceCallbacks.OnAudioDeviceUnplugged()
     {
         LogEvent(StringTable3.gfm(461805288));
     }
 
-    void IDeviceCallbacks.__n489f6ad27867a9a99a470f80()
+    void IDeviceCallbacks.OnAudioDeviceRemoved()
     {
         LogEvent(StringTable3.gfm(461805056));
     }
 
-    void IDeviceCallbacks.__ncb93de084d4fdafb92b1b198()
+    void IDeviceCallbacks.OnAudioDeviceChanged()
     {
         LogEvent(StringTable3.gfm(461805085));
     }
 
-    void IDeviceCallbacks.__n2b6a0dc9e9ebcdfd8c35788f()
+    void IDeviceCallbacks.OnDevicePlugged()
     {
         LogEvent(StringTable3.gfm(461805115));
     }
 
-    void IDeviceCallbacks.__nf97f6aa033e06f8afd096779()
+    void IDeviceCallbacks.OnUsbConnected()
     {
         LogEvent(StringTable3.gfm(461805137));
         // The static flag is set before the controller is notified, so hiq already sees it set.
@@ -115,14 +115,14 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         Controller.hiq();
     }
 
-    void IDeviceCallbacks.__n7d4d3453f9da34eac9ca7c26()
+    void IDeviceCallbacks.OnUsbDisconnected()
     {
         LogEvent(StringTable3.gfm(461805162));
         Controller.hir();
     }
 
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(valsavel_universal.CheckCardMode mode)
+    void IDeviceCallbacks.OnRequestCheckCard(valsavel_universal.CheckCardMode mode)
     {
         LogEvent(StringTable3.gfm(461803904));
         // The internal check-card mode goes through ConfigBuilder.fny to become the controller's
@@ -130,34 +130,34 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         Controller.hhz(ConfigBuilder.fny(mode));
     }
 
-    void IDeviceCallbacks.__n06ba1548c392521a9d991bb2()
+    void IDeviceCallbacks.OnRequestSelectApplication()
     {
         LogEvent(StringTable3.gfm(461803935));
         Controller.hjd();
     }
 
-    void IDeviceCallbacks.__n7faae0a59f2449d2cd150f57()
+    void IDeviceCallbacks.OnRequestOnlineProcess()
     {
         LogEvent(StringTable3.gfm(461803971));
     }
 
-    void IDeviceCallbacks.__nb4c3aea59c20ee759cf09e93()
+    void IDeviceCallbacks.OnRequestMsrData()
     {
         LogEvent(StringTable3.gfm(461803999));
     }
 
-    void IDeviceCallbacks.__nf2b019a56a01ef56c2ddadff()
+    void IDeviceCallbacks.OnReceiveInterac()
     {
         LogEvent(StringTable3.gfm(461803779));
     }
 
-    void IDeviceCallbacks.__n2b016977cf878e18cfdb0693()
+    void IDeviceCallbacks.OnReceiveCommandApdu()
     {
         LogEvent(StringTable3.gfm(461803804));
         Controller.hiz();
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(int value)
+    void IDeviceCallbacks.OnRequestSelectAccountType(int value)
     {
         LogEvent(StringTable3.gfm(461803838));
     }
@@ -166,7 +166,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     /// Converts each internal display message into the public DisplayText value with the same
     /// meaning and passes the accompanying text through unchanged.
     /// </summary>
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(DisplayMessage message, string text)
+    void IDeviceCallbacks.OnRequestDisplayMessage(DisplayMessage message, string text)
     {
         // The log line joins the enum name and the text, so a null text only adds nothing to the
         // message and does not throw.
@@ -394,25 +394,25 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     }
 
 
-    void IDeviceCallbacks.__n1b9910f42709328b816e94c9()
+    void IDeviceCallbacks.OnRequestPrintTagged()
     {
         LogEvent(StringTable3.gfm(461803658));
         Controller.hja();
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(Dictionary<string, string> data)
+    void IDeviceCallbacks.OnReceivePrintData(Dictionary<string, string> data)
     {
         LogEvent(StringTable3.gfm(461803684));
         Controller.hic(data);
     }
 
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(string text)
+    void IDeviceCallbacks.OnReturnPinKey(string text)
     {
         LogEvent(StringTable3.gfm(461803717) + text);
         Controller.hij(text);
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(sl source)
+    void IDeviceCallbacks.OnReturnLedStatus(sl source)
     {
         LogEvent(StringTable3.gfm(461803759));
         // Only PHONE and KEYPAD are mapped. Any other source value reaches no controller event.
@@ -431,56 +431,56 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         }
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(int value, bool flag)
+    void IDeviceCallbacks.OnReturnEnableBypassAmountConfirmation(int value, bool flag)
     {
         LogEvent(StringTable3.gfm(461803525));
         Controller.hhz(value, flag);
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(List<string> items, bool flag)
+    void IDeviceCallbacks.OnReturnReadCardResult(List<string> items, bool flag)
     {
         LogEvent(StringTable3.gfm(461803552));
         // The flag is accepted but not forwarded; the controller gets the list alone.
         Controller.hhz(items);
     }
 
-    void IDeviceCallbacks.__nc45f8e038736c6d5252f4a7b()
+    void IDeviceCallbacks.OnRequestBypassAmountConfirmation()
     {
         LogEvent(StringTable3.gfm(461803589));
         Controller.hiv();
     }
 
-    void IDeviceCallbacks.__n3789051b3fe5356e25caf979()
+    void IDeviceCallbacks.OnFirmwareUpdateBatteryCheck()
     {
         LogEvent(StringTable3.gfm(461803626));
         Controller.hiw();
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(AmountInputType inputType)
+    void IDeviceCallbacks.OnRequestHandleAmountInput(AmountInputType inputType)
     {
         LogEvent(StringTable3.gfm(461804423));
         Controller.hhz(inputType);
     }
 
-    void IDeviceCallbacks.__n5e1fb1f5082326ae7121696a()
+    void IDeviceCallbacks.OnRequestFinalConfirm()
     {
         LogEvent(StringTable3.gfm(461804450));
         Controller.hiy();
     }
 
-    void IDeviceCallbacks.__n290d747114bbe31c0e820bb7(string text)
+    void IDeviceCallbacks.OnReturnDisplayMessageResult(string text)
     {
         LogEvent(StringTable3.gfm(461804476));
         Controller.him(text);
     }
 
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(Dictionary<string, string> data)
+    void IDeviceCallbacks.OnReturnEncryptedCardData(Dictionary<string, string> data)
     {
         LogEvent(StringTable3.gfm(461804506));
         Controller.hia(data);
     }
 
-    void IDeviceCallbacks.__n290d747114bbe31c0e820bb7(bool success)
+    void IDeviceCallbacks.OnReturnStartAudioSync(bool success)
     {
         LogEvent(StringTable3.gfm(461804531));
         Controller.hie(success);
@@ -491,7 +491,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     /// value under the first key and carries a numeric length under the second key only when the
     /// device sent one that parses.
     /// </summary>
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(bool success, Dictionary<string, string> data)
+    void IDeviceCallbacks.OnReturnMsrData(bool success, Dictionary<string, string> data)
     {
         LogEvent(StringTable3.gfm(461804311));
         // When data is null, the controller still gets the success flag together with an empty
@@ -537,25 +537,25 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         Controller.hib(success, result);
     }
 
-    void IDeviceCallbacks.__ne69bcf7513af4f3bc6a2b7ec(string text)
+    void IDeviceCallbacks.OnReturnCaptureScreenData(string text)
     {
         LogEvent(StringTable3.gfm(461804332));
         Controller.hid(text);
     }
 
-    void IDeviceCallbacks.__ne69bcf7513af4f3bc6a2b7ec(bool success)
+    void IDeviceCallbacks.OnReturnStartPairingResult(bool success)
     {
         LogEvent(StringTable3.gfm(461804362));
         Controller.hic(success);
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(ReaderStatusA status, Dictionary<string, string> data)
+    void IDeviceCallbacks.OnReturnEmvReportResult(ReaderStatusA status, Dictionary<string, string> data)
     {
         LogEvent(StringTable3.gfm(461804396));
         Controller.hhz(ConfigBuilder.fny(status), data);
     }
 
-    void IDeviceCallbacks.__n290d747114bbe31c0e820bb7(Dictionary<string, string> data)
+    void IDeviceCallbacks.OnReturnReadMifareUltralightResult(Dictionary<string, string> data)
     {
         LogEvent(StringTable3.gfm(461804172));
         // Adds a default entry under this key when the device left it out. This changes the
@@ -567,52 +567,52 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         Controller.hhz(data);
     }
 
-    void IDeviceCallbacks.__n4bba0b9ed7b2a5e7e040ebc0(bool success)
+    void IDeviceCallbacks.OnReturnGetBatteryLevelResult(bool success)
     {
         LogEvent(StringTable3.gfm(461804230));
         Controller.hii(success);
     }
 
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(bool success, string text)
+    void IDeviceCallbacks.OnReturnStartEmvReason(bool success, string text)
     {
         LogEvent(StringTable3.gfm(461804269));
     }
 
-    void IDeviceCallbacks.__n290d747114bbe31c0e820bb7(bool success, string text)
+    void IDeviceCallbacks.OnReturnCheckCardResultReason(bool success, string text)
     {
         LogEvent(StringTable3.gfm(461804046));
         Controller.hia(success, text);
     }
 
-    void IDeviceCallbacks.__ne69bcf7513af4f3bc6a2b7ec(bool success, string text)
+    void IDeviceCallbacks.OnReturnEmvTransactionFailedReason(bool success, string text)
     {
         LogEvent(StringTable3.gfm(461804076));
         Controller.hib(success, text);
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(string[] items)
+    void IDeviceCallbacks.OnReturnDetectedUsbDevices(string[] items)
     {
         LogEvent(StringTable3.gfm(461804110));
     }
 
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(string[] items)
+    void IDeviceCallbacks.OnReturnCertificateList(string[] items)
     {
         LogEvent(StringTable3.gfm(461804139));
     }
 
-    void IDeviceCallbacks.__n347edbba7b152a0585ee159b(bool success)
+    void IDeviceCallbacks.OnReturnStartLedsFirmwareUpdate(bool success)
     {
         LogEvent(StringTable3.gfm(461802889));
         Controller.hih(success);
     }
 
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(bool success, Dictionary<string, string> data)
+    void IDeviceCallbacks.OnReturnDisableAccountResult(bool success, Dictionary<string, string> data)
     {
         LogEvent(StringTable3.gfm(461802929));
         Controller.hia(success, data);
     }
 
-    void IDeviceCallbacks.__n290d747114bbe31c0e820bb7(bool success, Dictionary<string, string> data)
+    void IDeviceCallbacks.OnReturnChangePinResult(bool success, Dictionary<string, string> data)
     {
         LogEvent(StringTable3.gfm(461802967));
         Controller.hhz(success, data);
@@ -623,34 +623,34 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         Controller.hhz(success, ksn, atr, atrLength);
     }
 
-    void IDeviceCallbacks.__n489f6ad27867a9a99a470f80(bool success)
+    void IDeviceCallbacks.OnReturnTransactionResult(bool success)
     {
         Controller.hid(success);
     }
 
-    void IDeviceCallbacks.__n4bba0b9ed7b2a5e7e040ebc0(Dictionary<string, string> data)
+    void IDeviceCallbacks.OnReturnSetTerminalSettingResult(Dictionary<string, string> data)
     {
         LogEvent(StringTable3.gfm(461802998));
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(ReaderStatusA status, string text)
+    void IDeviceCallbacks.OnReturnReaderStatus(ReaderStatusA status, string text)
     {
         LogEvent(StringTable3.gfm(461802762));
         Controller.hhz(ConfigBuilder.fny(status), text);
     }
 
-    void IDeviceCallbacks.__n347edbba7b152a0585ee159b(string text)
+    void IDeviceCallbacks.OnUnraisedText(string text)
     {
         LogEvent(StringTable3.gfm(461802798));
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(qe status, string text)
+    void IDeviceCallbacks.OnReturnResult(qe status, string text)
     {
         LogEvent(StringTable3.gfm(461802820));
         Controller.hhz(ConfigBuilder.fny(status), text);
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(ProtocolMode mode, Dictionary<string, string> data)
+    void IDeviceCallbacks.OnReturnProtocolData(ProtocolMode mode, Dictionary<string, string> data)
     {
         LogEvent(StringTable3.gfm(461802848));
         switch (mode)
@@ -673,13 +673,13 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         }
     }
 
-    void IDeviceCallbacks.__n2b6a0dc9e9ebcdfd8c35788f(bool success)
+    void IDeviceCallbacks.OnReturnContactlessTransactionCanceled(bool success)
     {
         LogEvent(StringTable3.gfm(461802625));
         Controller.hil(success);
     }
 
-    void IDeviceCallbacks.__n589de5e1fa982ab6bf3e4429(bool success, Dictionary<string, string> data)
+    void IDeviceCallbacks.OnReturnWriteCardDataResult(bool success, Dictionary<string, string> data)
     {
         LogEvent(StringTable3.gfm(461802663));
         // Convert.ToInt32 throws on a value that is present but not numeric, and nothing here
@@ -692,19 +692,19 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         Controller.hia(success, second, first, number);
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(az value)
+    void IDeviceCallbacks.OnRequestSelection(az value)
     {
         LogEvent(StringTable3.gfm(461802730));
         Controller.hhz(ConfigBuilder.fny(value));
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(TlvStatus status, string text)
+    void IDeviceCallbacks.OnReturnTlvStatus(TlvStatus status, string text)
     {
         LogEvent(StringTable3.gfm(461802500));
         Controller.hhz(ConfigBuilder.fny(status), text);
     }
 
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(Dictionary<string, object> data)
+    void IDeviceCallbacks.OnReturnConfigData(Dictionary<string, object> data)
     {
         // This reuses the same log string as the TlvStatus callback just above it, so the two
         // events produce identical log lines.
@@ -712,13 +712,13 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         Controller.hia(ConfigBuilder.fny(data));
     }
 
-    void IDeviceCallbacks.__n489f6ad27867a9a99a470f80(string text)
+    void IDeviceCallbacks.OnReturnCommandResult(string text)
     {
         LogEvent(StringTable3.gfm(461802546));
         Controller.hif(text);
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(ErrorCodeA error)
+    void IDeviceCallbacks.OnError(ErrorCodeA error)
     {
         LogEvent(StringTable3.gfm(461802573));
         // The error-only overload passes an empty dictionary, so the controller gets the same
@@ -726,42 +726,42 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         Controller.hhz(ConfigBuilder.fny(error), new Dictionary<string, string>());
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(ErrorCodeA error, string text)
+    void IDeviceCallbacks.OnError(ErrorCodeA error, string text)
     {
         LogEvent(StringTable3.gfm(461802573));
         Controller.hhz(ConfigBuilder.fny(error), text);
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(TlvStatus status)
+    void IDeviceCallbacks.OnReturnTlvStatus(TlvStatus status)
     {
         LogEvent(StringTable3.gfm(461802611));
         Controller.hhz(ConfigBuilder.fny(status));
     }
 
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(Dictionary<string, TlvStatus> data)
+    void IDeviceCallbacks.OnReturnTlvUpdateResults(Dictionary<string, TlvStatus> data)
     {
         LogEvent(StringTable3.gfm(461803423));
         Controller.hia(ConfigBuilder.fny(data));
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(Dictionary<int, string> data)
+    void IDeviceCallbacks.OnReturnIndexedData(Dictionary<int, string> data)
     {
         LogEvent(StringTable3.gfm(461803466));
         Controller.hhz(data);
     }
 
-    void IDeviceCallbacks.__ncb93de084d4fdafb92b1b198(string text)
+    void IDeviceCallbacks.OnReturnLog(string text)
     {
         LogEvent(StringTable3.gfm(461803509));
         Controller.hii(text);
     }
 
-    void IDeviceCallbacks.__n4bba0b9ed7b2a5e7e040ebc0(bool success, string text)
+    void IDeviceCallbacks.OnReturnInjectKeyResult(bool success, string text)
     {
         LogEvent(StringTable3.gfm(461803293));
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(dx value)
+    void IDeviceCallbacks.OnNotify(dx value)
     {
         LogEvent(StringTable3.gfm(461803327));
     }
@@ -771,95 +771,95 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         LogEvent(StringTable3.gfm(461803349));
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(PromptKind prompt)
+    void IDeviceCallbacks.OnRequestPrompt(PromptKind prompt)
     {
         LogEvent(StringTable3.gfm(461803386));
         Controller.hhz(ConfigBuilder.fny(prompt));
     }
 
-    void IDeviceCallbacks.__na3d31dab276119de8c0fc51b()
+    void IDeviceCallbacks.OnTrackDataCancelled()
     {
         LogEvent(StringTable3.gfm(461803149));
     }
 
-    void IDeviceCallbacks.__n7d4d3453f9da34eac9ca7c26(bool success)
+    void IDeviceCallbacks.OnReturnPromptResult(bool success)
     {
         LogEvent(StringTable3.gfm(461803178));
         Controller.hin(success);
     }
 
-    void IDeviceCallbacks.__ne58b0fbe2a41005df01fba50()
+    void IDeviceCallbacks.OnDisplayDataResult()
     {
         LogEvent(StringTable3.gfm(461803197));
     }
 
-    void IDeviceCallbacks.__n9dae4eb3a346df9dcfcbfaaa()
+    void IDeviceCallbacks.OnCommandApduResult()
     {
         LogEvent(StringTable3.gfm(461803221));
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(ErrorCode4 error, string text)
+    void IDeviceCallbacks.OnError(ErrorCode4 error, string text)
     {
         LogEvent(StringTable3.gfm(461803251));
         Controller.hhz(ConfigBuilder.fny(error), text);
     }
 
-    void IDeviceCallbacks.__n2b6a0dc9e9ebcdfd8c35788f(string text)
+    void IDeviceCallbacks.OnRequestEnableInputAmount(string text)
     {
         LogEvent(StringTable3.gfm(461803011));
         Controller.hio(text);
     }
 
-    void IDeviceCallbacks.__n290d747114bbe31c0e820bb7(Dictionary<string, object> data)
+    void IDeviceCallbacks.OnReturnPowerSaveTimer(Dictionary<string, object> data)
     {
         LogEvent(StringTable3.gfm(461816584));
         Controller.hib(data);
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(DataTag tag, string text)
+    void IDeviceCallbacks.OnRequestPrintData(DataTag tag, string text)
     {
         LogEvent(StringTable3.gfm(461803027));
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(DataTag tag, gr kind, string text)
+    void IDeviceCallbacks.OnRequestPrintData(DataTag tag, gr kind, string text)
     {
         LogEvent(StringTable3.gfm(461803050));
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(DataTag tag, bool flag)
+    void IDeviceCallbacks.OnRequestPrintData(DataTag tag, bool flag)
     {
         LogEvent(StringTable3.gfm(461803083));
     }
 
-    void IDeviceCallbacks.__n5be1c3208631e199cb722288()
+    void IDeviceCallbacks.OnRequestMerchantSignature()
     {
         LogEvent(StringTable3.gfm(461803108));
     }
 
-    void IDeviceCallbacks.__ncb93de084d4fdafb92b1b198(bool success)
+    void IDeviceCallbacks.OnReturnContactlessTransactionResult(bool success)
     {
         LogEvent(StringTable3.gfm(461801856));
     }
 
-    void IDeviceCallbacks.__nf89a2695c63c1240778cd5dd()
+    void IDeviceCallbacks.OnPeripheralWillSleep()
     {
         LogEvent(StringTable3.gfm(461801895));
         Controller.hjb();
     }
 
-    void IDeviceCallbacks.__n65242cc5e706f60d5c4b3f24()
+    void IDeviceCallbacks.OnScanQrCodeResult()
     {
         LogEvent(StringTable3.gfm(461801922));
         Controller.hjc();
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(ParsedFields fields)
+    void IDeviceCallbacks.OnReturnCheckCardResult(ParsedFields fields)
     {
         LogEvent(StringTable3.gfm(461801947));
         Controller.hhz(ConfigBuilder.fny(fields));
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(List<ParsedFields> fieldsList)
+    void IDeviceCallbacks.OnReturnCheckCardResult(List<ParsedFields> fieldsList)
     {
         LogEvent(StringTable3.gfm(461801968));
         // Converts each parsed entry into a CAPK, keeping the order of the incoming list. An empty
@@ -872,31 +872,31 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         Controller.hhz(keys);
     }
 
-    void IDeviceCallbacks.__n589de5e1fa982ab6bf3e4429(string text)
+    void IDeviceCallbacks.OnReturnGetPosInfoResult(string text)
     {
         LogEvent(StringTable3.gfm(461801743));
         Controller.hig(text);
     }
 
-    void IDeviceCallbacks.__nf97f6aa033e06f8afd096779(bool success)
+    void IDeviceCallbacks.OnReturnStartAudioOut(bool success)
     {
         LogEvent(StringTable3.gfm(461801770));
         Controller.hij(success);
     }
 
-    void IDeviceCallbacks.__n579ac27850b3ab37a9aa698d(string text)
+    void IDeviceCallbacks.OnReturnApiResult(string text)
     {
         LogEvent(StringTable3.gfm(461801801));
         Controller.hih(text);
     }
 
-    void IDeviceCallbacks.__n589de5e1fa982ab6bf3e4429(Dictionary<string, string> data)
+    void IDeviceCallbacks.OnReturnEmvTagData(Dictionary<string, string> data)
     {
         LogEvent(StringTable3.gfm(461801831));
         Controller.hib(data);
     }
 
-    void IDeviceCallbacks.__ne69bcf7513af4f3bc6a2b7ec(bool success, Dictionary<string, string> data)
+    void IDeviceCallbacks.OnReturnBatchData(bool success, Dictionary<string, string> data)
     {
         LogEvent(StringTable3.gfm(461801601));
         Controller.hic(success, data);
@@ -906,7 +906,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     /// Replaces every TlvStatus value in data with its public conversion in place, then forwards
     /// that same dictionary. Values of any other type are passed on untouched.
     /// </summary>
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(bool success, Dictionary<string, object> data)
+    void IDeviceCallbacks.OnReturnOperationResult(bool success, Dictionary<string, object> data)
     {
         LogEvent(StringTable3.gfm(461801642));
         // The keys are copied into a list before the loop because setting values while iterating
@@ -928,7 +928,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     /// Applies the same in-place TlvStatus conversion as the overload above, but forwards the
     /// result to hia instead.
     /// </summary>
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(bool success, Dictionary<string, object> data)
+    void IDeviceCallbacks.OnReturnSettingsResult(bool success, Dictionary<string, object> data)
     {
         LogEvent(StringTable3.gfm(461801683));
         var keys = data.Keys.ToList<string>();
@@ -943,128 +943,128 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         Controller.hia(success, data);
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(bool success, Dictionary<string, TlvStatus> data)
+    void IDeviceCallbacks.OnReturnTlvCheckResult(bool success, Dictionary<string, TlvStatus> data)
     {
         LogEvent(StringTable3.gfm(461801716));
         Controller.hhz(success, ConfigBuilder.fny(data));
     }
 
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(bool success, Dictionary<string, TlvStatus> data)
+    void IDeviceCallbacks.OnReturnTlvUpdateResult(bool success, Dictionary<string, TlvStatus> data)
     {
         LogEvent(StringTable3.gfm(461801507));
         Controller.hia(success, ConfigBuilder.fny(data));
     }
 
-    void IDeviceCallbacks.__n589de5e1fa982ab6bf3e4429(bool success, string text)
+    void IDeviceCallbacks.OnReturnEncryptDataResult(bool success, string text)
     {
         LogEvent(StringTable3.gfm(461801546));
         Controller.hhz(success, text);
     }
 
-    void IDeviceCallbacks.__n4bba0b9ed7b2a5e7e040ebc0(bool success, Dictionary<string, string> data)
+    void IDeviceCallbacks.OnReturnKeyUpdateResult(bool success, Dictionary<string, string> data)
     {
         Controller.hib(success, data);
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(bool success, string first, string second, int number, string third)
+    void IDeviceCallbacks.OnReturnIccResult(bool success, string first, string second, int number, string third)
     {
         Controller.hhz(success, first, second, number, third);
     }
 
-    void IDeviceCallbacks.__nedcc517edfd302815f7e6614()
+    void IDeviceCallbacks.OnModemSessionMessageResult()
     {
         LogEvent(StringTable3.gfm(461801584));
         Controller.hje();
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(LegacyEnvelopeState state, string text)
+    void IDeviceCallbacks.OnLegacyEnvelope(LegacyEnvelopeState state, string text)
     {
         LogEvent(StringTable3.gfm(461802387));
         Controller.hhz(ConfigBuilder.fny(state), text);
     }
 
-    void IDeviceCallbacks.__n290d747114bbe31c0e820bb7(int value)
+    void IDeviceCallbacks.OnReturnStartBeepResult(int value)
     {
         LogEvent(StringTable3.gfm(461802404));
         Controller.hib(value);
     }
 
-    void IDeviceCallbacks.__n06ba1548c392521a9d991bb2(bool success)
+    void IDeviceCallbacks.OnReturnReadPairingKeyResult(bool success)
     {
         LogEvent(StringTable3.gfm(461802463));
     }
 
-    void IDeviceCallbacks.__n579ac27850b3ab37a9aa698d(bool success, Dictionary<string, string> data)
+    void IDeviceCallbacks.OnReturnSetMasterKeyResult(bool success, Dictionary<string, string> data)
     {
         LogEvent(StringTable3.gfm(461802245));
     }
 
-    void IDeviceCallbacks.__n347edbba7b152a0585ee159b(bool success, Dictionary<string, string> data)
+    void IDeviceCallbacks.OnReturnUpdateAidResult(bool success, Dictionary<string, string> data)
     {
         LogEvent(StringTable3.gfm(461802287));
     }
 
-    void IDeviceCallbacks.__n7faae0a59f2449d2cd150f57(bool success)
+    void IDeviceCallbacks.OnReturnVerifyEncryptedPinResult(bool success)
     {
         LogEvent(StringTable3.gfm(461802317));
     }
 
-    void IDeviceCallbacks.__nb4c3aea59c20ee759cf09e93(bool success)
+    void IDeviceCallbacks.OnReturnReadStandardCardResult(bool success)
     {
         LogEvent(StringTable3.gfm(461802358));
     }
 
-    void IDeviceCallbacks.__nf2b019a56a01ef56c2ddadff(bool success)
+    void IDeviceCallbacks.OnReturnStartLedsFirmwareUpdateAndCancel(bool success)
     {
         LogEvent(StringTable3.gfm(461802137));
     }
 
-    void IDeviceCallbacks.__n579ac27850b3ab37a9aa698d(Dictionary<string, string> data)
+    void IDeviceCallbacks.OnReturnDeviceInfo(Dictionary<string, string> data)
     {
         LogEvent(StringTable3.gfm(461802179));
     }
 
-    void IDeviceCallbacks.__n2b016977cf878e18cfdb0693(bool success)
+    void IDeviceCallbacks.OnReturnReadDesfireResult(bool success)
     {
         LogEvent(StringTable3.gfm(461802201));
     }
 
-    void IDeviceCallbacks.__nf97f6aa033e06f8afd096779(string text)
+    void IDeviceCallbacks.OnReturnNfcDataExchangeResult(string text)
     {
         LogEvent(StringTable3.gfm(461801987));
     }
 
-    void IDeviceCallbacks.__n489f6ad27867a9a99a470f80(bool success, Dictionary<string, string> data)
+    void IDeviceCallbacks.OnReturnReadCardDataResult(bool success, Dictionary<string, string> data)
     {
         LogEvent(StringTable3.gfm(461802019));
         Controller.hid(success, data);
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(LegacyMode mode, Dictionary<string, object> data)
+    void IDeviceCallbacks.OnReturnLegacyModeData(LegacyMode mode, Dictionary<string, object> data)
     {
         LogEvent(StringTable3.gfm(461802053));
         Controller.hhz(ConfigBuilder.fny(mode), data);
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(Dictionary<string, object> data)
+    void IDeviceCallbacks.OnReturnSessionData(Dictionary<string, object> data)
     {
         LogEvent(StringTable3.gfm(461802089));
         Controller.hhz(ConfigBuilder.fny(data));
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(Dictionary<string, TlvStatus> data)
+    void IDeviceCallbacks.OnReturnTlvResults(Dictionary<string, TlvStatus> data)
     {
         LogEvent(StringTable3.gfm(461800843));
         Controller.hhz(ConfigBuilder.fny(data));
     }
 
-    void IDeviceCallbacks.__n7ec942943b8f2ca6d999f309()
+    void IDeviceCallbacks.OnRequestLedsBeepOption()
     {
         LogEvent(StringTable3.gfm(461800875));
         Controller.hjg();
     }
 
-    void IDeviceCallbacks.__n78e20e4ea14373d5e27e9a0b()
+    void IDeviceCallbacks.OnRequestCardGuideStyle()
     {
         LogEvent(StringTable3.gfm(461800895));
         Controller.hjh();
@@ -1075,7 +1075,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         Controller.hhz(powerSource, batteryStatus);
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(PowerSource powerSource)
+    void IDeviceCallbacks.OnPowerSourceChanged(PowerSource powerSource)
     {
         Controller.hhz(powerSource);
     }
@@ -1086,83 +1086,83 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         Controller.hhz(success, reason);
     }
 
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(int value)
+    void IDeviceCallbacks.OnReturnBluetoothRssi(int value)
     {
         Controller.hia(value);
     }
 
-    void IDeviceCallbacks.__n539b18f3fbafb2e7d0f492ed()
+    void IDeviceCallbacks.OnFirmwareUpdateBegin()
     {
         LogEvent(StringTable3.gfm(461800940));
         Controller.hjj();
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(PrioritySource source, int value)
+    void IDeviceCallbacks.OnRequestFinalConfirm(PrioritySource source, int value)
     {
         LogEvent(StringTable3.gfm(461800712));
         Controller.hhz(ConfigBuilder.fny(source), value);
     }
 
-    void IDeviceCallbacks.__n589de5e1fa982ab6bf3e4429(bool success)
+    void IDeviceCallbacks.OnReturnWaitingForCardResult(bool success)
     {
         LogEvent(StringTable3.gfm(461800753));
         Controller.hig(success);
     }
 
-    void IDeviceCallbacks.__n579ac27850b3ab37a9aa698d(bool success)
+    void IDeviceCallbacks.OnReturnStartLedsPowerLow(bool success)
     {
         LogEvent(StringTable3.gfm(461800803));
         Controller.hif(success);
     }
 
-    void IDeviceCallbacks.__n4fa090fe8cf62ffd49787b18()
+    void IDeviceCallbacks.OnPrinterHot()
     {
         LogEvent(StringTable3.gfm(461800590));
         Controller.hit();
     }
 
-    void IDeviceCallbacks.__n7b52a3b0749d4476f892e86e()
+    void IDeviceCallbacks.OnRequestAudioSync()
     {
         LogEvent(StringTable3.gfm(461800621));
         Controller.hiu();
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(OrderSource source)
+    void IDeviceCallbacks.OnRequestPersistentConfigData(OrderSource source)
     {
         LogEvent(StringTable3.gfm(461800653));
         Controller.hhz(ConfigBuilder.fny(source));
     }
 
-    void IDeviceCallbacks.__nde1185f5a46c04230e78196c()
+    void IDeviceCallbacks.OnFirmwareUpdateEnd()
     {
         LogEvent(StringTable3.gfm(461800689));
         Controller.hji();
     }
 
-    void IDeviceCallbacks.__n579ac27850b3ab37a9aa698d(bool success, String text)
+    void IDeviceCallbacks.OnReceiveHmac(bool success, String text)
     {
         LogEvent(StringTable3.gfm(461800462));
         Controller.hig(success, text);
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(LevelSource source, Dictionary<string, object> data)
+    void IDeviceCallbacks.OnRequestOnlineProcess(LevelSource source, Dictionary<string, object> data)
     {
         LogEvent(StringTable3.gfm(461800493));
         Controller.hhz(ConfigBuilder.fny(source), data);
     }
 
-    void IDeviceCallbacks.__n61cf7d6c023c764291e92d0a()
+    void IDeviceCallbacks.OnAudioTimeout()
     {
         LogEvent(StringTable3.gfm(461800523));
         Controller.hjf();
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(LevelSource2 source)
+    void IDeviceCallbacks.OnReturnUpdateFirmwareResult(LevelSource2 source)
     {
         Controller.hhz(ConfigBuilder.fny(source));
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(FlagSource source)
+    void IDeviceCallbacks.OnRequestUpdateFirmware(FlagSource source)
     {
         Controller.hhz(ConfigBuilder.fny(source));
     }
@@ -1171,117 +1171,117 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     /// These bodies are deliberately empty: the callbacks have no public counterpart, so their
     /// arguments are discarded without even being logged.
     /// </summary>
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(bool success)
+    void IDeviceCallbacks.OnReturnStopAudio(bool success)
     {
 
     }
 
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(bool success)
+    void IDeviceCallbacks.OnAudioAutoConfigCompleted(bool success)
     {
 
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(bool success, string text)
+    void IDeviceCallbacks.OnEmvCardDataResult(bool success, string text)
     {
         Controller.hic(success, text);
     }
 
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(string text)
+    void IDeviceCallbacks.OnReadError(string text)
     {
         
     }
 
-    void IDeviceCallbacks.__ne69bcf7513af4f3bc6a2b7ec(Dictionary<string, string> data)
+    void IDeviceCallbacks.OnReturnWriteMifareUltralightResult(Dictionary<string, string> data)
     {
         
     }
 
-    void IDeviceCallbacks.__n4bba0b9ed7b2a5e7e040ebc0(string text)
+    void IDeviceCallbacks.OnReturnPrinterError(string text)
     {
         
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(ModeCode mode)
+    void IDeviceCallbacks.OnRequestNfcPpse(ModeCode mode)
     {
         Controller.hhz(ConfigBuilder.fny(mode));
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(int first, int second, string text)
+    void IDeviceCallbacks.OnReturnBatteryStatus(int first, int second, string text)
     {
         Controller.hhz(first, second, text);
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(string text, bool flag)
+    void IDeviceCallbacks.OnReturnDisplayTextResult(string text, bool flag)
     {
         
     }
 
-    void IDeviceCallbacks.__n7d4d3453f9da34eac9ca7c26(string text)
+    void IDeviceCallbacks.OnRequestTrackData(string text)
     {
         
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(string first, string second)
+    void IDeviceCallbacks.OnReturnLcdDisplayModeResult(string first, string second)
     {
         
     }
 
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(string first, string second)
+    void IDeviceCallbacks.OnReturnKeyValue(string first, string second)
     {
         
     }
 
-    void IDeviceCallbacks.__n1b9910f42709328b816e94c9(bool success)
+    void IDeviceCallbacks.OnReturnPrintResult(bool success)
     {
         Controller.hio(success);
     }
 
-    void IDeviceCallbacks.__n347edbba7b152a0585ee159b(bool success, string text)
+    void IDeviceCallbacks.OnReturnBarcodeResult(bool success, string text)
     {
         Controller.hid(success, text);
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(bool success, string first, string second)
+    void IDeviceCallbacks.OnReturnTransferResult(bool success, string first, string second)
     {
         Controller.hhz(success, first, second);
     }
 
-    void IDeviceCallbacks.__n489f6ad27867a9a99a470f80(bool success, string text)
+    void IDeviceCallbacks.OnReturnExchangeResult(bool success, string text)
     {
         Controller.hie(success, text);
     }
 
-    void IDeviceCallbacks.__ncb93de084d4fdafb92b1b198(bool success, string text)
+    void IDeviceCallbacks.OnReturnUpdateResult(bool success, string text)
     {
         Controller.hif(success, text);
     }
 
-    void IDeviceCallbacks.__n5be1c3208631e199cb722288(bool success)
+    void IDeviceCallbacks.OnReturnSignatureResult(bool success)
     {
         Controller.him(success);
     }
 
-    void IDeviceCallbacks.__n06ba1548c392521a9d991bb2(string text)
+    void IDeviceCallbacks.OnReturnQueryResult(string text)
     {
         Controller.hin(text);
     }
 
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(string first, string second, string third)
+    void IDeviceCallbacks.OnReturnConnectionInfo(string first, string second, string third)
     {
         
     }
 
-    void IDeviceCallbacks.__n7faae0a59f2449d2cd150f57(string text)
+    void IDeviceCallbacks.OnReturnStatusText(string text)
     {
         
     }
     
-    void IDeviceCallbacks.__n33c3c20029c88439a0142df8()
+    void IDeviceCallbacks.OnDeviceReady()
     {
         
     }
     
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(string first, string second, string third, string fourth)
+    void IDeviceCallbacks.OnReturnRecord(string first, string second, string third, string fourth)
     {
         
     }

@@ -12,80 +12,80 @@ internal sealed class DeviceCommandBridge : IDeviceCallbacks {
     }
     private void Log(string message) {
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300() {
+    void IDeviceCallbacks.OnAudioDevicePlugged() {
         Log(StringTable3.gfm(461805562));
     }
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5() {
+    void IDeviceCallbacks.OnDeviceDisconnected() {
         Log(StringTable3.gfm(461805324));
     }
-    void IDeviceCallbacks.__n290d747114bbe31c0e820bb7() {
+    void IDeviceCallbacks.OnUnraisedEvent() {
         Log(StringTable3.gfm(461805355));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(List<String> items) {
+    void IDeviceCallbacks.OnReceiveApduCommands(List<String> items) {
         Log(StringTable3.gfm(461805383));
     }
-    void IDeviceCallbacks.__ne69bcf7513af4f3bc6a2b7ec() {
+    void IDeviceCallbacks.OnBluetoothConnected() {
         Log(StringTable3.gfm(461805415));
     }
-    void IDeviceCallbacks.__n589de5e1fa982ab6bf3e4429() {
+    void IDeviceCallbacks.OnBluetoothDisconnected() {
         Log(StringTable3.gfm(461805439));
     }
-    void IDeviceCallbacks.__n4bba0b9ed7b2a5e7e040ebc0() {
+    void IDeviceCallbacks.OnDevicePluggedIn() {
         Log(StringTable3.gfm(461805204));
     }
-    void IDeviceCallbacks.__n579ac27850b3ab37a9aa698d() {
+    void IDeviceCallbacks.OnDeviceUnplugged() {
         Log(StringTable3.gfm(461805234));
     }
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(List<String> items) {
+    void IDeviceCallbacks.OnReceiveMsrData(List<String> items) {
         Log(StringTable3.gfm(461805256));
     }
-    void IDeviceCallbacks.__n347edbba7b152a0585ee159b() {
+    void IDeviceCallbacks.OnAudioDeviceUnplugged() {
         Log(StringTable3.gfm(461805288));
     }
-    void IDeviceCallbacks.__n489f6ad27867a9a99a470f80() {
+    void IDeviceCallbacks.OnAudioDeviceRemoved() {
         Log(StringTable3.gfm(461805056));
     }
-    void IDeviceCallbacks.__ncb93de084d4fdafb92b1b198() {
+    void IDeviceCallbacks.OnAudioDeviceChanged() {
         Log(StringTable3.gfm(461805085));
     }
-    void IDeviceCallbacks.__n2b6a0dc9e9ebcdfd8c35788f() {
+    void IDeviceCallbacks.OnDevicePlugged() {
         Log(StringTable3.gfm(461805115));
     }
-    void IDeviceCallbacks.__nf97f6aa033e06f8afd096779() {
+    void IDeviceCallbacks.OnUsbConnected() {
         Log(StringTable3.gfm(461805137));
         this.Device.SendLockCommand();
     }
-    void IDeviceCallbacks.__n7d4d3453f9da34eac9ca7c26() {
+    void IDeviceCallbacks.OnUsbDisconnected() {
         Log(StringTable3.gfm(461805162));
         this.Device.SendUnlockCommand();
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(valsavel_universal.CheckCardMode mode) {
+    void IDeviceCallbacks.OnRequestCheckCard(valsavel_universal.CheckCardMode mode) {
         Log(StringTable3.gfm(461803904));
         this.Device.StartCheckCardAsync(RecordConverter.ToEmvCheckCardMode(mode));
     }
-    void IDeviceCallbacks.__n06ba1548c392521a9d991bb2() {
+    void IDeviceCallbacks.OnRequestSelectApplication() {
         Log(StringTable3.gfm(461803935));
     }
-    void IDeviceCallbacks.__n7faae0a59f2449d2cd150f57() {
+    void IDeviceCallbacks.OnRequestOnlineProcess() {
         Log(StringTable3.gfm(461803971));
         this.Device.SendKeyCommand();
     }
-    void IDeviceCallbacks.__nb4c3aea59c20ee759cf09e93() {
+    void IDeviceCallbacks.OnRequestMsrData() {
         Log(StringTable3.gfm(461803999));
         this.Device.SendSelfTestCommand();
     }
-    void IDeviceCallbacks.__nf2b019a56a01ef56c2ddadff() {
+    void IDeviceCallbacks.OnReceiveInterac() {
         Log(StringTable3.gfm(461803779));
         this.Device.SendDisplayCommand();
     }
-    void IDeviceCallbacks.__n2b016977cf878e18cfdb0693() {
+    void IDeviceCallbacks.OnReceiveCommandApdu() {
         Log(StringTable3.gfm(461803804));
         this.Device.SendResetCommand();
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(int value) {
+    void IDeviceCallbacks.OnRequestSelectAccountType(int value) {
         Log(StringTable3.gfm(461803838));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(DisplayMessage message, string text) {
+    void IDeviceCallbacks.OnRequestDisplayMessage(DisplayMessage message, string text) {
         Log(string.Concat(new object[]
         {
             StringTable3.gfm(461803870),
@@ -95,54 +95,54 @@ internal sealed class DeviceCommandBridge : IDeviceCallbacks {
         }));
         this.Device.SendQbTextAsync(RecordConverter.ToUiMessage(message), text);
     }
-    void IDeviceCallbacks.__n1b9910f42709328b816e94c9() {
+    void IDeviceCallbacks.OnRequestPrintTagged() {
         Log(StringTable3.gfm(461803658));
         this.Device.SendVersionCommand();
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(Dictionary<string, string> values) {
+    void IDeviceCallbacks.OnReceivePrintData(Dictionary<string, string> values) {
         this.Device.SendObjectMapAsyncC(values);
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(string text) {
+    void IDeviceCallbacks.OnReturnPinKey(string text) {
         Log(StringTable3.gfm(461803717) + text);
         this.Device.SendTextAsyncF(text);
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(sl value) {
+    void IDeviceCallbacks.OnReturnLedStatus(sl value) {
         Log(StringTable3.gfm(461803759));
         this.Device.cxm();
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(int value, bool flag) {
+    void IDeviceCallbacks.OnReturnEnableBypassAmountConfirmation(int value, bool flag) {
         Log(StringTable3.gfm(461803525));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(List<string> items, bool flag) {
+    void IDeviceCallbacks.OnReturnReadCardResult(List<string> items, bool flag) {
         Log(StringTable3.gfm(461803552));
         this.Device.SendPxListAsync(items);
     }
-    void IDeviceCallbacks.__nc45f8e038736c6d5252f4a7b() {
+    void IDeviceCallbacks.OnRequestBypassAmountConfirmation() {
         Log(StringTable3.gfm(461803589));
         this.Device.SendEmptyCommand();
     }
-    void IDeviceCallbacks.__n3789051b3fe5356e25caf979() {
+    void IDeviceCallbacks.OnFirmwareUpdateBatteryCheck() {
         Log(StringTable3.gfm(461803626));
         this.Device.cxl();
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(Classic.AmountInputType inputType) {
+    void IDeviceCallbacks.OnRequestHandleAmountInput(Classic.AmountInputType inputType) {
         Log(StringTable3.gfm(461804423));
     }
-    void IDeviceCallbacks.__n5e1fb1f5082326ae7121696a() {
+    void IDeviceCallbacks.OnRequestFinalConfirm() {
         Log(StringTable3.gfm(461804450));
         this.Device.SendInfoCommand();
     }
-    void IDeviceCallbacks.__n290d747114bbe31c0e820bb7(string text) {
+    void IDeviceCallbacks.OnReturnDisplayMessageResult(string text) {
         Log(StringTable3.gfm(461804476));
         this.Device.SendTextAsyncE(text);
     }
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(Dictionary<string, string> values) {
+    void IDeviceCallbacks.OnReturnEncryptedCardData(Dictionary<string, string> values) {
         Log(StringTable3.gfm(461804506));
     }
-    void IDeviceCallbacks.__n290d747114bbe31c0e820bb7(bool flag) {
+    void IDeviceCallbacks.OnReturnStartAudioSync(bool flag) {
         Log(StringTable3.gfm(461804531));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(bool flag, Dictionary<string, string> options) {
+    void IDeviceCallbacks.OnReturnMsrData(bool flag, Dictionary<string, string> options) {
         Log(StringTable3.gfm(461804311));
         if (options == null) {
             this.Device.SendFlagIntAsync(flag, string.Empty, 0);
@@ -158,19 +158,19 @@ internal sealed class DeviceCommandBridge : IDeviceCallbacks {
         }
         this.Device.SendFlagIntAsync(flag, text, length);
     }
-    void IDeviceCallbacks.__ne69bcf7513af4f3bc6a2b7ec(string text) {
+    void IDeviceCallbacks.OnReturnCaptureScreenData(string text) {
         Log(StringTable3.gfm(461804332));
         this.Device.SendTextAsync(text);
     }
-    void IDeviceCallbacks.__ne69bcf7513af4f3bc6a2b7ec(bool flag) {
+    void IDeviceCallbacks.OnReturnStartPairingResult(bool flag) {
         Log(StringTable3.gfm(461804362));
         this.Device.SendFlagAsync(flag);
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(ParsedFields fields) {
+    void IDeviceCallbacks.OnReturnCheckCardResult(ParsedFields fields) {
         Log(StringTable3.gfm(461801947));
         this.Device.SendPxAsync(RecordConverter.ConvertRecordAToReading(fields));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(List<ParsedFields> fieldsList) {
+    void IDeviceCallbacks.OnReturnCheckCardResult(List<ParsedFields> fieldsList) {
         Log(StringTable3.gfm(461801968));
         List<PromptTextSet> converted = new List<PromptTextSet>();
         for (int index = 0; index < fieldsList.Count; index++) {
@@ -178,87 +178,87 @@ internal sealed class DeviceCommandBridge : IDeviceCallbacks {
         }
         this.Device.SendPxListAsync(converted);
     }
-    void IDeviceCallbacks.__n589de5e1fa982ab6bf3e4429(string text) {
+    void IDeviceCallbacks.OnReturnGetPosInfoResult(string text) {
         Log(StringTable3.gfm(461801743));
         this.Device.SendTextAsyncI(text);
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(ReaderStatusA status, Dictionary<string, string> options) {
+    void IDeviceCallbacks.OnReturnEmvReportResult(ReaderStatusA status, Dictionary<string, string> options) {
         Log(StringTable3.gfm(461804396));
         this.Device.SendAsyncWithOptions(RecordConverter.ConvertReaderStatusA(status), options);
     }
-    void IDeviceCallbacks.__n290d747114bbe31c0e820bb7(Dictionary<string, string> values) {
+    void IDeviceCallbacks.OnReturnReadMifareUltralightResult(Dictionary<string, string> values) {
         Log(StringTable3.gfm(461804172));
         this.Device.SendBeMapAsync(values);
     }
-    void IDeviceCallbacks.__n4bba0b9ed7b2a5e7e040ebc0(bool flag) {
+    void IDeviceCallbacks.OnReturnGetBatteryLevelResult(bool flag) {
         Log(StringTable3.gfm(461804230));
     }
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(bool flag, string text) {
+    void IDeviceCallbacks.OnReturnStartEmvReason(bool flag, string text) {
         Log(StringTable3.gfm(461804269));
         this.Device.SendFlagTextAsyncD(flag, text);
     }
-    void IDeviceCallbacks.__n290d747114bbe31c0e820bb7(bool flag, string text) {
+    void IDeviceCallbacks.OnReturnCheckCardResultReason(bool flag, string text) {
         Log(StringTable3.gfm(461804046));
         this.Device.SendFlagTextAsyncB(flag, text);
     }
-    void IDeviceCallbacks.__ne69bcf7513af4f3bc6a2b7ec(bool flag, string text) {
+    void IDeviceCallbacks.OnReturnEmvTransactionFailedReason(bool flag, string text) {
         Log(StringTable3.gfm(461804076));
         this.Device.SendFlagTextAsyncC(flag, text);
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(String[] items) {
+    void IDeviceCallbacks.OnReturnDetectedUsbDevices(String[] items) {
         Log(StringTable3.gfm(461804110));
         this.Device.SendStringArrayAsync(items);
     }
-    void IDeviceCallbacks.__n579ac27850b3ab37a9aa698d(string text) {
+    void IDeviceCallbacks.OnReturnApiResult(string text) {
         Log(StringTable3.gfm(461801801));
         this.Device.SendTextAsyncJ(text);
     }
-    void IDeviceCallbacks.__n589de5e1fa982ab6bf3e4429(Dictionary<string, string> values) {
+    void IDeviceCallbacks.OnReturnEmvTagData(Dictionary<string, string> values) {
         Log(StringTable3.gfm(461801831));
         this.Device.SendCheckCardMapAsync(values);
     }
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(String[] items) {
+    void IDeviceCallbacks.OnReturnCertificateList(String[] items) {
         Log(StringTable3.gfm(461804139));
         this.Device.SendStringArrayAsyncB(items);
     }
-    void IDeviceCallbacks.__n347edbba7b152a0585ee159b(bool flag) {
+    void IDeviceCallbacks.OnReturnStartLedsFirmwareUpdate(bool flag) {
         Log(StringTable3.gfm(461802889));
     }
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(bool flag, Dictionary<string, string> options) {
+    void IDeviceCallbacks.OnReturnDisableAccountResult(bool flag, Dictionary<string, string> options) {
         Log(StringTable3.gfm(461802929));
         this.Device.SendFlagAsyncWithOptionsB(flag, options);
     }
-    void IDeviceCallbacks.__n290d747114bbe31c0e820bb7(bool flag, Dictionary<string, string> options) {
+    void IDeviceCallbacks.OnReturnChangePinResult(bool flag, Dictionary<string, string> options) {
         Log(StringTable3.gfm(461802967));
         this.Device.SendFlagAsyncWithOptions(flag, options);
     }
     void IDeviceCallbacks.OnReturnPowerOnIccResult(bool success, string first, string second, int length) {
         this.Device.SendDetailedAsync(success, first, second, length);
     }
-    void IDeviceCallbacks.__n489f6ad27867a9a99a470f80(bool flag) {
+    void IDeviceCallbacks.OnReturnTransactionResult(bool flag) {
         this.Device.SendFlagAsyncB(flag);
     }
     void IDeviceCallbacks.__n4bba0b9ed7b2a5e7e040ebc0(Dictionary<string, string> values) {
         Log(StringTable3.gfm(461802998));
         this.Device.SendBeMapAsyncB(values);
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(ReaderStatusA status, string text) {
+    void IDeviceCallbacks.OnReturnReaderStatus(ReaderStatusA status, string text) {
         Log(StringTable3.gfm(461802762));
     }
-    void IDeviceCallbacks.__n347edbba7b152a0585ee159b(string text) {
+    void IDeviceCallbacks.OnUnraisedText(string text) {
         Log(StringTable3.gfm(461802798));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(qe value, string text) {
+    void IDeviceCallbacks.OnReturnResult(qe value, string text) {
         Log(StringTable3.gfm(461802820));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(ProtocolMode mode, Dictionary<string, string> options) {
+    void IDeviceCallbacks.OnReturnProtocolData(ProtocolMode mode, Dictionary<string, string> options) {
         Log(StringTable3.gfm(461802848));
     }
-    void IDeviceCallbacks.__n2b6a0dc9e9ebcdfd8c35788f(bool flag) {
+    void IDeviceCallbacks.OnReturnContactlessTransactionCanceled(bool flag) {
         Log(StringTable3.gfm(461802625));
         this.Device.SendFlagAsyncC(flag);
     }
-    void IDeviceCallbacks.__n589de5e1fa982ab6bf3e4429(bool flag, Dictionary<string, string> options) {
+    void IDeviceCallbacks.OnReturnWriteCardDataResult(bool flag, Dictionary<string, string> options) {
         Log(StringTable3.gfm(461802663));
         try {
             string first = TextAndDictionaryExtensions.GetFormatValue(options, StringTable3.gfm(461802694));
@@ -269,14 +269,14 @@ internal sealed class DeviceCommandBridge : IDeviceCallbacks {
             this.Device.SendDetailedAsyncB(false, string.Empty, string.Empty, 0);
         }
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(az value) {
+    void IDeviceCallbacks.OnRequestSelection(az value) {
         Log(StringTable3.gfm(461802730));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(TlvStatus status, string text) {
+    void IDeviceCallbacks.OnReturnTlvStatus(TlvStatus status, string text) {
         Log(StringTable3.gfm(461802500));
         this.Device.SendBeTextAsync(RecordConverter.ToLoaderResult(status), text);
     }
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(Dictionary<string, object> values) {
+    void IDeviceCallbacks.OnReturnConfigData(Dictionary<string, object> values) {
         Log(StringTable3.gfm(461802500));
         this.Device.SendBeMapAsync(RecordConverter.ConvertLoaderResultDictionary(values));
     }
@@ -284,23 +284,23 @@ internal sealed class DeviceCommandBridge : IDeviceCallbacks {
         Log(StringTable3.gfm(461802546));
         this.Device.SendTextAsyncC(text);
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(ErrorCodeA error) {
+    void IDeviceCallbacks.OnError(ErrorCodeA error) {
         Log(StringTable3.gfm(461802573));
         this.Device.SendEmAsync(RecordConverter.ConvertErrorCodeA(error));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(ErrorCodeA error, string text) {
+    void IDeviceCallbacks.OnError(ErrorCodeA error, string text) {
         Log(StringTable3.gfm(461802573));
         this.Device.SendEmTextAsync(RecordConverter.ConvertErrorCodeA(error), text);
     }
-    void IDeviceCallbacks.__nf97f6aa033e06f8afd096779(bool flag) {
+    void IDeviceCallbacks.OnReturnStartAudioOut(bool flag) {
         Log(StringTable3.gfm(461801770));
         this.Device.SendFlagAsyncD(flag);
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(TlvStatus status) {
+    void IDeviceCallbacks.OnReturnTlvStatus(TlvStatus status) {
         Log(StringTable3.gfm(461802611));
         this.Device.SendBeAsync(RecordConverter.ToLoaderResult(status));
     }
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(Dictionary<string, TlvStatus> values) {
+    void IDeviceCallbacks.OnReturnTlvUpdateResults(Dictionary<string, TlvStatus> values) {
         Log(StringTable3.gfm(461803423));
         this.Device.SendBeMapAsync(RecordConverter.ConvertLoaderResultDictionary(values));
     }
@@ -308,86 +308,86 @@ internal sealed class DeviceCommandBridge : IDeviceCallbacks {
         Log(StringTable3.gfm(461803466));
         this.Device.SendBeMapAsync(values);
     }
-    void IDeviceCallbacks.__ncb93de084d4fdafb92b1b198(string text) {
+    void IDeviceCallbacks.OnReturnLog(string text) {
         Log(StringTable3.gfm(461803509));
         this.Device.SendCommandWithText(text);
     }
-    void IDeviceCallbacks.__n4bba0b9ed7b2a5e7e040ebc0(bool flag, string text) {
+    void IDeviceCallbacks.OnReturnInjectKeyResult(bool flag, string text) {
         Log(StringTable3.gfm(461803293));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(dx value) {
+    void IDeviceCallbacks.OnNotify(dx value) {
         Log(StringTable3.gfm(461803327));
     }
     void IDeviceCallbacks.OnReturnUpdateDisplaySettingsProgress(double progress) {
         Log(StringTable3.gfm(461803349));
     }
-    void IDeviceCallbacks.__nf89a2695c63c1240778cd5dd() {
+    void IDeviceCallbacks.OnPeripheralWillSleep() {
         Log(StringTable3.gfm(461801895));
     }
-    void IDeviceCallbacks.__n65242cc5e706f60d5c4b3f24() {
+    void IDeviceCallbacks.OnScanQrCodeResult() {
         Log(StringTable3.gfm(461801922));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(PromptKind kind) {
+    void IDeviceCallbacks.OnRequestPrompt(PromptKind kind) {
         Log(StringTable3.gfm(461803386));
         this.Device.SendGgAsync(RecordConverter.ConvertStatusFlagB(kind));
     }
-    void IDeviceCallbacks.__na3d31dab276119de8c0fc51b() {
+    void IDeviceCallbacks.OnTrackDataCancelled() {
         Log(StringTable3.gfm(461803149));
     }
-    void IDeviceCallbacks.__n7d4d3453f9da34eac9ca7c26(bool flag) {
+    void IDeviceCallbacks.OnReturnPromptResult(bool flag) {
         Log(StringTable3.gfm(461803178));
         this.Device.SendFlagAsyncE(flag);
     }
-    void IDeviceCallbacks.__ne58b0fbe2a41005df01fba50() {
+    void IDeviceCallbacks.OnDisplayDataResult() {
         Log(StringTable3.gfm(461803197));
     }
-    void IDeviceCallbacks.__n9dae4eb3a346df9dcfcbfaaa() {
+    void IDeviceCallbacks.OnCommandApduResult() {
         Log(StringTable3.gfm(461803221));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(ErrorCode4 code, string text) {
+    void IDeviceCallbacks.OnError(ErrorCode4 code, string text) {
         Log(StringTable3.gfm(461803251));
         this.Device.SendGoTextAsync(RecordConverter.ConvertResponseCodeB(code), text);
     }
-    void IDeviceCallbacks.__n2b6a0dc9e9ebcdfd8c35788f(string text) {
+    void IDeviceCallbacks.OnRequestEnableInputAmount(string text) {
         Log(StringTable3.gfm(461803011));
         this.Device.SendTextLocal(text);
     }
-    void IDeviceCallbacks.__n290d747114bbe31c0e820bb7(Dictionary<string, object> values) {
+    void IDeviceCallbacks.OnReturnPowerSaveTimer(Dictionary<string, object> values) {
         Log(StringTable3.gfm(461803011));
         this.Device.SendObjectMapAsyncC(values);
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(DataTag tag, string text) {
+    void IDeviceCallbacks.OnRequestPrintData(DataTag tag, string text) {
         Log(StringTable3.gfm(461803027));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(DataTag tag, gr value, string text) {
+    void IDeviceCallbacks.OnRequestPrintData(DataTag tag, gr value, string text) {
         Log(StringTable3.gfm(461803050));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(DataTag tag, bool flag) {
+    void IDeviceCallbacks.OnRequestPrintData(DataTag tag, bool flag) {
         Log(StringTable3.gfm(461803083));
     }
     void IDeviceCallbacks.__n5be1c3208631e199cb722288() {
         Log(StringTable3.gfm(461803108));
     }
-    void IDeviceCallbacks.__ncb93de084d4fdafb92b1b198(bool flag) {
+    void IDeviceCallbacks.OnReturnContactlessTransactionResult(bool flag) {
         Log(StringTable3.gfm(461801856));
     }
-    void IDeviceCallbacks.__nedcc517edfd302815f7e6614() {
+    void IDeviceCallbacks.OnModemSessionMessageResult() {
         Log(StringTable3.gfm(461801584));
         this.Device.SendCardCommand();
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(LegacyEnvelopeState state, string text) {
+    void IDeviceCallbacks.OnLegacyEnvelope(LegacyEnvelopeState state, string text) {
         Log(StringTable3.gfm(461802387));
         this.Device.SendSqTextAsync(RecordConverter.ConvertQiToSq(state), text);
     }
-    void IDeviceCallbacks.__n489f6ad27867a9a99a470f80(bool flag, Dictionary<string, string> options) {
+    void IDeviceCallbacks.OnReturnReadCardDataResult(bool flag, Dictionary<string, string> options) {
         Log(StringTable3.gfm(461802019));
         this.Device.SendFlagOptionsAsync(flag, options);
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(LegacyMode mode, Dictionary<string, object> options) {
+    void IDeviceCallbacks.OnReturnLegacyModeData(LegacyMode mode, Dictionary<string, object> options) {
         Log(StringTable3.gfm(461802053));
         this.Device.SendGsAsync(RecordConverter.ConvertGnToGs(mode), options);
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(Dictionary<string, object> values) {
+    void IDeviceCallbacks.OnReturnSessionData(Dictionary<string, object> values) {
         Log(StringTable3.gfm(461802089));
         this.Device.SendBeMapAsyncB(RecordConverter.ConvertLoaderResultDictionary(values));
     }
@@ -399,130 +399,130 @@ internal sealed class DeviceCommandBridge : IDeviceCallbacks {
         Log(StringTable3.gfm(461800875));
         this.Device.SendPrintCommand();
     }
-    void IDeviceCallbacks.__n78e20e4ea14373d5e27e9a0b() {
+    void IDeviceCallbacks.OnRequestCardGuideStyle() {
         Log(StringTable3.gfm(461800895));
         this.Device.SendLedCommand();
     }
     void IDeviceCallbacks.OnPowerConnected(Classic.PowerSource source, Classic.BatteryStatus status) {
         this.Device.SendPowerStatusAsync(source, status);
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(Classic.PowerSource source) {
+    void IDeviceCallbacks.OnPowerSourceChanged(Classic.PowerSource source) {
         this.Device.SendPowerSourceAsync(source);
     }
     void IDeviceCallbacks.OnDeviceReset(bool flag, Classic.DeviceResetReason reason) {
         Log(StringTable3.gfm(461800922));
         this.Device.SendResetReasonAsync(flag, reason);
     }
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(int value) {
+    void IDeviceCallbacks.OnReturnBluetoothRssi(int value) {
         this.Device.SendIntAsync(value);
     }
-    void IDeviceCallbacks.__n539b18f3fbafb2e7d0f492ed() {
+    void IDeviceCallbacks.OnFirmwareUpdateBegin() {
         Log(StringTable3.gfm(461800940));
         this.Device.SendTamperCommand();
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(PrioritySource source, int value) {
+    void IDeviceCallbacks.OnRequestFinalConfirm(PrioritySource source, int value) {
         Log(StringTable3.gfm(461800712));
         this.Device.SendAlIntAsync(RecordConverter.ConvertGdToAl(source), value);
     }
-    void IDeviceCallbacks.__n589de5e1fa982ab6bf3e4429(bool flag) {
+    void IDeviceCallbacks.OnReturnWaitingForCardResult(bool flag) {
         Log(StringTable3.gfm(461800753));
         this.Device.SendFlagAsyncF(flag);
     }
-    void IDeviceCallbacks.__n579ac27850b3ab37a9aa698d(bool flag) {
+    void IDeviceCallbacks.OnReturnStartLedsPowerLow(bool flag) {
         Log(StringTable3.gfm(461800803));
         this.Device.SendFlagAsyncG(flag);
     }
-    void IDeviceCallbacks.__nde1185f5a46c04230e78196c() {
+    void IDeviceCallbacks.OnFirmwareUpdateEnd() {
         Log(StringTable3.gfm(461800689));
         this.Device.SendBeepCommand();
     }
-    void IDeviceCallbacks.__n579ac27850b3ab37a9aa698d(bool flag, string text) {
+    void IDeviceCallbacks.OnReceiveHmac(bool flag, string text) {
         Log(StringTable3.gfm(461800462));
         this.Device.SendFlagTextAsyncE(flag, text);
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(LevelSource source, Dictionary<string, object> options) {
+    void IDeviceCallbacks.OnRequestOnlineProcess(LevelSource source, Dictionary<string, object> options) {
         Log(StringTable3.gfm(461800493));
         this.Device.SendOdMapAsync(RecordConverter.ConvertQqToOd(source), options);
     }
-    void IDeviceCallbacks.__n61cf7d6c023c764291e92d0a() {
+    void IDeviceCallbacks.OnAudioTimeout() {
         Log(StringTable3.gfm(461800523));
         this.Device.SendRemoveCommand();
     }
-    void IDeviceCallbacks.__n4fa090fe8cf62ffd49787b18() {
+    void IDeviceCallbacks.OnPrinterHot() {
         this.Device.SendEjectCommand();
     }
-    void IDeviceCallbacks.__n7b52a3b0749d4476f892e86e() {
+    void IDeviceCallbacks.OnRequestAudioSync() {
         this.Device.SendResumeCommand();
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(OrderSource source) {
+    void IDeviceCallbacks.OnRequestPersistentConfigData(OrderSource source) {
         this.Device.SendGkAsync(RecordConverter.ConvertRyToGk(source));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(LevelSource2 source) {
+    void IDeviceCallbacks.OnReturnUpdateFirmwareResult(LevelSource2 source) {
         this.Device.SendWdAsync(RecordConverter.ConvertFnToWd(source));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(FlagSource source) {
+    void IDeviceCallbacks.OnRequestUpdateFirmware(FlagSource source) {
         this.Device.SendArAsync(RecordConverter.ConvertPgToAr(source));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(bool flag) {
+    void IDeviceCallbacks.OnReturnStopAudio(bool flag) {
     }
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(bool flag) {
+    void IDeviceCallbacks.OnAudioAutoConfigCompleted(bool flag) {
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(bool flag, string text) {
+    void IDeviceCallbacks.OnEmvCardDataResult(bool flag, string text) {
         this.Device.SendFlagTextAsyncF(flag, text);
     }
-    void IDeviceCallbacks.__n589de5e1fa982ab6bf3e4429(bool flag, string text) {
+    void IDeviceCallbacks.OnReturnEncryptDataResult(bool flag, string text) {
     }
-    void IDeviceCallbacks.__n4bba0b9ed7b2a5e7e040ebc0(bool flag, Dictionary<string, string> options) {
+    void IDeviceCallbacks.OnReturnKeyUpdateResult(bool flag, Dictionary<string, string> options) {
         Log(StringTable3.gfm(461771426));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(bool flag, string first, string second, int length, string third) {
+    void IDeviceCallbacks.OnReturnIccResult(bool flag, string first, string second, int length, string third) {
         Log(StringTable3.gfm(461771466));
     }
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(string text) {
+    void IDeviceCallbacks.OnReadError(string text) {
     }
-    void IDeviceCallbacks.__ne69bcf7513af4f3bc6a2b7ec(Dictionary<string, string> values) {
+    void IDeviceCallbacks.OnReturnWriteMifareUltralightResult(Dictionary<string, string> values) {
     }
-    void IDeviceCallbacks.__n4bba0b9ed7b2a5e7e040ebc0(string text) {
+    void IDeviceCallbacks.OnReturnPrinterError(string text) {
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(ModeCode mode) {
+    void IDeviceCallbacks.OnRequestNfcPpse(ModeCode mode) {
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(int first, int second, string text) {
+    void IDeviceCallbacks.OnReturnBatteryStatus(int first, int second, string text) {
         this.Device.SendIntIntTextAsync(first, second, text);
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(string text, bool flag) {
+    void IDeviceCallbacks.OnReturnDisplayTextResult(string text, bool flag) {
     }
-    void IDeviceCallbacks.__n7d4d3453f9da34eac9ca7c26(string text) {
+    void IDeviceCallbacks.OnRequestTrackData(string text) {
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(string first, string second) {
+    void IDeviceCallbacks.OnReturnLcdDisplayModeResult(string first, string second) {
     }
-    void IDeviceCallbacks.__na16a0bec07d9b4dbe3343af5(string first, string second) {
+    void IDeviceCallbacks.OnReturnKeyValue(string first, string second) {
     }
-    void IDeviceCallbacks.__n1b9910f42709328b816e94c9(bool flag) {
+    void IDeviceCallbacks.OnReturnPrintResult(bool flag) {
     }
-    void IDeviceCallbacks.__n347edbba7b152a0585ee159b(bool flag, string text) {
+    void IDeviceCallbacks.OnReturnBarcodeResult(bool flag, string text) {
         this.Device.SendFlagTextAsyncG(flag, text);
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(bool flag, string first, string second) {
+    void IDeviceCallbacks.OnReturnTransferResult(bool flag, string first, string second) {
         this.Device.SendFlagTwoTextAsync(flag, first, second);
     }
-    void IDeviceCallbacks.__n489f6ad27867a9a99a470f80(bool flag, string text) {
+    void IDeviceCallbacks.OnReturnExchangeResult(bool flag, string text) {
         this.Device.SendFlagTextAsyncH(flag, text);
     }
-    void IDeviceCallbacks.__ncb93de084d4fdafb92b1b198(bool flag, string text) {
+    void IDeviceCallbacks.OnReturnUpdateResult(bool flag, string text) {
         this.Device.SendFlagTextAsyncI(flag, text);
     }
-    void IDeviceCallbacks.__n5be1c3208631e199cb722288(bool flag) {
+    void IDeviceCallbacks.OnReturnSignatureResult(bool flag) {
         this.Device.SendFlagAsyncH(flag);
     }
-    void IDeviceCallbacks.__n06ba1548c392521a9d991bb2(string text) {
+    void IDeviceCallbacks.OnReturnQueryResult(string text) {
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(string first, string second, string third) {
+    void IDeviceCallbacks.OnReturnConnectionInfo(string first, string second, string third) {
     }
-    void IDeviceCallbacks.__n7faae0a59f2449d2cd150f57(string text) {
+    void IDeviceCallbacks.OnReturnStatusText(string text) {
     }
-    void IDeviceCallbacks.__n33c3c20029c88439a0142df8() {
+    void IDeviceCallbacks.OnDeviceReady() {
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(string first, string second, string third, string fourth) {
+    void IDeviceCallbacks.OnReturnRecord(string first, string second, string third, string fourth) {
     }
 }
 
