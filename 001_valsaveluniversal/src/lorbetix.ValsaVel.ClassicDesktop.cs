@@ -238,7 +238,10 @@ internal sealed class DeviceCommandBridge : IDeviceCallbacks {
     void IDeviceCallbacks.OnReturnTransactionResult(bool flag) {
         this.Device.SendFlagAsyncB(flag);
     }
-    void IDeviceCallbacks.__n4bba0b9ed7b2a5e7e040ebc0(Dictionary<string, string> values) {
+    void IDeviceCallbacks.OnReturnBatchData(bool success, Dictionary<string, string> data) {
+        Log(StringTable3.gfm(461801601));
+    }
+    void IDeviceCallbacks.OnReturnSetTerminalSettingResult(Dictionary<string, string> values) {
         Log(StringTable3.gfm(461802998));
         this.Device.SendBeMapAsyncB(values);
     }
@@ -280,7 +283,10 @@ internal sealed class DeviceCommandBridge : IDeviceCallbacks {
         Log(StringTable3.gfm(461802500));
         this.Device.SendBeMapAsync(RecordConverter.ConvertLoaderResultDictionary(values));
     }
-    void IDeviceCallbacks.__n489f6ad27867a9a99a470f80(string text) {
+    void IDeviceCallbacks.OnReturnSettingsResult(bool success, Dictionary<string, object> data) {
+        Log(StringTable3.gfm(461801683));
+    }
+    void IDeviceCallbacks.OnReturnCommandResult(string text) {
         Log(StringTable3.gfm(461802546));
         this.Device.SendTextAsyncC(text);
     }
@@ -304,7 +310,10 @@ internal sealed class DeviceCommandBridge : IDeviceCallbacks {
         Log(StringTable3.gfm(461803423));
         this.Device.SendBeMapAsync(RecordConverter.ConvertLoaderResultDictionary(values));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(Dictionary<int, string> values) {
+    void IDeviceCallbacks.OnReturnTlvUpdateResult(bool success, Dictionary<string, TlvStatus> data) {
+        Log(StringTable3.gfm(461801507));
+    }
+    void IDeviceCallbacks.OnReturnIndexedData(Dictionary<int, string> values) {
         Log(StringTable3.gfm(461803466));
         this.Device.SendBeMapAsync(values);
     }
@@ -365,7 +374,37 @@ internal sealed class DeviceCommandBridge : IDeviceCallbacks {
     void IDeviceCallbacks.OnRequestPrintData(DataTag tag, bool flag) {
         Log(StringTable3.gfm(461803083));
     }
-    void IDeviceCallbacks.__n5be1c3208631e199cb722288() {
+    void IDeviceCallbacks.OnReturnStartBeepResult(int value) {
+        Log(StringTable3.gfm(461802404));
+    }
+    void IDeviceCallbacks.OnReturnReadPairingKeyResult(bool success) {
+        Log(StringTable3.gfm(461802463));
+    }
+    void IDeviceCallbacks.OnReturnSetMasterKeyResult(bool success, Dictionary<string, string> data) {
+        Log(StringTable3.gfm(461802245));
+    }
+    void IDeviceCallbacks.OnReturnUpdateAidResult(bool success, Dictionary<string, string> data) {
+        Log(StringTable3.gfm(461802287));
+    }
+    void IDeviceCallbacks.OnReturnVerifyEncryptedPinResult(bool success) {
+        Log(StringTable3.gfm(461802317));
+    }
+    void IDeviceCallbacks.OnReturnReadStandardCardResult(bool success) {
+        Log(StringTable3.gfm(461802358));
+    }
+    void IDeviceCallbacks.OnReturnStartLedsFirmwareUpdateAndCancel(bool success) {
+        Log(StringTable3.gfm(461802137));
+    }
+    void IDeviceCallbacks.OnReturnDeviceInfo(Dictionary<string, string> data) {
+        Log(StringTable3.gfm(461802179));
+    }
+    void IDeviceCallbacks.OnReturnReadDesfireResult(bool success) {
+        Log(StringTable3.gfm(461802201));
+    }
+    void IDeviceCallbacks.OnReturnNfcDataExchangeResult(string text) {
+        Log(StringTable3.gfm(461801987));
+    }
+    void IDeviceCallbacks.OnRequestMerchantSignature() {
         Log(StringTable3.gfm(461803108));
     }
     void IDeviceCallbacks.OnReturnContactlessTransactionResult(bool flag) {
@@ -391,11 +430,17 @@ internal sealed class DeviceCommandBridge : IDeviceCallbacks {
         Log(StringTable3.gfm(461802089));
         this.Device.SendBeMapAsyncB(RecordConverter.ConvertLoaderResultDictionary(values));
     }
-    void IDeviceCallbacks.__n072478294134d72a52dd3300(Dictionary<string, TlvStatus> values) {
+    void IDeviceCallbacks.OnReturnOperationResult(bool success, Dictionary<string, object> data) {
+        Log(StringTable3.gfm(461801642));
+    }
+    void IDeviceCallbacks.OnReturnTlvResults(Dictionary<string, TlvStatus> values) {
         Log(StringTable3.gfm(461800843));
         this.Device.SendBeMapAsyncB(RecordConverter.ConvertLoaderResultDictionary(values));
     }
-    void IDeviceCallbacks.__n7ec942943b8f2ca6d999f309() {
+    void IDeviceCallbacks.OnReturnTlvCheckResult(bool success, Dictionary<string, TlvStatus> data) {
+        Log(StringTable3.gfm(461801716));
+    }
+    void IDeviceCallbacks.OnRequestLedsBeepOption() {
         Log(StringTable3.gfm(461800875));
         this.Device.SendPrintCommand();
     }
