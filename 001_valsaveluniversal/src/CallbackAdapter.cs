@@ -50,10 +50,10 @@ internal sealed class CallbackAdapter : ITerminalCallbacks
 
         void ITerminalCallbacks.OnEvent(ErrorCodeB error)
         {
-            Sink.SendGgAsync(RecordConverter.ConvertErrorCodeB(error));
+            Sink.SendEmAsync(RecordConverter.ConvertErrorCodeB(error));
         }
 
-        void ITerminalCallbacks.OnNotify(string s)
+        void ITerminalCallbacks.OnResult(string s)
         {
             Sink.SendTextAsync(s);
         }
@@ -73,7 +73,7 @@ internal sealed class CallbackAdapter : ITerminalCallbacks
             Sink.SendDetailedAsyncB(flag, s, s1, i);
         }
 
-        void ITerminalCallbacks.OnNotify(bool flag)
+        void ITerminalCallbacks.OnResult(bool flag)
         {
             Sink.SendFlagAsyncC(flag);
         }
@@ -103,7 +103,7 @@ internal sealed class CallbackAdapter : ITerminalCallbacks
             Sink.SendFlagTextAsyncB(flag, s);
         }
 
-        void ITerminalCallbacks.OnNotify(bool flag, string s)
+        void ITerminalCallbacks.OnResult(bool flag, string s)
         {
             Sink.SendFlagTextAsyncC(flag, s);
         }
@@ -128,7 +128,7 @@ internal sealed class CallbackAdapter : ITerminalCallbacks
             Sink.SendEiTextLocal(RecordConverter.ConvertStatusFlagC(record), s);
         }
 
-        void ITerminalCallbacks.OnNotify(System.Collections.Generic.Dictionary<string, string> dictionary)
+        void ITerminalCallbacks.OnResult(System.Collections.Generic.Dictionary<string, string> dictionary)
         {
             Sink.SendBeMapAsyncB(dictionary);
         }
@@ -150,12 +150,12 @@ internal sealed class CallbackAdapter : ITerminalCallbacks
 
         void ITerminalCallbacks.OnEvent()
         {
-            Sink.SendIdleCommand();
+            Sink.SendEmptyCommand();
         }
 
         void ITerminalCallbacks.OnPrompt()
         {
-            Sink.SendPromptCommand();
+            Sink.RaisePromptAsync();
         }
 
         void ITerminalCallbacks.OnProcess(string s)
@@ -163,7 +163,7 @@ internal sealed class CallbackAdapter : ITerminalCallbacks
             Sink.SendTextAsyncE(s);
         }
 
-        void ITerminalCallbacks.OnNotify()
+        void ITerminalCallbacks.OnResult()
         {
             Sink.SendStatusCommand();
         }
@@ -194,7 +194,7 @@ internal sealed class CallbackAdapter : ITerminalCallbacks
             Sink.SendTextAsyncG(s);
         }
 
-        void ITerminalCallbacks.OnStatus(string s)
+        void ITerminalCallbacks.OnNotice(string s)
         {
             Sink.SendTextAsyncH(s);
         }
@@ -206,7 +206,7 @@ internal sealed class CallbackAdapter : ITerminalCallbacks
 
         void ITerminalCallbacks.OnEvent(RecordE record)
         {
-            Sink.SendNzAsync(RecordConverter.ConvertStatusFlagA(record));
+            Sink.SendGgAsync(RecordConverter.ConvertStatusFlagA(record));
         }
 
         void ITerminalCallbacks.OnError(bool flag)
@@ -272,5 +272,21 @@ internal sealed class CallbackAdapter : ITerminalCallbacks
         void ITerminalCallbacks.OnPrompt(string s)
         {
             Sink.SendTextAsyncJ(s);
+        }
+
+        void ITerminalCallbacks.OnEvent(Dictionary<string, ItemRecord> dictionary)
+        {
+            var results = new Dictionary<string, TlvParseResult>();
+            foreach (var pair in dictionary)
+            {
+                results[pair.Key] = RecordConverter.ConvertLegacyLoaderResult(pair.Value);
+            }
+
+            Sink.SendBeMapAsync(results);
+        }
+
+        void ITerminalCallbacks.OnEvent(Dictionary<string, object> dictionary)
+        {
+            Sink.SendBeMapAsync(dictionary);
         }
     }

@@ -168,13 +168,13 @@ internal  void SendTextAsyncB(string text){
 new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnPrompt(text);}).Start();
 }
 internal  void SendTextAsyncC(string text){
-new global::System.Threading.Thread(delegate(){this.readerCallbacks.__n568851005cdeed70059c2b33(text);}).Start();
+new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnResult(text);}).Start();
 }
 internal  void SendDetailedAsyncB(bool flag,string first,string second,int number){
 new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnPrompt(flag,first,second,number);}).Start();
 }
 internal  void SendFlagAsyncC(bool flag){
-new global::System.Threading.Thread(delegate(){this.readerCallbacks.__n568851005cdeed70059c2b33(flag);}).Start();
+new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnResult(flag);}).Start();
 }
 internal  void SendFlagIntAsync(bool flag,string text,int number){
 new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnEvent(flag,text,number);}).Start();
@@ -192,7 +192,7 @@ internal  void SendFlagTextAsyncB(bool flag,string text){
 new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnPrompt(flag,text);}).Start();
 }
 internal  void SendFlagTextAsyncC(bool flag,string text){
-new global::System.Threading.Thread(delegate(){this.readerCallbacks.__n568851005cdeed70059c2b33(flag,text);}).Start();
+new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnResult(flag,text);}).Start();
 }
 internal  void SendFlagTextIntLocal(bool flag,string text,int number){
 }
@@ -201,7 +201,7 @@ internal  void SendFlagLocal(bool flag){
 internal  void SendEiLocal(StatusValueB status,string text,int number){
 }
 internal  void SendFlagOptionsAsync(bool flag,global::System.Collections.Generic.Dictionary<string,string> options){
-new global::System.Threading.Thread(delegate(){this.readerCallbacks.__n568851005cdeed70059c2b33(flag,options);}).Start();
+new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnResult(flag,options);}).Start();
 }
 internal  void SendGsAsync(LegacyModeValue mode,global::System.Collections.Generic.Dictionary<string,object> data){
 new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnEvent(mode,data);}).Start();
@@ -239,7 +239,7 @@ internal  void RaisePromptAsync(){
 new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnPrompt();}).Start();
 }
 internal  void RaiseGenericEventAsync(){
-new global::System.Threading.Thread(delegate(){this.readerCallbacks.__n568851005cdeed70059c2b33();}).Start();
+new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnResult();}).Start();
 }
 internal  void SendTextAsyncE(string text){
 new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnError(text);}).Start();
@@ -269,7 +269,7 @@ internal  void SendVersionCommand(){
 new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnProcess();}).Start();
 }
 internal  void SendObjectMapAsyncC(global::System.Collections.Generic.Dictionary<string,string> data){
-new global::System.Threading.Thread(delegate(){this.readerCallbacks.__n568851005cdeed70059c2b33(data);}).Start();
+new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnResult(data);}).Start();
 }
 internal  void SendSelfTestCommand(){
 new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnComplete();}).Start();
@@ -329,7 +329,7 @@ internal  void SendPowerSourceAsync(Lorbetix.ValsaVel.ClassicDesktop.PowerSource
 new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnEvent(source);}).Start();
 }
 internal  void SendLedCommand(){
-new global::System.Threading.Thread(delegate(){this.readerCallbacks.__n2977c894a7ed371549defd1b();}).Start();
+new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnSignal();}).Start();
 }
 internal  void SendIntAsync(int number){
 new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnEvent(number);}).Start();
@@ -344,7 +344,7 @@ internal  void SendTamperCommand(){
 new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnInitialized();}).Start();
 }
 internal  void SendLockCommand(){
-new global::System.Threading.Thread(delegate(){this.readerCallbacks.__n81adacb7fef310c44dbc5325();}).Start();
+new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnIdle();}).Start();
 }
 internal  void SendUnlockCommand(){
 new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnTimeout();}).Start();
@@ -413,7 +413,7 @@ internal  void SendFlagAsyncH(bool flag){
 new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnReset(flag);}).Start();
 }
 internal  void SendObjectMapAsyncC(global::System.Collections.Generic.Dictionary<string,object> data){
-new global::System.Threading.Thread(delegate(){this.readerCallbacks.__n568851005cdeed70059c2b33(data);}).Start();
+new global::System.Threading.Thread(delegate(){this.readerCallbacks.OnResult(data);}).Start();
 }
 internal  void SendFlagTextAsyncK(bool flag,string text){
 // This runs on the task scheduler rather than a dedicated thread. When no session sink is set,
@@ -445,9 +445,9 @@ return version.Major.ToString()+StringTable3.gfm(461829596)+version.Minor.ToStri
 /// </summary>
 internal  LegacyCardState GetState(){
 if(DeviceManager.controllerActive){
-return RecordConverter.ConvertSwipeModeToState(this.controller.GetCurrentStateKind());
+return RecordConverter.ConvertLegacyCheckModeToState(this.controller.GetCurrentStateKind());
 }else{
-return RecordConverter.ConvertLegacyCheckModeToState(this.legacyListener.ieg());
+return RecordConverter.ConvertSwipeModeToState(this.legacyListener.ieg());
 }
 }
 /// <summary>
@@ -2224,39 +2224,60 @@ this.controller.RunTgOperation(first,second);
 {
 public static global::System.Threading.ThreadStart cachedStart=null;
 public static readonly  AsyncDelegateCache Instance=new  AsyncDelegateCache();
+// IReaderCallbacks has no (ErrorCode2, string) event, so the thread body raises nothing.
+internal  void daa(){
+}
 }
 private sealed partial class  SendDeviceCommandArgs
 {
 public  EnvelopeState dbm;
 public  string dbn;
 public  DeviceManager dbo;
+internal  void dbp(){
+this.dbo.readerCallbacks.OnEvent(this.dbm,this.dbn);
+}
 }
 private sealed partial class  OdDictCallArgs
 {
 public  LegacyLevel dcz;
 public  global::System.Collections.Generic.Dictionary<string,object> dda;
 public  DeviceManager ddb;
+internal  void ddc(){
+this.ddb.readerCallbacks.OnEvent(this.dcz,this.dda);
+}
 }
 private sealed partial class  AlIntCallArgs
 {
 public  LegacyPriority dfr;
 public  int dfs;
 public  DeviceManager dft;
+internal  void dfu(){
+this.dft.readerCallbacks.OnEvent(this.dfr,this.dfs);
+}
 }
 private sealed partial class  BoolFlagArgs
 {
 public  bool dei;
 public  DeviceManager dej;
+internal  void dek(){
+this.dej.readerCallbacks.OnProcess(this.dei);
+}
 }
 private sealed partial class  BoolFlagArgsC
 {
 public  bool dhd;
 public  DeviceManager dhe;
+internal  void dhf(){
+this.dhe.readerCallbacks.OnComplete(this.dhd);
+}
 }
 private sealed partial class  BoolStringArgsB
 {
 public  bool din;
 public  string dio;
 public  DeviceManager dip;
+internal  void diq(){
+this.dip.readerCallbacks.OnError(this.din,this.dio);
+}
 }
 }

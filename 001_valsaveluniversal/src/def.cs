@@ -267,7 +267,7 @@ internal sealed class RecordParser
 			Array.Copy(decrypted, 0, payload, 0, payload.Length);
 			if (Checksum2.Compute(payload) != decrypted[decrypted.Length - 1])
 			{
-				listener.OnError(ErrorCode3.ChecksumMismatch, ClientLabels.ClientLabel18);
+				listener.Notify(ErrorCode3.ChecksumMismatch, ClientLabels.ClientLabel18);
 				return;
 			}
 			int offset = 0;

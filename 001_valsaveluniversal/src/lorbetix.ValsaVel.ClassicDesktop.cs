@@ -108,7 +108,7 @@ internal sealed class DeviceCommandBridge : IDeviceCallbacks {
     }
     void IDeviceCallbacks.OnReturnLedStatus(sl value) {
         Log(StringTable3.gfm(461803759));
-        this.Device.cxm();
+        this.Device.RaiseGenericEventAsync();
     }
     void IDeviceCallbacks.OnReturnEnableBypassAmountConfirmation(int value, bool flag) {
         Log(StringTable3.gfm(461803525));
@@ -123,7 +123,7 @@ internal sealed class DeviceCommandBridge : IDeviceCallbacks {
     }
     void IDeviceCallbacks.OnFirmwareUpdateBatteryCheck() {
         Log(StringTable3.gfm(461803626));
-        this.Device.cxl();
+        this.Device.RaisePromptAsync();
     }
     void IDeviceCallbacks.OnRequestHandleAmountInput(Classic.AmountInputType inputType) {
         Log(StringTable3.gfm(461804423));
