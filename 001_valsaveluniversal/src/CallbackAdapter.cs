@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using ItemRecord = TlvStatus;
+using LegacyDisplayMessage = DisplayMessage;
+using LegacyEmvCheckMode = wisepad_pcwd_ver1.CheckCardMode;
 
 /// <summary>
 /// Relays every terminal callback to the device manager, converting legacy record and enum types on

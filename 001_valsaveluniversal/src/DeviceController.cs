@@ -128,7 +128,7 @@ internal sealed class DeviceController
         {
             throw new System.NullReferenceException("Controller is not initialized.\nSet a controller to receive events.\n(controllerReference.setDelegate(this))");
         }
-        else if (include2 && this.state == DeviceState.STATE_NOT_READY)
+        else if (include2 && this.state == DeviceState.STATE_INITIALIZING)
         {
             this.RaiseError(ErrorCode4.DEVICE_NOT_READY, String.Empty);
             return false;
@@ -1097,7 +1097,7 @@ internal sealed class DeviceController
         new System.Threading.Tasks.Task(() => { GetCallbacks().OnRequestPrintData(printDataFormat, width); }).Start();
     }
 
-    internal void RaiseRequestPrintData(DataTag printDataFormat, PrintMode mode, String width)
+    internal void RaiseRequestPrintData(DataTag printDataFormat, LegacyMode mode, String width)
     {
         new System.Threading.Tasks.Task(() => { GetCallbacks().OnRequestPrintData(printDataFormat, mode, width); }).Start();
     }

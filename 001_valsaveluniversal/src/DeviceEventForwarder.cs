@@ -821,7 +821,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         LogEvent(StringTable3.gfm(461803027));
     }
 
-    void IDeviceCallbacks.OnRequestPrintData(DataTag tag, gr kind, string text)
+    void IDeviceCallbacks.OnRequestPrintData(DataTag tag, LegacyMode kind, string text)
     {
         LogEvent(StringTable3.gfm(461803050));
     }

@@ -1,5 +1,6 @@
 using System;
 using VelleRex;
+using UiMessage = DisplayMessage;
 
 internal  sealed partial class DeviceManager{
 /// <summary>

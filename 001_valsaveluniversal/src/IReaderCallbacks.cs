@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Lorbetix.ValsaVel.ClassicDesktop;
 using System.Windows;
 using emvswipeapi_pcwd;
+using UiMessage = DisplayMessage;
 
 #region Delegate Prototypes
 

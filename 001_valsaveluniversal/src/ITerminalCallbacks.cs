@@ -1,6 +1,9 @@
 using Lorbetix.ValsaVel.ClassicDesktop;
 using emvswipeapi_pcwd;
 using System.Collections.Generic;
+using ItemRecord = TlvStatus;
+using LegacyDisplayMessage = DisplayMessage;
+using LegacyEmvCheckMode = wisepad_pcwd_ver1.CheckCardMode;
 
 /// <summary>
 /// Third reader contract; it shares many signatures with IReaderCallbacks but uses its own Legacy

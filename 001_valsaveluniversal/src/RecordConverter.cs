@@ -1,6 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ItemRecord = TlvStatus;
+using LegacyDisplayMessage = DisplayMessage;
+using LegacyEmvCheckMode = wisepad_pcwd_ver1.CheckCardMode;
+using LegacyEmvOption = StartMode;
+using LegacyTransactionType = TransactionType;
+using UiMessage = DisplayMessage;
 
 internal sealed class RecordConverter
 {

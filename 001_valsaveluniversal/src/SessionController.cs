@@ -16,9 +16,9 @@ internal sealed partial class SessionController
 		return false;
 	}
 
-	public Mode GetMode()
+	public SessionMode GetMode()
 	{
-		return Mode.None;
+		return SessionMode.None;
 	}
 
 	internal void Initialize()

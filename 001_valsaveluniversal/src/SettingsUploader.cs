@@ -87,7 +87,7 @@ internal sealed class SettingsUploader : RequestHandlerBase
 									TerminalController.IsAborted = true;
 								}
 
-								if (Session.GetCurrentStateKind() != ConnectionKind.DesktopReader || DeviceController.GetDefaultMode() != UpdateModel.ModeB3 || !TerminalController.IsAborted)
+								if (Session.GetCurrentStateKind() != ConnectionKind.DesktopReader || DeviceController.GetDefaultMode() != AudioChannelMode.BASS_THREE_CHANNEL || !TerminalController.IsAborted)
 								{
 									// The device numbers key selections from two, so 0 is sent as
 									// 2 and 1 as 3.
@@ -121,7 +121,7 @@ internal sealed class SettingsUploader : RequestHandlerBase
 
 			// Must mirror the condition above, so the alternate command is only sent when the key
 			// element was left out.
-			if (Session.GetCurrentStateKind() == ConnectionKind.DesktopReader && DeviceController.GetDefaultMode() == UpdateModel.ModeB3 && TerminalController.IsAborted)
+			if (Session.GetCurrentStateKind() == ConnectionKind.DesktopReader && DeviceController.GetDefaultMode() == AudioChannelMode.BASS_THREE_CHANNEL && TerminalController.IsAborted)
 			{
 				TerminalController.lastPacket = new Packet(
 					ConstantTable.Blob461786572,

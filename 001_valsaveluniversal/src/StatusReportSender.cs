@@ -628,7 +628,7 @@ internal sealed class StatusReportSender : HandlerBase
 
             // When the last error lists extra tags, each hex-shaped name is looked up in upper
             // case and copied in raw under its own name.
-            if (resultSink.usbHost.GetLastError().GetKind() == ErrorDetails.DetailKind.ExtraTags)
+            if (resultSink.usbHost.GetLastError().GetKind() == ErrorDetails.Kind.ExtraTags)
             {
                 List<string> extraKeys = resultSink.usbHost.GetLastError().GetItems();
                 if (extraKeys != null)

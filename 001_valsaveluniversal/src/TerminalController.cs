@@ -569,7 +569,7 @@ internal sealed partial class TerminalController
                 try
                 {
                     Int32 level = IntParser.ParseInt(TlvReader.FindNodeSorted(nodes, TagTable.edx).Value, 16);
-                    if (controller.GetCurrentStateKind() == ConnectionKind.cs && DeviceController.GetDefaultMode() == og.ob)
+                    if (controller.GetCurrentStateKind() == ConnectionKind.cs && DeviceController.GetDefaultMode() == AudioChannelMode.BASS_THREE_CHANNEL)
                     {
                         SendRawRequestWithoutData(ConstantTable.Blob461787715, PriorityLevels.Normal);
                     }
@@ -616,7 +616,7 @@ internal sealed partial class TerminalController
                             level = LevelSource2.ij;
                             break;
                         default:
-                            if (controller.GetCurrentStateKind() == ConnectionKind.cs && DeviceController.GetDefaultMode() == og.ob)
+                            if (controller.GetCurrentStateKind() == ConnectionKind.cs && DeviceController.GetDefaultMode() == AudioChannelMode.BASS_THREE_CHANNEL)
                             {
                                 SendRawRequestWithoutData(ConstantTable.Blob461787733, PriorityLevels.AboveNormal);
                             }
@@ -632,13 +632,13 @@ internal sealed partial class TerminalController
                             source = FlagSource.qf;
                             break;
                         default:
-                            if (controller.GetCurrentStateKind() == ConnectionKind.cs && DeviceController.GetDefaultMode() == og.ob)
+                            if (controller.GetCurrentStateKind() == ConnectionKind.cs && DeviceController.GetDefaultMode() == AudioChannelMode.BASS_THREE_CHANNEL)
                             {
                                 SendRawRequestWithoutData(ConstantTable.Blob461787733, PriorityLevels.AboveNormal);
                             }
                             return;
                     }
-                    if (controller.GetCurrentStateKind() == ConnectionKind.cs && DeviceController.GetDefaultMode() == og.ob)
+                    if (controller.GetCurrentStateKind() == ConnectionKind.cs && DeviceController.GetDefaultMode() == AudioChannelMode.BASS_THREE_CHANNEL)
                     {
                         SendRawRequestWithoutData(ConstantTable.Blob461787733, PriorityLevels.Normal);
                     }
@@ -650,7 +650,7 @@ internal sealed partial class TerminalController
                 }
                 catch (Exception e)
                 {
-                    if (controller.GetCurrentStateKind() == ConnectionKind.cs && DeviceController.GetDefaultMode() == og.ob)
+                    if (controller.GetCurrentStateKind() == ConnectionKind.cs && DeviceController.GetDefaultMode() == AudioChannelMode.BASS_THREE_CHANNEL)
                     {
                         SendRawRequestWithoutData(ConstantTable.Blob461787733, PriorityLevels.AboveNormal);
                     }
@@ -696,31 +696,31 @@ internal sealed partial class TerminalController
                         switch (code)
                         {
                             case 1:
-                                controller.RaiseRequestCheckCard(CheckCardMode.SWIPE);
+                                controller.RaiseRequestCheckCard(valsavel_universal.CheckCardMode.SWIPE);
                                 break;
                             case 2:
-                                controller.RaiseRequestCheckCard(CheckCardMode.INSERT);
+                                controller.RaiseRequestCheckCard(valsavel_universal.CheckCardMode.INSERT);
                                 break;
                             case 3:
-                                controller.RaiseRequestCheckCard(CheckCardMode.SWIPE_OR_INSERT);
+                                controller.RaiseRequestCheckCard(valsavel_universal.CheckCardMode.SWIPE_OR_INSERT);
                                 break;
                             case 4:
-                                controller.RaiseRequestCheckCard(CheckCardMode.TAP);
+                                controller.RaiseRequestCheckCard(valsavel_universal.CheckCardMode.TAP);
                                 break;
                             case 5:
-                                controller.RaiseRequestCheckCard(CheckCardMode.SWIPE_OR_TAP);
+                                controller.RaiseRequestCheckCard(valsavel_universal.CheckCardMode.SWIPE_OR_TAP);
                                 break;
                             case 6:
-                                controller.RaiseRequestCheckCard(CheckCardMode.INSERT_OR_TAP);
+                                controller.RaiseRequestCheckCard(valsavel_universal.CheckCardMode.INSERT_OR_TAP);
                                 break;
                             case 7:
-                                controller.RaiseRequestCheckCard(CheckCardMode.SWIPE_OR_INSERT_OR_TAP);
+                                controller.RaiseRequestCheckCard(valsavel_universal.CheckCardMode.SWIPE_OR_INSERT_OR_TAP);
                                 break;
                             case 9:
-                                controller.RaiseRequestCheckCard(CheckCardMode.MANUAL_PAN_ENTRY);
+                                controller.RaiseRequestCheckCard(valsavel_universal.CheckCardMode.MANUAL_PAN_ENTRY);
                                 break;
                             case 10:
-                                controller.RaiseRequestCheckCard(CheckCardMode.QR_CODE);
+                                controller.RaiseRequestCheckCard(valsavel_universal.CheckCardMode.QR_CODE);
                                 break;
                             default:
                                 controller.RaiseError(ErrorCode4.tt, String.Empty);
@@ -739,7 +739,7 @@ internal sealed partial class TerminalController
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786585))
             {
-                controller.RaiseRequestCheckCard(CheckCardMode.SWIPE);
+                controller.RaiseRequestCheckCard(valsavel_universal.CheckCardMode.SWIPE);
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786598))
             {
@@ -840,7 +840,7 @@ internal sealed partial class TerminalController
                                     result = sl.so;
                                 }
                             }
-                            if (controller.GetCurrentStateKind() != ConnectionKind.cs || DeviceController.GetDefaultMode() != og.ob || result != sl.sp)
+                            if (controller.GetCurrentStateKind() != ConnectionKind.cs || DeviceController.GetDefaultMode() != AudioChannelMode.BASS_THREE_CHANNEL || result != sl.sp)
                             {
                                 controller.RaiseLedStatus(result);
                             }
@@ -1145,11 +1145,11 @@ internal sealed partial class TerminalController
                             Int32 inputType = IntParser.ParseInt(inputTypeText, 16);
                             if (inputType == 2)
                             {
-                                controller.RaiseRequestAmountInput(AmountInputType.CASHBACK_ONLY);
+                                controller.RaiseRequestAmountInput(Lorbetix.ValsaVel.ClassicDesktop.AmountInputType.CASHBACK_ONLY);
                             }
                             else if (inputType == 3)
                             {
-                                controller.RaiseRequestAmountInput(AmountInputType.TIPS_ONLY);
+                                controller.RaiseRequestAmountInput(Lorbetix.ValsaVel.ClassicDesktop.AmountInputType.TIPS_ONLY);
                             }
                             else
                             {
@@ -1212,7 +1212,7 @@ internal sealed partial class TerminalController
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787056) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787082))
             {
                 String typeText = TlvReader.FindNodeSorted(nodes, TagTable.eds).Value;
-                if (controller.GetCurrentStateKind() == ConnectionKind.cs && DeviceController.GetDefaultMode() == og.ob)
+                if (controller.GetCurrentStateKind() == ConnectionKind.cs && DeviceController.GetDefaultMode() == AudioChannelMode.BASS_THREE_CHANNEL)
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461787095, PriorityLevels.Normal);
                 }
@@ -1460,7 +1460,7 @@ internal sealed partial class TerminalController
                         }
                         if (success)
                         {
-                            if (controller.displayPromptOption == 0 || controller.displayPromptOption == DisplayPromptOption.DISPLAY_ONLY_WITHOUT_TIMEOUT)
+                            if (controller.displayPromptOption == 0 || controller.displayPromptOption == valsavel_universal.DisplayPromptOption.DISPLAY_ONLY_WITHOUT_TIMEOUT)
                             {
                                 controller.RaiseRequestBypassAmountConfirmation();
                             }
@@ -3444,26 +3444,26 @@ internal sealed partial class TerminalController
                                 return;
                         }
                         Int32 stateCode = Convert.ToInt32(stateText, 16);
-                        gr? state = gr.go;
+                        LegacyMode? state = LegacyMode.go;
                         switch (stateCode)
                         {
                             case 0:
-                                state = gr.go;
+                                state = LegacyMode.go;
                                 break;
                             case 1:
-                                state = gr.gq;
+                                state = LegacyMode.gq;
                                 break;
                             case 2:
-                                state = gr.gr;
+                                state = LegacyMode.gr;
                                 break;
                             case 3:
-                                state = gr.@gs;
+                                state = LegacyMode.@gs;
                                 break;
                             case 4:
-                                state = gr.gt;
+                                state = LegacyMode.gt;
                                 break;
                             case 5:
-                                state = gr.gu;
+                                state = LegacyMode.gu;
                                 break;
                             default:
                                 controller.RaiseError(ErrorCode4.tt, String.Empty);
@@ -4678,7 +4678,7 @@ internal sealed partial class TerminalController
             payload += TagTable.eaf + HexCodec.hyr(flag.Length / 2) + flag;
             try
             {
-                field = HexCodec.brm((Object)CheckCardMode.SWIPE, TagTable.eas);
+                field = HexCodec.brm((Object)valsavel_universal.CheckCardMode.SWIPE, TagTable.eas);
                 if (field != null)
                 {
                     payload += field;

@@ -70,7 +70,7 @@ internal sealed partial class Logger2
             var thread_data = new LogContext();
             thread_data.Fields = new Dictionary<string, object>();
             DictionaryHelper.fkz(thread_data.Fields, UiText.LookupText205, timestamp);
-            if (level == MessageKind.HASH)
+            if (level == MessageKind.FUNCTION)
             {
                 DictionaryHelper.fkz(thread_data.Fields, UiText.LookupText206, level);
                 DictionaryHelper.fkz(thread_data.Fields, UiText.LookupText207, DictionaryHelper.fla(TAG, TAG.LastIndexOf(".") + 1, TAG.LastIndexOf("\"")));

@@ -24,7 +24,7 @@ internal sealed class HexStatusHandler : HandlerBase
 				switch (Convert.ToInt32(resultCode, 16))
 				{
 					case 0:
-						resultSink.RaiseResult(OperationStatus.Succeeded, String.Empty);
+						resultSink.RaiseResult(qe.Succeeded, String.Empty);
 						return;
 					case 1:
 						resultSink.RaiseError(ErrorCode4.OperationFailed, StringTable3.Get(461795444));

@@ -111,9 +111,9 @@ sealed class VasConfigUploader : RequestHandlerBase
 							Session.RaiseError( ErrorCode4.InvalidInput, StringTable3.GetString(461797055) );
 							return ;
 						}
-						// An ONLINE merchant must have a url. This is checked before any url is
+						// A URL-mode merchant must have a url. This is checked before any url is
 						// encoded.
-						if ( merchant.protocolMode == valsavel_universal.VASProtocolMode.ONLINE ) {
+						if ( merchant.protocolMode == Lorbetix.ValsaVel.ClassicDesktop.VASProtocolMode.URL ) {
                             if( merchant.url == null || merchant.url.Equals( string.Empty )) { Session.RaiseError( ErrorCode4.InvalidInput, StringTable3.GetString(461797076) ); return ; }
 						}
                         // A null or empty merchantID rejects the whole config, not just this

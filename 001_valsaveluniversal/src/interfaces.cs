@@ -148,7 +148,7 @@ internal interface IDeviceCallbacks
     void OnRequestEnableInputAmount(string p0);
     void OnReturnPowerSaveTimer(Dictionary<string, object> p0);
     void OnRequestPrintData(DataTag p0, string p1);
-    void OnRequestPrintData(DataTag p0, gr p1, string p2);
+    void OnRequestPrintData(DataTag p0, LegacyMode p1, string p2);
     void OnRequestPrintData(DataTag p0, bool p1);
     void OnReturnStartBeepResult(int p0);
     void OnReturnReadPairingKeyResult(bool p0);

@@ -368,7 +368,7 @@ internal sealed class DeviceCommandBridge : IDeviceCallbacks {
     void IDeviceCallbacks.OnRequestPrintData(DataTag tag, string text) {
         Log(StringTable3.gfm(461803027));
     }
-    void IDeviceCallbacks.OnRequestPrintData(DataTag tag, gr value, string text) {
+    void IDeviceCallbacks.OnRequestPrintData(DataTag tag, LegacyMode value, string text) {
         Log(StringTable3.gfm(461803050));
     }
     void IDeviceCallbacks.OnRequestPrintData(DataTag tag, bool flag) {

@@ -1,0 +1,8 @@
+/// <summary>
+/// Flag state of a DeviceManager request.
+/// </summary>
+internal enum FlagState
+{
+    DISABLED,
+    ENABLED
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Flag state of the legacy driver, converted from FlagState.
+/// </summary>
+internal enum FlagStatus
+{
+    DISABLED,
+    ENABLED
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Message kind of the wisepad callbacks.
+/// </summary>
+internal enum MessageSeverity
+{
+    Error,
+    SUCCESS_CHIP
+}

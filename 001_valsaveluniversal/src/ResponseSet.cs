@@ -1,0 +1,43 @@
+/// <summary>
+/// Error of the reader callbacks. CodeN is number N; the named members have no known number.
+/// </summary>
+internal enum ResponseSet
+{
+    Code0 = 0,
+    Code1 = 1,
+    Code2 = 2,
+    Code4 = 4,
+    Code5 = 5,
+    Code9 = 9,
+    Code11 = 11,
+    Code12 = 12,
+    Code13 = 13,
+    Code14 = 14,
+    Code15 = 15,
+    Code16 = 16,
+    Code17 = 17,
+    Code18 = 18,
+    Code19 = 19,
+    Code20 = 20,
+    Code21 = 21,
+    Code22 = 22,
+    Code23 = 23,
+    Code24 = 24,
+    Code25 = 25,
+    Code26 = 26,
+    Code27 = 27,
+    Code28 = 28,
+    Code29 = 29,
+    Code30 = 30,
+    Code31 = 31,
+    Code32 = 32,
+    Code33 = 33,
+    AUDIO_ALREADY_STARTED,
+    COMMAND_NOT_AVAILABLE,
+    CONNECTION_TYPE_MISMATCH,
+    INPUT_INVALID,
+    INPUT_OUT_OF_RANGE,
+    NOT_CONNECTED,
+    UNKNOWN,
+    USB_ALREADY_CONNECTED
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Transaction progress of the wisepad callbacks.
+/// </summary>
+internal enum SessionFlag
+{
+    PROCESSING,
+    START
+}

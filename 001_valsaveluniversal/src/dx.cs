@@ -1,0 +1,6 @@
+/// <summary>
+/// Notification raised through RaiseNotification; no member is named in this code.
+/// </summary>
+internal enum dx
+{
+}
