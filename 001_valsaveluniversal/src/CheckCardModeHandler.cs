@@ -48,22 +48,22 @@ internal sealed class CheckCardModeHandler : HandlerBase {
                     cardMode = valsavel_universal.CheckCardMode.QR_CODE;
                     break;
                 default:
-                    statusNotifier.chd(ConstantTable.Blob461786653, PriorityLevels.AboveNormal);
+                    statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786653, PriorityLevels.AboveNormal);
                     return;
                 }
 
-                statusNotifier.chd(ConstantTable.Blob461786653, PriorityLevels.Normal);
+                statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786653, PriorityLevels.Normal);
 
                 if (!isInternalCode) {
                     resultSink.RaiseRequestCheckCard(cardMode);
                 }
             }
             catch (Exception) {
-                statusNotifier.chd(ConstantTable.Blob461786653, PriorityLevels.AboveNormal);
+                statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786653, PriorityLevels.AboveNormal);
             }
         }
         else {
-            statusNotifier.chd(ConstantTable.Blob461786653, PriorityLevels.AboveNormal);
+            statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786653, PriorityLevels.AboveNormal);
             return;
         }
     }

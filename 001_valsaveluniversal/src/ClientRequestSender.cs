@@ -16,9 +16,9 @@ internal sealed class ClientRequestSender : RequestHandlerBase
                 return;
             }
 
-            TerminalController.lastStatus = 0;
-            TerminalController.lastPacket = new Packet(ConstantTable.Blob461786728, TerminalController.sessionKey, PriorityLevels.Normal, null);
-            Queue.Enqueue(TerminalController.lastPacket);
+            TerminalController.retryCount = 0;
+            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786728, TerminalController.DefaultChannel, PriorityLevels.Normal, null);
+            Queue.Enqueue(TerminalController.pendingRequest);
         }
     }
 
@@ -62,9 +62,9 @@ internal sealed class ClientRequestSender : RequestHandlerBase
                 }
             }
 
-            TerminalController.lastStatus = 0;
-            TerminalController.lastPacket = new Packet(ConstantTable.Blob461786728, TerminalController.sessionKey, PriorityLevels.Normal, HexCodec.hyf(payload));
-            Queue.Enqueue(TerminalController.lastPacket);
+            TerminalController.retryCount = 0;
+            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786728, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            Queue.Enqueue(TerminalController.pendingRequest);
         }
     }
 }

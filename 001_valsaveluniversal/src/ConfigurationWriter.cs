@@ -14,7 +14,7 @@ internal sealed class ConfigurationWriter : RequestHandlerBase
 
     internal void SendConfiguration(Dictionary<string, object> request)
     {
-        // The ready checks and the update of shared lastStatus and lastPacket happen under
+        // The ready checks and the update of shared retryCount and pendingRequest happen under
         // syncLock, so they stay consistent with other commands.
         lock (State.syncLock)
         {
@@ -89,11 +89,11 @@ internal sealed class ConfigurationWriter : RequestHandlerBase
                 }
             }
 
-            // Resets the stored status before the new packet becomes lastPacket, so a later reply
-            // is tied to this command.
-            TerminalController.lastStatus = 0;
-            TerminalController.lastPacket = new Packet(ConstantTable.Blob461785438, TerminalController.sessionKey, PriorityLevels.Normal, HexCodec.FromHexString(payload));
-            Queue.Enqueue(TerminalController.lastPacket);
+            // Resets the resend count before the new packet becomes pendingRequest, so a later resend
+            // is counted for this command.
+            TerminalController.retryCount = 0;
+            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461785438, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.FromHexString(payload));
+            Queue.Enqueue(TerminalController.pendingRequest);
         }
     }
 }

@@ -42,9 +42,9 @@ internal sealed class CountReporter : RequestHandlerBase
 			}
 			// Status is cleared only once the field is valid, so a rejected call leaves the
 			// previous status and packet as they were.
-			TerminalController.lastStatus = 0;
-			TerminalController.lastPacket = new Packet(ConstantTable.Blob461784420, TerminalController.sessionKey, PriorityLevels.Normal, HexCodec.HexToBytes(text));
-			Queue.Enqueue(TerminalController.lastPacket);
+			TerminalController.retryCount = 0;
+			TerminalController.pendingRequest = new Packet(ConstantTable.Blob461784420, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(text));
+			Queue.Enqueue(TerminalController.pendingRequest);
 		}
 	}
 }

@@ -23,9 +23,9 @@ internal sealed class FieldSender : RequestHandlerBase
 			text = text + TagTable.FieldTag1 + HexCodec.LengthToHex(DictionaryHelper2.GetLength(first) / 2) + first;
 			text = text + TagTable.FieldTag2 + HexCodec.LengthToHex(DictionaryHelper2.GetLength(second) / 2) + second;
 			text = text + TagTable.FieldTag3 + HexCodec.LengthToHex(DictionaryHelper2.GetLength(third) / 2) + third;
-			TerminalController.lastStatus = 0;
-			TerminalController.lastPacket = new Packet(ConstantTable.ByteLiteral288, TerminalController.sessionKey, PriorityLevels.Normal, HexCodec.HexToBytes(text));
-			Queue.Enqueue(TerminalController.lastPacket);
+			TerminalController.retryCount = 0;
+			TerminalController.pendingRequest = new Packet(ConstantTable.ByteLiteral288, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(text));
+			Queue.Enqueue(TerminalController.pendingRequest);
 		}
 	}
 }

@@ -10,9 +10,9 @@ internal sealed class IdleSender : RequestHandlerBase
                 return;
             }
 
-            TerminalController.lastStatus = 0;
-            TerminalController.lastPacket = new Packet(ConstantTable.ByteLiteral260, TerminalController.sessionKey, PriorityLevels.Normal, (byte[])null);
-            Queue.Enqueue(TerminalController.lastPacket);
+            TerminalController.retryCount = 0;
+            TerminalController.pendingRequest = new Packet(ConstantTable.ByteLiteral260, TerminalController.DefaultChannel, PriorityLevels.Normal, (byte[])null);
+            Queue.Enqueue(TerminalController.pendingRequest);
         }
     }
 }

@@ -22,9 +22,9 @@ internal sealed class MessageSender : RequestHandlerBase
                 }
                 var str = string.Empty;
                 str = str + TagTable.MessageHeader + HexCodec.ToHexByte(DictionaryHelper2.Length(message) / 2) + message;
-                TerminalController.lastStatus = 0;
-                TerminalController.lastPacket = new Packet(ConstantTable.Blob461786976, TerminalController.sessionKey, PriorityLevels.Normal, HexCodec.ToBytes(str));
-                Queue.Enqueue(TerminalController.lastPacket);
+                TerminalController.retryCount = 0;
+                TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786976, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.ToBytes(str));
+                Queue.Enqueue(TerminalController.pendingRequest);
             }
         }
     }

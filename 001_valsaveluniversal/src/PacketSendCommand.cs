@@ -33,9 +33,9 @@ internal sealed class PacketSendCommand : RequestHandlerBase
             // entry.
             data = data + TagTable.RequestData + HexCodec.ToLengthHex(value.Length / 2) + value;
             // Status is reset before the new packet is recorded as the last one sent.
-            TerminalController.lastStatus = 0;
-            TerminalController.lastPacket = new Packet(ConstantTable.Blob461785368, TerminalController.sessionKey, PriorityLevels.Normal, HexCodec.FromHex(data));
-            Queue.Enqueue(TerminalController.lastPacket);
+            TerminalController.retryCount = 0;
+            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461785368, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.FromHex(data));
+            Queue.Enqueue(TerminalController.pendingRequest);
         }
     }
 }

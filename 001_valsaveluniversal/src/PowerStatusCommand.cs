@@ -38,7 +38,7 @@ internal sealed class PowerStatusCommand : HandlerBase
         }
 
         // The status is reported even when the callback is suppressed.
-        statusNotifier.Report(ConstantTable.Blob461784097, PriorityLevels.Normal);
+        statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461784097, PriorityLevels.Normal);
         if (!suppressCallback)
         {
             // Charging state is only passed on when the battery flag is 1; otherwise the caller

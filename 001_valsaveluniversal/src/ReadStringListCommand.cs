@@ -31,7 +31,7 @@ internal sealed class ReadStringListCommand : HandlerBase
         // An empty list value counts as a valid, empty result, delivered with flag false.
         if (encodedList != null && DictionaryHelper2.AreEqual(encodedList, string.Empty))
         {
-            statusNotifier.Report(ConstantTable.Blob461787025, PriorityLevels.Normal);
+            statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461787025, PriorityLevels.Normal);
             if (!suppressCallback)
             {
                 resultSink.RaiseReadCardResult(new List<string>(), false);
@@ -44,13 +44,13 @@ internal sealed class ReadStringListCommand : HandlerBase
         // priority and nothing is delivered.
         if (flagText == null)
         {
-            statusNotifier.Report(ConstantTable.Blob461787025, PriorityLevels.AboveNormal);
+            statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461787025, PriorityLevels.AboveNormal);
             return;
         }
 
         if (rawData == null && encodedList == null)
         {
-            statusNotifier.Report(ConstantTable.Blob461787025, PriorityLevels.AboveNormal);
+            statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461787025, PriorityLevels.AboveNormal);
             return;
         }
 
@@ -68,13 +68,13 @@ internal sealed class ReadStringListCommand : HandlerBase
                     flag = true;
                     break;
                 default:
-                    statusNotifier.Report(ConstantTable.Blob461787025, PriorityLevels.AboveNormal);
+                    statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461787025, PriorityLevels.AboveNormal);
                     return;
             }
         }
         catch (Exception)
         {
-            statusNotifier.Report(ConstantTable.Blob461787025, PriorityLevels.AboveNormal);
+            statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461787025, PriorityLevels.AboveNormal);
             return;
         }
 
@@ -118,11 +118,11 @@ internal sealed class ReadStringListCommand : HandlerBase
         // A list that yields no strings counts as a failure.
         if (strings.Count == 0)
         {
-            statusNotifier.Report(ConstantTable.Blob461787025, PriorityLevels.AboveNormal);
+            statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461787025, PriorityLevels.AboveNormal);
             return;
         }
 
-        statusNotifier.Report(ConstantTable.Blob461787025, PriorityLevels.Normal);
+        statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461787025, PriorityLevels.Normal);
         if (!suppressCallback)
         {
             resultSink.RaiseReadCardResult(strings, flag);

@@ -78,9 +78,9 @@ internal sealed class RecordSender : RequestHandlerBase
 				Session.RaiseError(ErrorCode4.InvalidInput, string.Empty);
 				return;
 			}
-			TerminalController.lastStatus = 0;
-			TerminalController.lastPacket = new Packet(ConstantTable.Blob461785474, TerminalController.sessionKey, PriorityLevels.Normal, HexCodec.HexToBytes(text));
-			Queue.Enqueue(TerminalController.lastPacket);
+			TerminalController.retryCount = 0;
+			TerminalController.pendingRequest = new Packet(ConstantTable.Blob461785474, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(text));
+			Queue.Enqueue(TerminalController.pendingRequest);
 		}
 	}
 }

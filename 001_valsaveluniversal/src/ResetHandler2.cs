@@ -37,7 +37,7 @@ internal sealed class ResetHandler2 : HandlerBase
         }
 
         // The status notice goes out even when the result report is suppressed.
-        statusNotifier.Send(ConstantTable.Blob461785966, PriorityLevels.Normal);
+        statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461785966, PriorityLevels.Normal);
 
         if (!suppressResult)
         {

@@ -7,7 +7,7 @@ internal sealed class ResetOperation : HandlerBase
 
   internal void ResetAndNotify(bool skipResult)
   {
-    statusNotifier.chd(ConstantTable.Blob461787658, PriorityLevels.Normal);
+    statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461787658, PriorityLevels.Normal);
     if (!skipResult)
       resultSink.RaiseRequestOnlineProcess();
   }

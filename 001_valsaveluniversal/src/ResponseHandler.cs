@@ -118,7 +118,7 @@ internal sealed class ResponseHandler : HandlerBase
         // status report, and no card data is sent.
         if (hasApplication && DictionaryHelper2.AreEqual(applicationTag, TerminalController.ApplicationId))
         {
-            this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.Normal);
+            this.statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786611, PriorityLevels.Normal);
             return;
         }
         try
@@ -131,7 +131,7 @@ internal sealed class ResponseHandler : HandlerBase
                 if (cardType == null)
                 {
                     // With result code 2 and no card type, the read is reported as failed.
-                    this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
+                    this.statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
                     return;
                 }
                 int keyType = IntParser.ParseInt(cardType, 16);
@@ -291,10 +291,10 @@ internal sealed class ResponseHandler : HandlerBase
                     // An unknown card type under result code 2 is reported as failed and nothing
                     // is sent to the host.
                     default:
-                        this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
+                        this.statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
                         return;
                 }
-                this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.Normal);
+                this.statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786611, PriorityLevels.Normal);
                 if (!silent)
                 {
                     // The host always receives a dictionary, never null, even for types that
@@ -310,7 +310,7 @@ internal sealed class ResponseHandler : HandlerBase
         }
         catch (Exception)
         {
-            this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
+            this.statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
             return;
         }
         // The entry-mode result is sent first, and processing then continues to the enable-state
@@ -353,12 +353,12 @@ internal sealed class ResponseHandler : HandlerBase
                 // Entry mode 7 sends a notice to the host even when silent is set, and it ends
                 // processing.
                 case 7:
-                    this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.Normal);
+                    this.statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786611, PriorityLevels.Normal);
                     this.resultSink.RaiseError(ErrorCode4.Notice, string.Empty);
                     return;
 
                 default:
-                    this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
+                    this.statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
                     this.resultSink.RaiseError(ErrorCode4.Unsupported, StringTable3.Get(461795802));
                     return;
             }
@@ -387,10 +387,10 @@ internal sealed class ResponseHandler : HandlerBase
                         break;
 
                     default:
-                        this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
+                        this.statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
                         return;
                 }
-                this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.Normal, HexCodec.ToBytes(StringTable3.Get(461795829)));
+                this.statusNotifier.SendRawRequest(ConstantTable.Blob461786611, PriorityLevels.Normal, HexCodec.ToBytes(StringTable3.Get(461795829)));
                 if (!silent)
                 {
                     this.resultSink.RaiseStartAudioSyncResult(enabled);
@@ -398,7 +398,7 @@ internal sealed class ResponseHandler : HandlerBase
             }
             catch (Exception)
             {
-                this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
+                this.statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
             }
         }
         else if (cardType != null)
@@ -427,7 +427,7 @@ internal sealed class ResponseHandler : HandlerBase
                             PayloadReader reader = new PayloadReader(HexCodec.ToBytes(payload));
                             if (reader.HasError)
                             {
-                                this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.Normal);
+                                this.statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786611, PriorityLevels.Normal);
                                 this.resultSink.RaiseError(ErrorCode4.PayloadError, ServiceLabels.ServiceLabel19);
                                 return;
                             }
@@ -440,7 +440,7 @@ internal sealed class ResponseHandler : HandlerBase
                             {
                                 if ((cardHolderData == null) || (serviceCode == null))
                                 {
-                                    this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.Normal);
+                                    this.statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786611, PriorityLevels.Normal);
                                     return;
                                 }
                                 cardData.Add(StringTable3.Get(461799478), HexCodec.FromBytes(HexCodec.ToBytes(cardHolderData)));
@@ -757,7 +757,7 @@ internal sealed class ResponseHandler : HandlerBase
                     case 250:
                         {
                             string message = HexCodec.ToAscii(messageText);
-                            this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.Normal);
+                            this.statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786611, PriorityLevels.Normal);
                             this.resultSink.RaiseError(ErrorCode4.Notice, message);
                             return;
                         }
@@ -770,10 +770,10 @@ internal sealed class ResponseHandler : HandlerBase
                     // includes the tag and the decimal type code.
                     default:
                         this.resultSink.RaiseError(ErrorCode4.Unsupported, StringTable3.Get(461795564) + TagTable.CardType + StringTable3.Get(461795343) + typeCode + StringTable3.Get(461795352));
-                        this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
+                        this.statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
                         return;
                 }
-                this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.Normal);
+                this.statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786611, PriorityLevels.Normal);
                 // Cashback mode is one-shot: the flag is cleared here, and only a token is sent
                 // instead of the full card data. The token is the account value if present,
                 // otherwise the PAN.
@@ -850,12 +850,12 @@ internal sealed class ResponseHandler : HandlerBase
             }
             catch (Exception)
             {
-                this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
+                this.statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
             }
         }
         else
         {
-            this.statusNotifier.Report(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
+            this.statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786611, PriorityLevels.AboveNormal);
             return;
         }
     }

@@ -16,7 +16,7 @@ internal sealed class ResultParser : HandlerBase
     internal void ParseResultField(List<TlvNode> records, bool silent)
     {
         var trackData = TlvReader.FindNodeSorted(records, TagTable.TrackData).Value;
-        this.statusNotifier.Report(ConstantTable.Blob461786759, PriorityLevels.Normal);
+        this.statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786759, PriorityLevels.Normal);
         if ((trackData != null) && (trackData.Length > 0))
         {
             if (TerminalController.IsCashbackEnabled)

@@ -117,27 +117,27 @@ internal sealed class SettingsUploader : RequestHandlerBase
 			}
 
 			TerminalController.IsCashbackEnabled = false;
-			TerminalController.lastStatus = 0;
+			TerminalController.retryCount = 0;
 
 			// Must mirror the condition above, so the alternate command is only sent when the key
 			// element was left out.
 			if (Session.GetCurrentStateKind() == ConnectionKind.DesktopReader && DeviceController.GetDefaultMode() == AudioChannelMode.BASS_THREE_CHANNEL && TerminalController.IsAborted)
 			{
-				TerminalController.lastPacket = new Packet(
+				TerminalController.pendingRequest = new Packet(
 					ConstantTable.Blob461786572,
-					TerminalController.sessionKey,
+					TerminalController.DefaultChannel,
 					PriorityLevels.Normal,
 					HexCodec.ConvertHextToByteArray(stdTemp2));
 			}
 			else
 			{
-				TerminalController.lastPacket = new Packet(
+				TerminalController.pendingRequest = new Packet(
 					ConstantTable.Blob461786567,
-					TerminalController.sessionKey,
+					TerminalController.DefaultChannel,
 					PriorityLevels.Normal,
 					HexCodec.ConvertHextToByteArray(stdTemp2));
 			}
-			Queue.Enqueue(TerminalController.lastPacket);
+			Queue.Enqueue(TerminalController.pendingRequest);
 		}
 	}
 }

@@ -67,10 +67,10 @@ internal sealed class SnapshotSender : RequestHandlerBase
 			text = text + TagTable.TagListTag + HexCodec.LengthToHex(DictionaryHelper2.GetLength(text2) / 2) + text2;
 			// Status, card-inserted flag and pending-prompt flag are reset under the same lock
 			// that queues the packet, so readers never see the new packet with old flags.
-			TerminalController.lastStatus = 0;
+			TerminalController.retryCount = 0;
 			TerminalController.IsCardInserted = false;
-			TerminalController.lastPacket = new Packet(ConstantTable.Blob461787839, TerminalController.sessionKey, PriorityLevels.Normal, HexCodec.HexToBytes(text));
-			Queue.Enqueue(TerminalController.lastPacket);
+			TerminalController.pendingRequest = new Packet(ConstantTable.Blob461787839, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(text));
+			Queue.Enqueue(TerminalController.pendingRequest);
 			TerminalController.HasPendingPrompt = false;
 		}
 	}

@@ -21,9 +21,9 @@ internal sealed class StatusSender : RequestHandlerBase {
             strMessage += TagTable.NewLine +
                 HexCodec.Spaces(DictionaryHelper2.GetLength(strTemp) / 2) + strTemp;
 
-            TerminalController.lastStatus = 0;
-            TerminalController.lastPacket = new Packet(ConstantTable.ByteLiteral244, TerminalController.sessionKey, PriorityLevels.Normal, HexCodec.ToBytes(strMessage));
-            Queue.Enqueue(TerminalController.lastPacket);
+            TerminalController.retryCount = 0;
+            TerminalController.pendingRequest = new Packet(ConstantTable.ByteLiteral244, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.ToBytes(strMessage));
+            Queue.Enqueue(TerminalController.pendingRequest);
         }
     }
 

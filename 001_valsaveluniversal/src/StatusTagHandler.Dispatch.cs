@@ -20,7 +20,7 @@ internal sealed class StatusTagHandler : HandlerBase
 		// out either.
 		string value = TlvReader.FindNodeSorted(nodes, TagTable.Key461779581).Value;
 		// The status is reported whether or not the result is suppressed.
-		statusNotifier.Report(ConstantTable.Blob461784079, PriorityLevels.Normal);
+		statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461784079, PriorityLevels.Normal);
 		if (!suppressResult)
 		{
 			resultSink.RaiseBluetoothRssi(ConfigBuilder.Build(value, 0));

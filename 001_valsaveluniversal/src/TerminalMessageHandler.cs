@@ -40,7 +40,7 @@ internal sealed class TerminalMessageHandler : HandlerBase
 			// prompt is mapped or sent.
 			if (flag2 && DictionaryHelper2.AreEqual(sourceString3, TerminalController.ApplicationId))
 			{
-				statusNotifier.Report(ConstantTable.Blob461787671, PriorityLevels.Normal);
+				statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461787671, PriorityLevels.Normal);
 				return;
 			}
 			// An invalid language preference falls back to a fixed table value, so the prompt is
@@ -82,7 +82,7 @@ internal sealed class TerminalMessageHandler : HandlerBase
 				// reported as handled.
 				if (DictionaryHelper2.Matches(resultSink.usbHost.GetDeviceInfo().GetSerialNumber(), StringTable3.Get(461795765)))
 				{
-					statusNotifier.Report(ConstantTable.Blob461787671, PriorityLevels.Normal);
+					statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461787671, PriorityLevels.Normal);
 					return;
 				}
 				displayMessage = DisplayMessage.ENTER_PIN;
@@ -224,10 +224,10 @@ internal sealed class TerminalMessageHandler : HandlerBase
 				break;
 			// An unmapped code returns here, so nothing reaches the result sink.
 			default:
-				statusNotifier.Report(ConstantTable.Blob461787671, PriorityLevels.AboveNormal);
+				statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461787671, PriorityLevels.AboveNormal);
 				return;
 			}
-			statusNotifier.Report(ConstantTable.Blob461787671, PriorityLevels.Normal);
+			statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461787671, PriorityLevels.Normal);
 			// With an automatic reply the status is still reported, but the prompt is not
 			// forwarded.
 			if (!isAutoResponse)
@@ -237,7 +237,7 @@ internal sealed class TerminalMessageHandler : HandlerBase
 		}
 		catch (Exception)
 		{
-			statusNotifier.Report(ConstantTable.Blob461787671, PriorityLevels.AboveNormal);
+			statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461787671, PriorityLevels.AboveNormal);
 		}
 	}
 }

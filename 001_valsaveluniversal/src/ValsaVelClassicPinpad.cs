@@ -76,13 +76,13 @@ internal sealed class ValueSubmitter : RequestHandlerBase
 				return;
 			}
 
-			TerminalController.lastStatus = 0;
-			TerminalController.lastPacket = new Packet(
+			TerminalController.retryCount = 0;
+			TerminalController.pendingRequest = new Packet(
 				ConstantTable.Blob461785767,
-				TerminalController.sessionKey,
+				TerminalController.DefaultChannel,
 				PriorityLevels.Normal,
 				HexCodec.ConvertHextToByteArray(stdTemp2));
-			Queue.Enqueue(TerminalController.lastPacket);
+			Queue.Enqueue(TerminalController.pendingRequest);
 		}
 	}
 }
@@ -157,13 +157,13 @@ internal sealed class PairSubmitter : RequestHandlerBase
 				}
 			}
 
-			TerminalController.lastStatus = 0;
-			TerminalController.lastPacket = new Packet(
+			TerminalController.retryCount = 0;
+			TerminalController.pendingRequest = new Packet(
 				ConstantTable.Blob461785102,
-				TerminalController.sessionKey,
+				TerminalController.DefaultChannel,
 				PriorityLevels.Normal,
 				HexCodec.ConvertHextToByteArray(stdTemp2));
-			Queue.Enqueue(TerminalController.lastPacket);
+			Queue.Enqueue(TerminalController.pendingRequest);
 		}
 	}
 }
@@ -204,13 +204,13 @@ internal sealed class PayloadBuilder : RequestHandlerBase
 			stdTemp2 = stdTemp2 + TagTable.TagList + HexCodec.DivideToHexLength(DictionaryHelper2.GetLength(tagList) / 2) + tagList;
 			stdTemp2 = stdTemp2 + TagTable.PayloadData + HexCodec.DivideToHexLength(DictionaryHelper2.GetLength(payload) / 2) + payload;
 
-			TerminalController.lastStatus = 0;
-			TerminalController.lastPacket = new Packet(
+			TerminalController.retryCount = 0;
+			TerminalController.pendingRequest = new Packet(
 				ConstantTable.Blob461787839,
-				TerminalController.sessionKey,
+				TerminalController.DefaultChannel,
 				PriorityLevels.Normal,
 				HexCodec.ConvertHextToByteArray(stdTemp2));
-			Queue.Enqueue(TerminalController.lastPacket);
+			Queue.Enqueue(TerminalController.pendingRequest);
 			// The prompt and card flags are cleared only after the packet is queued.
 			TerminalController.HasPendingPrompt = false;
 			TerminalController.IsCardInserted = false;
@@ -247,13 +247,13 @@ internal sealed class HexPayloadSender : RequestHandlerBase
 
 			stdTemp2 = stdTemp2 + TagTable.HexPayload + HexCodec.DivideToHexLength(hexChars.Length / 2) + hexChars;
 
-			TerminalController.lastStatus = 0;
-			TerminalController.lastPacket = new Packet(
+			TerminalController.retryCount = 0;
+			TerminalController.pendingRequest = new Packet(
 				ConstantTable.Blob461785164,
-				TerminalController.sessionKey,
+				TerminalController.DefaultChannel,
 				PriorityLevels.Normal,
 				HexCodec.ConvertHextToByteArray(stdTemp2));
-			Queue.Enqueue(TerminalController.lastPacket);
+			Queue.Enqueue(TerminalController.pendingRequest);
 		}
 	}
 }

@@ -159,9 +159,9 @@ internal sealed class ListSyncHandler : HandlerBase
             // Length prefix counts bytes: a value of 8 hex characters gives a length of 4.
             string payload = TagTable.eel + HexCodec.hyr(tagValue.Length / 2) + tagValue;
 
-            // The packet is kept in lastPacket as well as queued, so it is the latest one sent for
+            // The packet is kept in pendingRequest as well as queued, so it is the latest one sent for
             // this session.
-            TerminalController.lastPacket = new Packet(ConstantTable.Blob461785314, TerminalController.sessionKey, PriorityLevels.Normal, HexCodec.hyf(payload));
+            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461785314, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
 
             lock (statusNotifier.syncLock)
             {
@@ -171,7 +171,7 @@ internal sealed class ListSyncHandler : HandlerBase
               {
                 // Send second command.
               //-----
-                commandContext.Enqueue(TerminalController.lastPacket);
+                commandContext.Enqueue(TerminalController.pendingRequest);
               }
             } //synchronized
           }
@@ -322,14 +322,14 @@ internal sealed class StatusRequestHandler : RequestHandlerBase
       result = result + TagTable.edc + HexCodec.hyr(configValue.Length / 2) + configValue;
     //---
 
-      TerminalController.lastStatus = 0;
-      // lastStatus is cleared before the new packet is stored, so a status left over from an
-      // earlier command is not read for this one.
-      TerminalController.lastPacket = new Packet(ConstantTable.Blob461785368,
-                    TerminalController.sessionKey,
+      TerminalController.retryCount = 0;
+      // retryCount is cleared before the new packet is stored, so resends left over from an
+      // earlier command are not counted for this one.
+      TerminalController.pendingRequest = new Packet(ConstantTable.Blob461785368,
+                    TerminalController.DefaultChannel,
                     PriorityLevels.Normal, HexCodec.hyf(result));
 
-      Queue.Enqueue(TerminalController.lastPacket);
+      Queue.Enqueue(TerminalController.pendingRequest);
     } //synchronized
   //---------
 
@@ -804,14 +804,14 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
 
       result = result + serviceCode;
 
-      // Clearing lastStatus before replacing lastPacket follows the same order as the other
+      // Clearing retryCount before replacing pendingRequest follows the same order as the other
       // request builders.
-      TerminalController.lastStatus = 0;
-      TerminalController.lastPacket = new Packet(ConstantTable.Blob461785692,
-                    TerminalController.sessionKey,
+      TerminalController.retryCount = 0;
+      TerminalController.pendingRequest = new Packet(ConstantTable.Blob461785692,
+                    TerminalController.DefaultChannel,
                     PriorityLevels.Normal, HexCodec.hyf(result));
 
-      Queue.Enqueue(TerminalController.lastPacket);
+      Queue.Enqueue(TerminalController.pendingRequest);
     } //synchronized
   //------
 
@@ -906,12 +906,12 @@ internal sealed class ProbeRequestHandler : RequestHandlerBase
 
       result = result + TagTable.eph + HexCodec.hyr(DictionaryHelper2.ggv(StringTable3.gfm(461829231)) / 2) + StringTable3.gfm(461829231);
 
-      TerminalController.lastStatus = 0;
-      TerminalController.lastPacket = new Packet(ConstantTable.ByteLiteral300,
-                    TerminalController.sessionKey,
+      TerminalController.retryCount = 0;
+      TerminalController.pendingRequest = new Packet(ConstantTable.ByteLiteral300,
+                    TerminalController.DefaultChannel,
                     PriorityLevels.Normal, HexCodec.hyf(result));
 
-      Queue.Enqueue(TerminalController.lastPacket);
+      Queue.Enqueue(TerminalController.pendingRequest);
     } //synchronized
   //----------
 

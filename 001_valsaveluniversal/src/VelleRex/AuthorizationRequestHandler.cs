@@ -607,9 +607,9 @@ namespace VelleRex
 				}
 				// Status is reset and the packet kept as the last one sent before queueing, as in
 				// the other commands.
-				TerminalController.lastStatus = 0;
-				TerminalController.lastPacket = new Packet(ConstantTable.Blob461786156, TerminalController.sessionKey, PriorityLevels.Normal, HexCodec.hyf(text));
-				Queue.Enqueue(TerminalController.lastPacket);
+				TerminalController.retryCount = 0;
+				TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786156, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(text));
+				Queue.Enqueue(TerminalController.pendingRequest);
 			}
 		}
 	}

@@ -24,9 +24,9 @@ namespace VelleRex
 				}
 				// Status is cleared before the packet is stored, so a reply is read against this
 				// request only.
-				TerminalController.lastStatus = 0;
-				TerminalController.lastPacket = new Packet(ConstantTable.Blob461784446, TerminalController.sessionKey, PriorityLevels.Normal, null);
-				Queue.Enqueue(TerminalController.lastPacket);
+				TerminalController.retryCount = 0;
+				TerminalController.pendingRequest = new Packet(ConstantTable.Blob461784446, TerminalController.DefaultChannel, PriorityLevels.Normal, null);
+				Queue.Enqueue(TerminalController.pendingRequest);
 			}
 		}
 	}

@@ -19,7 +19,7 @@ namespace VelleRex
 				{
 					return;
 				}
-				TerminalController.lastStatus = 0;
+				TerminalController.retryCount = 0;
 				if (State.GetSessionState() == ConnectionKind.fxd)
 				{
 					State.Revision = 1;
@@ -28,15 +28,15 @@ namespace VelleRex
 					// The payload is the tag, then the value's byte length (hex chars / 2), then
 					// the value. A 6-character value gives length 3.
 					string text = TagTable.eel + HexCodec.hyr(s.Length / 2) + s;
-					TerminalController.lastPacket = new Packet(ConstantTable.Blob461785314, TerminalController.sessionKey, PriorityLevels.Normal, HexCodec.hyf(text));
+					TerminalController.pendingRequest = new Packet(ConstantTable.Blob461785314, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(text));
 				}
 				else
 				{
 					State.Revision = 0;
 					State.ConfigItems = null;
-					TerminalController.lastPacket = new Packet(ConstantTable.Blob461785314, TerminalController.sessionKey, PriorityLevels.Normal, null);
+					TerminalController.pendingRequest = new Packet(ConstantTable.Blob461785314, TerminalController.DefaultChannel, PriorityLevels.Normal, null);
 				}
-				Queue.Enqueue(TerminalController.lastPacket);
+				Queue.Enqueue(TerminalController.pendingRequest);
 			}
 		}
 	}
