@@ -4,7 +4,7 @@
 /// therefore surfaces as a TypeInitializationException, and after that no member of this class can
 /// be read.
 /// </summary>
-internal class TagTable
+internal partial class TagTable
 {
     /// <summary>
     /// Each Key field holds whatever StringTable3.Get returns for its id. Keys are not paired with
