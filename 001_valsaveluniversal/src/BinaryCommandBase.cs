@@ -1,5 +1,6 @@
 /// <summary>
-/// A message of the audio and HID link of the swipe reader, named by two header bytes.
+/// A message of the audio and HID link of the swipe reader, named by two header bytes, which it
+/// hands out as one-byte blocks.
 /// </summary>
 internal abstract class BinaryCommandBase
 {
@@ -12,14 +13,14 @@ internal abstract class BinaryCommandBase
         this.second = second;
     }
 
-    internal byte GetFirstBlock()
+    internal byte[] GetFirstBlock()
     {
-        return this.first;
+        return new byte[] { this.first };
     }
 
-    internal byte GetSecondBlock()
+    internal byte[] GetSecondBlock()
     {
-        return this.second;
+        return new byte[] { this.second };
     }
 
     internal abstract byte[] CombineBlocks();

@@ -17,8 +17,8 @@ internal sealed class OutboundPacket : BinaryCommandBase
     internal byte[] ToBytes()
     {
         MemoryStream message = new MemoryStream();
-        message.WriteByte(GetFirstBlock());
-        message.WriteByte(GetSecondBlock());
+        message.Write(GetFirstBlock(), 0, 1);
+        message.Write(GetSecondBlock(), 0, 1);
         message.WriteByte((byte)((this.data.Length >> 8) & 0xFF));
         message.WriteByte((byte)(this.data.Length & 0xFF));
         message.Write(this.data, 0, this.data.Length);
