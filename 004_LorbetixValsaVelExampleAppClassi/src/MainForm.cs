@@ -320,7 +320,7 @@ namespace Lorbetix.ValsaVelExampleApp.ClassicDesktop
                 try
                 {
                     ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["oauthAddress"] + "oauth/user/login");
+                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Properties.Settings.Default.oauthAddress + "oauth/user/login");
                     request.ContentType = "application/json";
                     request.Method = "POST";
                     using (var streamWriter = new StreamWriter(request.GetRequestStream()))
@@ -368,7 +368,7 @@ namespace Lorbetix.ValsaVelExampleApp.ClassicDesktop
                     try
                     {
 
-                        HttpWebRequest request2 = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["mposDashboardAddress"] + "api/user/" + idUser + "/commerce");
+                        HttpWebRequest request2 = (HttpWebRequest)WebRequest.Create(Properties.Settings.Default.mposDashboardAddress + "api/user/" + idUser + "/commerce");
                         request2.Headers["Authorization"] = "Bearer " + token;
                         var response2 = (HttpWebResponse)request2.GetResponse();
                         using (StreamReader sr2 = new StreamReader(response2.GetResponseStream()))
@@ -1038,7 +1038,7 @@ namespace Lorbetix.ValsaVelExampleApp.ClassicDesktop
                 string[] values = new string[6];
                 try
                 {
-                    HttpWebRequest hit = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["mposTransactionAddress"] + "mpos/sale");
+                    HttpWebRequest hit = (HttpWebRequest)WebRequest.Create(Properties.Settings.Default.mposTransactionAddress + "mpos/sale");
                     hit.ContentType = "application/json";
                     hit.Headers["Authorization"] = "Bearer " + token;
                     hit.Method = "POST";
