@@ -139,7 +139,7 @@ internal sealed class AudioRecorder
                 }
 
                 listener.OnLog("Message> " + Codec.GetBytesAsString(session) + (isCorrupt ? " CORRUPT MESSAGE " : string.Empty));
-                Logger.Debug("Message> " + Codec.GetBytesAsString(session) + (isCorrupt ? " CORRUPT MESSAGE " : string.Empty));
+                DebugLog.WriteLog("Message> " + Codec.GetBytesAsString(session) + (isCorrupt ? " CORRUPT MESSAGE " : string.Empty));
 
                 if (!isCorrupt)
                 {

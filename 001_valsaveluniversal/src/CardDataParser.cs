@@ -298,7 +298,7 @@ internal sealed class CardDataParser {
             Array.Copy(readOutcome, 7, cardKsn, 0, cardKsn.Length);
             byte[] decrypted = new byte[cardKsn.Length];
 
-            TripleDesCrypto.TripleDesEncrypt(cardKsn, PacketEncoder.EncodeText(StringTable3.gfm(461771940)), out decrypted);
+            VelleRex.TripleDesCrypto2.TripleDesEncrypt(cardKsn, PacketEncoder.EncodeText(StringTable3.gfm(461771940)), out decrypted);
 
             for (int k = 8; k < decrypted.Length; k++) {
                 decrypted[k] ^= cardKsn[k - 8];
@@ -552,11 +552,11 @@ internal sealed class CardDataParser {
         response.Add(StringTable3.gfm(461770693), reservedField);
 
         if (extraValue1 != null && !DictionaryHelper.fla(extraValue1, string.Empty)) {
-            TextDictionaryExtensions.fky(response, UiText.LookupText146, extraValue1);
+            TextDictionaryExtensions.Put(response, UiText.LookupText146, extraValue1);
         }
 
         if (extraValue2 != null && !DictionaryHelper.fla(extraValue2, string.Empty)) {
-            TextDictionaryExtensions.fky(response, UiText.LookupText151, extraValue2);
+            TextDictionaryExtensions.Put(response, UiText.LookupText151, extraValue2);
         }
 
         return response;

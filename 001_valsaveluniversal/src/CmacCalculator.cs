@@ -16,7 +16,7 @@ internal static class CmacCalculator
 
 		// The subkey comes from the cipher applied to an all-zero block, shifted left one bit,
 		// with 0x1B folded in when the top bit was set.
-		TripleDesCrypto.TripleDesDecrypt(block, key, out encryptedZero);
+		VelleRex.TripleDesCrypto2.TripleDesDecrypt(block, key, out encryptedZero);
 
 		byte rb;
 		if ((encryptedZero[0] & 0x80) == 0x80)
@@ -48,7 +48,7 @@ internal static class CmacCalculator
 			{
 				block[j] ^= mac[j];
 			}
-			TripleDesCrypto.TripleDesDecrypt(block, key, out mac);
+			VelleRex.TripleDesCrypto2.TripleDesDecrypt(block, key, out mac);
 		}
 
 		// The last block is mixed with the subkey as well as the running MAC before the final
@@ -58,7 +58,7 @@ internal static class CmacCalculator
 		{
 			block[j] ^= (byte)(mac[j] ^ subkey[j]);
 		}
-		TripleDesCrypto.TripleDesDecrypt(block, key, out mac);
+		VelleRex.TripleDesCrypto2.TripleDesDecrypt(block, key, out mac);
 
 		return mac;
 	}

@@ -519,37 +519,37 @@ internal sealed partial class CommandHandler
                         catch (Exception)
                         {
                         }
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText131, firmwareVersion);
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText132, hardwareVersion);
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText133, statusFlag1.ToString());
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText134, statusFlag2.ToString());
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText135, batteryVoltage);
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText130, batteryPercentage);
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText136, bootloaderVersion);
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText126, modeFlag1);
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText127, modeFlag2);
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText128, modeFlag3);
-                        TextDictionaryExtensions.fky(deviceInfo, StringTable3.gfm(461804201), serialNumber);
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText123, serialNumber);
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText137, extraData1);
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText139, extraData2);
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText138, extraData3);
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText142, tagText1);
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText143, tagText2);
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText125, tagValue2);
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText124, string.Empty);
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText129, string.Empty);
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText141, tagValue1);
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText140, string.Empty);
-                        TextDictionaryExtensions.fky(deviceInfo, StringTable3.gfm(461806534), productVersion);
-                        TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText144, productId);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText131, firmwareVersion);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText132, hardwareVersion);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText133, statusFlag1.ToString());
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText134, statusFlag2.ToString());
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText135, batteryVoltage);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText130, batteryPercentage);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText136, bootloaderVersion);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText126, modeFlag1);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText127, modeFlag2);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText128, modeFlag3);
+                        TextDictionaryExtensions.Put(deviceInfo, StringTable3.gfm(461804201), serialNumber);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText123, serialNumber);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText137, extraData1);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText139, extraData2);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText138, extraData3);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText142, tagText1);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText143, tagText2);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText125, tagValue2);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText124, string.Empty);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText129, string.Empty);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText141, tagValue1);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText140, string.Empty);
+                        TextDictionaryExtensions.Put(deviceInfo, StringTable3.gfm(461806534), productVersion);
+                        TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText144, productId);
                         if (decodedTag1 != null && !DictionaryHelper.fla(decodedTag1, string.Empty))
                         {
-                            TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText146, decodedTag1);
+                            TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText146, decodedTag1);
                         }
                         if (decodedTag2 != null && !DictionaryHelper.fla(decodedTag2, string.Empty))
                         {
-                            TextDictionaryExtensions.fky(deviceInfo, UiText.LookupText151, decodedTag2);
+                            TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText151, decodedTag2);
                         }
                         this.Acknowledge(cmdPackage);
                         this.session.SendDeviceInfo(deviceInfo);
@@ -841,7 +841,7 @@ internal sealed partial class CommandHandler
                             }
                             else
                             {
-                                TextDictionaryExtensions.fky(resultMap, StringTable3.gfm(461811932), "未知错误");
+                                TextDictionaryExtensions.Put(resultMap, StringTable3.gfm(461811932), "未知错误");
                                 this.session.StartConfigTask(false, resultMap);
                             }
                         }
@@ -894,11 +894,11 @@ internal sealed partial class CommandHandler
                                     Dictionary<string, string> resultMap = new Dictionary<string, string>();
                                     if (success)
                                     {
-                                        TextDictionaryExtensions.fky(resultMap, StringTable3.gfm(461825025), successText ?? string.Empty);
+                                        TextDictionaryExtensions.Put(resultMap, StringTable3.gfm(461825025), successText ?? string.Empty);
                                     }
                                     else
                                     {
-                                        TextDictionaryExtensions.fky(resultMap, StringTable3.gfm(461811932), errorText);
+                                        TextDictionaryExtensions.Put(resultMap, StringTable3.gfm(461811932), errorText);
                                     }
                                     this.session.StartConfigTask(success, resultMap);
                                 }
@@ -1092,7 +1092,7 @@ internal sealed partial class CommandHandler
                         for (; eswp.StartsWith("0"); eswp = eswp.Substring(1)) { }
                         if (!ksn.Equals(string.Empty))
                         {
-                            ksn = (TextDictionaryExtensions.fky(ksn, 0, ksn.Length - splitLength) + "-" + ksn.Substring(ksn.Length - splitLength));
+                            ksn = (TextDictionaryExtensions.Slice(ksn, 0, ksn.Length - splitLength) + "-" + ksn.Substring(ksn.Length - splitLength));
                             for (; ksn.StartsWith("0"); ksn = ksn.Substring(1)) { }
                         }
 
@@ -1102,7 +1102,7 @@ internal sealed partial class CommandHandler
                         }
                         if (eswp.EndsWith("-"))
                         {
-                            eswp = TextDictionaryExtensions.fky(eswp, 0, eswp.Length - 1);
+                            eswp = TextDictionaryExtensions.Slice(eswp, 0, eswp.Length - 1);
                         }
                         if (ksn.StartsWith("-"))
                         {
@@ -1110,7 +1110,7 @@ internal sealed partial class CommandHandler
                         }
                         if (ksn.EndsWith("-"))
                         {
-                            ksn = TextDictionaryExtensions.fky(ksn, 0, ksn.Length - 1);
+                            ksn = TextDictionaryExtensions.Slice(ksn, 0, ksn.Length - 1);
                         }
 
                         Dictionary<string, string> bintemp = new Dictionary<string, string>();
@@ -1357,14 +1357,14 @@ internal sealed partial class CommandHandler
                                     Array.Copy(keyboardData, 2, encryptedPin, 0, encryptedPin.Length);
                                     Dictionary<String, Object> passwdMap = new Dictionary<String, Object>();
 
-                                    TextDictionaryExtensions.fky(passwdMap, StringTable3.gfm(461824286), (object)PacketEncoder.EncodeBytesToText(encryptedPin));
+                                    TextDictionaryExtensions.Put(passwdMap, StringTable3.gfm(461824286), (object)PacketEncoder.EncodeBytesToText(encryptedPin));
                                     if (DeviceSession2.ExtendedNumber)
                                     {
                                         this.session.StartAuthWithTask(true, passwdMap);
                                     }
                                     else
                                     {
-                                        TextDictionaryExtensions.fky(passwdMap, StringTable3.gfm(461824299), (object)encryptType);
+                                        TextDictionaryExtensions.Put(passwdMap, StringTable3.gfm(461824299), (object)encryptType);
                                         this.session.StartAuthWithTask(true, passwdMap);
                                     }
                                 }
@@ -1399,11 +1399,11 @@ internal sealed partial class CommandHandler
                 case 83:
                     {
                         String pay_process_req = TlvParser2.FindTag(TlvParser2.TryParseTlv(cmdPackage.cdq()), StringTable2.ResourceText157).Source;
-                        String pay_process_muka = TripleDesCipher.DesDecryptHex(TextDictionaryExtensions.fky(pay_process_req, 0, pay_process_req.Length - 6), TripleDesCipher.BuildDesKeyHex(this.session.GetStatusText()));
+                        String pay_process_muka = TripleDesCipher.DesDecryptHex(TextDictionaryExtensions.Slice(pay_process_req, 0, pay_process_req.Length - 6), TripleDesCipher.BuildDesKeyHex(this.session.GetStatusText()));
                         String pay_process_check = TripleDesCipher.DesEncryptHex(StringTable3.gfm(461791092), TripleDesCipher.BuildDesKeyHex(pay_process_muka));
                         String pay_process_key = TripleDesCipher.DesEncryptHex(DataCodec.XorHex(pay_process_muka, StringTable3.gfm(461790861)), TripleDesCipher.BuildDesKeyHex(this.session.GetStatusText()));
                         this.Acknowledge(cmdPackage);
-                        if (TextDictionaryExtensions.fky(pay_process_check, 0, 6).Equals(TextDictionaryExtensions.fky(pay_process_req, 16, 22), StringComparison.OrdinalIgnoreCase))
+                        if (TextDictionaryExtensions.Slice(pay_process_check, 0, 6).Equals(TextDictionaryExtensions.Slice(pay_process_req, 16, 22), StringComparison.OrdinalIgnoreCase))
                         {
                             this.session.SetDeviceId(pay_process_key);
                             this.session.StartVersionTask();
@@ -1451,7 +1451,7 @@ internal sealed partial class CommandHandler
                                         String sceneTag = TlvParser2.FindTag(nodes, StringTable2.ResourceText121).Source;
                                         String chargeCode = TlvParser2.FindTag(nodes, StringTable2.ResourceText186).Source;
                                         String mc = TlvParser2.FindTag(nodes, StringTable2.ResourceText187).Source;
-                                        int scene = NumberParser2.dpf(sceneTag, 0x10);
+                                        int scene = IntParser.ParseInt(sceneTag, 0x10);
                                         if (scene == 0x53)
                                         {
                                             this.session.Events.cdr = EventHub.HostStatus.Vivoscene;
@@ -1472,13 +1472,13 @@ internal sealed partial class CommandHandler
                                         else if (scene == 0x58)
                                         {
                                             this.session.Events.cdr = EventHub.HostStatus.Function;
-                                            if (mc != null && !TextDictionaryExtensions.fky(mc, string.Empty))
+                                            if (mc != null && !TextDictionaryExtensions.EqualsIgnoreCase(mc, string.Empty))
                                             {
 
                                                 int mctemp = -1;
                                                 try
                                                 {
-                                                    mctemp = NumberParser2.dpf(mc, 0x10);
+                                                    mctemp = IntParser.ParseInt(mc, 0x10);
                                                 }
                                                 catch (Exception)
                                                 {
@@ -1550,7 +1550,7 @@ internal sealed partial class CommandHandler
                         cr.Slot04 = dt.Source;
                         if (cr.Slot04.Length > 6)
                         {
-                            cr.Slot04 = TextDictionaryExtensions.fky(cr.Slot04, 0, 6);
+                            cr.Slot04 = TextDictionaryExtensions.Slice(cr.Slot04, 0, 6);
                         }
                     }
                     else if (dt.Id.Equals(StringTable2.ResourceText137, StringComparison.OrdinalIgnoreCase))
@@ -1570,7 +1570,7 @@ internal sealed partial class CommandHandler
                         cr.Slot03 = dt.Source;
                         if (cr.Slot03.Length > 2)
                         {
-                            cr.Slot03 = TextDictionaryExtensions.fky(cr.Slot03, cr.Slot03.Length - 2, cr.Slot03.Length);
+                            cr.Slot03 = TextDictionaryExtensions.Slice(cr.Slot03, cr.Slot03.Length - 2, cr.Slot03.Length);
                         }
                     }
                 }
@@ -1607,7 +1607,7 @@ internal sealed partial class CommandHandler
                         value = dt.Source;
                     }
                 }
-                TextDictionaryExtensions.fky(oRt, key, value);
+                TextDictionaryExtensions.Put(oRt, key, value);
             }
         }
         return oRt;

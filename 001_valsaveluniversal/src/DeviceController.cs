@@ -310,7 +310,7 @@ internal sealed class DeviceController
         // active. The fields are reread on each pass because StopAudio can null them.
         while (sessionController != null && audioPlayer != null && sessionController.IsReady() && audioPlayer.IsActive())
         {
-            await System.Threading.Tasks.TaskEx.Delay(50);
+            await System.Threading.Tasks.Task.Delay(50);
         }
 
         // StopAudio runs with the in-progress checks turned off, so the STOPPING state set above

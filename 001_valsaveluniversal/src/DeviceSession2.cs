@@ -190,15 +190,15 @@ internal sealed partial class DeviceSession2
     {
         foreach (int id in NoDecimalCodeIds)
         {
-            TextDictionaryExtensions.fky(TagLengths, StringTable3.gfm(id), 0);
+            TextDictionaryExtensions.Put(TagLengths, StringTable3.gfm(id), 0);
         }
         foreach (int id in TwoDecimalCodeIds)
         {
-            TextDictionaryExtensions.fky(TagLengths, StringTable3.gfm(id), 2);
+            TextDictionaryExtensions.Put(TagLengths, StringTable3.gfm(id), 2);
         }
         foreach (int id in ThreeDecimalCodeIds)
         {
-            TextDictionaryExtensions.fky(TagLengths, StringTable3.gfm(id), 3);
+            TextDictionaryExtensions.Put(TagLengths, StringTable3.gfm(id), 3);
         }
     }
 
@@ -985,7 +985,7 @@ internal sealed partial class DeviceSession2
         {
             try
             {
-                TextDictionaryExtensions.fky(task.Values, StringTable3.gfm(461813463), false.ToString() ?? string.Empty);
+                TextDictionaryExtensions.Put(task.Values, StringTable3.gfm(461813463), false.ToString() ?? string.Empty);
                 GetAuxCallbacks().OnNotify(task.Values);
             }
             catch (System.Exception)
@@ -1570,7 +1570,7 @@ internal sealed partial class DeviceSession2
             string data = string.Empty;
             try
             {
-                object value = TextDictionaryExtensions.fky(values, StringTable3.gfm(461799494));
+                object value = TextDictionaryExtensions.GetOrDefault(values, StringTable3.gfm(461799494));
                 if (value != null)
                 {
                     string field = DataCodec.FormatField(value, StringTable2.ResourceText036);
@@ -1754,12 +1754,12 @@ internal sealed partial class DeviceSession2
         }
         string code = string.Empty;
         int number = 0;
-        if (values.ContainsKey(StringTable3.gfm(461824286)) && TextDictionaryExtensions.fky(values, StringTable3.gfm(461824286)) is string)
+        if (values.ContainsKey(StringTable3.gfm(461824286)) && TextDictionaryExtensions.GetOrDefault(values, StringTable3.gfm(461824286)) is string)
         {
-            code = (string)TextDictionaryExtensions.fky(values, StringTable3.gfm(461824286));
+            code = (string)TextDictionaryExtensions.GetOrDefault(values, StringTable3.gfm(461824286));
             if (values.ContainsKey(StringTable3.gfm(461824299)))
             {
-                object rawNumber = TextDictionaryExtensions.fky(values, StringTable3.gfm(461824299));
+                object rawNumber = TextDictionaryExtensions.GetOrDefault(values, StringTable3.gfm(461824299));
                 if (rawNumber is string)
                 {
                     try
@@ -1877,16 +1877,16 @@ internal sealed partial class DeviceSession2
         {
             return;
         }
-        string encodedData = TextDictionaryExtensions.fky(values, StringTable3.gfm(461825025));
-        string indexText = TextDictionaryExtensions.fky(values, StringTable3.gfm(461798975));
-        string keyText = TextDictionaryExtensions.fky(values, StringTable3.gfm(461797861));
-        string checkText = TextDictionaryExtensions.fky(values, StringTable3.gfm(461797873));
+        string encodedData = TextDictionaryExtensions.GetOrDefault(values, StringTable3.gfm(461825025));
+        string indexText = TextDictionaryExtensions.GetOrDefault(values, StringTable3.gfm(461798975));
+        string keyText = TextDictionaryExtensions.GetOrDefault(values, StringTable3.gfm(461797861));
+        string checkText = TextDictionaryExtensions.GetOrDefault(values, StringTable3.gfm(461797873));
         if (encodedData != null && !encodedData.Equals(string.Empty, StringComparison.OrdinalIgnoreCase))
         {
             commandHandler.ResetLastCommand();
             string data = string.Empty;
             string field = string.Empty;
-            object rawValue = TextDictionaryExtensions.fky(values, StringTable3.gfm(461825025));
+            object rawValue = TextDictionaryExtensions.GetOrDefault(values, StringTable3.gfm(461825025));
             if (rawValue != null)
             {
                 field = DataCodec.FormatField(rawValue, StringTable2.ResourceText160);
@@ -2025,7 +2025,7 @@ internal sealed partial class DeviceSession2
     /// </summary>
     private static bool TryAppendField(Dictionary<string, object> values, string key, string tag, int requiredLength, ref string data)
     {
-        object value = TextDictionaryExtensions.fky(values, key);
+        object value = TextDictionaryExtensions.GetOrDefault(values, key);
         if (value == null)
         {
             return true;
@@ -2055,7 +2055,7 @@ internal sealed partial class DeviceSession2
         }
         commandHandler.ResetLastCommand();
         StartMode mode;
-        object modeValue = TextDictionaryExtensions.fky(values, StringTable3.gfm(461824356));
+        object modeValue = TextDictionaryExtensions.GetOrDefault(values, StringTable3.gfm(461824356));
         if (modeValue == null)
         {
             mode = StartMode.START;
@@ -2114,14 +2114,14 @@ internal sealed partial class DeviceSession2
                     StartErrorCodeTask(ErrorCode.INPUT_INVALID, string.Empty);
                     return;
                 }
-                object firstValue = TextDictionaryExtensions.fky(values, StringTable3.gfm(461825445));
-                object secondValue = TextDictionaryExtensions.fky(values, StringTable3.gfm(461825456));
+                object firstValue = TextDictionaryExtensions.GetOrDefault(values, StringTable3.gfm(461825445));
+                object secondValue = TextDictionaryExtensions.GetOrDefault(values, StringTable3.gfm(461825456));
                 // The transaction-request block is built only when at least one of its two values
                 // is present.
                 if (firstValue != null || secondValue != null)
                 {
-                    object keyCode = TextDictionaryExtensions.fky(values, StringTable3.gfm(461825483));
-                    object extra = TextDictionaryExtensions.fky(values, StringTable3.gfm(461826619));
+                    object keyCode = TextDictionaryExtensions.GetOrDefault(values, StringTable3.gfm(461825483));
+                    object extra = TextDictionaryExtensions.GetOrDefault(values, StringTable3.gfm(461826619));
                     string request = DataCodec.BuildTransactionRequest(firstValue, secondValue, keyCode, extra);
                     if (request == null)
                     {
@@ -2489,7 +2489,7 @@ internal sealed partial class DeviceSession2
         string code;
         try
         {
-            code = ((string)TextDictionaryExtensions.fky(values, StringTable3.gfm(461825483)));
+            code = ((string)TextDictionaryExtensions.GetOrDefault(values, StringTable3.gfm(461825483)));
         }
         catch (System.Exception)
         {
@@ -2499,7 +2499,7 @@ internal sealed partial class DeviceSession2
         TagCode[] tags;
         try
         {
-            tags = (TagCode[])TextDictionaryExtensions.fky(values, StringTable3.gfm(461826671));
+            tags = (TagCode[])TextDictionaryExtensions.GetOrDefault(values, StringTable3.gfm(461826671));
         }
         catch (System.Exception)
         {
@@ -2513,7 +2513,7 @@ internal sealed partial class DeviceSession2
             {
                 // The cast throws when the value is not a PinMode, and that is reported as invalid
                 // input.
-                pinMode = ((PinMode)TextDictionaryExtensions.fky(values, StringTable3.gfm(461823914)));
+                pinMode = ((PinMode)TextDictionaryExtensions.GetOrDefault(values, StringTable3.gfm(461823914)));
             }
             catch (System.Exception)
             {
@@ -2684,9 +2684,9 @@ internal sealed partial class DeviceSession2
             // Listed tags are checked for the value length each one requires, in hex characters.
             // The first must be 12, some must be 2, 4, 16 or 30, and one accepts 2 or 8. Other
             // tags pass only when they fall in the range 0xDF8400 to 0xDF847F.
-            if (TextDictionaryExtensions.fky(key, StringTable3.gfm(461789727)) || TextDictionaryExtensions.fky(key, StringTable3.gfm(461789732)) || TextDictionaryExtensions.fky(key, StringTable3.gfm(461789745)) || TextDictionaryExtensions.fky(key, StringTable3.gfm(461789758)) || TextDictionaryExtensions.fky(key, StringTable3.gfm(461789771)) || TextDictionaryExtensions.fky(key, StringTable3.gfm(461789776)) || TextDictionaryExtensions.fky(key, StringTable3.gfm(461789789)) || TextDictionaryExtensions.fky(key, StringTable2.ResourceText176) || TextDictionaryExtensions.fky(key, StringTable3.gfm(461789802)) || TextDictionaryExtensions.fky(key, StringTable3.gfm(461789813)) || TextDictionaryExtensions.fky(key, StringTable3.gfm(461788544)) || TextDictionaryExtensions.fky(key, StringTable3.gfm(461788563)) || TextDictionaryExtensions.fky(key, StringTable3.gfm(461788574)) || TextDictionaryExtensions.fky(key, StringTable3.gfm(461788585)) || TextDictionaryExtensions.fky(key, StringTable2.ResourceText182) || TextDictionaryExtensions.fky(key, StringTable2.ResourceText183) || TextDictionaryExtensions.fky(key, StringTable2.ResourceText185) || TextDictionaryExtensions.fky(key, StringTable3.gfm(461788622)) || TextDictionaryExtensions.fky(key, StringTable3.gfm(461788633)) || TextDictionaryExtensions.fky(key, StringTable3.gfm(461788644)) || TextDictionaryExtensions.fky(key, StringTable3.gfm(461788663)))
+            if (TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable3.gfm(461789727)) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable3.gfm(461789732)) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable3.gfm(461789745)) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable3.gfm(461789758)) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable3.gfm(461789771)) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable3.gfm(461789776)) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable3.gfm(461789789)) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable2.ResourceText176) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable3.gfm(461789802)) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable3.gfm(461789813)) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable3.gfm(461788544)) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable3.gfm(461788563)) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable3.gfm(461788574)) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable3.gfm(461788585)) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable2.ResourceText182) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable2.ResourceText183) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable2.ResourceText185) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable3.gfm(461788622)) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable3.gfm(461788633)) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable3.gfm(461788644)) || TextDictionaryExtensions.EqualsIgnoreCase(key, StringTable3.gfm(461788663)))
             {
-                value = TextDictionaryExtensions.fky(tagValues, key);
+                value = TextDictionaryExtensions.GetOrDefault(tagValues, key);
                 if (key.Equals(StringTable3.gfm(461789727), System.StringComparison.OrdinalIgnoreCase))
                 {
                     if (value.Length != 12)
@@ -2844,7 +2844,7 @@ internal sealed partial class DeviceSession2
             StartErrorCodeTask(ErrorCode.INPUT_INVALID, string.Empty);
         }
 
-        if (!TextDictionaryExtensions.fky(tag, StringTable3.gfm(461789727)) && !TextDictionaryExtensions.fky(tag, StringTable3.gfm(461789732)) && !TextDictionaryExtensions.fky(tag, StringTable3.gfm(461789745)) && !TextDictionaryExtensions.fky(tag, StringTable3.gfm(461789758)) && !TextDictionaryExtensions.fky(tag, StringTable3.gfm(461789771)) && !TextDictionaryExtensions.fky(tag, StringTable3.gfm(461789776)) && !TextDictionaryExtensions.fky(tag, StringTable3.gfm(461789789)) && !TextDictionaryExtensions.fky(tag, StringTable2.ResourceText176) && !TextDictionaryExtensions.fky(tag, StringTable3.gfm(461789802)) && !TextDictionaryExtensions.fky(tag, StringTable3.gfm(461789813)) && !TextDictionaryExtensions.fky(tag, StringTable3.gfm(461788544)) && !TextDictionaryExtensions.fky(tag, StringTable3.gfm(461788563)) && !TextDictionaryExtensions.fky(tag, StringTable3.gfm(461788574)) && !TextDictionaryExtensions.fky(tag, StringTable3.gfm(461788585)) && !TextDictionaryExtensions.fky(tag, StringTable3.gfm(461788596)) && !TextDictionaryExtensions.fky(tag, StringTable3.gfm(461788609)) && !TextDictionaryExtensions.fky(tag, StringTable2.ResourceText182) && !TextDictionaryExtensions.fky(tag, StringTable2.ResourceText183) && !TextDictionaryExtensions.fky(tag, StringTable2.ResourceText185) && !TextDictionaryExtensions.fky(tag, StringTable3.gfm(461788622)) && !TextDictionaryExtensions.fky(tag, StringTable3.gfm(461788633)) && !TextDictionaryExtensions.fky(tag, StringTable3.gfm(461788644)) && !TextDictionaryExtensions.fky(tag, StringTable3.gfm(461788663)))
+        if (!TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable3.gfm(461789727)) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable3.gfm(461789732)) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable3.gfm(461789745)) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable3.gfm(461789758)) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable3.gfm(461789771)) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable3.gfm(461789776)) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable3.gfm(461789789)) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable2.ResourceText176) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable3.gfm(461789802)) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable3.gfm(461789813)) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable3.gfm(461788544)) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable3.gfm(461788563)) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable3.gfm(461788574)) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable3.gfm(461788585)) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable3.gfm(461788596)) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable3.gfm(461788609)) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable2.ResourceText182) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable2.ResourceText183) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable2.ResourceText185) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable3.gfm(461788622)) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable3.gfm(461788633)) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable3.gfm(461788644)) && !TextDictionaryExtensions.EqualsIgnoreCase(tag, StringTable3.gfm(461788663)))
         {
             if (tagNumber < 0xDF8400 || tagNumber > 0xDF847F)
             {
@@ -2938,7 +2938,7 @@ internal sealed partial class DeviceSession2
             return;
         }
         Dictionary<string, string> fields = new Dictionary<string, string>();
-        TextDictionaryExtensions.fky(fields, StringTable3.gfm(461799010), value);
+        TextDictionaryExtensions.Put(fields, StringTable3.gfm(461799010), value);
         if (!DataCodec.ValidateFields(fields))
         {
             StartErrorCodeTask(ErrorCode.INPUT_INVALID, StringTable3.gfm(461799027));
@@ -2980,8 +2980,8 @@ internal sealed partial class DeviceSession2
             return;
         }
 
-        string time = TextDictionaryExtensions.fky(values, StringTable3.gfm(461798961));
-        string amountValue = TextDictionaryExtensions.fky(values, StringTable3.gfm(461798975));
+        string time = TextDictionaryExtensions.GetOrDefault(values, StringTable3.gfm(461798961));
+        string amountValue = TextDictionaryExtensions.GetOrDefault(values, StringTable3.gfm(461798975));
         if (time == null || amountValue == null)
         {
             StartErrorCodeTask(ErrorCode.INPUT_INVALID, string.Empty);
@@ -3817,7 +3817,7 @@ internal sealed partial class DeviceSession2
                 Owner.GetCallbacks().OnPrompt(false, string.Empty);
                 return;
             }
-            string track = TextDictionaryExtensions.fky(DeviceSession2.ParseTlvString(Text), StringTable3.gfm(461799478));
+            string track = TextDictionaryExtensions.GetOrDefault(DeviceSession2.ParseTlvString(Text), StringTable3.gfm(461799478));
             if (track == null)
             {
                 Owner.GetCallbacks().OnPrompt(false, string.Empty);
@@ -3826,7 +3826,7 @@ internal sealed partial class DeviceSession2
             track = track.Replace('f', 'X').Replace('F', 'X');
             while (track.EndsWith(StringTable3.gfm(461804649)))
             {
-                track = TextDictionaryExtensions.fky(track, 0, track.Length - 1);
+                track = TextDictionaryExtensions.Slice(track, 0, track.Length - 1);
             }
             Owner.GetCallbacks().OnPrompt(true, track);
         }

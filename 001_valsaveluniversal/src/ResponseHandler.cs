@@ -424,7 +424,7 @@ internal sealed class ResponseHandler : HandlerBase
                         {
                             // When the payload reader flags an error, an error is sent to the host
                             // even in silent mode, and processing stops.
-                            PayloadReader reader = new PayloadReader(HexCodec.ToBytes(payload));
+                            RecordParser reader = new RecordParser(HexCodec.ToBytes(payload), null);
                             if (reader.HasError)
                             {
                                 this.statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461786611, PriorityLevels.Normal);

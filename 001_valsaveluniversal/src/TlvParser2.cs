@@ -65,7 +65,7 @@ internal sealed class TlvParser2
                 // none remain.
                 while (node.Source.ToUpper().EndsWith(StringTable3.Get(461783537)))
                 {
-                    node.Source = TextDictionaryExtensions.Substring(node.Source, 0, node.Source.Length - 1);
+                    node.Source = TextDictionaryExtensions.Slice(node.Source, 0, node.Source.Length - 1);
                 }
             }
             else if (IsTag(node, 461783479))
@@ -104,7 +104,7 @@ internal sealed class TlvParser2
                 fieldName = StringTable3.Get(461799542);
                 // Only the first three hex characters are kept; a value shorter than that would
                 // throw.
-                node.Source = TextDictionaryExtensions.Substring(node.Source, 0, 3);
+                node.Source = TextDictionaryExtensions.Slice(node.Source, 0, 3);
             }
             else if (IsTag(node, 461783215) || IsTag(node, 461783222))
             {

@@ -53,6 +53,12 @@ internal sealed class RecordParser
 
 	private string encryptedKey = string.Empty;
 
+	/// <summary>
+	/// Set when an encrypted record fails its checksum; the listener, when one is given, hears of
+	/// it as well.
+	/// </summary>
+	internal bool HasError;
+
 	internal RecordParser(byte[] data, IDataListener listener)
 	{
 		if (data[0] == 22)
@@ -267,7 +273,11 @@ internal sealed class RecordParser
 			Array.Copy(decrypted, 0, payload, 0, payload.Length);
 			if (Checksum2.Compute(payload) != decrypted[decrypted.Length - 1])
 			{
-				listener.Notify(ErrorCode3.ChecksumMismatch, ClientLabels.ClientLabel18);
+				HasError = true;
+				if (listener != null)
+				{
+					listener.Notify(ErrorCode3.ChecksumMismatch, ClientLabels.ClientLabel18);
+				}
 				return;
 			}
 			int offset = 0;
@@ -514,7 +524,7 @@ internal sealed class RecordParser
 		result.Add(StringTable3.Get(461800416), additionalData);
 		result.Add(StringTable3.Get(461825213), randomNumber);
 		result.Add(StringTable3.Get(461800437), encryptedKey);
-		Logger.Debug(string.Empty + StringTable3.Get(461800296) + formatId + StringTable3.Get(461772758) + StringTable3.Get(461800071) + maskedPan + StringTable3.Get(461772758) + StringTable3.Get(461800085) + pan + StringTable3.Get(461772758) + StringTable3.Get(461800097) + expiryDate + StringTable3.Get(461772758) + StringTable3.Get(461800118) + cardholderName + StringTable3.Get(461772758) + StringTable3.Get(461800143) + ksn + StringTable3.Get(461772758) + StringTable3.Get(461800155) + serviceCode + StringTable3.Get(461772758) + StringTable3.Get(461800175) + track1Length + StringTable3.Get(461772758) + StringTable3.Get(461799938) + track2Length + StringTable3.Get(461772758) + StringTable3.Get(461799957) + track3Length + StringTable3.Get(461772758) + StringTable3.Get(461799976) + encTracks + StringTable3.Get(461772758) + StringTable3.Get(461798824) + encTrack1 + StringTable3.Get(461772758) + StringTable3.Get(461798846) + encTrack2 + StringTable3.Get(461772758) + StringTable3.Get(461798860) + encTrack3 + StringTable3.Get(461772758) + StringTable3.Get(461799998) + rawTrack + StringTable3.Get(461772758) + StringTable3.Get(461772765) + encryptionMode + StringTable3.Get(461772758) + StringTable3.Get(461772793) + keyScheme + StringTable3.Get(461772758) + StringTable3.Get(461772562) + trackFormat + StringTable3.Get(461772758) + StringTable3.Get(461772580) + keyVariant + StringTable3.Get(461772758) + StringTable3.Get(461772606) + formatVersion + StringTable3.Get(461772758) + StringTable3.Get(461800017) + additionalData + StringTable3.Get(461772758) + StringTable3.Get(461800036) + randomNumber + StringTable3.Get(461772758) + StringTable3.Get(461800063) + encryptedKey + StringTable3.Get(461772758));
+		DebugLog.WriteLog(string.Empty + StringTable3.Get(461800296) + formatId + StringTable3.Get(461772758) + StringTable3.Get(461800071) + maskedPan + StringTable3.Get(461772758) + StringTable3.Get(461800085) + pan + StringTable3.Get(461772758) + StringTable3.Get(461800097) + expiryDate + StringTable3.Get(461772758) + StringTable3.Get(461800118) + cardholderName + StringTable3.Get(461772758) + StringTable3.Get(461800143) + ksn + StringTable3.Get(461772758) + StringTable3.Get(461800155) + serviceCode + StringTable3.Get(461772758) + StringTable3.Get(461800175) + track1Length + StringTable3.Get(461772758) + StringTable3.Get(461799938) + track2Length + StringTable3.Get(461772758) + StringTable3.Get(461799957) + track3Length + StringTable3.Get(461772758) + StringTable3.Get(461799976) + encTracks + StringTable3.Get(461772758) + StringTable3.Get(461798824) + encTrack1 + StringTable3.Get(461772758) + StringTable3.Get(461798846) + encTrack2 + StringTable3.Get(461772758) + StringTable3.Get(461798860) + encTrack3 + StringTable3.Get(461772758) + StringTable3.Get(461799998) + rawTrack + StringTable3.Get(461772758) + StringTable3.Get(461772765) + encryptionMode + StringTable3.Get(461772758) + StringTable3.Get(461772793) + keyScheme + StringTable3.Get(461772758) + StringTable3.Get(461772562) + trackFormat + StringTable3.Get(461772758) + StringTable3.Get(461772580) + keyVariant + StringTable3.Get(461772758) + StringTable3.Get(461772606) + formatVersion + StringTable3.Get(461772758) + StringTable3.Get(461800017) + additionalData + StringTable3.Get(461772758) + StringTable3.Get(461800036) + randomNumber + StringTable3.Get(461772758) + StringTable3.Get(461800063) + encryptedKey + StringTable3.Get(461772758));
 		return result;
 	}
 }

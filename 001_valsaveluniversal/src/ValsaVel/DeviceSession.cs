@@ -215,7 +215,7 @@ using System.Collections.Generic;
             {
                 if (packet != null)
                 {
-                    if (!ByteArrayComparer.afc(packet.dpc(), ConstantTable.Blob461786510) && !packet.ibt() && ProtocolConstants.gfw)
+                    if (!ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786510) && !packet.ibt() && ProtocolConstants.gfw)
                     {
                         this.Host.RaiseError(ErrorCode4.DeviceBusy, String.Empty);
                         return;
@@ -1213,7 +1213,7 @@ using System.Collections.Generic;
                             byte[] payload = new byte[length];
                             Array.Copy(data, 4, payload, 0, payload.Length);
                             bool isDuplicate = false;
-                            if (isResend && lastPayload != null && ByteArrayComparer.afc(lastPayload, payload))
+                            if (isResend && lastPayload != null && ByteArrayComparer2.CompareBytes(lastPayload, payload))
                             {
                                 isDuplicate = true;
                             }

@@ -42,10 +42,10 @@ namespace VelleRex
 				System.Array.Copy(key, array3, 8);
 			}
 			byte[] array4;
-			DesCipher4.EncryptBytes(data, array, out array4);
+			DesCipher3.Encrypt(data, array, out array4);
 			byte[] array5;
-			DesCipher4.DecryptBytes(array4, array2, out array5);
-			DesCipher4.EncryptBytes(array5, array3, out result);
+			DesCipher3.Decrypt(array4, array2, out array5);
+			DesCipher3.Encrypt(array5, array3, out result);
 			return true;
 		}
 
@@ -55,12 +55,12 @@ namespace VelleRex
 			// The data and key come in as hex, and the lengths are checked in bytes after
 			// conversion: "0011223344556677" is 8 bytes. The output is one formatted pair per
 			// byte, built with the format string.
-			int length = DesCipher4.HexToBytes(s, out byte[] array);
+			int length = DesCipher3.ParseHex(s, out byte[] array);
 			if (length == 0 || length % 8 != 0)
 			{
 				return false;
 			}
-			length = DesCipher4.HexToBytes(keyHex, out byte[] array2);
+			length = DesCipher3.ParseHex(keyHex, out byte[] array2);
 			switch (length)
 			{
 				case 8:
@@ -87,9 +87,9 @@ namespace VelleRex
 		internal static bool TripleDesEncryptBlock(uint dataHigh, uint dataLow, uint key1High, uint key1Low,
 			uint key2High, uint key2Low, out uint resultHigh, out uint resultLow)
 		{
-			DesCipher4.EncryptWords(dataHigh, dataLow, key1High, key1Low, out uint num, out uint num2);
-			DesCipher4.DecryptWords(num, num2, key2High, key2Low, out num, out num2);
-			DesCipher4.EncryptWords(num, num2, key1High, key1Low, out resultHigh, out resultLow);
+			DesCipher3.EncryptBlock(dataHigh, dataLow, key1High, key1Low, out uint num, out uint num2);
+			DesCipher3.DecryptBlock(num, num2, key2High, key2Low, out num, out num2);
+			DesCipher3.EncryptBlock(num, num2, key1High, key1Low, out resultHigh, out resultLow);
 			return true;
 		}
 
@@ -156,22 +156,22 @@ namespace VelleRex
 				System.Array.Copy(key, array3, 8);
 			}
 			byte[] array4;
-			DesCipher4.DecryptBytes(data, array, out array4);
+			DesCipher3.Decrypt(data, array, out array4);
 			byte[] array5;
-			DesCipher4.EncryptBytes(array4, array2, out array5);
-			DesCipher4.DecryptBytes(array5, array3, out result);
+			DesCipher3.Encrypt(array4, array2, out array5);
+			DesCipher3.Decrypt(array5, array3, out result);
 			return true;
 		}
 
 		internal static bool TripleDesDecryptHex(string s, string keyHex, out string result)
 		{
 			result = string.Empty;
-			int length = DesCipher4.HexToBytes(s, out byte[] array);
+			int length = DesCipher3.ParseHex(s, out byte[] array);
 			if (length == 0 || length % 8 != 0)
 			{
 				return false;
 			}
-			length = DesCipher4.HexToBytes(keyHex, out byte[] array2);
+			length = DesCipher3.ParseHex(keyHex, out byte[] array2);
 			switch (length)
 			{
 				case 8:
@@ -194,9 +194,9 @@ namespace VelleRex
 		internal static bool TripleDesDecryptBlock(uint dataHigh, uint dataLow, uint key1High, uint key1Low,
 			uint key2High, uint key2Low, out uint resultHigh, out uint resultLow)
 		{
-			DesCipher4.DecryptWords(dataHigh, dataLow, key1High, key1Low, out uint num, out uint num2);
-			DesCipher4.EncryptWords(num, num2, key2High, key2Low, out num, out num2);
-			DesCipher4.DecryptWords(num, num2, key1High, key1Low, out resultHigh, out resultLow);
+			DesCipher3.DecryptBlock(dataHigh, dataLow, key1High, key1Low, out uint num, out uint num2);
+			DesCipher3.EncryptBlock(num, num2, key2High, key2Low, out num, out num2);
+			DesCipher3.DecryptBlock(num, num2, key1High, key1Low, out resultHigh, out resultLow);
 			return true;
 		}
 	}

@@ -1,0 +1,29 @@
+/// <summary>
+/// Check byte of the older serial and USB HID protocol: the XOR of every byte. Its frames log the
+/// result as "xor"; an empty run gives 0.
+/// </summary>
+internal static class Checksum3
+{
+    internal static byte Compute(byte[] data)
+    {
+        byte value = 0;
+        for (int index = 0; index < data.Length; index++)
+        {
+            value ^= data[index];
+        }
+        return value;
+    }
+
+    internal static byte fsg(byte[] data)
+    {
+        return Compute(data);
+    }
+
+    /// <summary>
+    /// The same XOR as an int, for callers that compare it with a masked byte.
+    /// </summary>
+    internal static int idt(byte[] data)
+    {
+        return Compute(data);
+    }
+}
