@@ -1,5 +1,5 @@
 /// <summary>
-/// Report type that UsbHidTransport talks to the reader with.
+/// Report type that DeviceProfile (UsbHidTransport.cs) talks to the reader with.
 /// </summary>
 internal enum ReportMode
 {
