@@ -2143,7 +2143,7 @@ string value=RecordConverter.NullToEmpty(TlvReader.FindNodeSorted(nodes,TagTable
 this.ForwardText(value);
 return;
 }else{
-if(TextAndDictionaryExtensions.EqualsIgnoreCase(command,ResourceKeys.arr)){
+if(TextAndDictionaryExtensions.EqualsIgnoreCase(command,ResourceKeys.ResourceKey13)){
 string first=RecordConverter.NullToEmpty(TlvReader.FindNodeSorted(nodes,TagTable.epk).Value);
 string second=RecordConverter.NullToEmpty(TlvReader.FindNodeSorted(nodes,TagTable.epj).Value);
 string third=RecordConverter.NullToEmpty(TlvReader.FindNodeSorted(nodes,TagTable.epn).Value);

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using LegacyEmvOption = StartMode;
+using LegacyTransactionType = TransactionType;
 
 /// <summary>
 /// The legacy reader driver that DeviceManager routes requests to while the newer controller is
