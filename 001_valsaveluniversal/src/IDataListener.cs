@@ -5,9 +5,9 @@ using LegacyTransactionType = TransactionType;
 /// <summary>
 /// The legacy reader driver that DeviceManager routes requests to while the newer controller is
 /// inactive; it reports to an ITerminalCallbacks (CallbackAdapter). Its own device command set is
-/// not part of this source, so it holds no device session: every request is answered with
-/// ErrorCode3.SessionNotInitialized, which CallbackAdapter turns into DeviceManager.OpenSession,
-/// handing the connection to the newer controller.
+/// not part of this source, so it holds no device session: every request but stop audio is
+/// answered with ErrorCode3.SessionNotInitialized, which CallbackAdapter turns into
+/// DeviceManager.OpenSession, handing the connection to the newer controller.
 /// </summary>
 internal sealed class IDataListener
 {
@@ -109,6 +109,23 @@ internal sealed class IDataListener
     internal void fwt() { ReportNoSession(); }
     internal void fwv() { ReportNoSession(); }
     internal void fww() { ReportNoSession(); }
-    internal void fwx() { ReportNoSession(); }
-    internal void fwy() { ReportNoSession(); }
+
+    /// <summary>
+    /// Start audio (DeviceManager calls it only in the NONE state): the mode becomes the audio one,
+    /// SWIPE, which GetState reads as AUDIO, so the handover in OpenSession starts audio on the
+    /// newer controller.
+    /// </summary>
+    internal void fwx()
+    {
+        mode = LegacySwipeMode.SWIPE;
+        ReportNoSession();
+    }
+
+    /// <summary>
+    /// Stop audio (called only in the AUDIO state): the mode goes back to Disabled, read as NONE.
+    /// </summary>
+    internal void fwy()
+    {
+        mode = LegacySwipeMode.Disabled;
+    }
 }
