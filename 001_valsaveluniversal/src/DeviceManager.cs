@@ -588,7 +588,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RunGpOperation();
+this.controller.RunCOperation();
 }else{
 this.legacyListener.fwg();
 }
@@ -630,7 +630,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RunCOperation();
+this.controller.RunGtOperation();
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,RecordLabels.RecordLabel11+UiText.LookupText22);
 }
@@ -644,7 +644,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RunAxOperation();
+this.controller.RunBfOperation();
 }else{
 this.legacyListener.fwh();
 }
@@ -658,7 +658,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.SendEncryptedData(text);
+this.controller.RunSrOperation(text);
 }else{
 this.legacyListener.fwh(text);
 }
@@ -672,7 +672,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.ForwardDisplayData(data);
+this.controller.LoadPageTable(data);
 }else{
 this.legacyListener.fvz(data);
 }
@@ -700,7 +700,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RunBfOperation();
+this.controller.RunRrOperation();
 }else{
 this.legacyListener.fwi();
 }
@@ -714,7 +714,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RunSrOperation(text);
+this.controller.RunOlOperation(text);
 }else{
 this.legacyListener.fwi(text);
 }
@@ -811,7 +811,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RunAppOperation();
+this.controller.RunAxOperation();
 }else{
 this.legacyListener.fwj();
 }
@@ -992,7 +992,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RaiseDeviceReady();
+this.controller.RunFirmwareOperation();
 }else{
 this.legacyListener.fwl();
 }
@@ -1132,7 +1132,7 @@ this.SendGoTextAsync(ResponseSet.INPUT_INVALID,string.Empty);
 }
 // The check-card mode is always set to INSERT here, whatever the caller intended.
 request.Add(StringTable3.gfm(461825158),valsavel_universal.CheckCardMode.INSERT);
-this.controller.TryProcessCommand(request);
+this.controller.RunCzOperation(request);
 }else{
 // The legacy side converts the option itself and does not add a mode.
 this.legacyListener.fvv(RecordConverter.ConvertEmvOptionToHz(option));
@@ -1357,7 +1357,7 @@ TextAndDictionaryExtensions.SetObjectValue(request,UiText.LookupText115,TextAndD
 if(data.ContainsKey(UiText.LookupText120)==true){
 TextAndDictionaryExtensions.SetObjectValue(request,UiText.LookupText120,TextAndDictionaryExtensions.GetFormatValue(data,UiText.LookupText120));
 }
-this.controller.TryProcessCommand(request);
+this.controller.RunCzOperation(request);
 }else{
 // The legacy path supports only START and START_WITH_FORCE_ONLINE. They are sent back as their
 // string forms.
@@ -1453,7 +1453,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RunKsOperation();
+this.controller.RunEbOperation();
 }else{
 this.legacyListener.fwm();
 }
@@ -1467,7 +1467,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RunFirmwareOperation();
+this.controller.RunQcOperation();
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1509,7 +1509,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.CancelOperation();
+this.controller.RunGlOperation();
 }else{
 this.legacyListener.fwo();
 }
@@ -1523,7 +1523,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RaiseFirmwareUpdateEnd();
+this.controller.CancelOperation();
 }else{
 this.legacyListener.fwn();
 }
@@ -1537,7 +1537,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RunCrOperation(text);
+this.controller.RunFmOperation(text);
 }else{
 this.legacyListener.fwk(text);
 }
@@ -1579,7 +1579,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.SendHexTagList(text);
+this.controller.RunCrOperation(text);
 }else{
 this.legacyListener.fwl(text);
 }
@@ -1593,7 +1593,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RunHwOperation(text);
+this.controller.RunPfOperation(text);
 }else{
 this.legacyListener.fwm(text);
 }
@@ -1649,7 +1649,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.SendClearRequest();
+this.controller.EnableCardMode();
 }else{
 this.legacyListener.fwq();
 }
@@ -1663,7 +1663,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RunEfOperation();
+this.controller.RunFgOperation();
 }else{
 this.legacyListener.fwr();
 }
@@ -1708,7 +1708,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.SendPayload(text);
+this.controller.StartPageWrite(text);
 }else{
 this.legacyListener.fwo(text);
 }
@@ -1778,7 +1778,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RunSfOperation();
+this.controller.RunBzOperation();
 }else{
 this.legacyListener.fws();
 }
@@ -1792,7 +1792,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RunWrOperation();
+this.controller.RunHhOperation();
 }else{
 this.legacyListener.fwt();
 }
@@ -1806,7 +1806,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.SendFlagRequestTwo();
+this.controller.StartSwipeRequest();
 }else{
 this.legacyListener.fwv();
 }
@@ -1820,7 +1820,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.SendPayloadWithCheck(text);
+this.controller.SendTlvString(text);
 }else{
 this.legacyListener.fwr(text);
 }
@@ -1834,7 +1834,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.SendTlvString(text);
+this.controller.SendPayload(text);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1848,7 +1848,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.SendTimedValue(text);
+this.controller.SendHexTag(text);
 }else{
 this.legacyListener.fws(text);
 }
@@ -1862,7 +1862,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RunOlOperation(text);
+this.controller.SendTimedValue(text);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1876,7 +1876,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RunAdOperation(data);
+this.controller.RunEjOperation(data);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1890,7 +1890,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.SetPinMode(text);
+this.controller.SendPayloadWithCheck(text);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1904,7 +1904,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.StartSwipeRequest();
+this.controller.RunCjOperation();
 }else{
 this.legacyListener.fww();
 }
@@ -1931,7 +1931,7 @@ valsavel_universal.VASTerminalMode terminalMode=RecordConverter.ToVasTerminalMod
 // terminal mode.
 TextAndDictionaryExtensions.SetObjectValue(data,StringTable3.gfm(461822720),terminalMode);
 }
-this.controller.RunCzOperation(data);
+this.controller.RunPkOperation(data);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1945,7 +1945,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.SendAmountData(data);
+this.controller.SendCashbackData(data);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1978,7 +1978,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.SendDefaultTagList();
+this.controller.SendCompleteRequest();
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -1992,7 +1992,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.ResetGain();
+this.controller.SendSkipRequest();
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -2006,7 +2006,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.SendStopRequest();
+this.controller.SendFinishRequest();
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -2034,7 +2034,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RunGlOperation();
+this.controller.RunGpOperation();
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -2076,7 +2076,7 @@ TextAndDictionaryExtensions.SetObjectValue(data,key,ledOptions);
 }
 }
 }
-this.controller.SendCashbackData(data);
+this.controller.SendPageRecords(data);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -2090,7 +2090,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RunSjOperation(text);
+this.controller.SendStringValue(text);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -2109,7 +2109,7 @@ return DeviceManager.controllerActive==true&&this.controller.HasPendingKeyword()
 /// </summary>
 internal  void SendNamedCommandY(){
 if(DeviceManager.controllerActive==true){
-this.controller.SendFinishRequest();
+this.controller.ClearPendingInput();
 }
 }
 internal  void ParseAndRoute(string text){
@@ -2181,7 +2181,7 @@ return;
 }
 }
 }
-this.controller.ConnectUsbByPath(text);
+this.controller.SendMessageText(text);
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -2195,7 +2195,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.DisconnectBluetooth();
+this.controller.RunQoOperation();
 }else{
 this.SendGoTextAsync(ResponseSet.COMMAND_NOT_AVAILABLE,string.Empty);
 }
@@ -2210,7 +2210,7 @@ private  void ForwardPair(string first,string second){
 this.controller.RunOvOperation(first,second);
 }
 private  void ForwardText(string value){
-this.controller.SendDataString(value);
+this.controller.RunFbOperation(value);
 }
 private  void ForwardTriple(string first,string second,string third){
 this.controller.RunQzOperation(first,second,third);

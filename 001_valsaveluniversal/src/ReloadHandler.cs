@@ -32,7 +32,7 @@ internal sealed class ReloadHandler : HandlerBase
 
     if (!fromRawDataOutputReceiver)
     {
-      resultSink.RaiseQueryResult(encryption);
+      resultSink.RaiseStatusText(encryption);
     } //if
   //-----
     return;

@@ -9,6 +9,6 @@ internal sealed class ResetOperation : HandlerBase
   {
     statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461787658, PriorityLevels.Normal);
     if (!skipResult)
-      resultSink.RaiseRequestOnlineProcess();
+      resultSink.RaiseRequestPrintTagged();
   }
 }

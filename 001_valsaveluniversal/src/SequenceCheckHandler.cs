@@ -19,7 +19,7 @@ internal sealed class SequenceCheckHandler : HandlerBase
 		if (TerminalController.IsFirstPacket)
 		{
 			TerminalController.IsFirstPacket = false;
-			resultSink.RaiseDisplayMessageResult(strChallengeResponse);
+			resultSink.RaisePinKey(strChallengeResponse);
 			return;
 		}
 

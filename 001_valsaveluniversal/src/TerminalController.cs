@@ -1074,7 +1074,7 @@ internal sealed partial class TerminalController
                 SendRawRequestWithoutData(ConstantTable.Blob461786337, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.RaiseRequestMerchantSignature();
+                    controller.RaisePrinterHot();
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786125))
@@ -1138,7 +1138,7 @@ internal sealed partial class TerminalController
                     {
                         if (inputTypeText == null)
                         {
-                            controller.RaiseRequestPrintTagged();
+                            controller.RaiseRequestFinalConfirm();
                         }
                         else
                         {
@@ -1153,7 +1153,7 @@ internal sealed partial class TerminalController
                             }
                             else
                             {
-                                controller.RaiseRequestPrintTagged();
+                                controller.RaiseRequestFinalConfirm();
                             }
                         }
                     }
@@ -1203,7 +1203,7 @@ internal sealed partial class TerminalController
                 SendRawRequestWithoutData(ConstantTable.Blob461784221, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.RaiseReceiveCommandApdu();
+                    controller.RaiseFirmwareUpdateBatteryCheck();
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784247))
@@ -1283,7 +1283,7 @@ internal sealed partial class TerminalController
                 SendRawRequestWithoutData(ConstantTable.Blob461786927, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.RaiseRequestMsrData();
+                    controller.RaiseRequestMerchantSignature();
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786945))
@@ -1301,7 +1301,7 @@ internal sealed partial class TerminalController
                 SendRawRequestWithoutData(ConstantTable.Blob461784185, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.RaiseReceiveInterac();
+                    controller.RaiseRequestBypassAmountConfirmation();
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784966))
@@ -1376,7 +1376,7 @@ internal sealed partial class TerminalController
                 SendRawRequestWithoutData(ConstantTable.Blob461786777, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.RaiseReadError(HexCodec.brm(packet.ibv()));
+                    controller.RaiseDisplayMessageResult(HexCodec.brm(packet.ibv()));
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786971))
@@ -1402,7 +1402,7 @@ internal sealed partial class TerminalController
                     DictionaryHelper2.ggv(data, UiText.LookupText138, thirdText);
                     DictionaryHelper2.ggv(data, UiText.LookupText141, fourthText);
                     DictionaryHelper2.ggv(data, UiText.LookupText140, fifthText);
-                    controller.RaiseEmvTagData(data);
+                    controller.RaiseSetTerminalSettingResult(data);
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786723))
@@ -1462,11 +1462,11 @@ internal sealed partial class TerminalController
                         {
                             if (controller.displayPromptOption == 0 || controller.displayPromptOption == valsavel_universal.DisplayPromptOption.DISPLAY_ONLY_WITHOUT_TIMEOUT)
                             {
-                                controller.RaiseRequestBypassAmountConfirmation();
+                                controller.RaiseRequestAudioSync();
                             }
                             else
                             {
-                                controller.RaiseFirmwareUpdateBatteryCheck();
+                                controller.RaisePeripheralWillSleep();
                             }
                         }
                         else
@@ -1672,7 +1672,7 @@ internal sealed partial class TerminalController
                                         SendRawRequestWithoutData(ConstantTable.Blob461786195, PriorityLevels.Normal);
                                         if (!silent)
                                         {
-                                            controller.RaisePrintData(data);
+                                            controller.RaiseEncryptedCardData(data);
                                         }
                                     }
                                     else
@@ -1935,7 +1935,7 @@ internal sealed partial class TerminalController
                 }
                 else if (!isPageMode)
                 {
-                    controller.RaiseCommandResult(pageText);
+                    controller.RaiseLog(pageText);
                 }
                 else
                 {
@@ -2010,7 +2010,7 @@ internal sealed partial class TerminalController
                     if (!silent && state != az.ba)
                     {
                         controller.RaiseRequestSelection(state);
-                        controller.RaiseDevicePlugged();
+                        controller.RaiseRequestOnlineProcess();
                     }
                 }
             }
@@ -2079,7 +2079,7 @@ internal sealed partial class TerminalController
                     if (!silent)
                     {
                         controller.RaiseRequestSelection(state);
-                        controller.RaiseDevicePlugged();
+                        controller.RaiseRequestOnlineProcess();
                     }
                 }
                 else
@@ -2111,11 +2111,11 @@ internal sealed partial class TerminalController
                     {
                         if (enabled)
                         {
-                            controller.RaisePrinterHot();
+                            controller.RaiseTrackDataCancelled();
                         }
                         else
                         {
-                            controller.RaiseRequestFinalConfirm();
+                            controller.RaiseScanQrCodeResult();
                         }
                     }
                 }
@@ -2366,11 +2366,11 @@ internal sealed partial class TerminalController
                         }
                         if (success)
                         {
-                            controller.RaiseWriteUltralightResult(HexCodec.hyw(nodes));
+                            controller.RaiseEmvTagData(HexCodec.hyw(nodes));
                         }
                         else
                         {
-                            controller.RaiseWriteUltralightResult((Dictionary<String, String>)null);
+                            controller.RaiseEmvTagData((Dictionary<String, String>)null);
                         }
                     }
                     catch (Exception e)
@@ -2415,11 +2415,11 @@ internal sealed partial class TerminalController
                                     responseText += node.Id + node.Name + node.Value;
                                 }
                             }
-                            controller.RaisePrinterError(responseText);
+                            controller.RaiseApiResult(responseText);
                         }
                         else
                         {
-                            controller.RaisePrinterError(String.Empty);
+                            controller.RaiseApiResult(String.Empty);
                         }
                     }
                     catch (Exception e)
@@ -2871,7 +2871,7 @@ internal sealed partial class TerminalController
                 }
                 else
                 {
-                    controller.RaiseDisplayDataResult();
+                    controller.RaiseRequestCardGuideStyle();
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785023))
@@ -2883,7 +2883,7 @@ internal sealed partial class TerminalController
                     Dictionary<String, String> data = new Dictionary<String, String>();
                     DictionaryHelper2.ggv(data, StringTable3.gfm(461825213), firstText == null ? String.Empty : firstText);
                     DictionaryHelper2.ggv(data, StringTable3.gfm(461802716), secondText == null ? String.Empty : secondText);
-                    controller.RaiseSetTerminalSettingResult(data);
+                    controller.RaiseDeviceInfo(data);
                 }
                 catch (Exception e)
                 {
@@ -2928,7 +2928,7 @@ internal sealed partial class TerminalController
                 String valueText = TlvReader.FindNodeSorted(nodes, TagTable.egj).Value;
                 if (valueText != null)
                 {
-                    controller.RaiseRequestEnableInputAmount(valueText);
+                    controller.RaiseNfcDataExchangeResult(valueText);
                 }
                 else
                 {
@@ -3056,7 +3056,7 @@ internal sealed partial class TerminalController
                     if (DictionaryHelper2.ggv(checkText, 0, 6).Equals(DictionaryHelper2.ggv(envelopeText, 16, 22), StringComparison.OrdinalIgnoreCase))
                     {
                         controller.SetPendingKeyword(keywordText);
-                        controller.RaiseTrackDataCancelled();
+                        controller.RaiseRequestLedsBeepOption();
                     }
                     else
                     {
@@ -3113,7 +3113,7 @@ internal sealed partial class TerminalController
                 SendRawRequestWithoutData(ConstantTable.Blob461785940, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.RaiseCommandApduResult();
+                    controller.RaiseFirmwareUpdateBegin();
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785953))
@@ -3133,7 +3133,7 @@ internal sealed partial class TerminalController
                 SendRawRequestWithoutData(ConstantTable.Blob461785728, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.RaiseDisplayDataResult();
+                    controller.RaiseRequestCardGuideStyle();
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785829))
@@ -3141,7 +3141,7 @@ internal sealed partial class TerminalController
                 SendRawRequestWithoutData(ConstantTable.Blob461785842, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.RaiseRequestLedsBeepOption();
+                    controller.RaiseAudioTimeout();
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787888))
@@ -3190,7 +3190,7 @@ internal sealed partial class TerminalController
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785741))
             {
                 SendRawRequestWithoutData(ConstantTable.Blob461785754, PriorityLevels.Normal);
-                controller.RaiseModemSessionMessageResult();
+                controller.RaiseFirmwareUpdateEnd();
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785604))
             {
@@ -3290,7 +3290,7 @@ internal sealed partial class TerminalController
                 SendRawRequestWithoutData(ConstantTable.Blob461785648, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.RaiseRequestCardGuideStyle();
+                    controller.RaiseDeviceReady();
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785203))
@@ -3728,7 +3728,7 @@ internal sealed partial class TerminalController
                 }
                 else
                 {
-                    controller.RaisePinKey(HexCodec.brm(payload));
+                    controller.RaiseReadError(HexCodec.brm(payload));
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.fix))
@@ -3756,7 +3756,7 @@ internal sealed partial class TerminalController
                 String valueText = TlvReader.FindNodeSorted(nodes, TagTable.epi).Value;
                 if (valueText != null)
                 {
-                    controller.RaiseNfcDataExchangeResult(valueText);
+                    controller.RaiseRequestTrackData(valueText);
                 }
                 else
                 {
@@ -3768,7 +3768,7 @@ internal sealed partial class TerminalController
                 String valueText = TlvReader.FindNodeSorted(nodes, TagTable.epi).Value;
                 if (valueText != null)
                 {
-                    controller.RaiseNfcDataExchangeResult(valueText);
+                    controller.RaiseRequestTrackData(valueText);
                 }
                 else
                 {
@@ -4111,7 +4111,7 @@ internal sealed partial class TerminalController
         }
         if (!controller.IsReadyForCommand())
         {
-            controller.RaiseRequestAudioSync();
+            controller.RaiseDisplayDataResult();
             return false;
         }
         return true;
@@ -4127,7 +4127,7 @@ internal sealed partial class TerminalController
         Log(StringTable3.gfm(461789393));
         if (!controller.IsReadyForCommand())
         {
-            controller.RaiseRequestAudioSync();
+            controller.RaiseDisplayDataResult();
             return false;
         }
         String payload = String.Empty;
@@ -4157,7 +4157,7 @@ internal sealed partial class TerminalController
         Log(StringTable3.gfm(461789419));
         if (!controller.IsReadyForCommand())
         {
-            controller.RaiseRequestAudioSync();
+            controller.RaiseDisplayDataResult();
             return false;
         }
         String payload = String.Empty;
@@ -4214,7 +4214,7 @@ internal sealed partial class TerminalController
             }
             if (!controller.IsReadyForCommand())
             {
-                controller.RaiseRequestAudioSync();
+                controller.RaiseDisplayDataResult();
                 return;
             }
             String type = pageTypes[pageIndex];
@@ -4248,7 +4248,7 @@ internal sealed partial class TerminalController
         }
         if (!controller.IsReadyForCommand())
         {
-            controller.RaiseRequestAudioSync();
+            controller.RaiseDisplayDataResult();
             return;
         }
         String payload = String.Empty;
@@ -4270,7 +4270,7 @@ internal sealed partial class TerminalController
             }
             if (!controller.IsReadyForCommand())
             {
-                controller.RaiseRequestAudioSync();
+                controller.RaiseDisplayDataResult();
                 return;
             }
             String field;
@@ -6610,7 +6610,7 @@ internal sealed partial class TerminalController
             }
             if (!controller.IsReadyForCommand())
             {
-                controller.RaiseRequestAudioSync();
+                controller.RaiseDisplayDataResult();
                 return;
             }
             String payload = String.Empty;
@@ -6685,7 +6685,7 @@ internal sealed partial class TerminalController
             }
             if (!controller.IsReadyForCommand())
             {
-                controller.RaiseRequestAudioSync();
+                controller.RaiseDisplayDataResult();
                 return;
             }
             String optionCode;

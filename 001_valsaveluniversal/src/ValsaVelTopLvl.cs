@@ -945,7 +945,7 @@ internal sealed class ResetHandler3 : HandlerBase
                 bool fromRawDataOutputReceiver)
   {
     // The reset is reported whatever the reply holds; the TLV list is not read.
-    resultSink.RaiseFirmwareUpdateBegin();
+    resultSink.SendResetCommand();
 
     return;
   } //Reset

@@ -378,7 +378,7 @@ using System.Collections.Generic;
                 byte[] payload = packet.dpe();
                 if (DeviceSession.logPayloads)
                 {
-                    this.Host.RaiseLog(StringTable3.gfm(461793065) + HexCodec.brm(payload));
+                    this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461793065) + HexCodec.brm(payload));
                 }
                 if(DeviceSession.IsEncrypted && payload != null)
                 {
@@ -440,7 +440,7 @@ using System.Collections.Generic;
                 {
                     isResend = true;
                 }
-                this.Host.RaiseLog(StringTable3.gfm(461805452) + HexCodec.brn() + StringTable3.gfm(461793105) + HexCodec.brm(frame) + (isResend ? StringTable3.gfm(461793131) : String.Empty));
+                this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461805452) + HexCodec.brn() + StringTable3.gfm(461793105) + HexCodec.brm(frame) + (isResend ? StringTable3.gfm(461793131) : String.Empty));
             }
             this.responseHandler.HandleResponse(frame);
         }
@@ -676,7 +676,7 @@ using System.Collections.Generic;
             {
                 if (this.IsReady)
                 {
-                    this.Host.HandleBluetoothIdle();
+                    this.Host.HandleAudioRemoved();
                     return;
                 }
                 this.Host.RaiseError(ErrorCode4.SerialConnectFailed, StringTable3.gfm(461792797));
@@ -804,13 +804,13 @@ using System.Collections.Generic;
             Log(StringTable3.gfm(461792833) + BitConverter.ToString(data));
             if (DeviceSession.logFrames)
             {
-                this.Host.RaiseLog(StringTable3.gfm(461805452) + HexCodec.brn() + StringTable3.gfm(461792857) + HexCodec.brm(data));
+                this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461805452) + HexCodec.brn() + StringTable3.gfm(461792857) + HexCodec.brm(data));
             }
             if (this.Host.usbHost.GetTransactionResult() == TransactionContext.TransactionResultCode.Passthrough)
             {
                 if (data != null && data.Length != 0)
                 {
-                    this.Host.RaiseRequestTrackData(HexCodec.brm(data));
+                    this.Host.RaiseQueryResult(HexCodec.brm(data));
                 }
                 return;
             }
@@ -856,12 +856,12 @@ using System.Collections.Generic;
                             }
                             else
                             {
-                                this.Host.RaiseLog(StringTable3.gfm(461791620));
+                                this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461791620));
                             }
                         }
                         else
                         {
-                            this.Host.RaiseLog(StringTable3.gfm(461791640));
+                            this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461791640));
                         }
                     }
                 }
@@ -892,7 +892,7 @@ using System.Collections.Generic;
                         }
                         else
                         {
-                            this.Host.RaiseLog(StringTable3.gfm(461791669));
+                            this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461791669));
                         }
 
                     }
@@ -1073,13 +1073,13 @@ using System.Collections.Generic;
                                             }
                                             else
                                             {
-                                                this.Host.RaiseLog(StringTable3.gfm(461791739));
+                                                this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461791739));
                                             }
 
                                         }
                                         else
                                         {
-                                            this.Host.RaiseLog(StringTable3.gfm(461791503));
+                                            this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461791503));
                                         }
                                     }
                                 }
@@ -1108,12 +1108,12 @@ using System.Collections.Generic;
                                             }
                                             else
                                             {
-                                                this.Host.RaiseLog(StringTable3.gfm(461791599));
+                                                this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461791599));
                                             }
                                         }
                                         else
                                         {
-                                            this.Host.RaiseLog(StringTable3.gfm(461791363));
+                                            this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461791363));
                                         }
 
                                     }
@@ -1162,12 +1162,12 @@ using System.Collections.Generic;
                                             }
                                             else
                                             {
-                                                this.Host.RaiseLog(StringTable3.gfm(461791428));
+                                                this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461791428));
                                             }
                                         }
                                         else
                                         {
-                                            this.Host.RaiseLog(StringTable3.gfm(461791448));
+                                            this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461791448));
                                         }
 
                                     }
@@ -1180,7 +1180,7 @@ using System.Collections.Generic;
                         }
                         else
                         {
-                            this.Host.RaiseLog(StringTable3.gfm(461791477));
+                            this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461791477));
                         }
                     }
                 }
@@ -1224,17 +1224,17 @@ using System.Collections.Generic;
                                 {
                                     if (payload[6] == 0x3B && !DeviceSession.firstEventRaised)
                                     {
-                                        this.Host.HandleUsbIdle();
+                                        this.Host.RaiseReceiveInterac();
                                         DeviceSession.firstEventRaised = true;
                                     }
                                     else if (payload[6] == 0x3C && !DeviceSession.secondEventRaised)
                                     {
-                                        this.Host.HandleUsbConnected();
+                                        this.Host.RaiseRequestMsrData();
                                         DeviceSession.secondEventRaised = true;
                                     }
                                     else if (payload[6] == 0x3D && !DeviceSession.thirdEventRaised)
                                     {
-                                        this.Host.RaiseRequestSelectApplication();
+                                        this.Host.RaiseReceiveCommandApdu();
                                         DeviceSession.thirdEventRaised = true;
                                     }
                                 }
@@ -1396,12 +1396,12 @@ using System.Collections.Generic;
                                     }
                                     catch (System.Exception)
                                     {
-                                        this.Host.RaiseLog(StringTable3.gfm(461791241) + HexCodec.brm(failedPlain));
+                                        this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461791241) + HexCodec.brm(failedPlain));
                                     }
 
                                     if (DeviceSession.logPayloads)
                                     {
-                                        this.Host.RaiseLog(StringTable3.gfm(461791273) + HexCodec.brm(message));
+                                        this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461791273) + HexCodec.brm(message));
                                     }
                                     if (message.Length > 5)
                                     {
@@ -1428,7 +1428,7 @@ using System.Collections.Generic;
                         }
                         else
                         {
-                            this.Host.RaiseLog(StringTable3.gfm(461791294));
+                            this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461791294));
                             if (this.ConnectionKind == ConnectionKind.Audio)
                             {
                                 this.frameErrorCount++;
@@ -1442,7 +1442,7 @@ using System.Collections.Generic;
                     }
                     else if (this.ConnectionKind == ConnectionKind.Audio)
                     {
-                        this.Host.RaiseLog(ServiceLabels.ServiceLabel15);
+                        this.Host.RaiseRequestEnableInputAmount(ServiceLabels.ServiceLabel15);
                         this.frameErrorCount++;
                         if (this.frameErrorCount == DeviceSession.MaxFrameErrors)
                         {
@@ -1452,7 +1452,7 @@ using System.Collections.Generic;
                 }
                 else if (this.ConnectionKind == ConnectionKind.Audio)
                 {
-                    this.Host.RaiseLog(ServiceLabels.ServiceLabel16);
+                    this.Host.RaiseRequestEnableInputAmount(ServiceLabels.ServiceLabel16);
                     this.frameErrorCount++;
                     if (this.frameErrorCount == DeviceSession.MaxFrameErrors)
                     {
