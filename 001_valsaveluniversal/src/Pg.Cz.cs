@@ -342,8 +342,8 @@ internal sealed class TransactionCommand : RequestHandlerBase
 
                     // An empty firmware version, or one whose normalized form matches Text27 or
                     // Text28, selects the alternate tag. All other versions use FieldTag15.
-                    if (DictionaryHelper2.AreEqual(Session.usbHost.GetDeviceInfo().GetFirmwareVersion(), string.Empty) || DictionaryHelper2.Matches(HexCodec.Normalize(Session.usbHost.GetDeviceInfo().GetFirmwareVersion()), ResourceStrings.Text27)
-                        || DictionaryHelper2.Matches(HexCodec.Normalize(Session.usbHost.GetDeviceInfo().GetFirmwareVersion()), ResourceStrings.Text28))
+                    if (DictionaryHelper2.AreEqual(Session.usbHost.GetRequestBuilder().GetFirmwareVersion(), string.Empty) || DictionaryHelper2.Matches(HexCodec.Normalize(Session.usbHost.GetRequestBuilder().GetFirmwareVersion()), ResourceStrings.Text27)
+                        || DictionaryHelper2.Matches(HexCodec.Normalize(Session.usbHost.GetRequestBuilder().GetFirmwareVersion()), ResourceStrings.Text28))
                     {
                         versionTag = TagTable.FieldTag15Alt;
                     }

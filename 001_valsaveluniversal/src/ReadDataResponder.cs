@@ -379,7 +379,7 @@ sealed class ReadDataResponder : HandlerBase
                                 } ////--IF END
                                 // Keys are left raw when error details are of unknown kind, and
                                 // mapped through the codec otherwise.
-                                if (resultSink.usbHost.GetErrorDetails().GetKind() == ErrorDetails.Kind.Unknown)
+                                if (resultSink.usbHost.GetEventSink().GetKind() == ErrorDetails.Kind.Unknown)
                                 {
                                     DictionaryHelper2.Set(results, key, DictionaryHelper2.Get(tree, key));
                                 } ////--IF END
@@ -439,7 +439,7 @@ sealed class ReadDataResponder : HandlerBase
 
                             if (resultSink.checkCardMode == ResponseMode.RawIcd)
                             {
-                                if (resultSink.usbHost.GetErrorDetails().GetKind() == ErrorDetails.Kind.Unknown)
+                                if (resultSink.usbHost.GetEventSink().GetKind() == ErrorDetails.Kind.Unknown)
                                 {
                                     DictionaryHelper2.Set(results, key, status);
                                 } ////--IF END

@@ -628,9 +628,9 @@ internal sealed class StatusReportSender : HandlerBase
 
             // When the last error lists extra tags, each hex-shaped name is looked up in upper
             // case and copied in raw under its own name.
-            if (resultSink.usbHost.GetLastError().GetKind() == ErrorDetails.Kind.ExtraTags)
+            if (resultSink.usbHost.GetEventSink().GetKind() == ErrorDetails.Kind.ExtraTags)
             {
-                List<string> extraKeys = resultSink.usbHost.GetLastError().GetItems();
+                List<string> extraKeys = resultSink.usbHost.GetEventSink().GetItems();
                 if (extraKeys != null)
                 {
                     for (int k = 0; k < DictionaryHelper2.Count(extraKeys); k++)

@@ -268,7 +268,7 @@ internal sealed class TagResponseHandler : HandlerBase
                                     // In Compact mode, the key is decoded from hex only when the
                                     // usb host reports an error kind other than None. Otherwise
                                     // the raw key is used.
-                                    if (resultSink.usbHost.GetErrorDetails().GetKind() == ErrorDetails.Kind.None)
+                                    if (resultSink.usbHost.GetEventSink().GetKind() == ErrorDetails.Kind.None)
                                     {
                                         DictionaryHelper2.SetValue(responseDict, key, status);
                                     }

@@ -346,7 +346,7 @@ internal sealed partial class TerminalController
             if (errorText != null)
             {
                 Boolean acknowledged = true;
-                if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.exp))
+                if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787901))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461787658, PriorityLevels.Normal);
                 }
@@ -556,7 +556,7 @@ internal sealed partial class TerminalController
             {
                 new ec(controller, this, session).bfq(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.exp))
+            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787901))
             {
                 new ResetOperation(controller, this, session).ResetAndNotify(silent);
             }
@@ -751,7 +751,7 @@ internal sealed partial class TerminalController
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786640))
             {
-                new CheckCardModeHandler(controller, this, session).aku(nodes, silent);
+                new CheckCardModeHandler(controller, this, session).HandleCheckCardMode(nodes, silent);
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786399))
             {
@@ -1659,7 +1659,7 @@ internal sealed partial class TerminalController
                                             {
                                                 secondTrack = DictionaryHelper2.ggw(secondTrack, 1);
                                             }
-                                            DictionaryHelper2.ggv(data, ResourceStrings.bit, secondTrack);
+                                            DictionaryHelper2.ggv(data, ResourceStrings.Text74, secondTrack);
                                         }
                                         if (thirdTrack != null)
                                         {
@@ -1969,7 +1969,7 @@ internal sealed partial class TerminalController
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral319) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral321) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral323) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral325) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral327) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral329) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral331) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral333) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral335))
             {
-                if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral323) && controller.usbHost.hxk().GetKind() == ErrorDetails.Kind.pd)
+                if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral323) && controller.usbHost.GetEventSink().GetKind() == ErrorDetails.Kind.pd)
                 {
                     new ConfigurationResponder(controller, this, session).SendConfiguration(nodes, silent, packet);
                 }
@@ -3074,8 +3074,8 @@ internal sealed partial class TerminalController
                 String secondText = TlvReader.FindNodeSorted(nodes, TagTable.ejq).Value;
                 String thirdText = TlvReader.FindNodeSorted(nodes, TagTable.ejr).Value;
                 String versionText = StringTable3.gfm(461791524) + firstText + StringTable3.gfm(461791551) + secondText + StringTable3.gfm(461791574) + thirdText;
-                controller.usbHost.bop(true);
-                controller.usbHost.bpf(versionText);
+                controller.usbHost.SetIsProcessing(true);
+                controller.usbHost.SetErrorMessage(versionText);
                 controller.RaiseError(ErrorCode4.to, versionText);
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785674))
@@ -3104,8 +3104,8 @@ internal sealed partial class TerminalController
                     }
                     versionText += StringTable3.gfm(461791409) + thirdText;
                 }
-                controller.usbHost.bop(true);
-                controller.usbHost.bpf(versionText);
+                controller.usbHost.SetIsProcessing(true);
+                controller.usbHost.SetErrorMessage(versionText);
                 controller.RaiseError(ErrorCode4.to, versionText);
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785935))
@@ -3643,7 +3643,7 @@ internal sealed partial class TerminalController
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784291))
             {
-                new EmvResponseHandler(controller, this, session).akm(nodes, silent);
+                new EmvResponseHandler(controller, this, session).HandlePowerResponse(nodes, silent);
             }
             else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral257) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral261))
             {
@@ -3731,7 +3731,7 @@ internal sealed partial class TerminalController
                     controller.RaiseReadError(HexCodec.brm(payload));
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.fix))
+            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral301))
             {
                 String countText = TlvReader.FindNodeSorted(nodes, TagTable.eph).Value;
                 if (countText != null)
@@ -4139,7 +4139,7 @@ internal sealed partial class TerminalController
             filler[index] = (Byte)(index & 0xFF);
         }
         payload += HexCodec.brm((Object)filler, TagTable.ecp);
-        if (DictionaryHelper2.ggw(controller.usbHost.hxh().idu(), StringTable3.gfm(461794070)) || DictionaryHelper2.ggw(controller.usbHost.hxh().idu(), StringTable3.gfm(461794085)))
+        if (DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().idu(), StringTable3.gfm(461794070)) || DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().idu(), StringTable3.gfm(461794085)))
         {
             session.IsReady = false;
         }
@@ -4169,7 +4169,7 @@ internal sealed partial class TerminalController
             filler[index] = (Byte)(index & 0xFF);
         }
         payload += HexCodec.brm((Object)filler, TagTable.ecp);
-        if (DictionaryHelper2.ggw(controller.usbHost.hxh().idu(), StringTable3.gfm(461794070)) || DictionaryHelper2.ggw(controller.usbHost.hxh().idu(), StringTable3.gfm(461794085)))
+        if (DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().idu(), StringTable3.gfm(461794070)) || DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().idu(), StringTable3.gfm(461794085)))
         {
             session.IsReady = false;
         }
@@ -4378,7 +4378,7 @@ internal sealed partial class TerminalController
     }
     internal void RunBbOperation(Dictionary<String, Object> data)
     {
-        new TransactionRequestCommand(controller, this, session).akl(data);
+        new TransactionRequestCommand(controller, this, session).SendTransactionRequest(data);
     }
     internal void RunEjOperation(Dictionary<String, Object> data)
     {
@@ -4398,7 +4398,7 @@ internal sealed partial class TerminalController
     }
     internal void RunBfOperation()
     {
-        new TerminalInfoCommand(controller, this, session).akt();
+        new TerminalInfoCommand(controller, this, session).SendTerminalInfoRequest();
     }
     internal void RunSvOperation(List<String> options)
     {

@@ -80,7 +80,7 @@ internal sealed class TerminalMessageHandler : HandlerBase
 			case 9:
 				// For a matching device serial number, the PIN prompt is left out and the code is
 				// reported as handled.
-				if (DictionaryHelper2.Matches(resultSink.usbHost.GetDeviceInfo().GetSerialNumber(), StringTable3.Get(461795765)))
+				if (DictionaryHelper2.Matches(resultSink.usbHost.GetRequestBuilder().GetSerialNumber(), StringTable3.Get(461795765)))
 				{
 					statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461787671, PriorityLevels.Normal);
 					return;

@@ -39,6 +39,7 @@ internal sealed partial class TransactionContext
     private ErrorDetails eventSink;
     private bool isProcessing;
     private string errorMessage = string.Empty;
+    private bool currencySymbolEnabled;
 
     /// <summary>
     /// Reset is called last because it clears the message list and the request builder created just
@@ -237,6 +238,7 @@ internal sealed partial class TransactionContext
         statusText = string.Empty;
         isProcessing = false;
         errorMessage = string.Empty;
+        currencySymbolEnabled = false;
     }
 
     internal string GetAmount()
@@ -448,5 +450,13 @@ internal sealed partial class TransactionContext
     internal void SetErrorMessage(string value)
     {
         errorMessage = value;
+    }
+
+    /// <summary>
+    /// Set when the reader's user-interface message reports the currency symbol as switched on.
+    /// </summary>
+    internal void EnableCurrencySymbol(bool value)
+    {
+        currencySymbolEnabled = value;
     }
 }

@@ -84,7 +84,7 @@ internal sealed class ResponseCodeHandler : HandlerBase
 		// the USB host.
 		if (hasFlags && DictionaryHelper2.AreEqual(flags, StringTable3.Get(461825765)))
 		{
-			resultSink.usbHost.SetActive(true);
+			resultSink.usbHost.SetIsReady(true);
 		}
 
 		// A missing or unmapped code, or any failure, sends the same request at above-normal
