@@ -105,7 +105,7 @@ internal static class ConfigBuilder
     {
         if (status == ReaderStatusA.Uninitialized) return CheckCardResult.NO_CARD;
         if (status == ReaderStatusA.Encrypted) return CheckCardResult.INSERTED_CARD;
-        if (status == ReaderStatusA.Tdes) return CheckCardResult.MSR;
+        if (status == ReaderStatusA.Tdes) return CheckCardResult.SWIPED;
         if (status == ReaderStatusA.Tlv) return CheckCardResult.TAP_CARD_DETECTED;
         if (status == ReaderStatusA.MagWithNote) return CheckCardResult.MANUAL_PAN_ENTRY;
         if (status == ReaderStatusA.SmartCardSwipe) return CheckCardResult.USE_ICC_CARD;

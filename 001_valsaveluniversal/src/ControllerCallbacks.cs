@@ -6,7 +6,7 @@ using Lorbetix.ValsaVel.ClassicDesktop;
 /// Adapter that forwards session notifications to the controller; it holds no state beyond the
 /// controller reference it was given.
 /// </summary>
-internal sealed class ControllerCallbacks : ISessionCallbacks {
+internal sealed class ControllerCallbacks : IDisplayCallback {
 
     internal ValsaVelController controller;
 
@@ -18,11 +18,11 @@ internal sealed class ControllerCallbacks : ISessionCallbacks {
     /// Passes the reader's card-check result straight through: whether track data is encrypted and
     /// which track tags it masks.
     /// </summary>
-    void ISessionCallbacks.OnNotify(bool supportedTrackDataEncryption, string supportedTrackDataMaskedTags) {
+    void IDisplayCallback.NotifyDisplay(bool supportedTrackDataEncryption, string supportedTrackDataMaskedTags) {
         controller.onReturnCheckCardResult(supportedTrackDataEncryption, supportedTrackDataMaskedTags);
     }
 
-    void ISessionCallbacks.OnNotify(Dictionary<string, string> nameValuePairs) {
+    void IDisplayCallback.NotifyDisplay(Dictionary<string, string> nameValuePairs) {
         controller.onReturnNameValuePairs(nameValuePairs);
     }
 

@@ -834,6 +834,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnRequestMerchantSignature()
     {
         LogEvent(StringTable3.gfm(461803108));
+        Controller.onRequestFinalConfirm();
     }
 
     void IDeviceCallbacks.OnReturnContactlessTransactionResult(bool success)

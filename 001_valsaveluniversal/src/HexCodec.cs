@@ -608,7 +608,7 @@ internal static class HexCodec
         byte[][] tags = { TagTable.Tag9F02, TagTable.Tag9F03 };
         for (int index = 0; index < amounts.Length; index++)
         {
-            if (amounts[index] == null)
+            if (amounts[index] == null || string.Empty.Equals(amounts[index]))
             {
                 continue;
             }

@@ -76,6 +76,16 @@ internal sealed class SessionState
         return this.limit;
     }
 
+    internal string GetFirmwareVersion()
+    {
+        return this.version;
+    }
+
+    internal string GetSerialNumber()
+    {
+        return this.deviceInfo;
+    }
+
     /// <summary>
     /// Clears what the reader reported. The chunk size belongs to the open link and stays until
     /// the next handshake sets it.

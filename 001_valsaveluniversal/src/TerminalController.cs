@@ -4139,7 +4139,7 @@ internal sealed partial class TerminalController
             filler[index] = (Byte)(index & 0xFF);
         }
         payload += HexCodec.brm((Object)filler, TagTable.ecp);
-        if (DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().idu(), StringTable3.gfm(461794070)) || DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().idu(), StringTable3.gfm(461794085)))
+        if (DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().GetFirmwareVersion(), StringTable3.gfm(461794070)) || DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().GetFirmwareVersion(), StringTable3.gfm(461794085)))
         {
             session.IsReady = false;
         }
@@ -4169,7 +4169,7 @@ internal sealed partial class TerminalController
             filler[index] = (Byte)(index & 0xFF);
         }
         payload += HexCodec.brm((Object)filler, TagTable.ecp);
-        if (DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().idu(), StringTable3.gfm(461794070)) || DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().idu(), StringTable3.gfm(461794085)))
+        if (DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().GetFirmwareVersion(), StringTable3.gfm(461794070)) || DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().GetFirmwareVersion(), StringTable3.gfm(461794085)))
         {
             session.IsReady = false;
         }

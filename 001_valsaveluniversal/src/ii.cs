@@ -2,9 +2,10 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Entry of the terminal's RunIiOperation. Its request code and the keys it reads from the
-/// dictionary are not recoverable, so once the terminal is ready it reports the command as not
-/// available (ErrorCode4.pz).
+/// Entry of the terminal's RunIiOperation, the PIN entry request: it sends Blob461786386, the
+/// request that nothing else sends and whose reply Blob461786399 the terminal reads as the PIN
+/// entry's progress and result. The keys of the dictionary that the request would carry are not
+/// recoverable, so it goes without data.
 /// </summary>
 internal sealed class ii : RequestHandlerBase
 {
@@ -14,9 +15,19 @@ internal sealed class ii : RequestHandlerBase
 
     internal void cjj(Dictionary<String, Object> data)
     {
-        if (State.EnsureReady())
+        lock (State.syncLock)
         {
-            Session.RaiseError(ErrorCode4.pz, string.Empty);
+            if (!State.EnsureReady())
+            {
+                return;
+            }
+            if (!State.IsReadyForCommand())
+            {
+                return;
+            }
+            TerminalController.retryCount = 0;
+            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786386, TerminalController.DefaultChannel, PriorityLevels.Normal, null);
+            Queue.Enqueue(TerminalController.pendingRequest);
         }
     }
 }

@@ -8,6 +8,13 @@ namespace LORBETIX_BLUETOOTH
     public class BluetoothPort
     {
         private Action<byte[]> receive;
+        private readonly string portName;
+
+        // The reader's Bluetooth serial port, by its system name.
+        public BluetoothPort(string portName)
+        {
+            this.portName = portName;
+        }
 
         public void setFunc(Action<byte[]> onReceive)
         {

@@ -499,8 +499,8 @@ namespace VelleRex
 					// The tag is chosen by what the device reports. An empty report or either
 					// matching value switches to the other tag.
 					string text13 = TagTable.emy;
-					if (DictionaryHelper2.ggw(Session.usbHost.GetRequestBuilder().fsu(), string.Empty) || DictionaryHelper2.ggv(HexCodec.bro(Session.usbHost.GetRequestBuilder()
-						.fsu()), ResourceStrings.Text27) || DictionaryHelper2.ggv(HexCodec.bro(Session.usbHost.GetRequestBuilder().fsu()), ResourceStrings.Text28))
+					if (DictionaryHelper2.ggw(Session.usbHost.GetRequestBuilder().GetFirmwareVersion(), string.Empty) || DictionaryHelper2.ggv(HexCodec.bro(Session.usbHost.GetRequestBuilder()
+						.GetFirmwareVersion()), ResourceStrings.Text27) || DictionaryHelper2.ggv(HexCodec.bro(Session.usbHost.GetRequestBuilder().GetFirmwareVersion()), ResourceStrings.Text28))
 					{
 						text13 = TagTable.eby;
 					}

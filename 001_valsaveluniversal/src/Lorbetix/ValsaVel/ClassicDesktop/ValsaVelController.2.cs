@@ -16,7 +16,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
     /// Enum order fixes the numeric values; values exchanged with other code as integers shift if
     /// members are inserted.
     /// </summary>
-    public enum CheckCardResult { NO_CARD, INSERTED_CARD, NOT_ICC, BAD_SWIPE, MSR, MAG_HEAD_FAIL, USE_ICC_CARD, TAP_CARD_DETECTED, MANUAL_PAN_ENTRY, CARD_NOT_SUPPORTED };
+    public enum CheckCardResult { NO_CARD, INSERTED_CARD, NOT_ICC, BAD_SWIPE, SWIPED, MAG_HEAD_FAIL, USE_ICC_CARD, TAP_CARD_DETECTED, MANUAL_PAN_ENTRY, CARD_NOT_SUPPORTED };
 
     /// <summary>
     /// Combined modes name every accepted entry path; QR_CODE and MANUAL_PAN_ENTRY need no card

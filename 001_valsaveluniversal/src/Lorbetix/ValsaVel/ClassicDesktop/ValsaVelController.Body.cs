@@ -1,0 +1,561 @@
+namespace Lorbetix.ValsaVel.ClassicDesktop
+{
+    using System;
+    using System.Collections.Generic;
+    using LORBETIX_BLUETOOTH;
+
+    /// <summary>
+    /// The application's entry to the reader. It owns the internal stack (TransactionContext,
+    /// DeviceController and its terminal and session) and hands each request to it; the events the
+    /// stack raises come back through DeviceEventForwarder and ControllerCallbacks to the hXX
+    /// methods here, which pass them to the application's listener hgy.
+    /// </summary>
+    public partial class ValsaVelController
+    {
+        private static ValsaVelController instance = null;
+        private static readonly object instanceLock = new object();
+
+        /// <summary>
+        /// Set once a USB link has reported itself connected; never cleared.
+        /// </summary>
+        internal static bool hhg = false;
+
+        internal ValsaVelControllerListener hgy;
+        internal InternalListener hgz;
+
+        private readonly TransactionContext context;
+        private readonly DeviceController device;
+
+        private ValsaVelController(ValsaVelControllerListener listener)
+        {
+            hgy = listener;
+            context = new TransactionContext(this, new ErrorDetails());
+            device = DeviceController.GetInstance(context);
+            device.SetCallbacks(new DeviceEventForwarder(this));
+            device.SetDisplayCallback(new ControllerCallbacks(this));
+            Logger2.SetDeviceController(this);
+        }
+
+        /// <summary>
+        /// The controller is one per process; a later call only replaces the listener.
+        /// </summary>
+        public static ValsaVelController getInstance(ValsaVelControllerListener listener)
+        {
+            lock (instanceLock)
+            {
+                if (instance == null)
+                {
+                    instance = new ValsaVelController(listener);
+                }
+                else
+                {
+                    instance.hgy = listener;
+                }
+                return instance;
+            }
+        }
+
+        public static void setDebugLogEnabled(bool enabled)
+        {
+            Logger2.SetLoggingEnabled(enabled);
+        }
+
+        public static Dictionary<string, string> decodeTlv(string tlv)
+        {
+            return DeviceController.ParseQueryString(tlv);
+        }
+
+        public void startUsb()
+        {
+            device.ConnectUsb();
+        }
+
+        public void stopUsb()
+        {
+            device.DisconnectUsb();
+        }
+
+        /// <summary>
+        /// Opens the reader's Bluetooth serial port by name; the link reports itself through
+        /// onBTConnected once the reader has answered the handshake.
+        /// </summary>
+        public void connectBT(string portName)
+        {
+            device.ConnectBluetoothPort(new BluetoothPort(portName));
+        }
+
+        public ConnectionMode getConnectionMode()
+        {
+            switch (device.GetCurrentStateKind())
+            {
+                case ConnectionKind.AUDIO:
+                    return ConnectionMode.AUDIO;
+                case ConnectionKind.BLUETOOTH:
+                    return ConnectionMode.BLUETOOTH;
+                case ConnectionKind.BLUETOOTH_LE:
+                    return ConnectionMode.SERIAL;
+                case ConnectionKind.USB:
+                    return ConnectionMode.USB;
+                default:
+                    return ConnectionMode.NONE;
+            }
+        }
+
+        public void getDeviceInfo()
+        {
+            device.RunBfOperation();
+        }
+
+        public void startEmv(Dictionary<string, object> data)
+        {
+            device.RunCzOperation(ToInternal(data));
+        }
+
+        public bool setAmount(Dictionary<string, object> data)
+        {
+            return device.TryProcessCommand(ToInternal(data));
+        }
+
+        public void startPinEntry(Dictionary<string, object> data)
+        {
+            device.RunIiOperation(ToInternal(data));
+        }
+
+        public void sendFinalConfirmResult(bool isConfirmed)
+        {
+            device.RunSOperation(isConfirmed);
+        }
+
+        public void sendOnlineProcessResult(string tlv)
+        {
+            device.SendPayload(tlv);
+        }
+
+        public void cancelCheckCard()
+        {
+            device.RunWjOperation();
+        }
+
+        /// <summary>
+        /// Stores each value the application gives under its public key again under the id the
+        /// internal commands read it by (the ids DeviceManager uses for the same fields), with the
+        /// public enums turned into the internal ones. Keys the internal commands read under ids the
+        /// code does not name are not passed on, nor is an empty text, which stands for no value.
+        /// </summary>
+        private static Dictionary<string, object> ToInternal(Dictionary<string, object> data)
+        {
+            Dictionary<string, object> request = new Dictionary<string, object>();
+            if (data == null)
+            {
+                return request;
+            }
+            foreach (KeyValuePair<string, object> entry in data)
+            {
+                object value = entry.Value;
+                if (value == null || value.Equals(string.Empty))
+                {
+                    continue;
+                }
+                switch (entry.Key)
+                {
+                    case "emvOption":
+                        request[StringTable3.gfm(461824356)] = value is EmvOption ? (object)(valsavel_universal.EmvOption)(int)(EmvOption)value : value;
+                        break;
+                    case "checkCardMode":
+                        request[StringTable3.gfm(461825158)] = value is CheckCardMode ? (object)(valsavel_universal.CheckCardMode)(int)(CheckCardMode)value : value;
+                        break;
+                    case "checkCardTimeout":
+                        request[StringTable3.gfm(461825178)] = value;
+                        break;
+                    case "amount":
+                        request[ResourceStrings.Text73] = value;
+                        break;
+                    case "cashbackAmount":
+                        request[ResourceStrings.Text75] = value;
+                        break;
+                    case "currencyCode":
+                        request[ResourceStrings.Text72] = value;
+                        break;
+                    case "transactionType":
+                        request[StringTable3.gfm(461826619)] = value is TransactionType ? (object)(ProductType)(int)(TransactionType)value : value;
+                        break;
+                }
+            }
+            return request;
+        }
+
+        // Events of the internal stack, one per forwarder callback. Where this listener has no
+        // callback for an event, the method only ends it here.
+
+        internal void hiq()
+        {
+            hgy.onUsbConnected();
+        }
+
+        internal void hir()
+        {
+            hgy.onUsbDisconnected();
+        }
+
+        internal void hii()
+        {
+            hgy.onBTConnected();
+        }
+
+        internal void hik()
+        {
+            hgy.onBTDisconnected();
+        }
+
+        /// <summary>
+        /// The reader asks for the amount (the request whose answer setAmount sends).
+        /// </summary>
+        internal void hiy()
+        {
+            hgy.onRequestSetAmount();
+        }
+
+        internal void hhz(AmountInputType inputType)
+        {
+            hgy.onRequestSetAmount();
+        }
+
+        /// <summary>
+        /// The reader asks the host to confirm the transaction; sendFinalConfirmResult answers.
+        /// </summary>
+        internal void onRequestFinalConfirm()
+        {
+            hgy.onRequestFinalConfirm();
+        }
+
+        internal void hjb()
+        {
+            hgy.onEnterStandbyMode();
+        }
+
+        internal void hio() { }
+        internal void hip() { }
+        internal void hiu() { }
+        internal void hiv() { }
+        internal void hiw() { }
+        internal void hiz() { }
+        internal void hja() { }
+        internal void hjc() { }
+        internal void hjd() { }
+        internal void hje() { }
+        internal void hjf() { }
+        internal void hjg() { }
+        internal void hjh() { }
+        internal void hji() { }
+        internal void hjj() { }
+        internal void hit() { }
+        internal void hhz(bool audioPlugged, bool reserved) { }
+
+        internal void hhz(Dictionary<string, string> deviceInfo)
+        {
+            hgy.onReturnDeviceInfo(deviceInfo);
+        }
+
+        internal void hhz(CheckCardMode mode)
+        {
+            CheckCardModeHolder holder = new CheckCardModeHolder() { mode = mode, controller = this };
+            holder.controller.hgy.onWaitingForCard(holder.mode);
+        }
+
+        internal void hhz(CheckCardResult result, Dictionary<string, string> data)
+        {
+            CheckCardResultHolder holder = new CheckCardResultHolder() { result = result, data = data, controller = this };
+            holder.controller.hgy.onReturnCheckCardResult(holder.result, holder.data);
+        }
+
+        internal void hhz(CheckCardResult result, string text)
+        {
+            hhz(result, new Dictionary<string, string>());
+        }
+
+        internal void hhz(PinEntrySource source)
+        {
+            hgy.onRequestPinEntry(source);
+        }
+
+        internal void hhz(PinEntryResult result, Dictionary<string, string> data)
+        {
+            hgy.onReturnPinEntryResult(result, data);
+        }
+
+        /// <summary>
+        /// The reader's online request: the TLV data for the host to authorise.
+        /// </summary>
+        internal void him(string tlv)
+        {
+            new OnlineProcessRelay() { tlv = tlv, controller = this }.Notify();
+        }
+
+        internal void hhz(TransactionResult result, Dictionary<string, string> data)
+        {
+            new TransactionResultRelay() { result = result, controller = this }.Notify();
+        }
+
+        internal void hhz(TransactionResult result, string message)
+        {
+            new TransactionResultRelay() { result = result, controller = this }.Notify();
+        }
+
+        /// <summary>
+        /// The reply to cancelCheckCard.
+        /// </summary>
+        internal void hic(bool success)
+        {
+            hgy.onReturnCancelCheckCardResult(success);
+        }
+
+        internal void hhz(DisplayText text, string language)
+        {
+            new DisplayTextRelay() { text = text, message = language, controller = this }.Notify();
+        }
+
+        /// <summary>
+        /// An error goes to the listener as a device reset or an error, and to the internal
+        /// listener as its fixed text, with the kind of the last error the context recorded.
+        /// </summary>
+        internal void hhz(Error error, string message)
+        {
+            ErrorRelay relay = new ErrorRelay() { error = error, message = message, detail = context.GetEventSink().GetKind(), controller = this };
+            relay.NotifyErrorOrReset();
+            if (hgz != null)
+            {
+                relay.NotifyInternal();
+            }
+        }
+
+        internal void hhz(SessionError error, string message)
+        {
+            hgy.onSessionError(error, message);
+        }
+
+        internal void hhz(bool success, DeviceResetReason reason)
+        {
+            hgy.onDeviceReset(success, reason);
+        }
+
+        internal void hhz(PowerSource source, BatteryStatus status)
+        {
+            new PowerConnectedRelay() { source = source, status = status, controller = this }.Notify();
+        }
+
+        internal void hhz(PowerSource source) { }
+
+        internal void hhz(BatteryStatus status)
+        {
+            new BatteryLowRelay() { status = status, controller = this }.Notify();
+        }
+
+        internal void hhz(List<string> applications)
+        {
+            new SelectApplicationRelay() { applications = applications, controller = this }.Notify();
+        }
+
+        internal void hhz(AccountSelectionResult result, int selectedAccount)
+        {
+            new AccountSelectionRelay() { result = result, selectedAccount = selectedAccount, controller = this }.Notify();
+        }
+
+        internal void hhz(CAPK capk)
+        {
+            new CapkDetailRelay() { capk = capk, controller = this }.Notify();
+        }
+
+        internal void hhz(List<CAPK> capkList)
+        {
+            hgy.onReturnCAPKList(capkList);
+        }
+
+        internal void hhz(ContactlessStatusTone tone)
+        {
+            hgy.onRequestProduceAudioTone(tone);
+        }
+
+        internal void hhz(DisplayPromptResult result)
+        {
+            new DisplayPromptRelay() { result = result, controller = this }.Notify();
+        }
+
+        internal void hhz(FunctionKey key)
+        {
+            new FunctionKeyRelay() { key = key, controller = this }.Notify();
+        }
+
+        internal void hhz(NfcDetectCardResult result, Dictionary<string, object> data)
+        {
+            new NfcDetectCardRelay() { result = result, data = data, controller = this }.Notify();
+        }
+
+        internal void hhz(PhoneEntryResult result, string phoneNumber)
+        {
+            new PhoneNumberRelay() { result = result, phoneNumber = phoneNumber, controller = this }.Notify();
+        }
+
+        internal void hhz(VASResult result, Dictionary<string, object> data)
+        {
+            new VasResultRelay() { result = result, data = data, controller = this }.Notify();
+        }
+
+        internal void hhz(TerminalSettingStatus status)
+        {
+            new TerminalSettingRelay() { status = status, controller = this }.Notify();
+        }
+
+        internal void hhz(TerminalSettingStatus status, string message)
+        {
+            new TerminalSettingRelay() { status = status, controller = this }.Notify();
+        }
+
+        internal void hhz(Dictionary<string, TerminalSettingStatus> statuses)
+        {
+            hgy.onReturnUpdateTerminalSettingsResult(statuses);
+        }
+
+        internal void hhz(Dictionary<string, object> data)
+        {
+            new ReadTerminalSettingRelay() { data = data, controller = this }.Notify();
+        }
+
+        internal void hhz(bool success, Dictionary<string, TerminalSettingStatus> statuses)
+        {
+            new GprsSettingsRelay() { success = success, statuses = statuses, controller = this }.Notify();
+        }
+
+        internal void hia(bool success, Dictionary<string, TerminalSettingStatus> statuses)
+        {
+            hgy.onReturnUpdateWiFiSettingsResult(success, statuses);
+        }
+
+        internal void hia(Dictionary<string, TerminalSettingStatus> statuses)
+        {
+            hgy.onReturnUpdateAIDResult(statuses);
+        }
+
+        internal void hia(Dictionary<string, object> data)
+        {
+            hgy.onReturnReadAIDResult(data);
+        }
+
+        internal void hhz(bool success, Dictionary<string, object> data)
+        {
+            new ApduRelay() { success = success, data = data, controller = this }.Notify();
+        }
+
+        internal void hia(bool success, Dictionary<string, object> data)
+        {
+            hgy.onReturnReadGprsSettingsResult(success, data);
+        }
+
+        internal void hib(bool success, Dictionary<string, object> data)
+        {
+            new ReadDisplaySettingsRelay() { data = data, scope = new adl() { hps = success, hpt = this } }.Notify();
+        }
+
+        internal void hhz(bool success, string ksn, string atr, int atrLength)
+        {
+            new PowerOnIccRelay() { success = success, ksn = ksn, atr = atr, atrLength = atrLength, controller = this }.Notify();
+        }
+
+        internal void hic(bool success, string tlv)
+        {
+            hgy.onReturnEmvCardDataResult(success, tlv);
+        }
+
+        internal void hib(bool success, Dictionary<string, string> data)
+        {
+            hgy.onReturnInjectSessionKeyResult(success, data);
+        }
+
+        internal void hif(bool success, string message)
+        {
+            new DisplaySettingsRelay() { success = success, message = message, controller = this }.Notify();
+        }
+
+        internal void hie(bool success, string message)
+        {
+            hgy.onReturnUpdateDisplayStringResult(success, message);
+        }
+
+        internal void hid(bool success, string message)
+        {
+            new ControlLedRelay() { success = success, message = message, controller = this }.Notify();
+        }
+
+        internal void hib(Dictionary<string, string> data)
+        {
+            hgy.onReturnEmvReportList(data);
+        }
+
+        internal void hhz(bool success, Dictionary<string, string> data) { }
+        internal void hhz(bool success, string message) { }
+        internal void hhz(bool success, string first, string second) { }
+        internal void hhz(bool success, string first, string second, int number, string third) { }
+        internal void hhz(Dictionary<int, string> data) { }
+        internal void hhz(int value) { }
+        internal void hhz(int value, bool flag) { }
+        internal void hhz(int first, int second, string text) { }
+        internal void hia(Dictionary<string, string> data) { }
+        internal void hia(bool success, Dictionary<string, string> data) { }
+        internal void hia(bool success, string message) { }
+        internal void hia(bool success, string first, string second, int number) { }
+        internal void hia(int value) { }
+        internal void hib(bool success, string message) { }
+        internal void hib(Dictionary<string, object> data) { }
+        internal void hib(int value) { }
+        internal void hic(Dictionary<string, string> data) { }
+        internal void hic(bool success, Dictionary<string, string> data) { }
+        internal void hid(bool success) { }
+        internal void hid(bool success, Dictionary<string, string> data) { }
+        internal void hid(string text) { }
+        internal void hie(bool success) { }
+        internal void hif(bool success) { }
+        internal void hif(string text) { }
+        internal void hig(bool success) { }
+        internal void hig(bool success, string text) { }
+        internal void hig(string text) { }
+        internal void hih(bool success) { }
+        internal void hih(string text) { }
+        internal void hii(bool success) { }
+        internal void hii(string text) { }
+        internal void hij(bool success) { }
+        internal void hij(string text) { }
+        internal void hil(bool success) { }
+        internal void him(bool success) { }
+        internal void hin(bool success) { }
+        internal void hin(string text) { }
+        internal void hio(bool success) { }
+        internal void hio(string text) { }
+
+        /// <summary>
+        /// The card-check result that the display callback carries, for the internal listener.
+        /// </summary>
+        internal void onReturnCheckCardResult(bool success, string message)
+        {
+            new InternalStatusRelay() { success = success, message = message, controller = this }.Notify();
+        }
+
+        internal void onReturnNameValuePairs(Dictionary<string, string> data)
+        {
+            new InternalDataRelay() { data = data, controller = this }.Notify();
+        }
+
+        private sealed partial class EnableInputAmountRelay
+        {
+            internal ValsaVelController hpz;
+            internal bool hpy;
+        }
+
+        /// <summary>
+        /// The owner and the success flag that the display-settings relays read.
+        /// </summary>
+        private sealed class adl
+        {
+            internal bool hps;
+            internal ValsaVelController hpt;
+        }
+    }
+}
