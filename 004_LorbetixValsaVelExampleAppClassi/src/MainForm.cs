@@ -1710,6 +1710,18 @@ namespace Lorbetix.ValsaVelExampleApp.ClassicDesktop
             {
             }
 
+            void ValsaVelControllerListener.onReturnReadDisplayStringResult(bool isSuccess, Dictionary<String, String> data)
+            {
+            }
+
+            void ValsaVelControllerListener.onReturnReadDisplaySettingsResult(bool isSuccess, Dictionary<String, Object> data)
+            {
+            }
+
+            void ValsaVelControllerListener.onPowerConnected(PowerSource powerSource, BatteryStatus batteryStatus)
+            {
+            }
+
             public void onReturnFunctionKey(FunctionKey funcKey)
             {
             }

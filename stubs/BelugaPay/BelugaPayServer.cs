@@ -7,8 +7,8 @@
 //   POST /mpos/sale                   with the bearer token, for the token user's commerce (else
 //                                     401 / 403); answers Aprobado, Declinado or Rechazado with a
 //                                     transaction id, auth code, issuing bank and masked pan.
-// Sale rule: a sale without card data (inputMode BANDA without track2, CHIP without an ARQC or
-// EMV tags, any other input mode) is Rechazado; else an amount not above 0 or above 10000.00 is
+// Sale rule: a sale without card data (inputMode BANDA without track2, CHIP without EMV tags,
+// any other input mode) is Rechazado; else an amount not above 0 or above 10000.00 is
 // Declinado; else Aprobado. The pan is read from a plain track 2 or from tag 5A / 57 of the EMV
 // tags; the bank is the data file's bank with the longest BIN prefix of it. Transaction ids count
 // from 100001; only an approved sale gets an auth code.
@@ -228,11 +228,10 @@ namespace BelugaPay
             decimal amount = (decimal?)sale["amount"] ?? 0m;
             string inputMode = (string)sale["inputMode"];
             string track2 = (string)sale["track2"] ?? "";
-            string arqc = (string)sale["arqc"] ?? "";
             string emvTags = (string)sale["encEmvTags"] ?? "";
 
             bool cardData = inputMode == "BANDA" ? track2.Length > 0
-                : inputMode == "CHIP" && arqc.Length > 0 && arqc != "." && emvTags.Length > 0;
+                : inputMode == "CHIP" && emvTags.Length > 0;
             string message = !cardData ? "Rechazado"
                 : amount <= 0 || amount > SaleLimit ? "Declinado"
                 : "Aprobado";
