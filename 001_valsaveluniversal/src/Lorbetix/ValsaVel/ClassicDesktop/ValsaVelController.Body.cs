@@ -264,8 +264,28 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
         internal void hhz(CheckCardResult result, Dictionary<string, string> data)
         {
-            CheckCardResultHolder holder = new CheckCardResultHolder() { result = result, data = data, controller = this };
+            CheckCardResultHolder holder = new CheckCardResultHolder() { result = result, data = ToPublic(data), controller = this };
             holder.controller.hgy.onReturnCheckCardResult(holder.result, holder.data);
+        }
+
+        /// <summary>
+        /// The card data with the two tracks also under the public keys the application reads them
+        /// by: the reader stack (ResponseHandler, from its track 1 and track 2 tags) and both older
+        /// stacks (RecordParser, CardDataParser, as encTrack1 and encTrack2) store them under these
+        /// two ids.
+        /// </summary>
+        private static Dictionary<string, string> ToPublic(Dictionary<string, string> data)
+        {
+            string track;
+            if (data != null && data.TryGetValue(StringTable3.Get(461800226), out track))
+            {
+                data["encTrack1"] = track;
+            }
+            if (data != null && data.TryGetValue(StringTable3.Get(461800253), out track))
+            {
+                data["encTrack2"] = track;
+            }
+            return data;
         }
 
         internal void hhz(CheckCardResult result, string text)
