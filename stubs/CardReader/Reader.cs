@@ -18,6 +18,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Web.Script.Serialization;
@@ -387,8 +388,19 @@ namespace CardReader
                 Dictionary<string, object> settings = Load();
                 object presented = null;
                 card = settings != null && settings.TryGetValue("card", out presented) ? presented as Dictionary<string, object> : null;
-                stage = Stage.Amount;
-                Send(AmountRequest, new byte[0]);
+                // An amount set before the start comes with it (9F02 with its six bytes); the reader
+                // then asks for none. The request's other tags are the SDK's own, not all BER.
+                if (Enumerable.Range(0, Math.Max(0, data.Length - 2)).Any(i => data[i] == 0x9F && data[i + 1] == 0x02 && data[i + 2] == 6))
+                {
+                    stage = Stage.Card;
+                    Send(CardCheck, Tlv(WaitMode, new byte[] { 3 }));
+                    PresentCard();
+                }
+                else
+                {
+                    stage = Stage.Amount;
+                    Send(AmountRequest, new byte[0]);
+                }
             }
             else if (code == Text(Amount) && stage == Stage.Amount)
             {

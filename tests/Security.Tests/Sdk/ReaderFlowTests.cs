@@ -90,6 +90,21 @@ namespace Security.Tests.Sdk
         }
 
         [Fact]
+        public void AmountSetBeforeTheReaderAsksIsSentWhenItAsks()
+        {
+            reader.Use(ConnectionMode.USB, "{\"type\":\"none\"}");
+            Assert.True(controller.setAmount(new Dictionary<string, object>
+            {
+                { "amount", "150.00" }, { "transactionType", TransactionType.GOODS }, { "currencyCode", "484" }
+            }));
+            controller.startEmv(new Dictionary<string, object> { { "emvOption", EmvOption.START } });
+            reader.Events.Await("onWaitingForCard");
+            Assert.Throws<Xunit.Sdk.TrueException>(() => reader.Events.Await("onRequestSetAmount", 1));
+            controller.cancelCheckCard();
+            reader.Events.Await("onReturnCancelCheckCardResult");
+        }
+
+        [Fact]
         public void SetAmountWithoutAnAmountIsRefused()
         {
             reader.Use(ConnectionMode.USB, "{\"type\":\"none\"}");
@@ -232,9 +247,9 @@ namespace Security.Tests.Sdk
             /// <summary>
             /// The arguments of the first call of the callback not awaited yet.
             /// </summary>
-            internal object[] Await(string callback)
+            internal object[] Await(string callback, int seconds = 15)
             {
-                DateTime end = DateTime.Now.AddSeconds(15);
+                DateTime end = DateTime.Now.AddSeconds(seconds);
                 lock (calls)
                 {
                     while (true)
