@@ -159,10 +159,10 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
                 switch (entry.Key)
                 {
                     case "emvOption":
-                        request[StringTable3.gfm(461824356)] = value is EmvOption ? (object)(valsavel_universal.EmvOption)(int)(EmvOption)value : value;
+                        request[StringTable3.gfm(461824356)] = value is EmvOption ? ByName<valsavel_universal.EmvOption>(value) : value;
                         break;
                     case "checkCardMode":
-                        request[StringTable3.gfm(461825158)] = value is CheckCardMode ? (object)(valsavel_universal.CheckCardMode)(int)(CheckCardMode)value : value;
+                        request[StringTable3.gfm(461825158)] = value is CheckCardMode ? ByName<valsavel_universal.CheckCardMode>(value) : value;
                         break;
                     case "checkCardTimeout":
                         request[StringTable3.gfm(461825178)] = value;
@@ -177,11 +177,20 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
                         request[ResourceStrings.Text72] = value;
                         break;
                     case "transactionType":
-                        request[StringTable3.gfm(461826619)] = value is TransactionType ? (object)(ProductType)(int)(TransactionType)value : value;
+                        request[StringTable3.gfm(461826619)] = value is TransactionType ? ByName<ProductType>(value) : value;
                         break;
                 }
             }
             return request;
+        }
+
+        /// <summary>
+        /// The internal enum member of the public one's name: the two orders differ (the public
+        /// CheckCardMode starts with SWIPE_OR_INSERT, the internal one with SWIPE).
+        /// </summary>
+        private static object ByName<T>(object value)
+        {
+            return Enum.Parse(typeof(T), value.ToString());
         }
 
         // Events of the internal stack, one per forwarder callback. Where this listener has no
@@ -258,14 +267,12 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
         internal void hhz(CheckCardMode mode)
         {
-            CheckCardModeHolder holder = new CheckCardModeHolder() { mode = mode, controller = this };
-            holder.controller.hgy.onWaitingForCard(holder.mode);
+            hgy.onWaitingForCard(mode);
         }
 
         internal void hhz(CheckCardResult result, Dictionary<string, string> data)
         {
-            CheckCardResultHolder holder = new CheckCardResultHolder() { result = result, data = ToPublic(data), controller = this };
-            holder.controller.hgy.onReturnCheckCardResult(holder.result, holder.data);
+            hgy.onReturnCheckCardResult(result, ToPublic(data));
         }
 
         /// <summary>
