@@ -10,15 +10,15 @@ internal sealed class TlvParser
   internal static Dictionary<string, string> ParseTagDictionary(string tlv)
   {
     Dictionary<string, string> dictionary = new Dictionary<string, string>();
-    List<HexKeyNode> nodes = TlvParser.ParseHexTlv(tlv);
+    List<TlvNode> nodes = TlvParser.ParseHexTlv(tlv);
     if (nodes == null)
       return dictionary;
     for (int index = 0; index < nodes.Count; ++index)
     {
-      HexKeyNode tlvBean = nodes[index];
+      TlvNode tlvBean = nodes[index];
       string empty = string.Empty;
-      DictionaryExtensions.SetValue(dictionary, tlvBean.Id.ToUpper(), tlvBean.Path.ToUpper());
-      DictionaryExtensions.SetValue(dictionary, tlvBean.Id.ToLower(), tlvBean.Path.ToUpper());
+      DictionaryHelper2.SetValue(dictionary, tlvBean.Id.ToUpper(), tlvBean.Value.ToUpper());
+      DictionaryHelper2.SetValue(dictionary, tlvBean.Id.ToLower(), tlvBean.Value.ToUpper());
       if (tlvBean.Id.Equals(StringTable3.gfm(461784645), StringComparison.OrdinalIgnoreCase))
         empty = StringTable3.gfm(461795438);
       else if (tlvBean.Id.Equals(StringTable3.gfm(461784652), StringComparison.OrdinalIgnoreCase))
@@ -39,8 +39,8 @@ internal sealed class TlvParser
       else if (tlvBean.Id.Equals(StringTable3.gfm(461795413), StringComparison.OrdinalIgnoreCase) || tlvBean.Id.Equals(StringTable3.gfm(461783524), StringComparison.OrdinalIgnoreCase))
       {
         empty = StringTable3.gfm(461799478);
-        while (tlvBean.Path.ToUpper().EndsWith(StringTable3.gfm(461783537)))
-          tlvBean.Path = DictionaryExtensions.Slice(tlvBean.Path, 0, tlvBean.Path.Length - 1);
+        while (tlvBean.Value.ToUpper().EndsWith(StringTable3.gfm(461783537)))
+          tlvBean.Value = DictionaryHelper2.Slice(tlvBean.Value, 0, tlvBean.Value.Length - 1);
       }
       else if (tlvBean.Id.Equals(StringTable3.gfm(461783479), StringComparison.OrdinalIgnoreCase))
         empty = StringTable3.gfm(461783545);
@@ -55,14 +55,14 @@ internal sealed class TlvParser
       else if (tlvBean.Id.Equals(StringTable3.gfm(461783403), StringComparison.OrdinalIgnoreCase))
       {
         empty = StringTable3.gfm(461783410);
-        DictionaryExtensions.SetValue(dictionary, StringTable3.gfm(461825213), tlvBean.Path);
+        DictionaryHelper2.SetValue(dictionary, StringTable3.gfm(461825213), tlvBean.Value);
       }
       else if (tlvBean.Id.Equals(StringTable3.gfm(461783180), StringComparison.OrdinalIgnoreCase) || tlvBean.Id.Equals(StringTable3.gfm(461783195), StringComparison.OrdinalIgnoreCase))
         empty = StringTable3.gfm(461800416);
       else if (tlvBean.Id.Equals(StringTable3.gfm(461783200), StringComparison.OrdinalIgnoreCase))
       {
         empty = StringTable3.gfm(461799542);
-        tlvBean.Path = DictionaryExtensions.Slice(tlvBean.Path, 0, 3);
+        tlvBean.Value = DictionaryHelper2.Slice(tlvBean.Value, 0, 3);
       }
       else if (tlvBean.Id.Equals(StringTable3.gfm(461783215), StringComparison.OrdinalIgnoreCase) || tlvBean.Id.Equals(StringTable3.gfm(461783222), StringComparison.OrdinalIgnoreCase))
         empty = StringTable3.gfm(461800201);
@@ -120,7 +120,7 @@ internal sealed class TlvParser
         empty = StringTable3.gfm(461783563);
       else
         continue;
-      DictionaryExtensions.SetValue(dictionary, empty, tlvBean.Path);
+      DictionaryHelper2.SetValue(dictionary, empty, tlvBean.Value);
     }
     return dictionary;
   }
@@ -128,18 +128,18 @@ internal sealed class TlvParser
   internal static Dictionary<string, string> ToTagDictionary(string tlv)
   {
     Dictionary<string, string> dictionary = new Dictionary<string, string>();
-    List<HexKeyNode> tlvBeanList = TlvParser.ParseHexTlv(tlv);
+    List<TlvNode> tlvBeanList = TlvParser.ParseHexTlv(tlv);
     if (tlvBeanList == null)
       return dictionary;
     for (int index = 0; index < tlvBeanList.Count; ++index)
     {
-      HexKeyNode tlvBean = tlvBeanList[index];
-      DictionaryExtensions.SetValue(dictionary, tlvBean.Id.ToUpper(), tlvBean.Path.ToUpper());
+      TlvNode tlvBean = tlvBeanList[index];
+      DictionaryHelper2.SetValue(dictionary, tlvBean.Id.ToUpper(), tlvBean.Value.ToUpper());
     }
     return dictionary;
   }
 
-  internal static List<HexKeyNode> ParseHexTlv(string hex)
+  internal static List<TlvNode> ParseHexTlv(string hex)
   {
     try
     {
@@ -147,11 +147,11 @@ internal sealed class TlvParser
     }
     catch
     {
-      return (List<HexKeyNode>) null;
+      return (List<TlvNode>) null;
     }
   }
 
-  internal static List<HexKeyNode> TryParseTlv(byte[] data)
+  internal static List<TlvNode> TryParseTlv(byte[] data)
   {
     try
     {
@@ -159,14 +159,14 @@ internal sealed class TlvParser
     }
     catch
     {
-      return (List<HexKeyNode>) null;
+      return (List<TlvNode>) null;
     }
   }
 
-  private static List<HexKeyNode> ParseTlvBytes(byte[] data)
+  private static List<TlvNode> ParseTlvBytes(byte[] data)
   {
     int index = 0;
-    List<HexKeyNode> tlvBeanList = new List<HexKeyNode>();
+    List<TlvNode> tlvBeanList = new List<TlvNode>();
     try
     {
       while (index < data.Length)
@@ -217,11 +217,11 @@ internal sealed class TlvParser
         byte[] destinationArray = new byte[length1];
         Array.Copy((Array) data, index, (Array) destinationArray, 0, destinationArray.Length);
         index += destinationArray.Length;
-        HexKeyNode tlvBean = new HexKeyNode();
+        TlvNode tlvBean = new TlvNode();
         tlvBean.Id = BitConverter.ToString(a).Replace(StringTable3.gfm(461799908), string.Empty);
         tlvBean.Name = BitConverter.ToString(sourceArray).Replace(StringTable3.gfm(461799908), string.Empty);
-        tlvBean.Path = BitConverter.ToString(destinationArray).Replace(StringTable3.gfm(461799908), string.Empty);
-        tlvBean.IsActive = flag;
+        tlvBean.Value = BitConverter.ToString(destinationArray).Replace(StringTable3.gfm(461799908), string.Empty);
+        tlvBean.IsNested = flag;
         if (flag)
           tlvBean.Children = TlvParser.ParseTlvBytes(destinationArray);
         tlvBeanList.Add(tlvBean);
@@ -258,33 +258,33 @@ internal sealed class TlvParser
     return numArray;
   }
 
-  internal static HexKeyNode FindNodeSorted(List<HexKeyNode> nodes, string tag)
+  internal static TlvNode FindNodeSorted(List<TlvNode> nodes, string tag)
   {
-    HexKeyNode tlvBean = new HexKeyNode();
+    TlvNode tlvBean = new TlvNode();
     tlvBean.Id = tag;
     int index = nodes.BinarySearch(tlvBean);
     if (index >= 0)
       tlvBean = nodes[index];
     else
-      tlvBean = new HexKeyNode();
+      tlvBean = new TlvNode();
     return tlvBean;
   }
 
-  internal static HexKeyNode FindNodeRecursive(List<HexKeyNode> nodes, string tag)
+  internal static TlvNode FindNodeRecursive(List<TlvNode> nodes, string tag)
   {
     for (int index = 0; index < nodes.Count; ++index)
     {
-      HexKeyNode tlvBean = nodes[index];
+      TlvNode tlvBean = nodes[index];
       if (tlvBean.Id.ToUpper() == tag.ToUpper())
         return tlvBean;
-      if (tlvBean.IsActive)
+      if (tlvBean.IsNested)
       {
-        HexKeyNode found = TlvParser.FindNodeRecursive(tlvBean.Children, tag);
+        TlvNode found = TlvParser.FindNodeRecursive(tlvBean.Children, tag);
         if (found != null)
           return found;
       }
     }
-    return (HexKeyNode) null;
+    return (TlvNode) null;
   }
 
   internal static string EncodeTlvLength(int length)
