@@ -1576,7 +1576,7 @@ internal sealed class DeviceController
                         return;
                     }
 
-                    var p = new System.Text.RegularExpressions.Regex(@"\p{Xdigit}");
+                    var p = new System.Text.RegularExpressions.Regex(@"[0-9A-Fa-f]");
                     // All three values must be non-empty hex of even length, and the serial number
                     // must be at least 32 characters long.
                     if (TerminalController.LastResponseText.Equals(string.Empty) || TerminalController.LastResponseText == null || TerminalController.LastResponseText.Length == 0 || (TerminalController.LastResponseText.Length % 2) == 1 || !p.Match(TerminalController.LastResponseText).Success ||
