@@ -94,17 +94,21 @@ internal sealed partial class SerialProtocolClient
                 // Waits while the queue is empty, or while the previous send is unanswered. In
                 // encrypted mode that means an unacknowledged frame, and in plain mode an
                 // uncleared pending command. It also wakes to exit when the link closes.
-                while ((this.sendQueue.Count <= 0 || (this.isEncrypted && this.awaitingAck || !this.isEncrypted && this.pendingPacket != null)) && this.isConnected)
+                BaseMessage message = null;
+                lock (this.queueLock)
                 {
-                    lock (this.queueLock)
+                    while ((this.sendQueue.Count <= 0 || (this.isEncrypted && this.awaitingAck || !this.isEncrypted && this.pendingPacket != null)) && this.isConnected)
                     {
                         Monitor.Wait(this.queueLock);
                     }
+                    if (this.isConnected)
+                    {
+                        message = this.sendQueue[0];
+                        this.sendQueue.RemoveAt(0);
+                    }
                 }
-                if (this.isConnected)
+                if (message != null)
                 {
-                    BaseMessage message = this.sendQueue[0];
-                    this.sendQueue.RemoveAt(0);
                     this.Transmit(message);
                 }
             }
@@ -135,12 +139,16 @@ internal sealed partial class SerialProtocolClient
                 return false;
             }
         }
-        // A newly queued message restarts the retry count and cancels any running timeout.
-        this.StopTimer();
-        this.retryCount = 0;
-        this.sendQueue.Add(message);
+        // A newly queued message restarts the retry count and cancels any running timeout,
+        // unless a command is still pending.
+        if (this.pendingPacket == null)
+        {
+            this.StopTimer();
+            this.retryCount = 0;
+        }
         lock (this.queueLock)
         {
+            this.sendQueue.Add(message);
             Monitor.Pulse(this.queueLock);
         }
         return true;
@@ -348,9 +356,16 @@ internal sealed partial class SerialProtocolClient
                         }
                         memoryStream.WriteByte(187);
 
+                        this.receiveBuffer = new MemoryStream();
+                        this.receiveBuffer.Write(array2, array3.Length, array2.Length - array3.Length);
                         this.ParseResponse(memoryStream.ToArray());
                         return;
                     }
+                }
+                else if (Array.IndexOf(array2, (byte)170) < 0)
+                {
+                    // A partial bare frame with no AA yet stays buffered for the next event.
+                    break;
                 }
             }
             // Bytes before the first AA are dropped, so a wrapped frame always starts at index 0.
