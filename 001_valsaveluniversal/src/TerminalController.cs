@@ -327,7 +327,7 @@ internal sealed partial class TerminalController
     {
         Log(StringTable3.gfm(461791856));
         List<TlvNode> nodes = TlvReader.ReadNodes(packet.ibv());
-        if (nodes == null && !ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786033) && ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786059) && !ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786077) && !ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786103))
+        if (nodes == null && !ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786033) && !ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786059) && !ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786077) && !ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786103))
         {
             SendControlByte(PriorityLevels.AboveNormal);
         }
@@ -2021,7 +2021,7 @@ internal sealed partial class TerminalController
                 String chunkText = TlvReader.FindNodeSorted(nodes, TagTable.edv).Value;
                 if (chunkText != null)
                 {
-                    Int32 chunk = Convert.ToInt32(chunkText);
+                    Int32 chunk = Convert.ToInt32(chunkText, 16);
                     if (chunk != 0)
                     {
                         SendRawRequestWithoutData(ConstantTable.Blob461786487, PriorityLevels.Normal);
@@ -5927,7 +5927,7 @@ internal sealed partial class TerminalController
             block += HexCodec.brm((Byte)fourth.Length);
             block += HexCodec.brn(fourth);
             payload += TagTable.egk + HexCodec.hyr(block.Length / 2) + block;
-            payload += TagTable.egc + HexCodec.hyr(payload.Length / 2) + payload;
+            payload = TagTable.egc + HexCodec.hyr(payload.Length / 2) + payload;
             retryCount = 0;
             pendingRequest = new Packet(ConstantTable.Blob461785350, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
             session.Enqueue(pendingRequest);
