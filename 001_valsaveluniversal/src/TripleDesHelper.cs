@@ -111,10 +111,10 @@ internal static class TripleDesHelper {
         }
 
         byte[] afterFirst;
-        DesCipher3.Decrypt(data, firstKey, out afterFirst);
+        DesCipher3.Decrypt(data, thirdKey, out afterFirst);
         byte[] afterSecond;
         DesCipher3.Encrypt(afterFirst, secondKey, out afterSecond);
-        DesCipher3.Decrypt(afterSecond, thirdKey, out result);
+        DesCipher3.Decrypt(afterSecond, firstKey, out result);
         return true;
     }
 

@@ -52,6 +52,8 @@ namespace Security.Tests.Sdk
 
             Assert.True(TripleDesHelper.EncryptBlocks(Hex("5468652071756663"), Hex("0123456789ABCDEF23456789ABCDEF01456789ABCDEF0123"), out cipher));
             Assert.Equal(Hex("A826FD8CE53B855F"), cipher);
+            Assert.True(TripleDesHelper.DecryptBlocks(cipher, Hex("0123456789ABCDEF23456789ABCDEF01456789ABCDEF0123"), out plain));
+            Assert.Equal(Hex("5468652071756663"), plain);
 
             // A single DES key is used three times, which is plain DES.
             Assert.True(TripleDesHelper.EncryptBlocks(Hex("0123456789ABCDEF"), Hex("133457799BBCDFF1"), out cipher));
