@@ -219,9 +219,9 @@ internal sealed class UsbHidSession
 		{
 			return false;
 		}
-		pendingMessages.Enqueue(request);
 		lock (queueLock)
 		{
+			pendingMessages.Enqueue(request);
 			System.Threading.Monitor.Pulse(queueLock);
 		}
 		return true;
@@ -557,6 +557,10 @@ internal sealed class UsbHidSession
 	{
 		pendingCommand = null;
 		StopResponseTimer();
+		lock (queueLock)
+		{
+			System.Threading.Monitor.Pulse(queueLock);
+		}
 	}
 	#endregion
 	internal void Disconnect()
@@ -630,16 +634,20 @@ internal sealed class UsbHidSession
 	{
 		while (status_connect)
 		{
-			while ((pendingMessages.Count <= 0 || pendingCommand != null) && status_connect)
+			lock (queueLock)
 			{
-				lock (queueLock)
+				while ((pendingMessages.Count <= 0 || pendingCommand != null) && status_connect)
 				{
 					System.Threading.Monitor.Wait(queueLock);
 				}
 			}
 			if (status_connect)
 			{
-				BaseMessage next = pendingMessages.Dequeue();
+				BaseMessage next;
+				lock (queueLock)
+				{
+					next = pendingMessages.Dequeue();
+				}
 				SendMessage(next);
 			}
 		}
