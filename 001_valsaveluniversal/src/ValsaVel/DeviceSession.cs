@@ -1361,6 +1361,11 @@ using System.Collections.Generic;
                                 else
                                 {
                                     SendAck(ByteConstants.Code6, lastIndex, (byte)this.incomingChunks.Count);
+                                    if (hasRemainder && this.receiveBuffer.Length > 0)
+                                    {
+                                        OnDataReceived(new byte[0]);
+                                    }
+                                    return;
                                 }
                                 if (index == lastIndex)
                                 {
