@@ -579,9 +579,8 @@ namespace SolneNor
             string str3 = "Курс конвертации:";
             formStr.AppendLine(str3 ?? "");
             string str7 = respStatus.WalletExchangeRate; //курс конвертации
-            // WalletExchangeRate must be non-null and no wider than width, otherwise this line
-            // throws.
-            formStr.AppendLine(new string(' ', width - str7.Length) + str7);
+            // A WalletExchangeRate wider than width is printed without padding.
+            formStr.AppendLine(str7.Length >= width ? str7 : new string(' ', width - str7.Length) + str7);
 
             //Служба клиентской поддержки
             string str4 = "Служба клиентской поддержки:";
@@ -687,7 +686,7 @@ namespace SolneNor
             string str3 = "Курс конвертации:";
             formStr.AppendLine(str3 ?? "");
             string str7 = respStatus.WalletExchangeRate; //курс конвертации
-            formStr.AppendLine(new string(' ', width - str7.Length) + str7);
+            formStr.AppendLine(str7.Length >= width ? str7 : new string(' ', width - str7.Length) + str7);
 
             //Служба клиентской поддержки
             string str4 = "Служба клиентской поддержки:";
