@@ -73,10 +73,9 @@ namespace SolneNor
         /// </summary>
         public ElranexPaymentStatus StartPayment(ElranexStartPaymentInfo info)
         {
-            // This adds a new handler to a process-wide delegate on every call, so handlers pile
-            // up over the life of the process and affect every HTTPS connection in it, not just
-            // this client.
-            ServicePointManager.ServerCertificateValidationCallback += (sender, cert, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
+            // This registers a single handler on a process-wide delegate, so it affects every
+            // HTTPS connection in the process, not just this client.
+            RegisterCertValidation();
             // Must run before the URL is built, because the format string writes a literal Z. For
             // example, 12:00 local at UTC+3 is sent as 09:00Z.
             info.PaymentDateTime = info.PaymentDateTime.ToUniversalTime();
@@ -144,7 +143,7 @@ namespace SolneNor
         public ElranexPaymentStatus GetPaymentStatus(string elranexId, string terminalId, string shopId)
         {
             log.Debug("GET_STATUS call " + elranexId + " " + terminalId + " " + shopId);
-            ServicePointManager.ServerCertificateValidationCallback += (sender, cert, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
+            RegisterCertValidation();
             Url uri = (_elranexServerAddress + paymentStatus)
                 .SetQueryParam("shop_id", shopId, NullValueHandling.Remove)
                 .SetQueryParam("terminal_id", terminalId, NullValueHandling.Remove)
@@ -217,7 +216,7 @@ namespace SolneNor
             // amount gives 0.
             int walletAmountModifier = 100;        
             log.Debug("CancelPayment call " + elranexId + " " + terminalId + " " + shopId);
-            ServicePointManager.ServerCertificateValidationCallback += (sender, cert, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
+            RegisterCertValidation();
             Url uri = (_elranexServerAddress + reversePayment)
                 .SetQueryParam("shop_id", shopId, NullValueHandling.Remove)
                     .SetQueryParam("terminal_id", terminalId, NullValueHandling.Remove)
@@ -273,7 +272,7 @@ namespace SolneNor
         /// </summary>
         public ElranexStartRefundStatus StartRefund(string elranexId, string shopRefundId, decimal amount, string terminalId, string shopId)
         {
-            ServicePointManager.ServerCertificateValidationCallback += (sender, cert, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
+            RegisterCertValidation();
             Url uri = (this._elranexServerAddress + startRefundPayment)
                 .SetQueryParam("shop_id", shopId, NullValueHandling.Remove)
                 .SetQueryParam("terminal_id", terminalId, NullValueHandling.Remove)
@@ -330,7 +329,7 @@ namespace SolneNor
         /// </summary>
         public SolneNor.ProxyTypes.ElranexGetReportStatus GetReport(SolneNor.ProxyTypes.ElranexGetReportInfo info)
         {
-            ServicePointManager.ServerCertificateValidationCallback += (sender, cert, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
+            RegisterCertValidation();
             Url uri = (_elranexServerAddress + getReport)
                 .SetQueryParam("shop_id", info.ShopId, NullValueHandling.Remove)
                 .SetQueryParam("terminal_id", info.TerminalId, NullValueHandling.Remove)
@@ -400,7 +399,7 @@ namespace SolneNor
         /// </summary>
         public ElranexPingResponseInfo Ping(string shopId, string terminalId)
         {
-            ServicePointManager.ServerCertificateValidationCallback += (sender, cert, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
+            RegisterCertValidation();
             Url uri = (_elranexServerAddress + ping)
                 .SetQueryParam("shop_id", shopId, NullValueHandling.Remove)
                 .SetQueryParam("terminal_id", terminalId, NullValueHandling.Remove);
@@ -446,6 +445,17 @@ namespace SolneNor
             return returnStatus;
         }
 
+
+        private static bool AcceptValidServerCert(object sender, X509Certificate cert, X509Chain chain, SslPolicyErrors sslPolicyErrors)
+        {
+            return sslPolicyErrors == SslPolicyErrors.None;
+        }
+
+        private static void RegisterCertValidation()
+        {
+            ServicePointManager.ServerCertificateValidationCallback -= AcceptValidServerCert;
+            ServicePointManager.ServerCertificateValidationCallback += AcceptValidServerCert;
+        }
 
         /// <summary>
         /// Parsing floats as decimal keeps money amounts and exchange rates exact instead of
