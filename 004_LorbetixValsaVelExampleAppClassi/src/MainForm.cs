@@ -316,6 +316,7 @@ namespace Lorbetix.ValsaVelExampleApp.ClassicDesktop
             }
             if (ticks == 3)
             {
+                timer1.Stop();
 
                 try
                 {
@@ -353,13 +354,13 @@ namespace Lorbetix.ValsaVelExampleApp.ClassicDesktop
                             string responseFromServer = new StreamReader(response.GetResponseStream()).ReadToEnd();
                             string error = String.Format("{0} {1}", response.StatusDescription, responseFromServer);
                             MessageBox.Show(error);
-                            var message = "Error al momento de iniciar sesión.";
-                            error_de_conexion(message);
 
                         }
                     }
+                    var message = "Error al momento de iniciar sesión.";
+                    error_de_conexion(message);
                 }
-                if (token == null && idUser == null)
+                if (String.IsNullOrEmpty(token) || String.IsNullOrEmpty(idUser))
                 {
                     MessageBox.Show("Error generando el token de la transacción.");
                 }
@@ -391,13 +392,13 @@ namespace Lorbetix.ValsaVelExampleApp.ClassicDesktop
                                 MessageBox.Show(error);
 
                             }
-                            var message = "Error al momento de crear el token de autorización.";
-                            error_de_conexion(message);
                         }
+                        var message = "Error al momento de crear el token de autorización.";
+                        error_de_conexion(message);
                     }
 
                 }
-                if (idCommerce != null)
+                if (!String.IsNullOrEmpty(idCommerce))
                 {
                     string json_transferencia = null;
                     transferir post = new transferir
@@ -609,7 +610,7 @@ namespace Lorbetix.ValsaVelExampleApp.ClassicDesktop
                 }
                 else
                 {
-                    promptForAmount(mode);
+                    error_de_conexion("No se pudo establecer el monto en la Terminal Electrónica.");
                 }
             }
         }
@@ -1112,6 +1113,15 @@ namespace Lorbetix.ValsaVelExampleApp.ClassicDesktop
                         }
                     }
                 }
+                catch (Exception)
+                {
+                    values[0] = values[0] ?? "0";
+                    values[1] = values[1] ?? "Error de conexion";
+                    for (int i = 2; i < values.Length; i++)
+                    {
+                        values[i] = values[i] ?? "0";
+                    }
+                }
                 resultado_req post2 = new resultado_req
                 {
                     code = values[0],
@@ -1201,6 +1211,7 @@ namespace Lorbetix.ValsaVelExampleApp.ClassicDesktop
                     }
                     setStatus(result);
                 }
+                if (checkCardResult != CheckCardResult.SWIPED) return;
                 var resultado = send_request();
                 if (resultado[0] == "200" && resultado[1] == "Aprobado")
                 {

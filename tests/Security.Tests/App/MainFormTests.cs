@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using BelugaPay;
@@ -83,7 +84,8 @@ namespace Security.Tests.App
             string shipped = settings.mposTransactionAddress;
             try
             {
-                using (var server = new BelugaPayServer(port, data))
+                var requests = new StringWriter();
+                using (var server = new BelugaPayServer(port, data, TextWriter.Synchronized(requests)))
                 {
                     server.Start();
                     settings["mposTransactionAddress"] = server.Address;
@@ -105,7 +107,14 @@ namespace Security.Tests.App
                     Assert.Equal("Declinado", (string)Sale(token, "15000.00", Swiped(Track2), "DECLINED", false)["message"]);
                     Assert.Equal("Rechazado", (string)Sale(token, "150.00", Swiped(""), "RECHAZADO", false)["message"]);
 
-                    JObject chip = Sale(token, "150.00", l => l.onRequestOnlineProcess(ChipTlv), "APPROVED", true);
+                    // The chip card's check-card result sends no sale of its own: one sale, with the online process.
+                    int sales = Regex.Matches(requests.ToString(), "/mpos/sale").Count;
+                    JObject chip = Sale(token, "150.00", l =>
+                    {
+                        l.onReturnCheckCardResult(CheckCardResult.INSERTED_CARD, new Dictionary<string, string>());
+                        l.onRequestOnlineProcess(ChipTlv);
+                    }, "APPROVED", true);
+                    Assert.Equal(sales + 1, Regex.Matches(requests.ToString(), "/mpos/sale").Count);
                     Assert.Equal("Aprobado", (string)chip["message"]);
                     Assert.Equal("476173******0119", (string)chip["pan"]);
                     Assert.Equal("Declinado", (string)Sale(token, "15000.00", l => l.onRequestOnlineProcess(ChipTlv), "DECLINED", false)["message"]);
