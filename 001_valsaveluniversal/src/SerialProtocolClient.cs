@@ -769,6 +769,10 @@ internal sealed partial class SerialProtocolClient
     {
         this.pendingPacket = null;
         this.StopTimer();
+        lock (this.queueLock)
+        {
+            Monitor.Pulse(this.queueLock);
+        }
     }
 
     internal void Close()

@@ -125,10 +125,9 @@ internal sealed class UsbHidSession2
             return false;
         }
 
-        // Added outside queueLock, while the send thread reads the list under no lock of its own.
-        messageQueue.Add(message);
         lock (queueLock)
         {
+            messageQueue.Add(message);
             Monitor.Pulse(queueLock);
         }
 
@@ -287,6 +286,10 @@ internal sealed class UsbHidSession2
     {
         pendingPacket = null;
         StopTimer();
+        lock (queueLock)
+        {
+            Monitor.Pulse(queueLock);
+        }
     }
 
     /// <summary>
@@ -337,9 +340,9 @@ internal sealed class UsbHidSession2
         {
             // Sleeps while the queue is empty or a reply is outstanding; each pulse re-checks both
             // conditions.
-            while ((messageQueue.Count <= 0 || pendingPacket != null) && isRunning)
+            lock (queueLock)
             {
-                lock (queueLock)
+                while ((messageQueue.Count <= 0 || pendingPacket != null) && isRunning)
                 {
                     Monitor.Wait(queueLock);
                 }
@@ -347,8 +350,12 @@ internal sealed class UsbHidSession2
 
             if (isRunning)
             {
-                BinaryCommandBase message = messageQueue[0];
-                messageQueue.RemoveAt(0);
+                BinaryCommandBase message;
+                lock (queueLock)
+                {
+                    message = messageQueue[0];
+                    messageQueue.RemoveAt(0);
+                }
                 SendMessage(message);
             }
         }
