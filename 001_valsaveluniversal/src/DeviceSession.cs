@@ -215,17 +215,17 @@ using System.Collections.Generic;
             {
                 if (packet != null)
                 {
-                    if (!ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786510) && !packet.ibt() && ProtocolConstants.gfw)
+                    if (!ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786510) && !packet.IsReply() && ProtocolConstants.gfw)
                     {
                         this.Host.RaiseError(ErrorCode4.DeviceBusy, String.Empty);
                         return;
                     }
-                    else if (packet.ibt())
+                    else if (packet.IsReply())
                     {
                         SendPacket(packet);
                         return;
                     }
-                    else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785687))
+                    else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785687))
                     {
                         SendPacket(packet);
                         return;
@@ -337,10 +337,10 @@ using System.Collections.Generic;
             }
             if (this.IsReady)
             {
-                if (packet != null && ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785412))
+                if (packet != null && ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785412))
                 {
                     DeviceSession.IsCardTransaction = true;
-                    TlvNode node = TlvReader.FindNodeSorted(TlvReader.ReadNodes(packet.ibv()), StringTable3.gfm(461793277));
+                    TlvNode node = TlvReader.FindNodeSorted(TlvReader.ReadNodes(packet.GetPayload()), StringTable3.gfm(461793277));
                     if (node.Value != null)
                     {
                         if (DictionaryHelper2.ggw(node.Value, StringTable3.gfm(461793034)) || DictionaryHelper2.ggw(node.Value, StringTable3.gfm(461793047)))
@@ -357,9 +357,9 @@ using System.Collections.Generic;
                         DeviceSession.IsCardPinRequired = false;
                     }
                 }
-                else if (packet != null && ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784860))
+                else if (packet != null && ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784860))
                 {
-                    TlvNode node = TlvReader.FindNodeSorted(TlvReader.ReadNodes(packet.ibv()), StringTable3.gfm(461793277));
+                    TlvNode node = TlvReader.FindNodeSorted(TlvReader.ReadNodes(packet.GetPayload()), StringTable3.gfm(461793277));
                     if (node.Value != null && DictionaryHelper2.ggw(node.Value, StringTable3.gfm(461793052)))
                     {
                         DeviceSession.IsCardTransaction = true;
@@ -375,7 +375,7 @@ using System.Collections.Generic;
                     DeviceSession.IsCardTransaction = false;
                     DeviceSession.IsCardPinRequired = false;
                 }
-                byte[] payload = packet.dpe();
+                byte[] payload = packet.ToBytes();
                 if (DeviceSession.logPayloads)
                 {
                     this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461793065) + HexCodec.brm(payload));
@@ -389,7 +389,7 @@ using System.Collections.Generic;
 
                     payload = CryptoHelper.PadAndEncrypt(withChecksum, DeviceSession.EncryptionKey);
                 }
-                if (packet.ibt())
+                if (packet.IsReply())
                 {
                     this.priorityChunks = new List<byte[]>();
                 }
@@ -401,7 +401,7 @@ using System.Collections.Generic;
                 {
                     byte[] chunk = new byte[Math.Min(this.Host.usbHost.GetRequestBuilder().idv(), payload.Length - offset)];
                     Array.Copy(payload, offset, chunk, 0, chunk.Length);
-                    if (packet.ibt())
+                    if (packet.IsReply())
                     {
                         DictionaryHelper2.ggv(this.priorityChunks, chunk);
                     }
@@ -410,7 +410,7 @@ using System.Collections.Generic;
                         DictionaryHelper2.ggv(this.outgoingChunks, chunk);
                     }
                 }
-                if (packet.ibt())
+                if (packet.IsReply())
                 {
                     this.priorityIndex = 0;
                     payload = BuildFrame(false, ByteConstants.Code0, true);
@@ -421,7 +421,7 @@ using System.Collections.Generic;
                     payload = BuildFrame(false, ByteConstants.Code0, false);
                 }
                 if (payload == null) return;
-                if (!packet.ibt() && !ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785687))
+                if (!packet.IsReply() && !ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785687))
                 {
                     byte[] resendFrame = BuildFrame(true, ByteConstants.Code0, false);
                     int timeout = GetReplyTimeout(packet);
@@ -451,23 +451,23 @@ using System.Collections.Generic;
             {
                 return timeout;
             }
-            if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785120))
+            if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785120))
             {
                 timeout *= 7;
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785314))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785314))
             {
                 timeout *= 4;
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785332))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785332))
             {
                 timeout *= 4;
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785102))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785102))
             {
                 timeout *= 4;
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785350))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785350))
             {
                 timeout *= 12;
                 if (this.Host.checkCardMode == ResponseMode.uml25)
@@ -475,47 +475,47 @@ using System.Collections.Generic;
                     timeout *= 4;
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785146))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785146))
             {
                 timeout *= 3;
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785164))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785164))
             {
                 timeout *= 2;
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786108))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786108))
             {
                 timeout *= 2;
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785909))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785909))
             {
                 timeout *= 4;
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786492))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786492))
             {
                 timeout *= 10;
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786510))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786510))
             {
                 timeout *= 5;
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787839))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787839))
             {
                 timeout *= 2;
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784376))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784376))
             {
                 timeout *= 3;
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784278))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784278))
             {
                 timeout *= 4;
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), HexCodec.hyf(ResourceKeys.ResourceKey01)))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), HexCodec.hyf(ResourceKeys.ResourceKey01)))
             {
                 timeout *= 3;
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), HexCodec.hyf(ResourceKeys.ResourceKey03)))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), HexCodec.hyf(ResourceKeys.ResourceKey03)))
             {
                 timeout *= 3;
             }
@@ -523,7 +523,7 @@ using System.Collections.Generic;
             {
                 try
                 {
-                    int byteCount = packet.ibv().Length;
+                    int byteCount = packet.GetPayload().Length;
                     if (ProtocolConstants.ggc > 11000)
                     {
                         byteCount += (int)Math.Ceiling(ProtocolConstants.gge * 3.675) + (int)Math.Ceiling(ProtocolConstants.ggf * 3.675);
@@ -1417,7 +1417,7 @@ using System.Collections.Generic;
                                             Array.Copy(message, 0, checkedPart, 0, checkedPart.Length);
                                             if (Checksum.afl(checkedPart) == message[checkedPart.Length])
                                             {
-                                                if (new Packet(message).ibt())
+                                                if (new Packet(message).IsReply())
                                                 {
                                                     ClearReplyBuffer();
                                                 }

@@ -36,7 +36,7 @@ internal sealed class Packet
         Array.Copy(frame, 5, this.data, 0, this.data.Length);
     }
 
-    internal byte[] dpc()
+    internal byte[] GetCode()
     {
         return this.code;
     }
@@ -44,45 +44,40 @@ internal sealed class Packet
     /// <summary>
     /// Sets the priority; 15 asks the other side to send its last message again.
     /// </summary>
-    internal void dpc(byte priority)
+    internal void SetPriority(byte priority)
     {
         this.priority = (byte)(priority & 0x0F);
     }
 
-    internal byte dpd()
+    internal byte GetPriority()
     {
         return this.priority;
     }
 
-    internal StatusCodes ibs()
+    internal StatusCodes GetStatus()
     {
         return (StatusCodes)this.channel;
     }
 
-    internal bool ibt()
+    internal bool IsReply()
     {
         return (this.code[1] & 0x01) == 0x01;
     }
 
-    internal Packet ibu()
+    internal Packet Copy()
     {
         return new Packet(this.code, this.channel, this.priority, this.data);
     }
 
-    internal byte[] ibv()
-    {
-        return this.data;
-    }
-
     internal byte[] GetPayload()
     {
-        return ibv();
+        return this.data;
     }
 
     /// <summary>
     /// The packet as sent: header, data and checksum.
     /// </summary>
-    internal byte[] dpe()
+    internal byte[] ToBytes()
     {
         MemoryStream frame = new MemoryStream();
         frame.WriteByte(this.code[0]);
@@ -93,10 +88,5 @@ internal sealed class Packet
         frame.Write(this.data, 0, this.data.Length);
         frame.WriteByte(Checksum.afl(frame.ToArray()));
         return frame.ToArray();
-    }
-
-    internal byte[] ToBytes()
-    {
-        return dpe();
     }
 }

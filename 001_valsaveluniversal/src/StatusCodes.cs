@@ -1,5 +1,5 @@
 /// <summary>
-/// Reply status that Packet.ibs returns; 0 is a reply that is neither pending nor done.
+/// Reply status that Packet.GetStatus returns; 0 is a reply that is neither pending nor done.
 /// </summary>
 internal enum StatusCodes
 {

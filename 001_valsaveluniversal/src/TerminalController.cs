@@ -161,22 +161,22 @@ internal sealed partial class TerminalController
                 if (Checksum.afl(body) == frame[body.Length])
                 {
                     Packet received = new Packet(frame);
-                    if (!ByteArrayComparer2.CompareBytes(received.dpc(), ConstantTable.Blob461786528) && !silent)
+                    if (!ByteArrayComparer2.CompareBytes(received.GetCode(), ConstantTable.Blob461786528) && !silent)
                     {
                         if (pendingRequest != null)
                         {
-                            previousRequest = new Packet(pendingRequest.dpc(), 0, 0, null);
+                            previousRequest = new Packet(pendingRequest.GetCode(), 0, 0, null);
                         }
                         pendingRequest = null;
                     }
-                    if (received.ibs() == StatusCodes.Pending)
+                    if (received.GetStatus() == StatusCodes.Pending)
                     {
                         controller.RaiseRequestPrompt(PromptKind.we);
                         IsPoweredOn = true;
                     }
-                    else if (received.ibs() == StatusCodes.Done)
+                    else if (received.GetStatus() == StatusCodes.Done)
                     {
-                        if (!ByteArrayComparer2.CompareBytes(received.dpc(), ConstantTable.Blob461785979) && !ByteArrayComparer2.CompareBytes(received.dpc(), ConstantTable.Blob461786528) && !ByteArrayComparer2.CompareBytes(received.dpc(), ConstantTable.Blob461787888) && !ByteArrayComparer2.CompareBytes(received.dpc(), ConstantTable.Blob461785816) && !ByteArrayComparer2.CompareBytes(received.dpc(), ConstantTable.Blob461784415) && !ByteArrayComparer2.CompareBytes(received.dpc(), ConstantTable.Blob461785829) && !ByteArrayComparer2.CompareBytes(received.dpc(), ConstantTable.Blob461785741))
+                        if (!ByteArrayComparer2.CompareBytes(received.GetCode(), ConstantTable.Blob461785979) && !ByteArrayComparer2.CompareBytes(received.GetCode(), ConstantTable.Blob461786528) && !ByteArrayComparer2.CompareBytes(received.GetCode(), ConstantTable.Blob461787888) && !ByteArrayComparer2.CompareBytes(received.GetCode(), ConstantTable.Blob461785816) && !ByteArrayComparer2.CompareBytes(received.GetCode(), ConstantTable.Blob461784415) && !ByteArrayComparer2.CompareBytes(received.GetCode(), ConstantTable.Blob461785829) && !ByteArrayComparer2.CompareBytes(received.GetCode(), ConstantTable.Blob461785741))
                         {
                             controller.RaiseRequestPrompt(PromptKind.wf);
                             return;
@@ -186,26 +186,26 @@ internal sealed partial class TerminalController
                     {
                         IsPoweredOn = false;
                     }
-                    if (received.dpd() == PriorityLevels.Normal)
+                    if (received.GetPriority() == PriorityLevels.Normal)
                     {
                         DispatchResponse(received, silent);
                     }
-                    else if (received.dpd() == PriorityLevels.Critical)
+                    else if (received.GetPriority() == PriorityLevels.Critical)
                     {
                         SendControlByte(PriorityLevels.Normal);
                     }
-                    else if (received.dpd() == PriorityLevels.High)
+                    else if (received.GetPriority() == PriorityLevels.High)
                     {
-                        controller.RaiseError(ErrorCode4.qb, StringTable3.gfm(461792141) + HexCodec.brm(received.dpc()));
+                        controller.RaiseError(ErrorCode4.qb, StringTable3.gfm(461792141) + HexCodec.brm(received.GetCode()));
                     }
-                    else if (received.dpd() == PriorityLevels.AboveNormal)
+                    else if (received.GetPriority() == PriorityLevels.AboveNormal)
                     {
                         controller.RaiseError(ErrorCode4.tm, String.Empty);
                     }
-                    else if (received.dpd() == PriorityLevels.Elevated)
+                    else if (received.GetPriority() == PriorityLevels.Elevated)
                     {
                         String message = String.Empty;
-                        Byte[] payload = received.ibv();
+                        Byte[] payload = received.GetPayload();
                         String commandText = String.Empty;
                         if (payload != null && payload.Length > 0)
                         {
@@ -284,11 +284,11 @@ internal sealed partial class TerminalController
                                 message = StringTable3.gfm(461826736) + message;
                             }
                         }
-                        if (ByteArrayComparer2.CompareBytes(received.dpc(), ConstantTable.Blob461784873))
+                        if (ByteArrayComparer2.CompareBytes(received.GetCode(), ConstantTable.Blob461784873))
                         {
-                            message += StringTable3.gfm(461791753) + HexCodec.brm(received.dpc()) + StringTable3.gfm(461791782) + commandText + StringTable3.gfm(461805609);
+                            message += StringTable3.gfm(461791753) + HexCodec.brm(received.GetCode()) + StringTable3.gfm(461791782) + commandText + StringTable3.gfm(461805609);
                         }
-                        if (ByteArrayComparer2.CompareBytes(received.dpc(), ConstantTable.Blob461787844) && payload != null && payload.Length > 0)
+                        if (ByteArrayComparer2.CompareBytes(received.GetCode(), ConstantTable.Blob461787844) && payload != null && payload.Length > 0)
                         {
                             String appId = TlvReader.FindNodeSorted(TlvReader.ReadNodes(payload), TagTable.ekt).Value;
                             if (appId != null && DictionaryHelper2.ggw(appId, ApplicationId))
@@ -298,14 +298,14 @@ internal sealed partial class TerminalController
                         }
                         controller.RaiseError(ErrorCode4.sp, message);
                     }
-                    else if (received.dpd() == PriorityLevels.Low)
+                    else if (received.GetPriority() == PriorityLevels.Low)
                     {
                     }
-                    else if (received.dpd() == PriorityLevels.Minimal)
+                    else if (received.GetPriority() == PriorityLevels.Minimal)
                     {
                         controller.RaiseError(ErrorCode4.se, String.Empty);
                     }
-                    EmptyByteSink.Consume(received.ibv());
+                    EmptyByteSink.Consume(received.GetPayload());
                 }
                 else
                 {
@@ -326,8 +326,8 @@ internal sealed partial class TerminalController
     internal void DispatchResponse(Packet packet, Boolean silent)
     {
         Log(StringTable3.gfm(461791856));
-        List<TlvNode> nodes = TlvReader.ReadNodes(packet.ibv());
-        if (nodes == null && !ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786033) && !ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786059) && !ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786077) && !ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786103))
+        List<TlvNode> nodes = TlvReader.ReadNodes(packet.GetPayload());
+        if (nodes == null && !ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786033) && !ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786059) && !ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786077) && !ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786103))
         {
             SendControlByte(PriorityLevels.AboveNormal);
         }
@@ -346,195 +346,195 @@ internal sealed partial class TerminalController
             if (errorText != null)
             {
                 Boolean acknowledged = true;
-                if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787901))
+                if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787901))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461787658, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461820452))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461820452))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461787671, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787676))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787676))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461787689, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787702))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787702))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461787715, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786598))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786598))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786611, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786616))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786616))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786373, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786404))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786404))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786417, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786430))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786430))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786443, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786474))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786474))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786487, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786262))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786262))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786275, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786280))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786280))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786293, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786324))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786324))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786337, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786350))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786350))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786363, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786182))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786182))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786195, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786226))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786226))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786239, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787012))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787012))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461787025, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784208))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784208))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461784221, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787056))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787056))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461787069, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787082))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787082))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461787095, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786888))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786888))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786901, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786914))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786914))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786927, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral242))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral242))
                 {
                     SendRawRequestWithoutData(ConstantTable.ByteLiteral243, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787002))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787002))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786759, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786764))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786764))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786777, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786878))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786878))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786635, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786640))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786640))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786653, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786666))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786666))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786679, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786684))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786684))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786697, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785456))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785456))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461785469, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785244))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785244))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461785257, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785288))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785288))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461785301, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786002))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786002))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461786015, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784172))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784172))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461784185, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784966))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784966))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461784979, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785935))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785935))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461785940, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785953))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785953))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461785966, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785979))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785979))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461785728, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785829))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785829))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461785842, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785741))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785741))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461785754, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785785))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785785))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461785798, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785617))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785617))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461785630, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785643))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785643))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461785648, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785718))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785718))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461784451, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784066))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784066))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461784079, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784084))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784084))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461784097, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral258))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral258))
                 {
                     SendRawRequestWithoutData(ConstantTable.ByteLiteral259, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784930))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784930))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461784943, PriorityLevels.Normal);
                 }
-                else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784948))
+                else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784948))
                 {
                     SendRawRequestWithoutData(ConstantTable.Blob461784705, PriorityLevels.Normal);
                 }
@@ -548,23 +548,23 @@ internal sealed partial class TerminalController
                     return;
                 }
             }
-            if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787844))
+            if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787844))
             {
                 new StatusReportSender(controller, this, session).SendStatusReport(nodes, silent, packet);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787870))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787870))
             {
                 new ec(controller, this, session).bfq(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787901))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787901))
             {
                 new ResetOperation(controller, this, session).ResetAndNotify(silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461820452))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461820452))
             {
                 new TerminalMessageHandler(controller, this, session).ApplyUserInterfaceMessage(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787676) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787702))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787676) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787702))
             {
                 try
                 {
@@ -587,7 +587,7 @@ internal sealed partial class TerminalController
                     SendRawRequestWithoutData(ConstantTable.Blob461787689, PriorityLevels.AboveNormal);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787720))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787720))
             {
                 try
                 {
@@ -656,7 +656,7 @@ internal sealed partial class TerminalController
                     }
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461827547))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461827547))
             {
                 String resultText = TlvReader.FindNodeSorted(nodes, TagTable.ecb).Value;
                 String modeText = TlvReader.FindNodeSorted(nodes, TagTable.eas).Value;
@@ -737,23 +737,23 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786585))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786585))
             {
                 controller.RaiseRequestCheckCard(valsavel_universal.CheckCardMode.SWIPE);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786598))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786598))
             {
                 new ResponseHandler(controller, this, session).ProcessRecords(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786616))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786616))
             {
                 new wf(controller, this, session).ggu(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786640))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786640))
             {
                 new CheckCardModeHandler(controller, this, session).HandleCheckCardMode(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786399))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786399))
             {
                 String resultText = TlvReader.FindNodeSorted(nodes, TagTable.ecb).Value;
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
@@ -856,7 +856,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786404))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786404))
             {
                 String modeText = TlvReader.FindNodeSorted(nodes, TagTable.ecv).Value;
                 String firstText = TlvReader.FindNodeSorted(nodes, TagTable.dyz).Value;
@@ -921,7 +921,7 @@ internal sealed partial class TerminalController
                     }
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786430))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786430))
             {
                 String modeText = TlvReader.FindNodeSorted(nodes, TagTable.ecv).Value;
                 if (modeText == null)
@@ -976,7 +976,7 @@ internal sealed partial class TerminalController
                     }
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786002))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786002))
             {
                 String modeText = TlvReader.FindNodeSorted(nodes, TagTable.ecv).Value;
                 String firstText = TlvReader.FindNodeSorted(nodes, TagTable.dyz).Value;
@@ -1041,7 +1041,7 @@ internal sealed partial class TerminalController
                     }
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786319))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786319))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String firstText = TlvReader.FindNodeSorted(nodes, TagTable.ebi).Value;
@@ -1065,11 +1065,11 @@ internal sealed partial class TerminalController
                 {
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786350))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786350))
             {
                 new ConsentReporter(controller, this, session).ReportConsent(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786324))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786324))
             {
                 SendRawRequestWithoutData(ConstantTable.Blob461786337, PriorityLevels.Normal);
                 if (!silent)
@@ -1077,10 +1077,10 @@ internal sealed partial class TerminalController
                     controller.RaisePrinterHot();
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786125))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786125))
             {
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786151))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786151))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String messageText = TlvReader.FindNodeSorted(nodes, TagTable.edy).Value;
@@ -1114,7 +1114,7 @@ internal sealed partial class TerminalController
                     }
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786666))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786666))
             {
                 String inputTypeText = TlvReader.FindNodeSorted(nodes, TagTable.ejx).Value;
                 SendRawRequestWithoutData(ConstantTable.Blob461786679, PriorityLevels.Normal);
@@ -1159,7 +1159,7 @@ internal sealed partial class TerminalController
                     }
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786213))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786213))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 if (statusText != null)
@@ -1191,14 +1191,14 @@ internal sealed partial class TerminalController
                     }
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787012))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787012))
             {
                 new ReadStringListCommand(controller, this, session).ReadStringList(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787051))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787051))
             {
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784208))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784208))
             {
                 SendRawRequestWithoutData(ConstantTable.Blob461784221, PriorityLevels.Normal);
                 if (!silent)
@@ -1206,10 +1206,10 @@ internal sealed partial class TerminalController
                     controller.RaiseFirmwareUpdateBatteryCheck();
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784247))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784247))
             {
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787056) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787082))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787056) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787082))
             {
                 String typeText = TlvReader.FindNodeSorted(nodes, TagTable.eds).Value;
                 if (controller.GetCurrentStateKind() == ConnectionKind.cs && DeviceController.GetDefaultMode() == AudioChannelMode.BASS_THREE_CHANNEL)
@@ -1253,32 +1253,32 @@ internal sealed partial class TerminalController
                     controller.RaiseLedStatus(result);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784570))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784570))
             {
                 SendRawRequest(ConstantTable.Blob461784327, PriorityLevels.Normal, HexCodec.hyf(HexCodec.brm((Object)0, TagTable.elf)));
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784500))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784500))
             {
                 String firstText = TlvReader.FindNodeSorted(nodes, TagTable.ekn).Value;
                 String secondText = TlvReader.FindNodeSorted(nodes, TagTable.eko).Value;
                 SendRawRequestWithoutData(ConstantTable.Blob461784513, PriorityLevels.Normal);
-                controller.RaiseDisplayTextResult(HexCodec.brm(packet.dpe()), true);
+                controller.RaiseDisplayTextResult(HexCodec.brm(packet.ToBytes()), true);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787113))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787113))
             {
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786684))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786684))
             {
                 new ConnectionRequestHandler(controller, this, session).HandleRequest(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786883))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786883))
             {
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786888))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786888))
             {
                 new ResponseCodeHandler(controller, this, session).HandleResponseCode(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786914))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786914))
             {
                 SendRawRequestWithoutData(ConstantTable.Blob461786927, PriorityLevels.Normal);
                 if (!silent)
@@ -1286,17 +1286,17 @@ internal sealed partial class TerminalController
                     controller.RaiseRequestMerchantSignature();
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786945))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786945))
             {
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral242))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral242))
             {
                 new CardResponseCommand(controller, this, session).ProcessCardResponse(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral245))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral245))
             {
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784172))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784172))
             {
                 SendRawRequestWithoutData(ConstantTable.Blob461784185, PriorityLevels.Normal);
                 if (!silent)
@@ -1304,7 +1304,7 @@ internal sealed partial class TerminalController
                     controller.RaiseRequestBypassAmountConfirmation();
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784966))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784966))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 try
@@ -1334,7 +1334,7 @@ internal sealed partial class TerminalController
                     SendRawRequestWithoutData(ConstantTable.Blob461784979, PriorityLevels.AboveNormal);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786989))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786989))
             {
                 String resultText = TlvReader.FindNodeSorted(nodes, TagTable.ecb).Value;
                 if (resultText != null)
@@ -1367,22 +1367,22 @@ internal sealed partial class TerminalController
                     }
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787002))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787002))
             {
                 new ResultParser(controller, this, session).ParseResultField(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786764))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786764))
             {
                 SendRawRequestWithoutData(ConstantTable.Blob461786777, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.RaiseDisplayMessageResult(HexCodec.brm(packet.ibv()));
+                    controller.RaiseDisplayMessageResult(HexCodec.brm(packet.GetPayload()));
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786971))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786971))
             {
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786847))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786847))
             {
                 String firstText = TlvReader.FindNodeSorted(nodes, TagTable.eaj).Value;
                 String secondText = TlvReader.FindNodeSorted(nodes, TagTable.eak).Value;
@@ -1405,39 +1405,39 @@ internal sealed partial class TerminalController
                     controller.RaiseSetTerminalSettingResult(data);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786723))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786723))
             {
                 new DeviceStatusHandler(controller, this, session).ParseStatusResponse(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786741))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786741))
             {
                 new HexFlagCommand(controller, this, session).ApplyHexFlag(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785487))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785487))
             {
                 new dy(controller, this, session).bfm(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785593))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785593))
             {
                 new ReadDataResponder(controller, this, session).RespondWithData(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785363))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785363))
             {
                 new TagResponseHandler(controller, this, session).HandleTagResponse(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786821))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786821))
             {
                 new eg(controller, this, session).bfs(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786523))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786523))
             {
                 new SequenceCheckHandler(controller, this, session).VerifySequence(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786226))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786226))
             {
                 new FlagSettingCommand(controller, this, session).ApplyHexFlag(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785705))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785705))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 try
@@ -1485,7 +1485,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral239))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral239))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String messageText = TlvReader.FindNodeSorted(nodes, TagTable.edy).Value;
@@ -1530,27 +1530,27 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral241))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral241))
             {
                 new ek(controller, this, session).bfu(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785772))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785772))
             {
                 new ApprovalResponseHandler(controller, this, session).ParseApprovalResponse(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785718))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785718))
             {
                 new ResponseCodeHandler2(controller, this, session).HandleResultCode(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784456))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784456))
             {
                 new SetModeCommand(controller, this, session).SetMode(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785785))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785785))
             {
                 new wb(controller, this, session).ggs(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786169))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786169))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String resultText = TlvReader.FindNodeSorted(nodes, TagTable.ecb).Value;
@@ -1602,7 +1602,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786182))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786182))
             {
                 String firstTrack = TlvReader.FindNodeSorted(nodes, TagTable.dxz).Value;
                 String thirdTrack = TlvReader.FindNodeSorted(nodes, TagTable.dyb).Value;
@@ -1716,11 +1716,11 @@ internal sealed partial class TerminalController
                     }
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786865))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786865))
             {
                 new HexStatusHandler(controller, this, session).HandleHexStatus(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786878))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786878))
             {
                 String resultText = TlvReader.FindNodeSorted(nodes, TagTable.ecb).Value;
                 String kindText = TlvReader.FindNodeSorted(nodes, TagTable.edb).Value;
@@ -1805,7 +1805,7 @@ internal sealed partial class TerminalController
                     SendRawRequestWithoutData(ConstantTable.Blob461786635, PriorityLevels.AboveNormal);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785381) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785407))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785381) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785407))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String commandText = TlvReader.FindNodeSorted(nodes, TagTable.edc).Value;
@@ -1925,7 +1925,7 @@ internal sealed partial class TerminalController
                     }
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786803))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786803))
             {
                 String pageText = TlvReader.FindNodeSorted(nodes, TagTable.ebt).Value;
                 String labelText = TlvReader.FindNodeSorted(nodes, TagTable.ebv).Value;
@@ -1962,25 +1962,25 @@ internal sealed partial class TerminalController
                     }
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785425))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785425))
             {
-                String dataText = HexCodec.brm(packet.ibv());
+                String dataText = HexCodec.brm(packet.GetPayload());
                 controller.ForwardDisplayResult(false, dataText);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral319) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral321) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral323) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral325) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral327) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral329) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral331) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral333) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral335))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral319) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral321) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral323) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral325) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral327) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral329) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral331) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral333) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral335))
             {
-                if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral323) && controller.usbHost.GetEventSink().GetKind() == ErrorDetails.Kind.pd)
+                if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral323) && controller.usbHost.GetEventSink().GetKind() == ErrorDetails.Kind.pd)
                 {
                     new ConfigurationResponder(controller, this, session).SendConfiguration(nodes, silent, packet);
                 }
                 else
                 {
-                    String responseText = HexCodec.brm(packet.ibv());
-                    responseText = TagTable.emc + HexCodec.hyr(packet.dpc().Length) + HexCodec.brm(packet.dpc()) + responseText;
+                    String responseText = HexCodec.brm(packet.GetPayload());
+                    responseText = TagTable.emc + HexCodec.hyr(packet.GetCode().Length) + HexCodec.brm(packet.GetCode()) + responseText;
                     controller.ForwardDisplayResult(false, responseText);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786461))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786461))
             {
                 String stateText = TlvReader.FindNodeSorted(nodes, TagTable.ecx).Value;
                 if (stateText != null)
@@ -2014,7 +2014,7 @@ internal sealed partial class TerminalController
                     }
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786474))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786474))
             {
                 String flagText = TlvReader.FindNodeSorted(nodes, TagTable.ebd).Value;
                 String countText = TlvReader.FindNodeSorted(nodes, TagTable.ebe).Value;
@@ -2044,10 +2044,10 @@ internal sealed partial class TerminalController
                     }
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786249))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786249))
             {
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786280))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786280))
             {
                 String stateText = TlvReader.FindNodeSorted(nodes, TagTable.ecx).Value;
                 if (stateText != null)
@@ -2087,7 +2087,7 @@ internal sealed partial class TerminalController
                     SendRawRequestWithoutData(ConstantTable.Blob461786293, PriorityLevels.AboveNormal);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786262))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786262))
             {
                 String modeText = TlvReader.FindNodeSorted(nodes, TagTable.edt).Value;
                 if (modeText != null)
@@ -2124,7 +2124,7 @@ internal sealed partial class TerminalController
                     SendRawRequestWithoutData(ConstantTable.Blob461786275, PriorityLevels.AboveNormal);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785451))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785451))
             {
                 String resultText = TlvReader.FindNodeSorted(nodes, TagTable.ecb).Value;
                 if (resultText != null)
@@ -2150,7 +2150,7 @@ internal sealed partial class TerminalController
                     }
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785456))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785456))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String detailText = TlvReader.FindNodeSorted(nodes, TagTable.edq).Value;
@@ -2189,7 +2189,7 @@ internal sealed partial class TerminalController
                     SendRawRequestWithoutData(ConstantTable.Blob461785469, PriorityLevels.AboveNormal);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785239))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785239))
             {
                 String resultText = TlvReader.FindNodeSorted(nodes, TagTable.ecb).Value;
                 if (resultText != null)
@@ -2215,7 +2215,7 @@ internal sealed partial class TerminalController
                     }
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785244))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785244))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String itemText = TlvReader.FindNodeSorted(nodes, TagTable.edr).Value;
@@ -2258,7 +2258,7 @@ internal sealed partial class TerminalController
                     SendRawRequestWithoutData(ConstantTable.Blob461785257, PriorityLevels.AboveNormal);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785283))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785283))
             {
                 String resultText = TlvReader.FindNodeSorted(nodes, TagTable.ecb).Value;
                 if (resultText != null)
@@ -2284,7 +2284,7 @@ internal sealed partial class TerminalController
                     }
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785288))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785288))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String itemText = TlvReader.FindNodeSorted(nodes, TagTable.edr).Value;
@@ -2327,23 +2327,23 @@ internal sealed partial class TerminalController
                     SendRawRequestWithoutData(ConstantTable.Blob461785301, PriorityLevels.AboveNormal);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785327))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785327))
             {
                 new ListSyncHandler(controller, this, session).SyncList(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785089))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785089))
             {
                 new SingleTagReadCommand(controller, this, session).Handle(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785115))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785115))
             {
                 new FlagRequestHandler(controller, this, session).ParseFlagRequest(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785133))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785133))
             {
                 new HexFlagErrorCommand(controller, this, session).ApplyHexFlagWithError(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785159))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785159))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 if (statusText != null)
@@ -2383,7 +2383,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785177))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785177))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 if (statusText != null)
@@ -2432,9 +2432,9 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786033))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786033))
             {
-                if (packet.ibv().Length == 1 && packet.ibv()[0] == 0x00)
+                if (packet.GetPayload().Length == 1 && packet.GetPayload()[0] == 0x00)
                 {
                     String keyText = String.Empty;
                     keyText = HexCodec.brm(keyPartOne, typeof(Byte[]));
@@ -2459,9 +2459,9 @@ internal sealed partial class TerminalController
                     controller.RaiseBatchData(false, errorData);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786059))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786059))
             {
-                if (packet.ibv().Length == 1 && packet.ibv()[0] == 0x00)
+                if (packet.GetPayload().Length == 1 && packet.GetPayload()[0] == 0x00)
                 {
                     String keyText = String.Empty;
                     keyText = HexCodec.brm(keyPartTwo, typeof(Byte[]));
@@ -2486,9 +2486,9 @@ internal sealed partial class TerminalController
                     controller.RaiseBatchData(false, errorData);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786077))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786077))
             {
-                if (packet.ibv().Length == 1 && packet.ibv()[0] == 0x00)
+                if (packet.GetPayload().Length == 1 && packet.GetPayload()[0] == 0x00)
                 {
                     String keyText = String.Empty;
                     keyText = HexCodec.brm(keyPartThree, typeof(Byte[]));
@@ -2513,9 +2513,9 @@ internal sealed partial class TerminalController
                     controller.RaiseBatchData(false, errorData);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786103))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786103))
             {
-                if (packet.ibv().Length == 1 && packet.ibv()[0] == 0x00)
+                if (packet.GetPayload().Length == 1 && packet.GetPayload()[0] == 0x00)
                 {
                     controller.RaiseBatchData(true, (Dictionary<String, String>)null);
                 }
@@ -2526,7 +2526,7 @@ internal sealed partial class TerminalController
                     controller.RaiseBatchData(false, errorData);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785891))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785891))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String valueText = TlvReader.FindNodeSorted(nodes, TagTable.efs).Value;
@@ -2572,7 +2572,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785865))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785865))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String valueText = TlvReader.FindNodeSorted(nodes, TagTable.efs).Value;
@@ -2618,7 +2618,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784123))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784123))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String errorValue = TlvReader.FindNodeSorted(nodes, TagTable.eft).Value;
@@ -2666,7 +2666,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784141))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784141))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 if (statusText != null)
@@ -2699,7 +2699,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785922))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785922))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 if (statusText != null)
@@ -2733,7 +2733,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784167))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784167))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String errorValue = TlvReader.FindNodeSorted(nodes, TagTable.eft).Value;
@@ -2787,7 +2787,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784997))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784997))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 if (statusText != null)
@@ -2820,7 +2820,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786554))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786554))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 if (statusText != null)
@@ -2853,13 +2853,13 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461786528))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786528))
             {
                 if (ProtocolConstants.gfw)
                 {
                     ProtocolConstants.ggo(false);
                 }
-                else if (pendingRequest != null && pendingRequest.dpc()[1] % 2 == 0)
+                else if (pendingRequest != null && pendingRequest.GetCode()[1] % 2 == 0)
                 {
                     lock (syncLock)
                     {
@@ -2874,7 +2874,7 @@ internal sealed partial class TerminalController
                     controller.RaiseRequestCardGuideStyle();
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785023))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785023))
             {
                 String firstText = TlvReader.FindNodeSorted(nodes, TagTable.dyt).Value;
                 String secondText = TlvReader.FindNodeSorted(nodes, TagTable.egi).Value;
@@ -2890,7 +2890,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785041))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785041))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 if (statusText != null)
@@ -2923,7 +2923,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785067))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785067))
             {
                 String valueText = TlvReader.FindNodeSorted(nodes, TagTable.egj).Value;
                 if (valueText != null)
@@ -2935,7 +2935,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785505))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785505))
             {
                 String messageText = TlvReader.FindNodeSorted(nodes, TagTable.edy).Value;
                 if (messageText != null)
@@ -2943,10 +2943,10 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tm, HexCodec.hyh(messageText));
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785531))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785531))
             {
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785549))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785549))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String valueText = TlvReader.FindNodeSorted(nodes, TagTable.egv).Value;
@@ -2986,7 +2986,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785562))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785562))
             {
                 SendRawRequestWithoutData(ConstantTable.Blob461785575, PriorityLevels.Normal);
                 String modeText = TlvReader.FindNodeSorted(nodes, TagTable.egs).Value;
@@ -3045,7 +3045,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785896))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785896))
             {
                 String envelopeText = TlvReader.FindNodeSorted(nodes, TagTable.efn).Value;
                 if (envelopeText != null)
@@ -3068,7 +3068,7 @@ internal sealed partial class TerminalController
                     controller.RaiseLegacyEnvelope(LegacyEnvelopeState.ql, StringTable3.gfm(461790886));
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785661))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785661))
             {
                 String firstText = TlvReader.FindNodeSorted(nodes, TagTable.ejp).Value;
                 String secondText = TlvReader.FindNodeSorted(nodes, TagTable.ejq).Value;
@@ -3078,7 +3078,7 @@ internal sealed partial class TerminalController
                 controller.usbHost.SetErrorMessage(versionText);
                 controller.RaiseError(ErrorCode4.to, versionText);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785674))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785674))
             {
                 String firstText = TlvReader.FindNodeSorted(nodes, TagTable.ejp).Value;
                 String secondText = TlvReader.FindNodeSorted(nodes, TagTable.ejq).Value;
@@ -3108,7 +3108,7 @@ internal sealed partial class TerminalController
                 controller.usbHost.SetErrorMessage(versionText);
                 controller.RaiseError(ErrorCode4.to, versionText);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785935))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785935))
             {
                 SendRawRequestWithoutData(ConstantTable.Blob461785940, PriorityLevels.Normal);
                 if (!silent)
@@ -3116,19 +3116,19 @@ internal sealed partial class TerminalController
                     controller.RaiseFirmwareUpdateBegin();
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785953))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785953))
             {
                 new ResetHandler2(controller, this, session).HandleDeviceReset(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784066))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784066))
             {
                 new StatusTagHandler(controller, this, session).Dispatch(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784084))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784084))
             {
                 new PowerStatusCommand(controller, this, session).ReportPowerStatus(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785979))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785979))
             {
                 SendRawRequestWithoutData(ConstantTable.Blob461785728, PriorityLevels.Normal);
                 if (!silent)
@@ -3136,7 +3136,7 @@ internal sealed partial class TerminalController
                     controller.RaiseRequestCardGuideStyle();
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785829))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785829))
             {
                 SendRawRequestWithoutData(ConstantTable.Blob461785842, PriorityLevels.Normal);
                 if (!silent)
@@ -3144,10 +3144,10 @@ internal sealed partial class TerminalController
                     controller.RaiseAudioTimeout();
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461787888))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787888))
             {
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785816))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785816))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String messageText = TlvReader.FindNodeSorted(nodes, TagTable.edy).Value;
@@ -3184,15 +3184,15 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784415))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784415))
             {
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785741))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785741))
             {
                 SendRawRequestWithoutData(ConstantTable.Blob461785754, PriorityLevels.Normal);
                 controller.RaiseFirmwareUpdateEnd();
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785604))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785604))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String messageText = TlvReader.FindNodeSorted(nodes, TagTable.edy).Value;
@@ -3233,7 +3233,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785617))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785617))
             {
                 SendRawRequestWithoutData(ConstantTable.Blob461785630, PriorityLevels.Normal);
                 String levelText = TlvReader.FindNodeSorted(nodes, TagTable.ejm).Value;
@@ -3285,7 +3285,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785643))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785643))
             {
                 SendRawRequestWithoutData(ConstantTable.Blob461785648, PriorityLevels.Normal);
                 if (!silent)
@@ -3293,7 +3293,7 @@ internal sealed partial class TerminalController
                     controller.RaiseDeviceReady();
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785203))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785203))
             {
                 String optionText = TlvReader.FindNodeSorted(nodes, TagTable.efa).Value;
                 String valueText = TlvReader.FindNodeSorted(nodes, TagTable.efb).Value;
@@ -3384,7 +3384,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785989))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785989))
             {
                 String optionText = TlvReader.FindNodeSorted(nodes, TagTable.efa).Value;
                 String stateText = TlvReader.FindNodeSorted(nodes, TagTable.efc).Value;
@@ -3482,7 +3482,7 @@ internal sealed partial class TerminalController
                     }
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461785085))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785085))
             {
                 String countText = TlvReader.FindNodeSorted(nodes, TagTable.eph).Value;
                 if (countText != null)
@@ -3502,7 +3502,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784855))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784855))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 if (statusText != null)
@@ -3535,14 +3535,14 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784873))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784873))
             {
-                controller.RaiseDisplayTextResult(HexCodec.brm(packet.dpe()), false);
+                controller.RaiseDisplayTextResult(HexCodec.brm(packet.ToBytes()), false);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784495))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784495))
             {
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784539) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784557))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784539) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784557))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 try
@@ -3571,7 +3571,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784345) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784371))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784345) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784371))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 try
@@ -3600,7 +3600,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784389))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784389))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String messageText = TlvReader.FindNodeSorted(nodes, TagTable.edy).Value;
@@ -3641,18 +3641,18 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, String.Empty);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784291))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784291))
             {
                 new EmvResponseHandler(controller, this, session).HandlePowerResponse(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral257) || ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral261))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral257) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral261))
             {
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral258))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral258))
             {
                 new io(controller, this, session).cjy(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784433))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784433))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String countText = TlvReader.FindNodeSorted(nodes, TagTable.emh).Value;
@@ -3688,7 +3688,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, ServiceLabels.ServiceLabel06);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784203))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784203))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 if (statusText != null)
@@ -3719,9 +3719,9 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, ServiceLabels.ServiceLabel09);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral247))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral247))
             {
-                Byte[] payload = packet.ibv();
+                Byte[] payload = packet.GetPayload();
                 if (payload == null)
                 {
                     controller.RaiseError(ErrorCode4.tt, ServiceLabels.ServiceLabel21);
@@ -3731,7 +3731,7 @@ internal sealed partial class TerminalController
                     controller.RaiseReadError(HexCodec.brm(payload));
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral301))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral301))
             {
                 String countText = TlvReader.FindNodeSorted(nodes, TagTable.eph).Value;
                 if (countText != null)
@@ -3751,7 +3751,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461790957));
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral303))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral303))
             {
                 String valueText = TlvReader.FindNodeSorted(nodes, TagTable.epi).Value;
                 if (valueText != null)
@@ -3763,7 +3763,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461790741));
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral305))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral305))
             {
                 String valueText = TlvReader.FindNodeSorted(nodes, TagTable.epi).Value;
                 if (valueText != null)
@@ -3775,7 +3775,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461790773));
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral307))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral307))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String nameText = TlvReader.FindNodeSorted(nodes, TagTable.epk).Value;
@@ -3803,7 +3803,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461790805) + nameText + StringTable3.gfm(461805609));
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral309))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral309))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String nameText = TlvReader.FindNodeSorted(nodes, TagTable.epk).Value;
@@ -3831,7 +3831,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461790841) + nameText + StringTable3.gfm(461805609));
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral311))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral311))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String nameText = TlvReader.FindNodeSorted(nodes, TagTable.epk).Value;
@@ -3859,7 +3859,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461789597) + nameText + StringTable3.gfm(461805609));
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral313))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral313))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String nameText = TlvReader.FindNodeSorted(nodes, TagTable.epk).Value;
@@ -3887,7 +3887,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461789640) + nameText + StringTable3.gfm(461805609));
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral315))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral315))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String nameText = TlvReader.FindNodeSorted(nodes, TagTable.epk).Value;
@@ -3915,7 +3915,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461789691) + nameText + StringTable3.gfm(461805609));
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral317))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral317))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String nameText = TlvReader.FindNodeSorted(nodes, TagTable.epk).Value;
@@ -3943,7 +3943,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461789461) + nameText + StringTable3.gfm(461805609));
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784917))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784917))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 try
@@ -3960,7 +3960,7 @@ internal sealed partial class TerminalController
                     controller.RaisePrintResult(false);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral285))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral285))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String detailText = TlvReader.FindNodeSorted(nodes, TagTable.epp).Value;
@@ -3978,13 +3978,13 @@ internal sealed partial class TerminalController
                     controller.RaiseBarcodeResult(false, detailText);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral287))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral287))
             {
                 String valueText = HexCodec.brq(TlvReader.FindNodeSorted(nodes, TagTable.epl).Value);
                 String detailText = TlvReader.FindNodeSorted(nodes, TagTable.epp).Value;
                 controller.RaiseTransferResult(true, valueText, detailText);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral289))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral289))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String detailText = TlvReader.FindNodeSorted(nodes, TagTable.epp).Value;
@@ -4002,7 +4002,7 @@ internal sealed partial class TerminalController
                     controller.RaiseExchangeResult(false, detailText);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral291))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral291))
             {
                 String statusText = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                 String detailText = TlvReader.FindNodeSorted(nodes, TagTable.epp).Value;
@@ -4020,26 +4020,26 @@ internal sealed partial class TerminalController
                     controller.RaiseUpdateResult(false, detailText);
                 }
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.ByteLiteral293))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral293))
             {
                 new ValidityHandler(controller, this, session).ReportValidity(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784930))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784930))
             {
                 new RecordSubmitter(controller, this, session).SubmitRecordFields(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784948))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784948))
             {
                 new ReloadHandler(controller, this, session).ForwardResult(nodes, silent);
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.dpc(), ConstantTable.Blob461784731))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784731))
             {
                 new ResetHandler3(controller, this, session).Reset(nodes, silent);
             }
             else
             {
                 controller.RaiseError(ErrorCode4.tt, StringTable3.gfm(461789495));
-                Byte[] command = packet.dpc();
+                Byte[] command = packet.GetCode();
                 if ((command[0] & 128) == 0)
                 {
                     command[0] = (Byte)(command[0] | 128);
@@ -4078,8 +4078,8 @@ internal sealed partial class TerminalController
             if (pendingRequest != null)
             {
                 ++retryCount;
-                Packet retry = pendingRequest.ibu();
-                retry.dpc(priority);
+                Packet retry = pendingRequest.Copy();
+                retry.SetPriority(priority);
                 lock (syncLock)
                 {
                     if (session != null)

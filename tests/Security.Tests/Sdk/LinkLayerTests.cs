@@ -23,7 +23,7 @@ namespace Security.Tests.Sdk
             using (ReaderSide reader = new ReaderSide(0x0A))
             {
                 byte[] data = { 1, 2, 3, 4, 5, 6 };
-                byte[] packet = new Packet(Code, 0, PriorityLevels.Normal, data).dpe();
+                byte[] packet = new Packet(Code, 0, PriorityLevels.Normal, data).ToBytes();
 
                 reader.Terminal.SendRawRequest(Code, PriorityLevels.Normal, data);
 
@@ -49,9 +49,9 @@ namespace Security.Tests.Sdk
                 byte[] data = { 1, 2, 3 };
                 TerminalController.retryCount = 0;
                 reader.Terminal.SendRawRequest(Code, PriorityLevels.Normal, data);
-                Assert.Equal(new Packet(Code, 0, PriorityLevels.Normal, data).dpe(), reader.NextFrame(0x00, 0x00));
+                Assert.Equal(new Packet(Code, 0, PriorityLevels.Normal, data).ToBytes(), reader.NextFrame(0x00, 0x00));
 
-                byte[] reply = new Packet(new byte[] { 0x01, 0x1D }, 0, PriorityLevels.Normal, new byte[] { 0x0A, 0x0B, 0x0C, 0x0D }).dpe();
+                byte[] reply = new Packet(new byte[] { 0x01, 0x1D }, 0, PriorityLevels.Normal, new byte[] { 0x0A, 0x0B, 0x0C, 0x0D }).ToBytes();
                 reply[reply.Length - 1] ^= 0xFF;
                 byte[] head = reply.Take(5).ToArray();
 

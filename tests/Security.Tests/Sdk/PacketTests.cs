@@ -16,21 +16,21 @@ namespace Security.Tests.Sdk
             byte[] code = { 0x81, 0x1C };
             byte[] data = { 0x9F, 0x02, 0x01, 0x55 };
 
-            byte[] wire = new Packet(code, 0x02, PriorityLevels.High, data).dpe();
+            byte[] wire = new Packet(code, 0x02, PriorityLevels.High, data).ToBytes();
 
             Assert.Equal(new byte[] { 0x81, 0x1C, 0x2D, 0x00, 0x04 }, wire.Take(5).ToArray());
             Assert.Equal(data, wire.Skip(5).Take(4).ToArray());
             Assert.Equal(Checksum.afl(wire.Take(9).ToArray()), wire[9]);
             Packet read = new Packet(wire);
-            Assert.Equal(code, read.dpc());
-            Assert.Equal(PriorityLevels.High, read.dpd());
-            Assert.Equal(StatusCodes.Done, read.ibs());
-            Assert.Equal(data, read.ibv());
-            Assert.Equal(wire, read.dpe());
+            Assert.Equal(code, read.GetCode());
+            Assert.Equal(PriorityLevels.High, read.GetPriority());
+            Assert.Equal(StatusCodes.Done, read.GetStatus());
+            Assert.Equal(data, read.GetPayload());
+            Assert.Equal(wire, read.ToBytes());
 
-            byte[] empty = new Packet(code, 0, PriorityLevels.Normal, null).dpe();
+            byte[] empty = new Packet(code, 0, PriorityLevels.Normal, null).ToBytes();
             Assert.Equal(6, empty.Length);
-            Assert.Empty(new Packet(empty).ibv());
+            Assert.Empty(new Packet(empty).GetPayload());
         }
 
         [Fact]
@@ -38,14 +38,14 @@ namespace Security.Tests.Sdk
         {
             Packet request = new Packet(new byte[] { 0x81, 0x1C }, 0, PriorityLevels.Normal, new byte[] { 1, 2 });
 
-            Packet retry = request.ibu();
-            retry.dpc(PriorityLevels.Critical);
+            Packet retry = request.Copy();
+            retry.SetPriority(PriorityLevels.Critical);
 
-            Assert.Equal(0x0F, retry.dpe()[2]);
-            Assert.Equal(0x00, request.dpe()[2]);
-            Assert.Equal(request.dpe().Skip(3).Take(4), retry.dpe().Skip(3).Take(4));
-            Assert.False(request.ibt());
-            Assert.True(new Packet(new byte[] { 0x01, 0x1D }, 0, 0, null).ibt());
+            Assert.Equal(0x0F, retry.ToBytes()[2]);
+            Assert.Equal(0x00, request.ToBytes()[2]);
+            Assert.Equal(request.ToBytes().Skip(3).Take(4), retry.ToBytes().Skip(3).Take(4));
+            Assert.False(request.IsReply());
+            Assert.True(new Packet(new byte[] { 0x01, 0x1D }, 0, 0, null).IsReply());
         }
     }
 }
