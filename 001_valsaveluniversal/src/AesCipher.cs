@@ -38,9 +38,9 @@ internal sealed class AesCipher
 	//AES ECB
 	internal static String EncryptEcbHex(String encode, String key)
 	{
-		Byte[] bSrc = HexCodec.hyf(encode);
-		Byte[] bKey = HexCodec.hyf(key);
-		return HexCodec.brm(EncryptEcb(bSrc, bKey));
+		Byte[] bSrc = HexCodec.HexToBytes(encode);
+		Byte[] bKey = HexCodec.HexToBytes(key);
+		return HexCodec.BytesToHex(EncryptEcb(bSrc, bKey));
 	}
 
 	//AES CBC
@@ -79,10 +79,10 @@ internal sealed class AesCipher
 	//AES CBC
 	internal static String EncryptCbcHex(String encode, String key)
 	{
-		Byte[] bSrc = HexCodec.hyf(encode);
-		Byte[] bKey = HexCodec.hyf(key);
+		Byte[] bSrc = HexCodec.HexToBytes(encode);
+		Byte[] bKey = HexCodec.HexToBytes(key);
 		Byte[] clearcontent = EncryptCbc(bSrc, bKey);
-		return HexCodec.brm(clearcontent);
+		return HexCodec.BytesToHex(clearcontent);
 	}
 	#endregion
 }

@@ -43,7 +43,7 @@ internal sealed class ClientRequestSender : RequestHandlerBase
 
                     if (value != null)
                     {
-                        encoded = HexCodec.brm(value, TagTable.ehj);
+                        encoded = HexCodec.EncodeField(value, TagTable.ehj);
                         if (encoded != null)
                         {
                             payload += encoded;
@@ -63,7 +63,7 @@ internal sealed class ClientRequestSender : RequestHandlerBase
             }
 
             TerminalController.retryCount = 0;
-            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786728, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786728, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             Queue.Enqueue(TerminalController.pendingRequest);
         }
     }

@@ -18,7 +18,7 @@ internal static class Codec
 
     internal static string HexConvert(byte value)
     {
-        return HexCodec.brm(value);
+        return HexCodec.ByteToHex(value);
     }
 
     internal static byte[] HexConvert(string hex)

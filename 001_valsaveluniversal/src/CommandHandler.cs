@@ -506,9 +506,9 @@ internal sealed partial class CommandHandler
                                 tagText2 = textNode2 == null ? tagText2 : Encoding.UTF8.GetString(PacketEncoder.EncodeText(textNode2.Source));
                                 productVersion = versionNode == null ? productVersion : Encoding.UTF8.GetString(PacketEncoder.EncodeText(versionNode.Source));
                                 productId = productNode == null ? productId : Encoding.UTF8.GetString(PacketEncoder.EncodeText(productNode.Source));
-                                decodedTag1 = hexNode1 == null ? decodedTag1 : HexCodec.bro(hexNode1.Source);
+                                decodedTag1 = hexNode1 == null ? decodedTag1 : HexCodec.HexToText(hexNode1.Source);
                                 decodedTag1 = decodedTag1.Replace(StringTable3.gfm(461795791), string.Empty);
-                                decodedTag2 = hexNode2 == null ? decodedTag2 : HexCodec.bro(hexNode2.Source);
+                                decodedTag2 = hexNode2 == null ? decodedTag2 : HexCodec.HexToText(hexNode2.Source);
                                 if (productId.Equals(string.Empty))
                                 {
                                     hardwareVersion = productVersion;

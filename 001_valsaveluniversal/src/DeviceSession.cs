@@ -130,7 +130,7 @@ using System.Collections.Generic;
                         _ = settings[StringTable3.gfm(461792367)];
                         String frameSize = settings[StringTable3.gfm(461793154)];
                         this.IsReady = true;
-                        controller.usbHost.GetRequestBuilder().fsu(HexCodec.brq(deviceInfo));
+                        controller.usbHost.GetRequestBuilder().fsu(HexCodec.EmptyIfNull(deviceInfo));
                         controller.usbHost.GetRequestBuilder().fst(System.Math.Min(IntParser.ParseInt(frameSize, 16) - 6, DictionaryHelper2.ggv(DeviceSession.MaxChunkSizeByKind, kind)));
                     }
                     break;
@@ -378,7 +378,7 @@ using System.Collections.Generic;
                 byte[] payload = packet.ToBytes();
                 if (DeviceSession.logPayloads)
                 {
-                    this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461793065) + HexCodec.brm(payload));
+                    this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461793065) + HexCodec.BytesToHex(payload));
                 }
                 if(DeviceSession.IsEncrypted && payload != null)
                 {
@@ -440,7 +440,7 @@ using System.Collections.Generic;
                 {
                     isResend = true;
                 }
-                this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461805452) + HexCodec.brn() + StringTable3.gfm(461793105) + HexCodec.brm(frame) + (isResend ? StringTable3.gfm(461793131) : String.Empty));
+                this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461805452) + HexCodec.CurrentTime() + StringTable3.gfm(461793105) + HexCodec.BytesToHex(frame) + (isResend ? StringTable3.gfm(461793131) : String.Empty));
             }
             this.responseHandler.HandleResponse(frame);
         }
@@ -511,11 +511,11 @@ using System.Collections.Generic;
             {
                 timeout *= 4;
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), HexCodec.hyf(ResourceKeys.ResourceKey01)))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), HexCodec.HexToBytes(ResourceKeys.ResourceKey01)))
             {
                 timeout *= 3;
             }
-            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), HexCodec.hyf(ResourceKeys.ResourceKey03)))
+            else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), HexCodec.HexToBytes(ResourceKeys.ResourceKey03)))
             {
                 timeout *= 3;
             }
@@ -551,7 +551,7 @@ using System.Collections.Generic;
             {
                 if (this.requiresWakeup)
                 {
-                    byte[] wakeup = HexCodec.hyf(StringTable3.gfm(461793140));
+                    byte[] wakeup = HexCodec.HexToBytes(StringTable3.gfm(461793140));
                     StartFrameSend(wakeup, DictionaryHelper2.ggv(DeviceSession.ReplyTimeoutByKind, this.ConnectionKind), true);
                     lock (this.ReplyLock)
                     {
@@ -740,7 +740,7 @@ using System.Collections.Generic;
             string encoded = String.Empty;
             try
             {
-                encoded = HexCodec.brm((object)StringTable3.gfm(461829231), TagTable.efw);
+                encoded = HexCodec.EncodeField((object)StringTable3.gfm(461829231), TagTable.efw);
                 if (encoded != null)
                 {
                     hexPayload += encoded;
@@ -759,7 +759,7 @@ using System.Collections.Generic;
             this.Host.SetPendingInput(text);
             try
             {
-                byte[] payload = HexCodec.hyf(hexPayload);
+                byte[] payload = HexCodec.HexToBytes(hexPayload);
                 frame.Write(payload, 0, payload.Length);
             }
             catch (System.IO.IOException)
@@ -771,7 +771,7 @@ using System.Collections.Generic;
             {
                 try
                 {
-                    byte[] payload = HexCodec.hyf(hexPayload);
+                    byte[] payload = HexCodec.HexToBytes(hexPayload);
                     inner.Write(payload, 0, payload.Length);
                     frame.WriteByte(Checksum.afl(inner.ToArray()));
                 }
@@ -804,13 +804,13 @@ using System.Collections.Generic;
             Log(StringTable3.gfm(461792833) + BitConverter.ToString(data));
             if (DeviceSession.logFrames)
             {
-                this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461805452) + HexCodec.brn() + StringTable3.gfm(461792857) + HexCodec.brm(data));
+                this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461805452) + HexCodec.CurrentTime() + StringTable3.gfm(461792857) + HexCodec.BytesToHex(data));
             }
             if (this.Host.usbHost.GetTransactionResult() == TransactionContext.TransactionResultCode.Passthrough)
             {
                 if (data != null && data.Length != 0)
                 {
-                    this.Host.RaiseQueryResult(HexCodec.brm(data));
+                    this.Host.RaiseQueryResult(HexCodec.BytesToHex(data));
                 }
                 return;
             }
@@ -947,10 +947,10 @@ using System.Collections.Generic;
                                                 String countText = TlvReader.FindNodeSorted(nodes, TagTable.ekl).Value;
                                                 String marker = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                                                 String capabilities = TlvReader.FindNodeSorted(nodes, TagTable.eno).Value;
-                                                this.Host.usbHost.GetRequestBuilder().fsu(HexCodec.brq(deviceInfo));
+                                                this.Host.usbHost.GetRequestBuilder().fsu(HexCodec.EmptyIfNull(deviceInfo));
                                                 if (versionHex != null)
                                                 {
-                                                    this.Host.usbHost.GetRequestBuilder().fst(HexCodec.hyv(HexCodec.hyf(versionHex)));
+                                                    this.Host.usbHost.GetRequestBuilder().fst(HexCodec.BytesToString(HexCodec.HexToBytes(versionHex)));
                                                 }
                                                 else
                                                 {
@@ -959,7 +959,7 @@ using System.Collections.Generic;
                                                 this.Host.usbHost.GetRequestBuilder().fsu(TerminalController.DefaultLimit);
                                                 if (amountText != null)
                                                 {
-                                                    this.Host.usbHost.GetRequestBuilder().fst(HexCodec.hyt(IntParser.ParseInt(amountText, 16)));
+                                                    this.Host.usbHost.GetRequestBuilder().fst(HexCodec.IntToText(IntParser.ParseInt(amountText, 16)));
                                                 }
                                                 else
                                                 {
@@ -1034,9 +1034,9 @@ using System.Collections.Generic;
                                                 {
                                                     this.Host.usbHost.SetOutcomeFromCode(1);
                                                 }
-                                                if (HexCodec.hyy(capabilities))
+                                                if (HexCodec.IsNotEmpty(capabilities))
                                                 {
-                                                    byte[] capabilityBytes = HexCodec.hyf(capabilities);
+                                                    byte[] capabilityBytes = HexCodec.HexToBytes(capabilities);
                                                     if ((capabilityBytes[capabilityBytes.Length - 1] & 0x01) == 0x01)
                                                     {
                                                         this.Host.usbHost.GetRequestBuilder().fsu(true);
@@ -1387,11 +1387,11 @@ using System.Collections.Generic;
                                     {
                                         if (DeviceSession.IsEncrypted && isEncryptedFrame)
                                         {
-                                            message = CryptoHelper.DecryptDesBytes(message, HexCodec.hyf(this.Host.GetPendingKeyword()));
+                                            message = CryptoHelper.DecryptDesBytes(message, HexCodec.HexToBytes(this.Host.GetPendingKeyword()));
                                             int padding = message[message.Length - 1];
                                             if (padding > 8 || padding < 0)
                                             {
-                                                failedPlain = CryptoHelper.DecryptDesBytes(message, HexCodec.hyf(this.Host.GetPendingKeyword()));
+                                                failedPlain = CryptoHelper.DecryptDesBytes(message, HexCodec.HexToBytes(this.Host.GetPendingKeyword()));
                                                 throw new System.Exception();
                                             }
                                             byte[] unpadded = new byte[message.Length - padding];
@@ -1401,12 +1401,12 @@ using System.Collections.Generic;
                                     }
                                     catch (System.Exception)
                                     {
-                                        this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461791241) + HexCodec.brm(failedPlain));
+                                        this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461791241) + HexCodec.BytesToHex(failedPlain));
                                     }
 
                                     if (DeviceSession.logPayloads)
                                     {
-                                        this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461791273) + HexCodec.brm(message));
+                                        this.Host.RaiseRequestEnableInputAmount(StringTable3.gfm(461791273) + HexCodec.BytesToHex(message));
                                     }
                                     if (message.Length > 5)
                                     {
@@ -1552,11 +1552,11 @@ using System.Collections.Generic;
         {
             if (kind == ConnectionKind.Usb)
             {
-                return HexCodec.hyf(ResourceStrings.Text79);
+                return HexCodec.HexToBytes(ResourceStrings.Text79);
             }
             else if (kind == ConnectionKind.UsbHid)
             {
-                return HexCodec.hyf(ResourceStrings.Text80);
+                return HexCodec.HexToBytes(ResourceStrings.Text80);
             }
             else if (kind == ConnectionKind.Bluetooth || kind == ConnectionKind.Serial)
             {

@@ -42,7 +42,7 @@ internal sealed class DictRequestSender : RequestHandlerBase
                     Object value = DictionaryHelper2.ggv(data, ResourceStrings.Text20);
                     if (value != null)
                     {
-                        String encoded = HexCodec.brm(value, TagTable.ehj);
+                        String encoded = HexCodec.EncodeField(value, TagTable.ehj);
                         if (encoded == null)
                         {
                             Session.RaiseError(ErrorCode4.InvalidInput, ResourceStrings.Text20 + StringTable3.gfm(461825895) + ResourceStrings.Text07);
@@ -58,7 +58,7 @@ internal sealed class DictRequestSender : RequestHandlerBase
                 }
             }
             TerminalController.retryCount = 0;
-            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786710, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786710, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             Queue.Enqueue(TerminalController.pendingRequest);
         }
     }

@@ -21,8 +21,8 @@ internal sealed class EmvResponseHandler : HandlerBase {
         var msgTrackII = TlvReader.FindNodeSorted(data, TagTable.emi).Value;
         var msgTrackIII = TlvReader.FindNodeSorted(data, TagTable.emg).Value;
 
-        msgTrackII = HexCodec.brq(msgTrackII);
-        msgTrackIII = HexCodec.brq(msgTrackIII);
+        msgTrackII = HexCodec.EmptyIfNull(msgTrackII);
+        msgTrackIII = HexCodec.EmptyIfNull(msgTrackIII);
 
         if (fmt != null) {
             try {
@@ -44,7 +44,7 @@ internal sealed class EmvResponseHandler : HandlerBase {
                 }
                 else {
                     if (icr != null) {
-                        resultSink.RaiseIccResult(powerUp, string.Empty, string.Empty, 0, HexCodec.hyh(icr));
+                        resultSink.RaiseIccResult(powerUp, string.Empty, string.Empty, 0, HexCodec.HexToText(icr));
                     }
                     else {
                         resultSink.RaiseIccResult(powerUp, string.Empty, string.Empty, 0, string.Empty);

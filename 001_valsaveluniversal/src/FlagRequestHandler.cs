@@ -26,7 +26,7 @@ internal sealed class FlagRequestHandler : HandlerBase
             switch (Convert.ToInt32(statusText, 16))
             {
                 case 0:
-                    resultSink.RaiseKeyUpdateResult(true, HexCodec.hyw(nodes));
+                    resultSink.RaiseKeyUpdateResult(true, HexCodec.ToTagMap(nodes));
                     break;
                 case 1:
                     resultSink.RaiseKeyUpdateResult(false, null);

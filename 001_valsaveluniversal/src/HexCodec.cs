@@ -69,11 +69,6 @@ internal static class HexCodec
         return BytesToHex(data);
     }
 
-    internal static byte[] hyf(string hex)
-    {
-        return HexToBytes(hex);
-    }
-
     internal static byte[] FromHex(string hex)
     {
         return HexToBytes(hex);
@@ -94,12 +89,7 @@ internal static class HexCodec
         return HexToBytes(hex);
     }
 
-    internal static string brm(byte[] data)
-    {
-        return BytesToHex(data);
-    }
-
-    internal static string brm(byte value)
+    internal static string ByteToHex(byte value)
     {
         return BytesToHex(new byte[] { value });
     }
@@ -133,11 +123,6 @@ internal static class HexCodec
         return true;
     }
 
-    internal static bool hyg(string text)
-    {
-        return IsHexString(text);
-    }
-
     internal static bool IsHex(string text)
     {
         return IsHexString(text);
@@ -146,7 +131,7 @@ internal static class HexCodec
     /// <summary>
     /// The XOR of two hex strings byte by byte, over the length of the shorter one.
     /// </summary>
-    internal static string brn(string first, string second)
+    internal static string XorHex(string first, string second)
     {
         byte[] left = HexToBytes(first);
         byte[] right = HexToBytes(second);
@@ -163,7 +148,7 @@ internal static class HexCodec
     /// multi-byte tag, and each following byte with its top bit set continues it. "9F025A" gives
     /// "9F02" and "5A"; an unfinished last tag is dropped.
     /// </summary>
-    internal static List<string> hyj(string hex)
+    internal static List<string> SplitTags(string hex)
     {
         List<string> tags = new List<string>();
         byte[] bytes = HexToBytes(hex);
@@ -171,7 +156,7 @@ internal static class HexCodec
         bool continues = false;
         for (int index = 0; index < bytes.Length; index++)
         {
-            tag += brm(bytes[index]);
+            tag += ByteToHex(bytes[index]);
             if (!continues && (bytes[index] & 0x1F) == 0x1F)
             {
                 continues = true;
@@ -204,27 +189,12 @@ internal static class HexCodec
         return Encoding.UTF8.GetString(data).Trim('\0');
     }
 
-    internal static string hyv(byte[] data)
-    {
-        return BytesToString(data);
-    }
-
     internal static string ConvertHex(string hex)
     {
         return HexToText(hex);
     }
 
     internal static string Normalize(string hex)
-    {
-        return HexToText(hex);
-    }
-
-    internal static string bro(string hex)
-    {
-        return HexToText(hex);
-    }
-
-    internal static string hyh(string hex)
     {
         return HexToText(hex);
     }
@@ -262,7 +232,7 @@ internal static class HexCodec
     /// <summary>
     /// The UTF-8 bytes of a text, in hex.
     /// </summary>
-    internal static string brn(string text)
+    internal static string TextToHex(string text)
     {
         return BytesToHex(Encoding.UTF8.GetBytes(text));
     }
@@ -270,12 +240,12 @@ internal static class HexCodec
     /// <summary>
     /// The time of day with milliseconds, for log lines.
     /// </summary>
-    internal static string brn()
+    internal static string CurrentTime()
     {
         return DateTime.Now.ToString("HH:mm:ss.fff", CultureInfo.InvariantCulture);
     }
 
-    internal static string hyt(int value)
+    internal static string IntToText(int value)
     {
         return value.ToString(CultureInfo.InvariantCulture);
     }
@@ -283,7 +253,7 @@ internal static class HexCodec
     /// <summary>
     /// Keeps the last length characters and left-pads a shorter text with zeros.
     /// </summary>
-    internal static string brm(string text, int length)
+    internal static string ToFixedWidth(string text, int length)
     {
         if (text.Length > length)
         {
@@ -314,17 +284,12 @@ internal static class HexCodec
         return !string.IsNullOrEmpty(text);
     }
 
-    internal static bool hyy(string text)
-    {
-        return !string.IsNullOrEmpty(text);
-    }
-
     internal static bool IsValid(string text)
     {
         return !string.IsNullOrEmpty(text);
     }
 
-    internal static string brq(string text)
+    internal static string EmptyIfNull(string text)
     {
         return text ?? string.Empty;
     }
@@ -362,19 +327,14 @@ internal static class HexCodec
     {
         if (byteCount < 128)
         {
-            return brm((byte)byteCount);
+            return ByteToHex((byte)byteCount);
         }
         string digits = byteCount.ToString("X", CultureInfo.InvariantCulture);
         if (digits.Length % 2 != 0)
         {
             digits = "0" + digits;
         }
-        return brm((byte)(0x80 | digits.Length / 2)) + digits;
-    }
-
-    internal static string hyr(int byteCount)
-    {
-        return EncodeLength(byteCount);
+        return ByteToHex((byte)(0x80 | digits.Length / 2)) + digits;
     }
 
     internal static string IntToHex(int byteCount)
@@ -423,7 +383,7 @@ internal static class HexCodec
     /// a non-negative number, enum or decimal text, as hex in whole bytes (5 gives "05", 300 gives
     /// "012C"). For bool: "01" or "00". For string: the text itself.
     /// </summary>
-    internal static string brm(object value, Type type)
+    internal static string EncodeField(object value, Type type)
     {
         if (type == typeof(byte[]))
         {
@@ -487,17 +447,12 @@ internal static class HexCodec
         return null;
     }
 
-    internal static string EncodeField(object value, Type type)
-    {
-        return brm(value, type);
-    }
-
     /// <summary>
     /// The value as one TLV field under the tag, or null when it cannot be encoded: hex text and
     /// byte arrays are taken as bytes, numbers and enums as their non-negative number, bools as
     /// one byte. Empty values are refused.
     /// </summary>
-    internal static string brm(object value, string tag)
+    internal static string EncodeField(object value, string tag)
     {
         string data = ValueHex(value);
         if (string.IsNullOrEmpty(data))
@@ -511,55 +466,50 @@ internal static class HexCodec
     {
         if (value is string || value is byte[])
         {
-            return brm(value, typeof(byte[]));
+            return EncodeField(value, typeof(byte[]));
         }
         if (value is bool)
         {
-            return brm(value, typeof(bool));
+            return EncodeField(value, typeof(bool));
         }
-        return brm(value, typeof(int));
-    }
-
-    internal static string EncodeField(object value, string tag)
-    {
-        return brm(value, tag);
+        return EncodeField(value, typeof(int));
     }
 
     internal static string EncodeTlv(object value, string tag)
     {
-        return brm(value, tag);
+        return EncodeField(value, tag);
     }
 
     internal static string CreateDataElement(object value, string tag)
     {
-        return brm(value, tag);
+        return EncodeField(value, tag);
     }
 
     internal static string FormatField(object value, string tag)
     {
-        return brm(value, tag);
+        return EncodeField(value, tag);
     }
 
     internal static string ToHexString(object value, string tag)
     {
-        return brm(value, tag);
+        return EncodeField(value, tag);
     }
 
     internal static string Lookup(object value, string tag)
     {
-        return brm(value, tag);
+        return EncodeField(value, tag);
     }
 
     /// <summary>
     /// Values whose tags the request does not name travel as length-prefixed values in argument
     /// order, an absent one as length 00; null when one of them cannot be encoded.
     /// </summary>
-    internal static string brm(object first, object second, object third, object fourth)
+    internal static string EncodeValues(object first, object second, object third, object fourth)
     {
         return LengthPrefixed(new object[] { first, second, third, fourth });
     }
 
-    internal static string brm(object value, object option)
+    internal static string EncodeValues(object value, object option)
     {
         return LengthPrefixed(new object[] { value, option });
     }
@@ -597,7 +547,7 @@ internal static class HexCodec
             return null;
         }
         int decimals = formatOption == null ? 2 : SmallNumber(formatOption);
-        string typeHex = typeOption == null ? null : brm(typeOption, typeof(int));
+        string typeHex = typeOption == null ? null : EncodeField(typeOption, typeof(int));
         if (decimals < 0 || decimals > 3 || (typeOption != null && (typeHex == null || typeHex.Length != 2)))
         {
             errorCodes[0] = 3;
@@ -621,7 +571,7 @@ internal static class HexCodec
             result += BuildTlv(BytesToHex(tags[index]), digits);
         }
         result += BuildTlv(BytesToHex(TagTable.Tag5F2A), currencyHex);
-        result += BuildTlv(BytesToHex(TagTable.Tag5F36), brm((byte)decimals));
+        result += BuildTlv(BytesToHex(TagTable.Tag5F36), ByteToHex((byte)decimals));
         if (typeHex != null)
         {
             result += BuildTlv(BytesToHex(TagTable.Tag9C), typeHex);
@@ -635,7 +585,7 @@ internal static class HexCodec
     /// says why: 2 the currency, 4 an option that is not a number, 5 one out of 0 to 3, 6 the
     /// amount.
     /// </summary>
-    internal static string brm(object value, string tag, object currency, object option, int[] errorCodes)
+    internal static string EncodeField(object value, string tag, object currency, object option, int[] errorCodes)
     {
         if (CurrencyHex(currency) == null)
         {
@@ -645,7 +595,7 @@ internal static class HexCodec
         int decimals = 2;
         if (option != null)
         {
-            if (brm(option, typeof(int)) == null)
+            if (EncodeField(option, typeof(int)) == null)
             {
                 errorCodes[0] = 4;
                 return null;
@@ -664,11 +614,6 @@ internal static class HexCodec
             return null;
         }
         return BuildTlv(tag, digits);
-    }
-
-    internal static string EncodeField(object value, string tag, object currency, object option, int[] errorCodes)
-    {
-        return brm(value, tag, currency, option, errorCodes);
     }
 
     /// <summary>
@@ -695,7 +640,7 @@ internal static class HexCodec
     /// </summary>
     private static int SmallNumber(object value)
     {
-        string hex = brm(value, typeof(int));
+        string hex = EncodeField(value, typeof(int));
         if (hex == null || hex.Length > 4)
         {
             return -1;
@@ -746,7 +691,7 @@ internal static class HexCodec
     /// an odd length when requireWholeBytes, more than maxBytes bytes when maxBytes is above 0):
     /// the error goes to the controller and the result is hb, so the request is dropped.
     /// </summary>
-    internal static ResultInfo brm(Dictionary<string, string> parameters, string key, string tag, bool requireHex, bool requireWholeBytes, int maxBytes, DeviceController controller)
+    internal static ResultInfo FieldFromParameter(Dictionary<string, string> parameters, string key, string tag, bool requireHex, bool requireWholeBytes, int maxBytes, DeviceController controller)
     {
         if (!parameters.ContainsKey(key))
         {
@@ -837,7 +782,7 @@ internal static class HexCodec
     /// the tag order the TLV reader sorts them into, fill Code, Title, Author, Genre, Summary, Url
     /// and Notes in turn (the positional pairing RecordConverter uses for these fields).
     /// </summary>
-    internal static List<ParsedFields> brm(List<TlvNode> nodes)
+    internal static List<ParsedFields> ParseRecords(List<TlvNode> nodes)
     {
         List<ParsedFields> records = new List<ParsedFields>();
         foreach (TlvNode node in nodes)
@@ -858,21 +803,21 @@ internal static class HexCodec
 
     internal static List<ParsedFields> Decode(List<TlvNode> nodes)
     {
-        return brm(nodes);
+        return ParseRecords(nodes);
     }
 
     /// <summary>
     /// The top-level tags of a reply with their values, as TlvReader.ToTagMap builds them.
     /// </summary>
-    internal static Dictionary<string, string> hyw(List<TlvNode> nodes)
+    internal static Dictionary<string, string> ToTagMap(List<TlvNode> nodes)
     {
         return TlvReader.ToTagMap(nodes);
     }
 
     /// <summary>
-    /// The error a reader message reports. The message text itself goes out beside it (hyh).
+    /// The error a reader message reports. The message text itself goes out beside it (HexToText).
     /// </summary>
-    internal static ErrorCode4 hyi(string messageHex)
+    internal static ErrorCode4 MessageError(string messageHex)
     {
         return ErrorCode4.DeviceResponseError;
     }

@@ -127,9 +127,9 @@ internal sealed class DeviceCommand : RequestHandlerBase
             else
                 cmd = "00FF";
 
-            data += TagTable.dzz + HexCodec.hyr(cmd.Length / 2) + cmd;
+            data += TagTable.dzz + HexCodec.EncodeLength(cmd.Length / 2) + cmd;
             TerminalController.retryCount = 0;
-            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786932, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(data));
+            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786932, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(data));
             Queue.Enqueue(TerminalController.pendingRequest);
         }
     }
@@ -148,9 +148,9 @@ internal sealed class DeviceCommand : RequestHandlerBase
             else
                 cmd = "00FF";
 
-            data += TagTable.dzz + HexCodec.hyr(cmd.Length / 2) + cmd;
+            data += TagTable.dzz + HexCodec.EncodeLength(cmd.Length / 2) + cmd;
 
-            if (!HexCodec.hyg(POS_SET_TAG))
+            if (!HexCodec.IsHexString(POS_SET_TAG))
             {
                 Session.RaiseError(ErrorCode4.INPUT_INVALID_FORMAT, "Invalid hex format");
                 return;
@@ -163,11 +163,11 @@ internal sealed class DeviceCommand : RequestHandlerBase
                     Session.RaiseTlvStatus(TlvStatus.INVALID_TLV_FORMAT);
                     return;
                 }
-                data += TagTable.ecf + HexCodec.hyr(POS_SET_TAG.Length / 2) + POS_SET_TAG;
+                data += TagTable.ecf + HexCodec.EncodeLength(POS_SET_TAG.Length / 2) + POS_SET_TAG;
             }
 
             TerminalController.retryCount = 0;
-            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786932, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(data));
+            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786932, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(data));
             Queue.Enqueue(TerminalController.pendingRequest);
         }
     }

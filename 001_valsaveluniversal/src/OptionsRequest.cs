@@ -29,9 +29,9 @@ internal sealed class OptionsRequest : RequestHandlerBase
                 return;
             }
             String tags = String.Concat(options);
-            String payload = TagTable.eao + HexCodec.hyr(tags.Length / 2) + tags;
+            String payload = TagTable.eao + HexCodec.EncodeLength(tags.Length / 2) + tags;
             TerminalController.retryCount = 0;
-            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461787839, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461787839, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             Queue.Enqueue(TerminalController.pendingRequest);
             TerminalController.HasPendingPrompt = false;
             TerminalController.IsCardInserted = false;

@@ -10,9 +10,9 @@ internal sealed class RecordSubmitter : HandlerBase
 	}
 	internal void SubmitRecordFields(List<TlvNode> dataTag, Boolean eventMode)
 	{
-		String serialTag = HexCodec.brq(TlvReader.FindNodeSorted(dataTag, TagTable.eoz).Value);
-		String modelTag = HexCodec.brq(TlvReader.FindNodeSorted(dataTag, TagTable.epa).Value);
-		String firmwareTag = HexCodec.brq(TlvReader.FindNodeSorted(dataTag, TagTable.epb).Value);
+		String serialTag = HexCodec.EmptyIfNull(TlvReader.FindNodeSorted(dataTag, TagTable.eoz).Value);
+		String modelTag = HexCodec.EmptyIfNull(TlvReader.FindNodeSorted(dataTag, TagTable.epa).Value);
+		String firmwareTag = HexCodec.EmptyIfNull(TlvReader.FindNodeSorted(dataTag, TagTable.epb).Value);
 
 		statusNotifier.SendRawRequestWithoutData(ConstantTable.Blob461784943, PriorityLevels.Normal);
 

@@ -24,7 +24,7 @@ internal sealed class ReloadHandler : HandlerBase
   {
     // Reads the TLV node under this tag and converts its value with the codec before anything is
     // sent, so a parse failure here throws before the reader is signalled.
-    string encryption = HexCodec.brq(TlvReader.FindNodeSorted(tlvList, TagTable.eoy).Value);
+    string encryption = HexCodec.EmptyIfNull(TlvReader.FindNodeSorted(tlvList, TagTable.eoy).Value);
 
     // The reader is signalled even when the result comes from the raw data output receiver; only
     // the forward to the sink below is skipped.

@@ -196,7 +196,7 @@ internal sealed partial class TerminalController
                     }
                     else if (received.GetPriority() == PriorityLevels.High)
                     {
-                        controller.RaiseError(ErrorCode4.qb, StringTable3.gfm(461792141) + HexCodec.brm(received.GetCode()));
+                        controller.RaiseError(ErrorCode4.qb, StringTable3.gfm(461792141) + HexCodec.BytesToHex(received.GetCode()));
                     }
                     else if (received.GetPriority() == PriorityLevels.AboveNormal)
                     {
@@ -212,7 +212,7 @@ internal sealed partial class TerminalController
                             commandText = TlvReader.FindNodeSorted(TlvReader.ReadNodes(payload), TagTable.edc).Value;
                             if (commandText != null)
                             {
-                                Byte[] commandBytes = HexCodec.hyf(commandText);
+                                Byte[] commandBytes = HexCodec.HexToBytes(commandText);
                                 if (ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461786567) || ByteArrayComparer2.CompareBytes(commandBytes, ConstantTable.Blob461786572))
                                 {
                                     message = StringTable3.gfm(461832178);
@@ -286,7 +286,7 @@ internal sealed partial class TerminalController
                         }
                         if (ByteArrayComparer2.CompareBytes(received.GetCode(), ConstantTable.Blob461784873))
                         {
-                            message += StringTable3.gfm(461791753) + HexCodec.brm(received.GetCode()) + StringTable3.gfm(461791782) + commandText + StringTable3.gfm(461805609);
+                            message += StringTable3.gfm(461791753) + HexCodec.BytesToHex(received.GetCode()) + StringTable3.gfm(461791782) + commandText + StringTable3.gfm(461805609);
                         }
                         if (ByteArrayComparer2.CompareBytes(received.GetCode(), ConstantTable.Blob461787844) && payload != null && payload.Length > 0)
                         {
@@ -544,7 +544,7 @@ internal sealed partial class TerminalController
                 }
                 if (acknowledged)
                 {
-                    controller.RaiseError(HexCodec.hyi(errorText), HexCodec.hyh(errorText));
+                    controller.RaiseError(HexCodec.MessageError(errorText), HexCodec.HexToText(errorText));
                     return;
                 }
             }
@@ -663,7 +663,7 @@ internal sealed partial class TerminalController
                 String messageText = TlvReader.FindNodeSorted(nodes, TagTable.edy).Value;
                 if (messageText != null)
                 {
-                    controller.RaiseError(ErrorCode4.tm, HexCodec.hyh(messageText));
+                    controller.RaiseError(ErrorCode4.tm, HexCodec.HexToText(messageText));
                 }
                 else if (resultText != null)
                 {
@@ -810,7 +810,7 @@ internal sealed partial class TerminalController
                         {
                             if (messageText != null)
                             {
-                                controller.RaiseError(ErrorCode4.qc, StringTable3.gfm(461790602) + HexCodec.hyh(messageText) + StringTable3.gfm(461805609));
+                                controller.RaiseError(ErrorCode4.qc, StringTable3.gfm(461790602) + HexCodec.HexToText(messageText) + StringTable3.gfm(461805609));
                             }
                             else
                             {
@@ -1104,8 +1104,8 @@ internal sealed partial class TerminalController
                         }
                         if (!success)
                         {
-                            String text = HexCodec.hyh(messageText);
-                            controller.RaiseError(HexCodec.hyi(messageText), text);
+                            String text = HexCodec.HexToText(messageText);
+                            controller.RaiseError(HexCodec.MessageError(messageText), text);
                         }
                     }
                     catch (Exception e)
@@ -1121,7 +1121,7 @@ internal sealed partial class TerminalController
                 if (!PendingCommandText.Equals(String.Empty))
                 {
                     retryCount = 0;
-                    pendingRequest = new Packet(ConstantTable.Blob461786200, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(PendingCommandText));
+                    pendingRequest = new Packet(ConstantTable.Blob461786200, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(PendingCommandText));
                     PendingCommandText = String.Empty;
                     lock (syncLock)
                     {
@@ -1255,14 +1255,14 @@ internal sealed partial class TerminalController
             }
             else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784570))
             {
-                SendRawRequest(ConstantTable.Blob461784327, PriorityLevels.Normal, HexCodec.hyf(HexCodec.brm((Object)0, TagTable.elf)));
+                SendRawRequest(ConstantTable.Blob461784327, PriorityLevels.Normal, HexCodec.HexToBytes(HexCodec.EncodeField((Object)0, TagTable.elf)));
             }
             else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784500))
             {
                 String firstText = TlvReader.FindNodeSorted(nodes, TagTable.ekn).Value;
                 String secondText = TlvReader.FindNodeSorted(nodes, TagTable.eko).Value;
                 SendRawRequestWithoutData(ConstantTable.Blob461784513, PriorityLevels.Normal);
-                controller.RaiseDisplayTextResult(HexCodec.brm(packet.ToBytes()), true);
+                controller.RaiseDisplayTextResult(HexCodec.BytesToHex(packet.ToBytes()), true);
             }
             else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461787113))
             {
@@ -1376,7 +1376,7 @@ internal sealed partial class TerminalController
                 SendRawRequestWithoutData(ConstantTable.Blob461786777, PriorityLevels.Normal);
                 if (!silent)
                 {
-                    controller.RaiseDisplayMessageResult(HexCodec.brm(packet.GetPayload()));
+                    controller.RaiseDisplayMessageResult(HexCodec.BytesToHex(packet.GetPayload()));
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786971))
@@ -1513,7 +1513,7 @@ internal sealed partial class TerminalController
                         }
                         else if (messageText != null)
                         {
-                            controller.RaiseEncryptDataResult(false, HexCodec.hyh(messageText));
+                            controller.RaiseEncryptDataResult(false, HexCodec.HexToText(messageText));
                         }
                         else
                         {
@@ -1762,7 +1762,7 @@ internal sealed partial class TerminalController
                                 }
                                 else
                                 {
-                                    Byte[] dataBytes = HexCodec.hyf(dataText);
+                                    Byte[] dataBytes = HexCodec.HexToBytes(dataText);
                                     dataText = String.Empty;
                                     for (Int32 index = 0; index < dataBytes.Length; index++)
                                     {
@@ -1817,7 +1817,7 @@ internal sealed partial class TerminalController
                 {
                     try
                     {
-                        Byte[] commandBytes = HexCodec.hyf(commandText);
+                        Byte[] commandBytes = HexCodec.HexToBytes(commandText);
                         Int32 code = Convert.ToInt32(statusText, 16);
                         switch (code)
                         {
@@ -1964,7 +1964,7 @@ internal sealed partial class TerminalController
             }
             else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785425))
             {
-                String dataText = HexCodec.brm(packet.GetPayload());
+                String dataText = HexCodec.BytesToHex(packet.GetPayload());
                 controller.ForwardDisplayResult(false, dataText);
             }
             else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral319) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral321) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral323) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral325) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral327) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral329) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral331) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral333) || ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral335))
@@ -1975,8 +1975,8 @@ internal sealed partial class TerminalController
                 }
                 else
                 {
-                    String responseText = HexCodec.brm(packet.GetPayload());
-                    responseText = TagTable.emc + HexCodec.hyr(packet.GetCode().Length) + HexCodec.brm(packet.GetCode()) + responseText;
+                    String responseText = HexCodec.BytesToHex(packet.GetPayload());
+                    responseText = TagTable.emc + HexCodec.EncodeLength(packet.GetCode().Length) + HexCodec.BytesToHex(packet.GetCode()) + responseText;
                     controller.ForwardDisplayResult(false, responseText);
                 }
             }
@@ -2366,7 +2366,7 @@ internal sealed partial class TerminalController
                         }
                         if (success)
                         {
-                            controller.RaiseEmvTagData(HexCodec.hyw(nodes));
+                            controller.RaiseEmvTagData(HexCodec.ToTagMap(nodes));
                         }
                         else
                         {
@@ -2437,13 +2437,13 @@ internal sealed partial class TerminalController
                 if (packet.GetPayload().Length == 1 && packet.GetPayload()[0] == 0x00)
                 {
                     String keyText = String.Empty;
-                    keyText = HexCodec.brm(keyPartOne, typeof(Byte[]));
+                    keyText = HexCodec.EncodeField(keyPartOne, typeof(Byte[]));
                     if (keyText == null)
                     {
                         keyText = String.Empty;
                     }
                     retryCount = 0;
-                    pendingRequest = new Packet(ConstantTable.Blob461786046, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(keyText));
+                    pendingRequest = new Packet(ConstantTable.Blob461786046, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(keyText));
                     lock (syncLock)
                     {
                         if (session != null)
@@ -2464,13 +2464,13 @@ internal sealed partial class TerminalController
                 if (packet.GetPayload().Length == 1 && packet.GetPayload()[0] == 0x00)
                 {
                     String keyText = String.Empty;
-                    keyText = HexCodec.brm(keyPartTwo, typeof(Byte[]));
+                    keyText = HexCodec.EncodeField(keyPartTwo, typeof(Byte[]));
                     if (keyText == null)
                     {
                         keyText = String.Empty;
                     }
                     retryCount = 0;
-                    pendingRequest = new Packet(ConstantTable.Blob461786064, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(keyText));
+                    pendingRequest = new Packet(ConstantTable.Blob461786064, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(keyText));
                     lock (syncLock)
                     {
                         if (session != null)
@@ -2491,13 +2491,13 @@ internal sealed partial class TerminalController
                 if (packet.GetPayload().Length == 1 && packet.GetPayload()[0] == 0x00)
                 {
                     String keyText = String.Empty;
-                    keyText = HexCodec.brm(keyPartThree, typeof(Byte[]));
+                    keyText = HexCodec.EncodeField(keyPartThree, typeof(Byte[]));
                     if (keyText == null)
                     {
                         keyText = String.Empty;
                     }
                     retryCount = 0;
-                    pendingRequest = new Packet(ConstantTable.Blob461786090, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(keyText));
+                    pendingRequest = new Packet(ConstantTable.Blob461786090, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(keyText));
                     lock (syncLock)
                     {
                         if (session != null)
@@ -2550,7 +2550,7 @@ internal sealed partial class TerminalController
                                 return;
                         }
                         valueText = valueText == null ? String.Empty : valueText;
-                        errorValue = errorValue == null ? String.Empty : HexCodec.hyv(HexCodec.hyf(errorValue));
+                        errorValue = errorValue == null ? String.Empty : HexCodec.BytesToString(HexCodec.HexToBytes(errorValue));
                         Dictionary<String, String> data = new Dictionary<String, String>();
                         if (success)
                         {
@@ -2596,7 +2596,7 @@ internal sealed partial class TerminalController
                                 return;
                         }
                         valueText = valueText == null ? String.Empty : valueText;
-                        errorValue = errorValue == null ? String.Empty : HexCodec.hyv(HexCodec.hyf(errorValue));
+                        errorValue = errorValue == null ? String.Empty : HexCodec.BytesToString(HexCodec.HexToBytes(errorValue));
                         Dictionary<String, String> data = new Dictionary<String, String>();
                         if (success)
                         {
@@ -2646,11 +2646,11 @@ internal sealed partial class TerminalController
                         {
                             if (messageText != null)
                             {
-                                DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), HexCodec.hyh(messageText));
+                                DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), HexCodec.HexToText(messageText));
                             }
                             else
                             {
-                                errorValue = errorValue == null ? String.Empty : HexCodec.hyv(HexCodec.hyf(errorValue));
+                                errorValue = errorValue == null ? String.Empty : HexCodec.BytesToString(HexCodec.HexToBytes(errorValue));
                                 DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), errorValue);
                             }
                         }
@@ -2767,11 +2767,11 @@ internal sealed partial class TerminalController
                         {
                             if (messageText != null)
                             {
-                                DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), HexCodec.hyh(messageText));
+                                DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), HexCodec.HexToText(messageText));
                             }
                             else
                             {
-                                errorValue = errorValue == null ? String.Empty : HexCodec.hyv(HexCodec.hyf(errorValue));
+                                errorValue = errorValue == null ? String.Empty : HexCodec.BytesToString(HexCodec.HexToBytes(errorValue));
                                 DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), errorValue);
                             }
                         }
@@ -2940,7 +2940,7 @@ internal sealed partial class TerminalController
                 String messageText = TlvReader.FindNodeSorted(nodes, TagTable.edy).Value;
                 if (messageText != null)
                 {
-                    controller.RaiseError(ErrorCode4.tm, HexCodec.hyh(messageText));
+                    controller.RaiseError(ErrorCode4.tm, HexCodec.HexToText(messageText));
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461785531))
@@ -2971,7 +2971,7 @@ internal sealed partial class TerminalController
                     if (!success)
                     {
                         Dictionary<String, String> data = new Dictionary<String, String>();
-                        DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), HexCodec.hyh(messageText));
+                        DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), HexCodec.HexToText(messageText));
                         controller.RaiseReadCardDataResult(success, data);
                     }
                     else
@@ -3036,7 +3036,7 @@ internal sealed partial class TerminalController
                     }
                     if (messageText != null && !messageText.Equals(String.Empty))
                     {
-                        DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), (Object)HexCodec.hyh(messageText));
+                        DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), (Object)HexCodec.HexToText(messageText));
                     }
                     controller.RaiseLegacyModeData(mode.Value, data);
                 }
@@ -3052,7 +3052,7 @@ internal sealed partial class TerminalController
                 {
                     String sessionText = CryptoHelper.DecryptDesText(DictionaryHelper2.ggv(envelopeText, 0, envelopeText.Length - 6), CryptoHelper.BuildDefaultKeyText(controller.GetPendingInput()));
                     String checkText = CryptoHelper.EncryptDesText(StringTable3.gfm(461791092), CryptoHelper.BuildDefaultKeyText(sessionText));
-                    String keywordText = CryptoHelper.EncryptDesText(HexCodec.brn(sessionText, StringTable3.gfm(461790861)), CryptoHelper.BuildDefaultKeyText(controller.GetPendingInput()));
+                    String keywordText = CryptoHelper.EncryptDesText(HexCodec.XorHex(sessionText, StringTable3.gfm(461790861)), CryptoHelper.BuildDefaultKeyText(controller.GetPendingInput()));
                     if (DictionaryHelper2.ggv(checkText, 0, 6).Equals(DictionaryHelper2.ggv(envelopeText, 16, 22), StringComparison.OrdinalIgnoreCase))
                     {
                         controller.SetPendingKeyword(keywordText);
@@ -3063,7 +3063,7 @@ internal sealed partial class TerminalController
                         controller.RaiseLegacyEnvelope(LegacyEnvelopeState.qj, String.Empty);
                     }
                 }
-                else if (HexCodec.hyy(controller.GetPendingInput()))
+                else if (HexCodec.IsNotEmpty(controller.GetPendingInput()))
                 {
                     controller.RaiseLegacyEnvelope(LegacyEnvelopeState.ql, StringTable3.gfm(461790886));
                 }
@@ -3171,7 +3171,7 @@ internal sealed partial class TerminalController
                         }
                         if (!success && messageText != null)
                         {
-                            controller.RaiseError(ErrorCode4.pz, HexCodec.hyh(messageText));
+                            controller.RaiseError(ErrorCode4.pz, HexCodec.HexToText(messageText));
                         }
                     }
                     catch (Exception e)
@@ -3216,7 +3216,7 @@ internal sealed partial class TerminalController
                         }
                         if (!success && messageText != null)
                         {
-                            controller.RaiseHmacResult(success, HexCodec.hyh(messageText));
+                            controller.RaiseHmacResult(success, HexCodec.HexToText(messageText));
                         }
                         else
                         {
@@ -3537,7 +3537,7 @@ internal sealed partial class TerminalController
             }
             else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784873))
             {
-                controller.RaiseDisplayTextResult(HexCodec.brm(packet.ToBytes()), false);
+                controller.RaiseDisplayTextResult(HexCodec.BytesToHex(packet.ToBytes()), false);
             }
             else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784495))
             {
@@ -3624,7 +3624,7 @@ internal sealed partial class TerminalController
                         }
                         if (!success && messageText != null)
                         {
-                            controller.RaiseEmvCardDataResult(success, HexCodec.hyh(messageText));
+                            controller.RaiseEmvCardDataResult(success, HexCodec.HexToText(messageText));
                         }
                         else
                         {
@@ -3658,8 +3658,8 @@ internal sealed partial class TerminalController
                 String countText = TlvReader.FindNodeSorted(nodes, TagTable.emh).Value;
                 String firstText = TlvReader.FindNodeSorted(nodes, TagTable.emi).Value;
                 String secondText = TlvReader.FindNodeSorted(nodes, TagTable.emg).Value;
-                firstText = HexCodec.brq(firstText);
-                secondText = HexCodec.brq(secondText);
+                firstText = HexCodec.EmptyIfNull(firstText);
+                secondText = HexCodec.EmptyIfNull(secondText);
                 if (statusText != null)
                 {
                     try
@@ -3728,7 +3728,7 @@ internal sealed partial class TerminalController
                 }
                 else
                 {
-                    controller.RaiseReadError(HexCodec.brm(payload));
+                    controller.RaiseReadError(HexCodec.BytesToHex(payload));
                 }
             }
             else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral301))
@@ -3980,7 +3980,7 @@ internal sealed partial class TerminalController
             }
             else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.ByteLiteral287))
             {
-                String valueText = HexCodec.brq(TlvReader.FindNodeSorted(nodes, TagTable.epl).Value);
+                String valueText = HexCodec.EmptyIfNull(TlvReader.FindNodeSorted(nodes, TagTable.epl).Value);
                 String detailText = TlvReader.FindNodeSorted(nodes, TagTable.epp).Value;
                 controller.RaiseTransferResult(true, valueText, detailText);
             }
@@ -4131,21 +4131,21 @@ internal sealed partial class TerminalController
             return false;
         }
         String payload = String.Empty;
-        String lengthTag = HexCodec.brm((Object)DeviceSession.ExpectedLengthByKind[session.GetKind()], TagTable.ecd);
+        String lengthTag = HexCodec.EncodeField((Object)DeviceSession.ExpectedLengthByKind[session.GetKind()], TagTable.ecd);
         payload += lengthTag;
         Byte[] filler = new Byte[10];
         for (Int32 index = 0; index < filler.Length; index++)
         {
             filler[index] = (Byte)(index & 0xFF);
         }
-        payload += HexCodec.brm((Object)filler, TagTable.ecp);
+        payload += HexCodec.EncodeField((Object)filler, TagTable.ecp);
         if (DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().GetFirmwareVersion(), StringTable3.gfm(461794070)) || DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().GetFirmwareVersion(), StringTable3.gfm(461794085)))
         {
             session.IsReady = false;
         }
         IsFirstPacket = false;
         retryCount = 0;
-        pendingRequest = new Packet(ConstantTable.Blob461786510, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+        pendingRequest = new Packet(ConstantTable.Blob461786510, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
         lock (syncLock)
         {
             session.Enqueue(pendingRequest);
@@ -4161,21 +4161,21 @@ internal sealed partial class TerminalController
             return false;
         }
         String payload = String.Empty;
-        String lengthTag = HexCodec.brm((Object)DeviceSession.ExpectedLengthByKind[session.GetKind()], TagTable.ecd);
+        String lengthTag = HexCodec.EncodeField((Object)DeviceSession.ExpectedLengthByKind[session.GetKind()], TagTable.ecd);
         payload += lengthTag;
         Byte[] filler = new Byte[DeviceSession.ExpectedLengthByKind[session.GetKind()] - 10 - (payload.Length / 2)];
         for (Int32 index = 0; index < filler.Length; index++)
         {
             filler[index] = (Byte)(index & 0xFF);
         }
-        payload += HexCodec.brm((Object)filler, TagTable.ecp);
+        payload += HexCodec.EncodeField((Object)filler, TagTable.ecp);
         if (DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().GetFirmwareVersion(), StringTable3.gfm(461794070)) || DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().GetFirmwareVersion(), StringTable3.gfm(461794085)))
         {
             session.IsReady = false;
         }
         IsFirstPacket = false;
         retryCount = 0;
-        pendingRequest = new Packet(ConstantTable.Blob461786510, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+        pendingRequest = new Packet(ConstantTable.Blob461786510, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
         lock (syncLock)
         {
             session.Enqueue(pendingRequest);
@@ -4190,15 +4190,15 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            if (!HexCodec.hyg(data))
+            if (!HexCodec.IsHexString(data))
             {
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
             }
-            String payload = TagTable.ecp + HexCodec.hyr(DictionaryHelper2.ggv(data) / 2) + data;
+            String payload = TagTable.ecp + HexCodec.EncodeLength(DictionaryHelper2.ggv(data) / 2) + data;
             IsFirstPacket = true;
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461786510, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461786510, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -4223,13 +4223,13 @@ internal sealed partial class TerminalController
             String payload = String.Empty;
             String field = String.Empty;
             field = type;
-            payload += TagTable.ebv + HexCodec.hyr(field.Length / 2) + field;
+            payload += TagTable.ebv + HexCodec.EncodeLength(field.Length / 2) + field;
             field = label;
-            payload += TagTable.ecs + HexCodec.hyr(field.Length / 2) + field;
+            payload += TagTable.ecs + HexCodec.EncodeLength(field.Length / 2) + field;
             field = data;
-            payload += TagTable.ebs + HexCodec.hyr(field.Length / 2) + field;
+            payload += TagTable.ebs + HexCodec.EncodeLength(field.Length / 2) + field;
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461786790, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461786790, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -4253,10 +4253,10 @@ internal sealed partial class TerminalController
         }
         String payload = String.Empty;
         String page = extraPages[extraPageIndex];
-        payload += TagTable.ebs + HexCodec.hyr(page.Length / 2) + page;
+        payload += TagTable.ebs + HexCodec.EncodeLength(page.Length / 2) + page;
         extraPageIndex++;
         retryCount = 0;
-        pendingRequest = new Packet(ConstantTable.Blob461786790, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+        pendingRequest = new Packet(ConstantTable.Blob461786790, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
         session.Enqueue(pendingRequest);
     }
     internal void SendDataChunk(Int32 chunkIndex)
@@ -4276,16 +4276,16 @@ internal sealed partial class TerminalController
             String field;
             String payload = String.Empty;
             field = String.Empty;
-            field = HexCodec.brm((Object)((Int32)Math.Ceiling((double)chunkData.Length / (double)PageSize) - 1), typeof(Int32));
-            payload += TagTable.edw + HexCodec.hyr(field.Length / 2) + field;
-            field = HexCodec.brm((Object)chunkIndex, typeof(Int32));
-            payload += TagTable.edv + HexCodec.hyr(field.Length / 2) + field;
+            field = HexCodec.EncodeField((Object)((Int32)Math.Ceiling((double)chunkData.Length / (double)PageSize) - 1), typeof(Int32));
+            payload += TagTable.edw + HexCodec.EncodeLength(field.Length / 2) + field;
+            field = HexCodec.EncodeField((Object)chunkIndex, typeof(Int32));
+            payload += TagTable.edv + HexCodec.EncodeLength(field.Length / 2) + field;
             Byte[] chunk = new Byte[Math.Min((Int32)PageSize, chunkData.Length - chunkIndex * PageSize)];
             Array.Copy(chunkData, chunkIndex * PageSize, chunk, 0, chunk.Length);
-            field = HexCodec.brm((Object)chunk, typeof(Byte[]));
-            payload += TagTable.ebf + HexCodec.hyr(field.Length / 2) + field;
+            field = HexCodec.EncodeField((Object)chunk, typeof(Byte[]));
+            payload += TagTable.ebf + HexCodec.EncodeLength(field.Length / 2) + field;
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461786492, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461786492, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -4300,9 +4300,9 @@ internal sealed partial class TerminalController
             }
             String payload = String.Empty;
             String field = String.Empty;
-            payload += TagTable.ebq + HexCodec.hyr(field.Length / 2) + field;
+            payload += TagTable.ebq + HexCodec.EncodeLength(field.Length / 2) + field;
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461787100, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461787100, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -4467,7 +4467,7 @@ internal sealed partial class TerminalController
                     value = DictionaryHelper2.ggv(data, StringTable3.gfm(461825178));
                     if (value != null)
                     {
-                        field = HexCodec.brm(value, TagTable.edi);
+                        field = HexCodec.EncodeField(value, TagTable.edi);
                         if (field != null)
                         {
                             payload += field;
@@ -4481,7 +4481,7 @@ internal sealed partial class TerminalController
                     value = DictionaryHelper2.ggv(data, StringTable3.gfm(461824206));
                     if (value != null)
                     {
-                        field = HexCodec.brm(value, TagTable.edm);
+                        field = HexCodec.EncodeField(value, TagTable.edm);
                         if (field != null)
                         {
                             payload += field;
@@ -4495,7 +4495,7 @@ internal sealed partial class TerminalController
                     value = DictionaryHelper2.ggv(data, StringTable3.gfm(461797812));
                     if (value != null)
                     {
-                        field = HexCodec.brm(value, TagTable.ebm);
+                        field = HexCodec.EncodeField(value, TagTable.ebm);
                         if (field != null)
                         {
                             payload += field;
@@ -4515,7 +4515,7 @@ internal sealed partial class TerminalController
             }
             CollectedValues = new List<String>();
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461785226, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461785226, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -4563,11 +4563,11 @@ internal sealed partial class TerminalController
             retryCount = 0;
             if (mode == 0)
             {
-                pendingRequest = new Packet(ConstantTable.ByteLiteral302, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+                pendingRequest = new Packet(ConstantTable.ByteLiteral302, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             }
             else
             {
-                pendingRequest = new Packet(ConstantTable.ByteLiteral304, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+                pendingRequest = new Packet(ConstantTable.ByteLiteral304, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             }
             session.Enqueue(pendingRequest);
         }
@@ -4584,28 +4584,28 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            String payload = TagTable.epk + HexCodec.hyr(DictionaryHelper2.ggv(name) / 2) + name;
+            String payload = TagTable.epk + HexCodec.EncodeLength(DictionaryHelper2.ggv(name) / 2) + name;
             retryCount = 0;
             if (mode == 0)
             {
                 if (DictionaryHelper2.ggw(name, StringTable3.gfm(461790191)))
                 {
-                    pendingRequest = new Packet(ConstantTable.ByteLiteral310, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+                    pendingRequest = new Packet(ConstantTable.ByteLiteral310, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
                 }
                 else
                 {
-                    pendingRequest = new Packet(ConstantTable.ByteLiteral306, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+                    pendingRequest = new Packet(ConstantTable.ByteLiteral306, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
                 }
             }
             else
             {
                 if (DictionaryHelper2.ggw(name, StringTable3.gfm(461790198)))
                 {
-                    pendingRequest = new Packet(ConstantTable.ByteLiteral312, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+                    pendingRequest = new Packet(ConstantTable.ByteLiteral312, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
                 }
                 else
                 {
-                    pendingRequest = new Packet(ConstantTable.ByteLiteral308, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+                    pendingRequest = new Packet(ConstantTable.ByteLiteral308, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
                 }
             }
             session.Enqueue(pendingRequest);
@@ -4623,15 +4623,15 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            String payload = TagTable.epk + HexCodec.hyr(DictionaryHelper2.ggv(name) / 2) + name;
+            String payload = TagTable.epk + HexCodec.EncodeLength(DictionaryHelper2.ggv(name) / 2) + name;
             retryCount = 0;
             if (mode == 0)
             {
-                pendingRequest = new Packet(ConstantTable.ByteLiteral314, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+                pendingRequest = new Packet(ConstantTable.ByteLiteral314, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             }
             else
             {
-                pendingRequest = new Packet(ConstantTable.ByteLiteral316, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+                pendingRequest = new Packet(ConstantTable.ByteLiteral316, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             }
             session.Enqueue(pendingRequest);
         }
@@ -4652,9 +4652,9 @@ internal sealed partial class TerminalController
             tags += TagTable.eal;
             tags += TagTable.dzr;
             tags += TagTable.ebx;
-            payload += TagTable.eao + HexCodec.hyr(tags.Length / 2) + tags;
+            payload += TagTable.eao + HexCodec.EncodeLength(tags.Length / 2) + tags;
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461786834, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461786834, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -4672,13 +4672,13 @@ internal sealed partial class TerminalController
                 return;
             }
             String payload = String.Empty;
-            String field = HexCodec.brm((Object)DeviceSession.ExpectedLengthByKind[session.GetKind()], TagTable.ecd);
+            String field = HexCodec.EncodeField((Object)DeviceSession.ExpectedLengthByKind[session.GetKind()], TagTable.ecd);
             payload += field;
             String flag = StringTable3.gfm(461829231);
-            payload += TagTable.eaf + HexCodec.hyr(flag.Length / 2) + flag;
+            payload += TagTable.eaf + HexCodec.EncodeLength(flag.Length / 2) + flag;
             try
             {
-                field = HexCodec.brm((Object)valsavel_universal.CheckCardMode.SWIPE, TagTable.eas);
+                field = HexCodec.EncodeField((Object)valsavel_universal.CheckCardMode.SWIPE, TagTable.eas);
                 if (field != null)
                 {
                     payload += field;
@@ -4695,7 +4695,7 @@ internal sealed partial class TerminalController
                 return;
             }
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461786567, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461786567, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
             IsCashbackEnabled = true;
         }
@@ -4714,7 +4714,7 @@ internal sealed partial class TerminalController
             }
             String payload = String.Empty;
             keyBlock = DictionaryHelper2.ggv(data, StringTable3.gfm(461789999));
-            payload = HexCodec.brm(keyBlock, typeof(Byte[]));
+            payload = HexCodec.EncodeField(keyBlock, typeof(Byte[]));
             if (payload == null)
             {
                 payload = String.Empty;
@@ -4723,7 +4723,7 @@ internal sealed partial class TerminalController
             keyPartTwo = DictionaryHelper2.ggv(data, StringTable3.gfm(461790018));
             keyPartThree = DictionaryHelper2.ggv(data, StringTable3.gfm(461790029));
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461786020, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461786020, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -4748,7 +4748,7 @@ internal sealed partial class TerminalController
                     Object value = DictionaryHelper2.ggv(data, StringTable3.gfm(461825025));
                     if (value != null)
                     {
-                        field = HexCodec.brm(value, TagTable.efr);
+                        field = HexCodec.EncodeField(value, TagTable.efr);
                         if (field != null)
                         {
                             payload += field;
@@ -4767,7 +4767,7 @@ internal sealed partial class TerminalController
                 }
             }
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461785878, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461785878, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -4792,7 +4792,7 @@ internal sealed partial class TerminalController
                     Object value = DictionaryHelper2.ggv(data, StringTable3.gfm(461825025));
                     if (value != null)
                     {
-                        field = HexCodec.brm(value, TagTable.efr);
+                        field = HexCodec.EncodeField(value, TagTable.efr);
                         if (field != null)
                         {
                             payload += field;
@@ -4811,7 +4811,7 @@ internal sealed partial class TerminalController
                 }
             }
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461786108, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461786108, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -4836,7 +4836,7 @@ internal sealed partial class TerminalController
                     Object value = DictionaryHelper2.ggv(data, StringTable3.gfm(461793840));
                     if (value != null)
                     {
-                        field = HexCodec.brm(value, TagTable.ega);
+                        field = HexCodec.EncodeField(value, TagTable.ega);
                         if (field != null)
                         {
                             payload += field;
@@ -4855,7 +4855,7 @@ internal sealed partial class TerminalController
                 }
             }
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461784110, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461784110, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -4907,7 +4907,7 @@ internal sealed partial class TerminalController
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789855));
                 return;
             }
-            if (!HexCodec.hyg(value))
+            if (!HexCodec.IsHexString(value))
             {
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
@@ -4969,7 +4969,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            if (!HexCodec.hyg(value))
+            if (!HexCodec.IsHexString(value))
             {
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789919));
                 return;
@@ -4984,11 +4984,11 @@ internal sealed partial class TerminalController
                 padded = StringTable3.gfm(461829354) + padded;
             }
             String payload = String.Empty;
-            payload += TagTable.ehx + HexCodec.hyr(padded.Length / 2) + padded;
+            payload += TagTable.ehx + HexCodec.EncodeLength(padded.Length / 2) + padded;
             String tags = TagTable.dyf + TagTable.ehy + TagTable.ehz + TagTable.eia + TagTable.eib + TagTable.eic + TagTable.eid + TagTable.eie + TagTable.eif + TagTable.eig + TagTable.eih + TagTable.eii + TagTable.eij + TagTable.eik + TagTable.eil + TagTable.eoq;
-            payload += TagTable.eao + HexCodec.hyr(tags.Length / 2) + tags;
+            payload += TagTable.eao + HexCodec.EncodeLength(tags.Length / 2) + tags;
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461785580, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461785580, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -5000,12 +5000,12 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            if (!HexCodec.hyg(value))
+            if (!HexCodec.IsHexString(value))
             {
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789919));
                 return;
             }
-            if (!HexCodec.hyg(tags))
+            if (!HexCodec.IsHexString(tags))
             {
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
@@ -5020,10 +5020,10 @@ internal sealed partial class TerminalController
                 padded = StringTable3.gfm(461829354) + padded;
             }
             String payload = String.Empty;
-            payload += TagTable.ehx + HexCodec.hyr(DictionaryHelper2.ggv(padded) / 2) + padded;
-            payload += TagTable.eao + HexCodec.hyr(DictionaryHelper2.ggv(tags) / 2) + tags;
+            payload += TagTable.ehx + HexCodec.EncodeLength(DictionaryHelper2.ggv(padded) / 2) + padded;
+            payload += TagTable.eao + HexCodec.EncodeLength(DictionaryHelper2.ggv(tags) / 2) + tags;
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461785580, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461785580, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -5045,12 +5045,12 @@ internal sealed partial class TerminalController
                 controller.RaiseError(ErrorCode4.tm, String.Empty);
                 return;
             }
-            if (!HexCodec.hyg(tag))
+            if (!HexCodec.IsHexString(tag))
             {
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
             }
-            List<String> tagList = HexCodec.hyj(tag);
+            List<String> tagList = HexCodec.SplitTags(tag);
             if (tagList.Count > 1)
             {
                 controller.SendHexTagList(tag);
@@ -5079,9 +5079,9 @@ internal sealed partial class TerminalController
                 }
             }
             String payload = String.Empty;
-            payload += TagTable.eao + HexCodec.hyr(tag.Length / 2) + tag;
+            payload += TagTable.eao + HexCodec.EncodeLength(tag.Length / 2) + tag;
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461785580, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461785580, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -5102,13 +5102,13 @@ internal sealed partial class TerminalController
                 controller.RaiseError(ErrorCode4.tm, String.Empty);
                 return;
             }
-            if (!HexCodec.hyg(tags))
+            if (!HexCodec.IsHexString(tags))
             {
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
             }
             String tag;
-            List<String> tagList = HexCodec.hyj(tags);
+            List<String> tagList = HexCodec.SplitTags(tags);
             if (tagList.Count > 0)
             {
                 if (controller.checkCardMode == 0)
@@ -5143,9 +5143,9 @@ internal sealed partial class TerminalController
             }
             String payload;
             payload = String.Empty;
-            payload += TagTable.eao + HexCodec.hyr(tags.Length / 2) + tags;
+            payload += TagTable.eao + HexCodec.EncodeLength(tags.Length / 2) + tags;
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461785580, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461785580, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -5163,10 +5163,10 @@ internal sealed partial class TerminalController
                 return;
             }
             String payload = String.Empty;
-            String field = HexCodec.brm((Object)value, typeof(Int32));
-            payload += TagTable.ebn + HexCodec.hyr(field.Length / 2) + field;
+            String field = HexCodec.EncodeField((Object)value, typeof(Int32));
+            payload += TagTable.ebn + HexCodec.EncodeLength(field.Length / 2) + field;
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461787038, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461787038, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -5181,19 +5181,19 @@ internal sealed partial class TerminalController
             String payload = String.Empty;
             if (option == 0)
             {
-                payload = TagTable.ent + HexCodec.hyr(1) + StringTable3.gfm(461829231);
+                payload = TagTable.ent + HexCodec.EncodeLength(1) + StringTable3.gfm(461829231);
             }
             else if (option == 1)
             {
-                payload = TagTable.ent + HexCodec.hyr(1) + StringTable3.gfm(461788440);
+                payload = TagTable.ent + HexCodec.EncodeLength(1) + StringTable3.gfm(461788440);
             }
             else if (option == 2)
             {
-                payload = TagTable.ent + HexCodec.hyr(1) + StringTable3.gfm(461788455);
+                payload = TagTable.ent + HexCodec.EncodeLength(1) + StringTable3.gfm(461788455);
             }
             else if (option == 3)
             {
-                payload = TagTable.ent + HexCodec.hyr(1) + StringTable3.gfm(461788462);
+                payload = TagTable.ent + HexCodec.EncodeLength(1) + StringTable3.gfm(461788462);
             }
             else
             {
@@ -5201,7 +5201,7 @@ internal sealed partial class TerminalController
                 return;
             }
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461784234, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461784234, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -5256,14 +5256,14 @@ internal sealed partial class TerminalController
             {
                 payload = String.Empty;
             }
-            if (!HexCodec.hyg(payload))
+            if (!HexCodec.IsHexString(payload))
             {
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
             }
             payload = StringTable3.gfm(461788494) + payload;
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461785412, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461785412, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -5279,13 +5279,13 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            if (!HexCodec.hyg(frame))
+            if (!HexCodec.IsHexString(frame))
             {
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
             }
             retryCount = 0;
-            pendingRequest = new Packet(HexCodec.hyf(frame));
+            pendingRequest = new Packet(HexCodec.HexToBytes(frame));
             session.Enqueue(pendingRequest);
         }
     }
@@ -5337,9 +5337,9 @@ internal sealed partial class TerminalController
             {
                 flag = StringTable3.gfm(461825765);
             }
-            payload += TagTable.dzz + HexCodec.hyr(flag.Length / 2) + flag;
+            payload += TagTable.dzz + HexCodec.EncodeLength(flag.Length / 2) + flag;
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461786958, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461786958, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -5434,7 +5434,7 @@ internal sealed partial class TerminalController
                 Object value = DictionaryHelper2.ggv(data, StringTable3.gfm(461823475));
                 if (value != null)
                 {
-                    String amountField = HexCodec.brm(value, TagTable.ebc);
+                    String amountField = HexCodec.EncodeField(value, TagTable.ebc);
                     if (amountField != null)
                     {
                         payload += amountField;
@@ -5448,7 +5448,7 @@ internal sealed partial class TerminalController
                 value = DictionaryHelper2.ggv(data, StringTable3.gfm(461823232));
                 if (value != null)
                 {
-                    String currencyField = HexCodec.brm(value, TagTable.edk);
+                    String currencyField = HexCodec.EncodeField(value, TagTable.edk);
                     if (currencyField != null)
                     {
                         payload += currencyField;
@@ -5466,7 +5466,7 @@ internal sealed partial class TerminalController
                 return;
             }
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461786448, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461786448, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -5488,7 +5488,7 @@ internal sealed partial class TerminalController
                 Object value = DictionaryHelper2.ggv(data, StringTable3.gfm(461788373));
                 if (value != null)
                 {
-                    String field = HexCodec.brm(value, TagTable.edi);
+                    String field = HexCodec.EncodeField(value, TagTable.edi);
                     if (field != null)
                     {
                         payload += field;
@@ -5506,7 +5506,7 @@ internal sealed partial class TerminalController
                 return;
             }
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461785518, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461785518, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -5600,7 +5600,7 @@ internal sealed partial class TerminalController
             if (parameters.ContainsKey(ResourceStrings.Text43))
             {
                 String serial = DictionaryHelper2.ggv(parameters, ResourceStrings.Text43);
-                if (!HexCodec.hyg(serial))
+                if (!HexCodec.IsHexString(serial))
                 {
                     controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789919));
                     return;
@@ -5613,14 +5613,14 @@ internal sealed partial class TerminalController
                 {
                     serial = StringTable3.gfm(461829354) + serial;
                 }
-                payload += TagTable.ehx + HexCodec.hyr(serial.Length / 2) + serial;
+                payload += TagTable.ehx + HexCodec.EncodeLength(serial.Length / 2) + serial;
             }
             else
             {
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461788167));
                 return;
             }
-            result = HexCodec.brm(parameters, ResourceStrings.Text45, TagTable.ehy, true, true, 0, controller);
+            result = HexCodec.FieldFromParameter(parameters, ResourceStrings.Text45, TagTable.ehy, true, true, 0, controller);
             if (result.GetStatus() == ResultInfo.OutcomeCode.ha)
             {
                 payload += result.GetMessage();
@@ -5629,7 +5629,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            result = HexCodec.brm(parameters, ResourceStrings.Text46, TagTable.ehz, true, true, 0, controller);
+            result = HexCodec.FieldFromParameter(parameters, ResourceStrings.Text46, TagTable.ehz, true, true, 0, controller);
             if (result.GetStatus() == ResultInfo.OutcomeCode.ha)
             {
                 payload += result.GetMessage();
@@ -5638,7 +5638,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            result = HexCodec.brm(parameters, ResourceStrings.Text47, TagTable.eia, true, true, 0, controller);
+            result = HexCodec.FieldFromParameter(parameters, ResourceStrings.Text47, TagTable.eia, true, true, 0, controller);
             if (result.GetStatus() == ResultInfo.OutcomeCode.ha)
             {
                 payload += result.GetMessage();
@@ -5647,7 +5647,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            result = HexCodec.brm(parameters, ResourceStrings.Text48, TagTable.eib, true, true, 0, controller);
+            result = HexCodec.FieldFromParameter(parameters, ResourceStrings.Text48, TagTable.eib, true, true, 0, controller);
             if (result.GetStatus() == ResultInfo.OutcomeCode.ha)
             {
                 payload += result.GetMessage();
@@ -5656,7 +5656,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            result = HexCodec.brm(parameters, ResourceStrings.Text49, TagTable.eic, true, true, 0, controller);
+            result = HexCodec.FieldFromParameter(parameters, ResourceStrings.Text49, TagTable.eic, true, true, 0, controller);
             if (result.GetStatus() == ResultInfo.OutcomeCode.ha)
             {
                 payload += result.GetMessage();
@@ -5665,7 +5665,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            result = HexCodec.brm(parameters, ResourceStrings.Text50, TagTable.eid, true, true, 0, controller);
+            result = HexCodec.FieldFromParameter(parameters, ResourceStrings.Text50, TagTable.eid, true, true, 0, controller);
             if (result.GetStatus() == ResultInfo.OutcomeCode.ha)
             {
                 payload += result.GetMessage();
@@ -5674,7 +5674,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            result = HexCodec.brm(parameters, ResourceStrings.Text51, TagTable.eie, true, true, 0, controller);
+            result = HexCodec.FieldFromParameter(parameters, ResourceStrings.Text51, TagTable.eie, true, true, 0, controller);
             if (result.GetStatus() == ResultInfo.OutcomeCode.ha)
             {
                 payload += result.GetMessage();
@@ -5683,7 +5683,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            result = HexCodec.brm(parameters, ResourceStrings.Text52, TagTable.eif, true, true, 0, controller);
+            result = HexCodec.FieldFromParameter(parameters, ResourceStrings.Text52, TagTable.eif, true, true, 0, controller);
             if (result.GetStatus() == ResultInfo.OutcomeCode.ha)
             {
                 payload += result.GetMessage();
@@ -5692,7 +5692,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            result = HexCodec.brm(parameters, ResourceStrings.Text53, TagTable.eig, true, true, 0, controller);
+            result = HexCodec.FieldFromParameter(parameters, ResourceStrings.Text53, TagTable.eig, true, true, 0, controller);
             if (result.GetStatus() == ResultInfo.OutcomeCode.ha)
             {
                 payload += result.GetMessage();
@@ -5701,7 +5701,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            result = HexCodec.brm(parameters, ResourceStrings.Text54, TagTable.eih, true, true, 0, controller);
+            result = HexCodec.FieldFromParameter(parameters, ResourceStrings.Text54, TagTable.eih, true, true, 0, controller);
             if (result.GetStatus() == ResultInfo.OutcomeCode.ha)
             {
                 payload += result.GetMessage();
@@ -5710,7 +5710,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            result = HexCodec.brm(parameters, ResourceStrings.Text55, TagTable.eii, true, true, 0, controller);
+            result = HexCodec.FieldFromParameter(parameters, ResourceStrings.Text55, TagTable.eii, true, true, 0, controller);
             if (result.GetStatus() == ResultInfo.OutcomeCode.ha)
             {
                 payload += result.GetMessage();
@@ -5719,7 +5719,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            result = HexCodec.brm(parameters, ResourceStrings.Text56, TagTable.eij, true, true, 0, controller);
+            result = HexCodec.FieldFromParameter(parameters, ResourceStrings.Text56, TagTable.eij, true, true, 0, controller);
             if (result.GetStatus() == ResultInfo.OutcomeCode.ha)
             {
                 payload += result.GetMessage();
@@ -5728,7 +5728,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            result = HexCodec.brm(parameters, ResourceStrings.Text57, TagTable.eik, true, true, 0, controller);
+            result = HexCodec.FieldFromParameter(parameters, ResourceStrings.Text57, TagTable.eik, true, true, 0, controller);
             if (result.GetStatus() == ResultInfo.OutcomeCode.ha)
             {
                 payload += result.GetMessage();
@@ -5737,7 +5737,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            result = HexCodec.brm(parameters, ResourceStrings.Text58, TagTable.eil, true, true, 0, controller);
+            result = HexCodec.FieldFromParameter(parameters, ResourceStrings.Text58, TagTable.eil, true, true, 0, controller);
             if (result.GetStatus() == ResultInfo.OutcomeCode.ha)
             {
                 payload += result.GetMessage();
@@ -5746,7 +5746,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            result = HexCodec.brm(parameters, ResourceStrings.Text59, TagTable.epy, true, true, 0, controller);
+            result = HexCodec.FieldFromParameter(parameters, ResourceStrings.Text59, TagTable.epy, true, true, 0, controller);
             if (result.GetStatus() == ResultInfo.OutcomeCode.ha)
             {
                 payload += result.GetMessage();
@@ -5755,7 +5755,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            result = HexCodec.brm(parameters, ResourceStrings.Text60, TagTable.epz, true, true, 0, controller);
+            result = HexCodec.FieldFromParameter(parameters, ResourceStrings.Text60, TagTable.epz, true, true, 0, controller);
             if (result.GetStatus() == ResultInfo.OutcomeCode.ha)
             {
                 payload += result.GetMessage();
@@ -5767,10 +5767,10 @@ internal sealed partial class TerminalController
             if (DictionaryHelper2.ifd(parameters, ResourceStrings.Text61))
             {
                 String limit = DictionaryHelper2.ggv(parameters, ResourceStrings.Text61);
-                limit = HexCodec.brm(limit, 8);
+                limit = HexCodec.ToFixedWidth(limit, 8);
                 DictionaryHelper2.ggv(parameters, ResourceStrings.Text61, limit);
             }
-            result = HexCodec.brm(parameters, ResourceStrings.Text61, TagTable.eoq, true, true, 0, controller);
+            result = HexCodec.FieldFromParameter(parameters, ResourceStrings.Text61, TagTable.eoq, true, true, 0, controller);
             if (result.GetStatus() == ResultInfo.OutcomeCode.ha)
             {
                 payload += result.GetMessage();
@@ -5803,9 +5803,9 @@ internal sealed partial class TerminalController
             {
                 String tag = key;
                 value = DictionaryHelper2.ggv(values, key);
-                if (!HexCodec.hyg(tag) || !DictionaryHelper2.ggw(value, String.Empty))
+                if (!HexCodec.IsHexString(tag) || !DictionaryHelper2.ggw(value, String.Empty))
                 {
-                    if (!HexCodec.hyg(tag) || !HexCodec.hyg(value))
+                    if (!HexCodec.IsHexString(tag) || !HexCodec.IsHexString(value))
                     {
                         controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                         return;
@@ -5822,7 +5822,7 @@ internal sealed partial class TerminalController
                         value = StringTable3.gfm(461829354) + value;
                     }
                 }
-                payload += tag + HexCodec.hyr(DictionaryHelper2.ggv(value) / 2) + value;
+                payload += tag + HexCodec.EncodeLength(DictionaryHelper2.ggv(value) / 2) + value;
             }
             if (DictionaryHelper2.ggw(payload, String.Empty))
             {
@@ -5918,18 +5918,18 @@ internal sealed partial class TerminalController
             }
             String payload = String.Empty;
             String block = String.Empty;
-            block += HexCodec.brm((Byte)(first.Length + 1)) + StringTable3.gfm(461825765);
-            block += HexCodec.brn(first);
-            block += HexCodec.brm((Byte)second.Length);
-            block += HexCodec.brn(second);
-            block += HexCodec.brm((Byte)third.Length);
-            block += HexCodec.brn(third);
-            block += HexCodec.brm((Byte)fourth.Length);
-            block += HexCodec.brn(fourth);
-            payload += TagTable.egk + HexCodec.hyr(block.Length / 2) + block;
-            payload = TagTable.egc + HexCodec.hyr(payload.Length / 2) + payload;
+            block += HexCodec.ByteToHex((Byte)(first.Length + 1)) + StringTable3.gfm(461825765);
+            block += HexCodec.TextToHex(first);
+            block += HexCodec.ByteToHex((Byte)second.Length);
+            block += HexCodec.TextToHex(second);
+            block += HexCodec.ByteToHex((Byte)third.Length);
+            block += HexCodec.TextToHex(third);
+            block += HexCodec.ByteToHex((Byte)fourth.Length);
+            block += HexCodec.TextToHex(fourth);
+            payload += TagTable.egk + HexCodec.EncodeLength(block.Length / 2) + block;
+            payload = TagTable.egc + HexCodec.EncodeLength(payload.Length / 2) + payload;
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461785350, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461785350, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -5942,7 +5942,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            if (!HexCodec.hyg(tlv))
+            if (!HexCodec.IsHexString(tlv))
             {
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
@@ -6099,9 +6099,9 @@ internal sealed partial class TerminalController
             }
             {
                 String payload = String.Empty;
-                payload += TagTable.egc + HexCodec.hyr(tlv.Length / 2) + tlv;
+                payload += TagTable.egc + HexCodec.EncodeLength(tlv.Length / 2) + tlv;
                 retryCount = 0;
-                pendingRequest = new Packet(ConstantTable.Blob461785350, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+                pendingRequest = new Packet(ConstantTable.Blob461785350, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
                 session.Enqueue(pendingRequest);
             }
         }
@@ -6118,7 +6118,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            if (!HexCodec.hyg(tlv))
+            if (!HexCodec.IsHexString(tlv))
             {
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
@@ -6126,14 +6126,14 @@ internal sealed partial class TerminalController
             String payload = String.Empty;
             if (TlvReader.ParseNodeTree(tlv).Count > 1)
             {
-                payload += TagTable.egd + HexCodec.hyr(tlv.Length / 2) + tlv;
+                payload += TagTable.egd + HexCodec.EncodeLength(tlv.Length / 2) + tlv;
             }
             else
             {
-                payload += TagTable.egc + HexCodec.hyr(tlv.Length / 2) + tlv;
+                payload += TagTable.egc + HexCodec.EncodeLength(tlv.Length / 2) + tlv;
             }
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461785350, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461785350, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -6165,8 +6165,8 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787506));
                     return;
                 }
-                String firstHex = HexCodec.brn(DictionaryHelper2.ggv(settings, StringTable3.gfm(461796121)));
-                payload += TagTable.egl + HexCodec.hyr(firstHex.Length / 2) + firstHex;
+                String firstHex = HexCodec.TextToHex(DictionaryHelper2.ggv(settings, StringTable3.gfm(461796121)));
+                payload += TagTable.egl + HexCodec.EncodeLength(firstHex.Length / 2) + firstHex;
             }
             if (settings.ContainsKey(StringTable3.gfm(461796104)))
             {
@@ -6181,8 +6181,8 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787330));
                     return;
                 }
-                String secondHex = HexCodec.brn(DictionaryHelper2.ggv(settings, StringTable3.gfm(461796104)));
-                payload += TagTable.egm + HexCodec.hyr(secondHex.Length / 2) + secondHex;
+                String secondHex = HexCodec.TextToHex(DictionaryHelper2.ggv(settings, StringTable3.gfm(461796104)));
+                payload += TagTable.egm + HexCodec.EncodeLength(secondHex.Length / 2) + secondHex;
             }
             if (settings.ContainsKey(StringTable3.gfm(461796134)))
             {
@@ -6197,8 +6197,8 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787170));
                     return;
                 }
-                String thirdHex = HexCodec.brn(DictionaryHelper2.ggv(settings, StringTable3.gfm(461796134)));
-                payload += TagTable.ego + HexCodec.hyr(thirdHex.Length / 2) + thirdHex;
+                String thirdHex = HexCodec.TextToHex(DictionaryHelper2.ggv(settings, StringTable3.gfm(461796134)));
+                payload += TagTable.ego + HexCodec.EncodeLength(thirdHex.Length / 2) + thirdHex;
             }
             if (settings.ContainsKey(StringTable3.gfm(461796140)))
             {
@@ -6221,8 +6221,8 @@ internal sealed partial class TerminalController
                     portBytes[1] = (Byte)(((UInt32)port >> 16) & 0xFF);
                     portBytes[2] = (Byte)(((UInt32)port >> 8) & 0xFF);
                     portBytes[3] = (Byte)port;
-                    String portHex = HexCodec.brm(portBytes[3]) + HexCodec.brm(portBytes[2]) + HexCodec.brm(portBytes[1]) + HexCodec.brm(portBytes[0]);
-                    payload += TagTable.egn + HexCodec.hyr(portHex.Length / 2) + portHex;
+                    String portHex = HexCodec.ByteToHex(portBytes[3]) + HexCodec.ByteToHex(portBytes[2]) + HexCodec.ByteToHex(portBytes[1]) + HexCodec.ByteToHex(portBytes[0]);
+                    payload += TagTable.egn + HexCodec.EncodeLength(portHex.Length / 2) + portHex;
                 }
                 catch (Exception e)
                 {
@@ -6306,7 +6306,7 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tm, String.Empty);
                     return;
                 }
-                if (!HexCodec.hyg(entry[2]))
+                if (!HexCodec.IsHexString(entry[2]))
                 {
                     controller.RaiseError(ErrorCode4.tm, String.Empty);
                     return;
@@ -6319,7 +6319,7 @@ internal sealed partial class TerminalController
                     extraPages = new String[entry.Length - 3];
                     for (extraIndex = 0; extraIndex < extraPages.Length; extraIndex++)
                     {
-                        if (!HexCodec.hyg(entry[extraIndex + 3]))
+                        if (!HexCodec.IsHexString(entry[extraIndex + 3]))
                         {
                             controller.RaiseError(ErrorCode4.tm, String.Empty);
                             return;
@@ -6364,7 +6364,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            if (!HexCodec.hyg(data))
+            if (!HexCodec.IsHexString(data))
             {
                 controller.RaiseError(ErrorCode4.tm, String.Empty);
                 return;
@@ -6372,9 +6372,9 @@ internal sealed partial class TerminalController
             extraPages = null;
             String payload = String.Empty;
             String field = data;
-            payload += TagTable.ebs + HexCodec.hyr(field.Length / 2) + field;
+            payload += TagTable.ebs + HexCodec.EncodeLength(field.Length / 2) + field;
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461786790, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461786790, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
             isPageMode = false;
         }
@@ -6406,7 +6406,7 @@ internal sealed partial class TerminalController
                     Object value = DictionaryHelper2.ggv(records, StringTable3.gfm(461787977));
                     if (value != null)
                     {
-                        field = HexCodec.brm(value, TagTable.ejb);
+                        field = HexCodec.EncodeField(value, TagTable.ejb);
                         if (field != null)
                         {
                             payload += field;
@@ -6437,7 +6437,7 @@ internal sealed partial class TerminalController
                             value = Convert.ToInt32(key.Substring(8)) - 1;
                             if (value != null)
                             {
-                                field = HexCodec.brm(value, TagTable.eiz);
+                                field = HexCodec.EncodeField(value, TagTable.eiz);
                                 if (field != null)
                                 {
                                     recordPayload += field;
@@ -6451,7 +6451,7 @@ internal sealed partial class TerminalController
                             value = DictionaryHelper2.ggv(record, StringTable3.gfm(461822671));
                             if (value != null)
                             {
-                                field = HexCodec.brm(value, TagTable.eja);
+                                field = HexCodec.EncodeField(value, TagTable.eja);
                                 if (field != null)
                                 {
                                     recordPayload += field;
@@ -6465,7 +6465,7 @@ internal sealed partial class TerminalController
                             value = DictionaryHelper2.ggv(record, StringTable3.gfm(461787994));
                             if (value != null)
                             {
-                                field = HexCodec.brm(value, TagTable.ejc);
+                                field = HexCodec.EncodeField(value, TagTable.ejc);
                                 if (field != null)
                                 {
                                     recordPayload += field;
@@ -6479,7 +6479,7 @@ internal sealed partial class TerminalController
                             value = DictionaryHelper2.ggv(record, StringTable3.gfm(461788012));
                             if (value != null)
                             {
-                                field = HexCodec.brm(value, TagTable.ejd);
+                                field = HexCodec.EncodeField(value, TagTable.ejd);
                                 if (field != null)
                                 {
                                     recordPayload += field;
@@ -6490,7 +6490,7 @@ internal sealed partial class TerminalController
                                     return;
                                 }
                             }
-                            payload += TagTable.ejn + HexCodec.hyr(recordPayload.Length / 2) + recordPayload;
+                            payload += TagTable.ejn + HexCodec.EncodeLength(recordPayload.Length / 2) + recordPayload;
                         }
                     }
                     if (recordCount == 0)
@@ -6504,7 +6504,7 @@ internal sealed partial class TerminalController
                 }
             }
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461785855, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461785855, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -6556,9 +6556,9 @@ internal sealed partial class TerminalController
             }
             String payload = String.Empty;
             String field = value;
-            payload += TagTable.egj + HexCodec.hyr(field.Length / 2) + field;
+            payload += TagTable.egj + HexCodec.EncodeLength(field.Length / 2) + field;
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461785028, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461785028, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -6576,9 +6576,9 @@ internal sealed partial class TerminalController
             }
             String payload = String.Empty;
             String field = value;
-            payload += TagTable.dyt + HexCodec.hyr(field.Length / 2) + field;
+            payload += TagTable.dyt + HexCodec.EncodeLength(field.Length / 2) + field;
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461785054, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461785054, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -6595,7 +6595,7 @@ internal sealed partial class TerminalController
                 return;
             }
             retryCount = 0;
-            pendingRequest = new Packet(HexCodec.hyf(frame));
+            pendingRequest = new Packet(HexCodec.HexToBytes(frame));
             session.Enqueue(pendingRequest);
         }
     }
@@ -6667,10 +6667,10 @@ internal sealed partial class TerminalController
             {
                 optionCode = StringTable3.gfm(461787824);
             }
-            payload += TagTable.efa + HexCodec.hyr(optionCode.Length / 2) + optionCode;
-            payload += TagTable.efb + HexCodec.hyr(value.Length / 2) + value;
+            payload += TagTable.efa + HexCodec.EncodeLength(optionCode.Length / 2) + optionCode;
+            payload += TagTable.efb + HexCodec.EncodeLength(value.Length / 2) + value;
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461785190, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461785190, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -6743,11 +6743,11 @@ internal sealed partial class TerminalController
             {
                 optionCode = StringTable3.gfm(461787824);
             }
-            payload += TagTable.efa + HexCodec.hyr(optionCode.Length / 2) + optionCode;
+            payload += TagTable.efa + HexCodec.EncodeLength(optionCode.Length / 2) + optionCode;
             String flag = StringTable3.gfm(461829231);
-            payload += TagTable.efd + HexCodec.hyr(flag.Length / 2) + flag;
+            payload += TagTable.efd + HexCodec.EncodeLength(flag.Length / 2) + flag;
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461785190, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461785190, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -6765,7 +6765,7 @@ internal sealed partial class TerminalController
             }
             String payload = String.Empty;
             String field = String.Empty;
-            field = HexCodec.brm((Object)value, TagTable.eph);
+            field = HexCodec.EncodeField((Object)value, TagTable.eph);
             if (field != null)
             {
                 payload += field;
@@ -6776,7 +6776,7 @@ internal sealed partial class TerminalController
                 return;
             }
             retryCount = 0;
-            pendingRequest = new Packet(ConstantTable.Blob461785072, DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            pendingRequest = new Packet(ConstantTable.Blob461785072, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
         }
     }
@@ -6841,7 +6841,7 @@ internal sealed partial class TerminalController
 
     internal void SendHexString(String data)
     {
-        session.SendBytes(HexCodec.hyf(data));
+        session.SendBytes(HexCodec.HexToBytes(data));
     }
     internal void RunTlOperation(String value)
     {

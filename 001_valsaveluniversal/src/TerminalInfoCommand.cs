@@ -90,13 +90,13 @@ internal sealed class TerminalInfoCommand : RequestHandlerBase {
 
             var result = string.Empty
                          + TagTable.eao
-                         + HexCodec.hyr(DictionaryHelper2.ggv(msg) / 2)
+                         + HexCodec.EncodeLength(DictionaryHelper2.ggv(msg) / 2)
                          + msg;
 
 
             TerminalController.retryCount = 0;
 
-            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461787839, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(result));
+            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461787839, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(result));
 
 
             Queue.Enqueue(TerminalController.pendingRequest);

@@ -23,9 +23,9 @@ internal sealed class TextRequestSender : RequestHandlerBase
             {
                 return;
             }
-            String payload = TagTable.FieldTag1 + HexCodec.hyr(DictionaryHelper2.GetLength(text) / 2) + text;
+            String payload = TagTable.FieldTag1 + HexCodec.EncodeLength(DictionaryHelper2.GetLength(text) / 2) + text;
             TerminalController.retryCount = 0;
-            TerminalController.pendingRequest = new Packet(ConstantTable.ByteLiteral286, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            TerminalController.pendingRequest = new Packet(ConstantTable.ByteLiteral286, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             Queue.Enqueue(TerminalController.pendingRequest);
         }
     }

@@ -21,12 +21,12 @@ internal sealed class TransactionRequestCommand : RequestHandlerBase {
 
             var msg = string.Empty;
 
-            msg += (HexCodec.brm((object)DeviceSession.ExpectedLengthByKind[Queue.GetKind()], TagTable.ecd));
+            msg += (HexCodec.EncodeField((object)DeviceSession.ExpectedLengthByKind[Queue.GetKind()], TagTable.ecd));
 
 
             object targetAccountType;
             if ((targetAccountType = DictionaryHelper2.ggv(data, StringTable3.gfm(461825025))) != null) {
-                var tat = HexCodec.brm(targetAccountType, TagTable.ebh);
+                var tat = HexCodec.EncodeField(targetAccountType, TagTable.ebh);
                 if (tat != null) {
                     msg += (tat);
                 }
@@ -38,7 +38,7 @@ internal sealed class TransactionRequestCommand : RequestHandlerBase {
 
             object sourceAccountType;
             if ((sourceAccountType = DictionaryHelper2.ggv(data, StringTable3.gfm(461825213))) != null) {
-                var sat = HexCodec.brm(sourceAccountType, TagTable.dyt);
+                var sat = HexCodec.EncodeField(sourceAccountType, TagTable.dyt);
                 if (sat != null) {
                     msg += (sat);
                 }
@@ -60,7 +60,7 @@ internal sealed class TransactionRequestCommand : RequestHandlerBase {
             object manualEntry;
             manualEntry = DictionaryHelper2.ggv(data, StringTable3.gfm(461799093));
             if (userInput != null || userInputLength != null || userInputScheme != null || manualEntry != null) {
-                var result = HexCodec.brm(userInput, userInputLength, userInputScheme, manualEntry);
+                var result = HexCodec.EncodeValues(userInput, userInputLength, userInputScheme, manualEntry);
                 if (result != null) {
                     msg += (result);
                 }
@@ -73,7 +73,7 @@ internal sealed class TransactionRequestCommand : RequestHandlerBase {
 
             object amount;
             if ((amount = DictionaryHelper2.ggv(data, StringTable3.gfm(461800437))) != null) {
-                var r1 = HexCodec.brm(amount, DictionaryHelper2.ggv(data, StringTable3.gfm(461799109)));
+                var r1 = HexCodec.EncodeValues(amount, DictionaryHelper2.ggv(data, StringTable3.gfm(461799109)));
                 if (r1 != null) {
                     msg += (r1);
                 }
@@ -86,7 +86,7 @@ internal sealed class TransactionRequestCommand : RequestHandlerBase {
 
             object currencyCode;
             if ((currencyCode = DictionaryHelper2.ggv(data, StringTable3.gfm(461822069))) != null) {
-                var r2 = HexCodec.brm(currencyCode, TagTable.edd);
+                var r2 = HexCodec.EncodeField(currencyCode, TagTable.edd);
                 if (r2 != null) {
                     msg += (r2);
                 }
@@ -99,7 +99,7 @@ internal sealed class TransactionRequestCommand : RequestHandlerBase {
 
             object accountType;
             if ((accountType = DictionaryHelper2.ggv(data, StringTable3.gfm(461799135))) != null) {
-                var r3 = HexCodec.brm(accountType, TagTable.ebg);
+                var r3 = HexCodec.EncodeField(accountType, TagTable.ebg);
                 if (r3 != null) {
                     msg += (r3);
                 }
@@ -112,7 +112,7 @@ internal sealed class TransactionRequestCommand : RequestHandlerBase {
 
             TerminalController.retryCount = 0;
 
-            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786306, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(msg));
+            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786306, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(msg));
 
 
             Queue.Enqueue(TerminalController.pendingRequest);

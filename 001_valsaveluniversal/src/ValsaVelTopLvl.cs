@@ -151,17 +151,17 @@ internal sealed class ListSyncHandler : HandlerBase
             statusNotifier.Revision = 2;
 
             //------
-            statusNotifier.ConfigItems = HexCodec.brm(tlvList);
+            statusNotifier.ConfigItems = HexCodec.ParseRecords(tlvList);
             //---
 
             string tagValue = StringTable3.gfm(461795776);
             
             // Length prefix counts bytes: a value of 8 hex characters gives a length of 4.
-            string payload = TagTable.eel + HexCodec.hyr(tagValue.Length / 2) + tagValue;
+            string payload = TagTable.eel + HexCodec.EncodeLength(tagValue.Length / 2) + tagValue;
 
             // The packet is kept in pendingRequest as well as queued, so it is the latest one sent for
             // this session.
-            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461785314, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461785314, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
 
             lock (statusNotifier.syncLock)
             {
@@ -183,7 +183,7 @@ internal sealed class ListSyncHandler : HandlerBase
             //---
         
             //------
-            System.Collections.Generic.List<ParsedFields> cardReaderList = HexCodec.brm(tlvList);
+            System.Collections.Generic.List<ParsedFields> cardReaderList = HexCodec.ParseRecords(tlvList);
 
             // May contain duplicated entries, merge them.
             if (statusNotifier.ConfigItems != null)
@@ -225,7 +225,7 @@ internal sealed class ListSyncHandler : HandlerBase
           {
             // Any revision other than 1 or 2 reports this reply's list as it stands, with no
             // merge.
-            resultSink.RaiseCheckCardResult(HexCodec.brm(tlvList));
+            resultSink.RaiseCheckCardResult(HexCodec.ParseRecords(tlvList));
           } //if
           //---
         } //if
@@ -316,10 +316,10 @@ internal sealed class StatusRequestHandler : RequestHandlerBase
       string result = string.Empty;
 
     //----
-      string configValue = HexCodec.brm(ConstantTable.Blob461786200);
+      string configValue = HexCodec.BytesToHex(ConstantTable.Blob461786200);
 
       // TLV is tag, then byte length as hex, then the hex value.
-      result = result + TagTable.edc + HexCodec.hyr(configValue.Length / 2) + configValue;
+      result = result + TagTable.edc + HexCodec.EncodeLength(configValue.Length / 2) + configValue;
     //---
 
       TerminalController.retryCount = 0;
@@ -327,7 +327,7 @@ internal sealed class StatusRequestHandler : RequestHandlerBase
       // earlier command are not counted for this one.
       TerminalController.pendingRequest = new Packet(ConstantTable.Blob461785368,
                     TerminalController.DefaultChannel,
-                    PriorityLevels.Normal, HexCodec.hyf(result));
+                    PriorityLevels.Normal, HexCodec.HexToBytes(result));
 
       Queue.Enqueue(TerminalController.pendingRequest);
     } //synchronized
@@ -525,7 +525,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         if (value is string)
         {
           // The first two entries must be strings that pass the hex check before they are encoded.
-          if (!HexCodec.hyg((string)value))
+          if (!HexCodec.IsHexString((string)value))
           {
             Session.RaiseError(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text41);
 
@@ -539,7 +539,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
           return;
         } //if
 
-        string cashTipOption = HexCodec.brm(value, TagTable.ekb);
+        string cashTipOption = HexCodec.EncodeField(value, TagTable.ekb);
         if (cashTipOption != null)
 				{
           serviceCode = serviceCode + cashTipOption;
@@ -559,7 +559,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
       {
         if (value is string)
         {
-          if (!HexCodec.hyg((string)value))
+          if (!HexCodec.IsHexString((string)value))
           {
             Session.RaiseError(ErrorCode4.erq, ResourceStrings.Text07 + StringTable3.gfm(461825895) + ResourceStrings.Text42);
 
@@ -573,7 +573,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
           return;
         } //if
 
-        string amount = HexCodec.brm(value, TagTable.ena);
+        string amount = HexCodec.EncodeField(value, TagTable.ena);
         if (amount != null)
 				{
           serviceCode = serviceCode + amount;
@@ -606,7 +606,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
           return;
         } //if
 
-        string displayPromptOption = HexCodec.brm(value, TagTable.ekc);
+        string displayPromptOption = HexCodec.EncodeField(value, TagTable.ekc);
         if (displayPromptOption != null)
 				{
           serviceCode = serviceCode + displayPromptOption;
@@ -632,7 +632,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
       value = DictionaryHelper2.ggv(dictionary, UiText.LookupText201);
       if (value != null)
       {
-        string languageCode = HexCodec.brm(value, TagTable.emz);
+        string languageCode = HexCodec.EncodeField(value, TagTable.emz);
         if (languageCode != null)
 				{
           serviceCode = serviceCode + languageCode;
@@ -672,11 +672,11 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         {
           // For display-only without timeout, the caller's timeout is ignored and a fixed value is
           // sent instead.
-          checkCardTimeout = HexCodec.brm((object)StringTable3.gfm(461829354), TagTable.eka);
+          checkCardTimeout = HexCodec.EncodeField((object)StringTable3.gfm(461829354), TagTable.eka);
         }
         else
         {
-          checkCardTimeout = HexCodec.brm(value, TagTable.eka);
+          checkCardTimeout = HexCodec.EncodeField(value, TagTable.eka);
         } //if
         //----
 
@@ -695,7 +695,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
                                                         DISPLAY_ONLY_WITHOUT_TIMEOUT)
       {
         // The fixed timeout is also added when the caller gave no timeout at all.
-        string checkCardTimeout = HexCodec.brm((object)StringTable3.gfm(461829354), TagTable.eka);
+        string checkCardTimeout = HexCodec.EncodeField((object)StringTable3.gfm(461829354), TagTable.eka);
         if (checkCardTimeout != null)
         {
           serviceCode = serviceCode + checkCardTimeout;
@@ -715,7 +715,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
       // to encode reject the whole request.
       if (value != null)
 			{
-        string messageID = HexCodec.brm(value, TagTable.enh);
+        string messageID = HexCodec.EncodeField(value, TagTable.enh);
         if (messageID != null)
 				{
           serviceCode = serviceCode + messageID;
@@ -733,7 +733,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
       
       if (value != null)
 			{
-        string line1 = HexCodec.brm(value, TagTable.eni);
+        string line1 = HexCodec.EncodeField(value, TagTable.eni);
         if (line1 != null)
 				{
           serviceCode = serviceCode + line1;
@@ -750,7 +750,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
       
       if (value != null)
 			{
-        string line2 = HexCodec.brm(value, TagTable.enj);
+        string line2 = HexCodec.EncodeField(value, TagTable.enj);
         if (line2 != null)
 				{
           serviceCode = serviceCode + line2;
@@ -767,7 +767,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
       
       if (value != null)
 			{
-        string amountLine = HexCodec.brm(value, TagTable.enb);
+        string amountLine = HexCodec.EncodeField(value, TagTable.enb);
         if (amountLine != null)
 				{
           serviceCode = serviceCode + amountLine;
@@ -784,7 +784,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
       
       if (value != null)
 			{
-        string tipLine = HexCodec.brm(value, TagTable.enk);
+        string tipLine = HexCodec.EncodeField(value, TagTable.enk);
         if (tipLine != null)
 				{
           serviceCode = serviceCode + tipLine;
@@ -809,7 +809,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
       TerminalController.retryCount = 0;
       TerminalController.pendingRequest = new Packet(ConstantTable.Blob461785692,
                     TerminalController.DefaultChannel,
-                    PriorityLevels.Normal, HexCodec.hyf(result));
+                    PriorityLevels.Normal, HexCodec.HexToBytes(result));
 
       Queue.Enqueue(TerminalController.pendingRequest);
     } //synchronized
@@ -904,12 +904,12 @@ internal sealed class ProbeRequestHandler : RequestHandlerBase
       string result = string.Empty;
       //---
 
-      result = result + TagTable.eph + HexCodec.hyr(DictionaryHelper2.ggv(StringTable3.gfm(461829231)) / 2) + StringTable3.gfm(461829231);
+      result = result + TagTable.eph + HexCodec.EncodeLength(DictionaryHelper2.ggv(StringTable3.gfm(461829231)) / 2) + StringTable3.gfm(461829231);
 
       TerminalController.retryCount = 0;
       TerminalController.pendingRequest = new Packet(ConstantTable.ByteLiteral300,
                     TerminalController.DefaultChannel,
-                    PriorityLevels.Normal, HexCodec.hyf(result));
+                    PriorityLevels.Normal, HexCodec.HexToBytes(result));
 
       Queue.Enqueue(TerminalController.pendingRequest);
     } //synchronized

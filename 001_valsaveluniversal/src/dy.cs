@@ -39,7 +39,7 @@ internal sealed class dy : HandlerBase
             }
             if (!success && messageText != null)
             {
-                resultSink.RaiseInjectKeyResult(false, HexCodec.hyh(messageText));
+                resultSink.RaiseInjectKeyResult(false, HexCodec.HexToText(messageText));
             }
             else
             {

@@ -17,7 +17,7 @@ internal sealed class ec : HandlerBase
     {
         try
         {
-            Dictionary<String, String> values = HexCodec.hyw(nodes);
+            Dictionary<String, String> values = HexCodec.ToTagMap(nodes);
             if (TerminalController.IsCardInserted)
             {
                 resultSink.RaiseEncryptedCardData(values);

@@ -39,7 +39,7 @@ internal sealed class eg : HandlerBase
             }
             if (!success && messageText != null)
             {
-                resultSink.RaiseDisplayTextResult(HexCodec.hyh(messageText), false);
+                resultSink.RaiseDisplayTextResult(HexCodec.HexToText(messageText), false);
             }
             else
             {

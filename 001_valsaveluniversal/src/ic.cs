@@ -90,7 +90,7 @@ internal sealed class ic : RequestHandlerBase
                 // The reader asked for the amount before it was known; answer that request now.
                 TerminalController.IsSuspended = false;
                 TerminalController.retryCount = 0;
-                TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786200, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(encoded));
+                TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786200, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(encoded));
                 Queue.Enqueue(TerminalController.pendingRequest);
             }
             else

@@ -585,9 +585,9 @@ internal sealed class StatusRequestCommand : RequestHandlerBase {
             }
             string packet = string.Empty;
             string payload = StringTable3.gfm(461825765);
-            packet = packet + TagTable.edu + HexCodec.hyr(payload.Length / 2) + payload;
+            packet = packet + TagTable.edu + HexCodec.EncodeLength(payload.Length / 2) + payload;
             TerminalController.retryCount = 0;
-            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786541, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(packet));
+            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786541, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(packet));
             Queue.Enqueue(TerminalController.pendingRequest);
         }
     }
@@ -637,7 +637,7 @@ internal sealed class HexFlagErrorCommand : HandlerBase {
         string value = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
         string error = TlvReader.FindNodeSorted(nodes, TagTable.edy).Value;
         if (error != null) {
-            resultSink.RaiseError(ErrorCode4.eys, HexCodec.hyh(error));
+            resultSink.RaiseError(ErrorCode4.eys, HexCodec.HexToText(error));
             return;
         }
         if (value != null) {
@@ -703,7 +703,7 @@ internal static class CryptoHelper {
     }
     
     internal static string BuildDefaultKeyText(string seed) {
-        return HexCodec.brm(BuildDefaultKey(HexCodec.hyf(seed)));
+        return HexCodec.BytesToHex(BuildDefaultKey(HexCodec.HexToBytes(seed)));
     }
     
     private static byte[] ExpandKey(byte[] key) {
@@ -723,7 +723,7 @@ internal static class CryptoHelper {
     }
     
     internal static string EncryptTextPair(string data, string key) {
-        return HexCodec.brm(PadAndEncrypt(HexCodec.hyf(data), HexCodec.hyf(key)));
+        return HexCodec.BytesToHex(PadAndEncrypt(HexCodec.HexToBytes(data), HexCodec.HexToBytes(key)));
     }
     
     internal static byte[] PadAndEncrypt(byte[] data, byte[] key) {
@@ -810,6 +810,6 @@ internal static class CryptoHelper {
     }
     
     private static byte[] HexToBytes(string hex) {
-        return HexCodec.hyf(hex);
+        return HexCodec.HexToBytes(hex);
     }
 }

@@ -21,10 +21,10 @@ internal sealed class ov : RequestHandlerBase
                 return;
             }
             String payload = String.Empty;
-            payload = payload + TagTable.PairKeyTag + HexCodec.hyr(DictionaryHelper2.GetLength(first) / 2) + first;
-            payload = payload + TagTable.PairValueTag + HexCodec.hyr(DictionaryHelper2.GetLength(second) / 2) + second;
+            payload = payload + TagTable.PairKeyTag + HexCodec.EncodeLength(DictionaryHelper2.GetLength(first) / 2) + first;
+            payload = payload + TagTable.PairValueTag + HexCodec.EncodeLength(DictionaryHelper2.GetLength(second) / 2) + second;
             TerminalController.retryCount = 0;
-            TerminalController.pendingRequest = new Packet(ConstantTable.ByteLiteral284, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            TerminalController.pendingRequest = new Packet(ConstantTable.ByteLiteral284, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             Queue.Enqueue(TerminalController.pendingRequest);
         }
     }

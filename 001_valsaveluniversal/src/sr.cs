@@ -20,14 +20,14 @@ internal sealed class sr : RequestHandlerBase
             {
                 return;
             }
-            if (!HexCodec.hyg(value))
+            if (!HexCodec.IsHexString(value))
             {
                 Session.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
             }
-            String payload = TagTable.HexPayload + HexCodec.hyr(value.Length / 2) + value;
+            String payload = TagTable.HexPayload + HexCodec.EncodeLength(value.Length / 2) + value;
             TerminalController.retryCount = 0;
-            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461785332, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(payload));
+            TerminalController.pendingRequest = new Packet(ConstantTable.Blob461785332, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             Queue.Enqueue(TerminalController.pendingRequest);
         }
     }

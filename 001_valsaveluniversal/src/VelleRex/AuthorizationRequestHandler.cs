@@ -34,7 +34,7 @@ namespace VelleRex
 				obj = DictionaryHelper2.ggv(parameters, ResourceStrings.Text62);
 				if (obj != null)
 				{
-					string text2 = HexCodec.brm(obj, TagTable.ejx);
+					string text2 = HexCodec.EncodeField(obj, TagTable.ejx);
 					if (text2 != null)
 					{
 						text = text + text2;
@@ -109,7 +109,7 @@ namespace VelleRex
 					// here when it returns null. Codes 2, 4, 5 and 6 get specific messages;
 					// anything else falls to the generic error below.
 					int[] array2 = new int[1];
-					string text3 = HexCodec.brm(obj, TagTable.eku, DictionaryHelper2.ggv(parameters, ResourceStrings.Text72),
+					string text3 = HexCodec.EncodeField(obj, TagTable.eku, DictionaryHelper2.ggv(parameters, ResourceStrings.Text72),
 						DictionaryHelper2.ggv(parameters, ResourceStrings.Text76), array2);
 					// Each of these entries is encoded with the amount and currency values passed
 					// in, so that a missing currency can be reported.
@@ -147,7 +147,7 @@ namespace VelleRex
 				if (obj != null)
 				{
 					int[] array3 = new int[1];
-					string text4 = HexCodec.brm(obj, TagTable.ekv, DictionaryHelper2.ggv(parameters, ResourceStrings.Text72),
+					string text4 = HexCodec.EncodeField(obj, TagTable.ekv, DictionaryHelper2.ggv(parameters, ResourceStrings.Text72),
 						DictionaryHelper2.ggv(parameters, ResourceStrings.Text76), array3);
 					if (text4 == null && array3[0] == 2)
 					{
@@ -183,7 +183,7 @@ namespace VelleRex
 				if (obj != null)
 				{
 					int[] array4 = new int[1];
-					string text5 = HexCodec.brm(obj, TagTable.ekw, DictionaryHelper2.ggv(parameters, ResourceStrings.Text72),
+					string text5 = HexCodec.EncodeField(obj, TagTable.ekw, DictionaryHelper2.ggv(parameters, ResourceStrings.Text72),
 						DictionaryHelper2.ggv(parameters, ResourceStrings.Text76), array4);
 					if (text5 == null && array4[0] == 2)
 					{
@@ -270,7 +270,7 @@ namespace VelleRex
 				obj = DictionaryHelper2.ggv(parameters, ResourceStrings.Text69);
 				if (obj != null)
 				{
-					string text6 = HexCodec.brm(obj, TagTable.ekx);
+					string text6 = HexCodec.EncodeField(obj, TagTable.ekx);
 					if (text6 != null)
 					{
 						text += text6;
@@ -284,7 +284,7 @@ namespace VelleRex
 				obj = DictionaryHelper2.ggv(parameters, ResourceStrings.Text70);
 				if (obj != null)
 				{
-					string text7 = HexCodec.brm(obj, TagTable.eky);
+					string text7 = HexCodec.EncodeField(obj, TagTable.eky);
 					if (text7 != null)
 					{
 						text += text7;
@@ -298,7 +298,7 @@ namespace VelleRex
 				obj = DictionaryHelper2.ggv(parameters, ResourceStrings.Text71);
 				if (obj != null)
 				{
-					string text8 = HexCodec.brm(obj, TagTable.ekz);
+					string text8 = HexCodec.EncodeField(obj, TagTable.ekz);
 					if (text8 != null)
 					{
 						text += text8;
@@ -364,7 +364,7 @@ namespace VelleRex
 				if (obj != null)
 				{
 					int[] array7 = new int[1];
-					string text9 = HexCodec.brm(obj, TagTable.ela, DictionaryHelper2.ggv(parameters, ResourceStrings.Text72),
+					string text9 = HexCodec.EncodeField(obj, TagTable.ela, DictionaryHelper2.ggv(parameters, ResourceStrings.Text72),
 						DictionaryHelper2.ggv(parameters, ResourceStrings.Text76), array7);
 					if (text9 == null && array7[0] == 2)
 					{
@@ -400,7 +400,7 @@ namespace VelleRex
 				if (obj != null)
 				{
 					int[] array8 = new int[1];
-					string text10 = HexCodec.brm(obj, TagTable.elb, DictionaryHelper2.ggv(parameters, ResourceStrings.Text72),
+					string text10 = HexCodec.EncodeField(obj, TagTable.elb, DictionaryHelper2.ggv(parameters, ResourceStrings.Text72),
 						DictionaryHelper2.ggv(parameters, ResourceStrings.Text76), array8);
 					if (text10 == null && array8[0] == 2)
 					{
@@ -436,7 +436,7 @@ namespace VelleRex
 				if (obj != null)
 				{
 					int[] array9 = new int[1];
-					string text11 = HexCodec.brm(obj, TagTable.elc, DictionaryHelper2.ggv(parameters, ResourceStrings.Text72),
+					string text11 = HexCodec.EncodeField(obj, TagTable.elc, DictionaryHelper2.ggv(parameters, ResourceStrings.Text72),
 						DictionaryHelper2.ggv(parameters, ResourceStrings.Text76), array9);
 					if (text11 == null && array9[0] == 2)
 					{
@@ -474,7 +474,7 @@ namespace VelleRex
 				obj = DictionaryHelper2.ggv(parameters, ResourceStrings.Text76);
 				if (obj != null)
 				{
-					string text12 = HexCodec.brm(obj, TagTable.dxt);
+					string text12 = HexCodec.EncodeField(obj, TagTable.dxt);
 					if (text12 != null)
 					{
 						text += text12;
@@ -499,12 +499,12 @@ namespace VelleRex
 					// The tag is chosen by what the device reports. An empty report or either
 					// matching value switches to the other tag.
 					string text13 = TagTable.emy;
-					if (DictionaryHelper2.ggw(Session.usbHost.GetRequestBuilder().GetFirmwareVersion(), string.Empty) || DictionaryHelper2.ggv(HexCodec.bro(Session.usbHost.GetRequestBuilder()
-						.GetFirmwareVersion()), ResourceStrings.Text27) || DictionaryHelper2.ggv(HexCodec.bro(Session.usbHost.GetRequestBuilder().GetFirmwareVersion()), ResourceStrings.Text28))
+					if (DictionaryHelper2.ggw(Session.usbHost.GetRequestBuilder().GetFirmwareVersion(), string.Empty) || DictionaryHelper2.ggv(HexCodec.HexToText(Session.usbHost.GetRequestBuilder()
+						.GetFirmwareVersion()), ResourceStrings.Text27) || DictionaryHelper2.ggv(HexCodec.HexToText(Session.usbHost.GetRequestBuilder().GetFirmwareVersion()), ResourceStrings.Text28))
 					{
 						text13 = TagTable.eby;
 					}
-					string text14 = HexCodec.brm(obj, text13);
+					string text14 = HexCodec.EncodeField(obj, text13);
 					if (text14 != null)
 					{
 						text += text14;
@@ -518,7 +518,7 @@ namespace VelleRex
 				obj = DictionaryHelper2.ggv(parameters, ResourceStrings.Text72);
 				if (obj != null)
 				{
-					string text15 = HexCodec.brm(obj, TagTable.dxp);
+					string text15 = HexCodec.EncodeField(obj, TagTable.dxp);
 					if (text15 != null)
 					{
 						// The amount encoding also holds the currency tag. It is cut at that tag
@@ -544,7 +544,7 @@ namespace VelleRex
 				obj = DictionaryHelper2.ggv(parameters, StringTable3.gfm(461824239));
 				if (obj != null)
 				{
-					string text16 = HexCodec.brm(obj, TagTable.edn);
+					string text16 = HexCodec.EncodeField(obj, TagTable.edn);
 					if (text16 != null)
 					{
 						text += text16;
@@ -559,7 +559,7 @@ namespace VelleRex
 				if (obj != null)
 				{
 					int[] array10 = new int[1];
-					string text17 = HexCodec.brm(obj, TagTable.dxz, DictionaryHelper2.ggv(parameters, StringTable3.gfm(461825483)),
+					string text17 = HexCodec.EncodeField(obj, TagTable.dxz, DictionaryHelper2.ggv(parameters, StringTable3.gfm(461825483)),
 						DictionaryHelper2.ggv(parameters, StringTable3.gfm(461824988)), array10);
 					if (text17 == null && array10[0] == 2)
 					{
@@ -594,7 +594,7 @@ namespace VelleRex
 				obj = DictionaryHelper2.ggv(parameters, UiText.LookupText115);
 				if (obj != null)
 				{
-					string text18 = HexCodec.brm(obj, TagTable.eop);
+					string text18 = HexCodec.EncodeField(obj, TagTable.eop);
 					if (text18 != null)
 					{
 						text += text18;
@@ -608,7 +608,7 @@ namespace VelleRex
 				// Status is reset and the packet kept as the last one sent before queueing, as in
 				// the other commands.
 				TerminalController.retryCount = 0;
-				TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786156, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(text));
+				TerminalController.pendingRequest = new Packet(ConstantTable.Blob461786156, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(text));
 				Queue.Enqueue(TerminalController.pendingRequest);
 			}
 		}

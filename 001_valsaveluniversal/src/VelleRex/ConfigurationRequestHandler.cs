@@ -27,8 +27,8 @@ namespace VelleRex
 					string s = StringTable3.gfm(461829231);
 					// The payload is the tag, then the value's byte length (hex chars / 2), then
 					// the value. A 6-character value gives length 3.
-					string text = TagTable.eel + HexCodec.hyr(s.Length / 2) + s;
-					TerminalController.pendingRequest = new Packet(ConstantTable.Blob461785314, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.hyf(text));
+					string text = TagTable.eel + HexCodec.EncodeLength(s.Length / 2) + s;
+					TerminalController.pendingRequest = new Packet(ConstantTable.Blob461785314, TerminalController.DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(text));
 				}
 				else
 				{

@@ -27,7 +27,7 @@ namespace Security.Tests.Sdk
             byte[] bytes = { 0x00, 0x0A, 0x9F, 0xFF };
             Assert.Equal("000A9FFF", HexCodec.BytesToHex(bytes));
             Assert.Equal(bytes, HexCodec.HexToBytes("000a9fFF"));
-            Assert.Equal(bytes, HexCodec.hyf(HexCodec.brm(bytes)));
+            Assert.Equal(bytes, HexCodec.HexToBytes(HexCodec.BytesToHex(bytes)));
 
             Assert.Throws<FormatException>(() => HexCodec.HexToBytes("ABC"));
             Assert.Throws<FormatException>(() => HexCodec.HexToBytes("0G"));
@@ -36,27 +36,27 @@ namespace Security.Tests.Sdk
             Assert.False(HexCodec.IsHexString("0G"));
             Assert.True(HexCodec.IsHexString("0a"));
 
-            Assert.Equal(new List<string> { "9F02", "5A", "DF8101" }, HexCodec.hyj("9F025ADF8101"));
+            Assert.Equal(new List<string> { "9F02", "5A", "DF8101" }, HexCodec.SplitTags("9F025ADF8101"));
         }
 
         [Fact]
         public void TlvFieldsCarryTagByteLengthAndValue()
         {
-            Assert.Equal("05", HexCodec.hyr(5));
-            Assert.Equal("7F", HexCodec.hyr(127));
-            Assert.Equal("81C8", HexCodec.hyr(200));
-            Assert.Equal("82012C", HexCodec.hyr(300));
+            Assert.Equal("05", HexCodec.EncodeLength(5));
+            Assert.Equal("7F", HexCodec.EncodeLength(127));
+            Assert.Equal("81C8", HexCodec.EncodeLength(200));
+            Assert.Equal("82012C", HexCodec.EncodeLength(300));
             Assert.StartsWith("DF0281C8", HexCodec.BuildTlv("DF02", new string('0', 400)));
 
-            Assert.Equal("9F1A02012C", HexCodec.brm(300, "9F1A"));
-            Assert.Equal("DF01020ABC", HexCodec.brm("abc", "DF01"));
-            Assert.Equal("C10101", HexCodec.brm(true, "C1"));
-            Assert.Equal("C20102", HexCodec.brm((object)valsavel_universal.CheckCardMode.TAP, "C2"));
-            Assert.Null(HexCodec.brm(-1, "C3"));
-            Assert.Null(HexCodec.brm("XYZ", "C3"));
-            Assert.Null(HexCodec.brm(1.5, "C3"));
-            Assert.Null(HexCodec.brm(string.Empty, "C3"));
-            Assert.Equal("0C", HexCodec.brm((object)"12", typeof(int)));
+            Assert.Equal("9F1A02012C", HexCodec.EncodeField(300, "9F1A"));
+            Assert.Equal("DF01020ABC", HexCodec.EncodeField("abc", "DF01"));
+            Assert.Equal("C10101", HexCodec.EncodeField(true, "C1"));
+            Assert.Equal("C20102", HexCodec.EncodeField((object)valsavel_universal.CheckCardMode.TAP, "C2"));
+            Assert.Null(HexCodec.EncodeField(-1, "C3"));
+            Assert.Null(HexCodec.EncodeField("XYZ", "C3"));
+            Assert.Null(HexCodec.EncodeField(1.5, "C3"));
+            Assert.Null(HexCodec.EncodeField(string.Empty, "C3"));
+            Assert.Equal("0C", HexCodec.EncodeField((object)"12", typeof(int)));
         }
 
         [Fact]
@@ -73,12 +73,12 @@ namespace Security.Tests.Sdk
             Assert.Null(HexCodec.EncodeField("1", null, "84X", null, error, null));
             Assert.Equal(2, error[0]);
 
-            Assert.Equal("DF4006000000000700", HexCodec.brm("7", "DF40", "0978", null, error));
-            Assert.Null(HexCodec.brm("7", "DF40", "0978", 5, error));
+            Assert.Equal("DF4006000000000700", HexCodec.EncodeField("7", "DF40", "0978", null, error));
+            Assert.Null(HexCodec.EncodeField("7", "DF40", "0978", 5, error));
             Assert.Equal(5, error[0]);
-            Assert.Null(HexCodec.brm("7", "DF40", "0978", "x", error));
+            Assert.Null(HexCodec.EncodeField("7", "DF40", "0978", "x", error));
             Assert.Equal(4, error[0]);
-            Assert.Null(HexCodec.brm("-7", "DF40", "0978", 0, error));
+            Assert.Null(HexCodec.EncodeField("-7", "DF40", "0978", 0, error));
             Assert.Equal(6, error[0]);
         }
 
@@ -88,12 +88,12 @@ namespace Security.Tests.Sdk
             DeviceController controller = DeviceController.GetInstance(new TransactionContext(null, new ErrorDetails()));
             Dictionary<string, string> parameters = new Dictionary<string, string> { { "a", "0a1b" }, { "b", "12G4" } };
 
-            ResultInfo added = HexCodec.brm(parameters, "a", "DF51", true, true, 0, controller);
+            ResultInfo added = HexCodec.FieldFromParameter(parameters, "a", "DF51", true, true, 0, controller);
             Assert.Equal(ResultInfo.OutcomeCode.ha, added.GetStatus());
             Assert.Equal("DF51020A1B", added.GetMessage());
-            Assert.Equal(ResultInfo.OutcomeCode.Unknown, HexCodec.brm(parameters, "c", "DF52", true, true, 0, controller).GetStatus());
-            Assert.Equal(ResultInfo.OutcomeCode.hb, HexCodec.brm(parameters, "b", "DF53", true, true, 0, controller).GetStatus());
-            Assert.Equal(ResultInfo.OutcomeCode.hb, HexCodec.brm(parameters, "a", "DF54", true, true, 1, controller).GetStatus());
+            Assert.Equal(ResultInfo.OutcomeCode.Unknown, HexCodec.FieldFromParameter(parameters, "c", "DF52", true, true, 0, controller).GetStatus());
+            Assert.Equal(ResultInfo.OutcomeCode.hb, HexCodec.FieldFromParameter(parameters, "b", "DF53", true, true, 0, controller).GetStatus());
+            Assert.Equal(ResultInfo.OutcomeCode.hb, HexCodec.FieldFromParameter(parameters, "a", "DF54", true, true, 1, controller).GetStatus());
         }
 
         [Fact]
@@ -102,7 +102,7 @@ namespace Security.Tests.Sdk
             // Two constructed records; their children fill the key fields in tag order.
             List<TlvNode> nodes = TlvReader.ParseNodes("E115C10101C20102C30103C40104C50105C60106C70107" + "E206C10109C2010A");
 
-            List<ParsedFields> records = HexCodec.brm(nodes);
+            List<ParsedFields> records = HexCodec.ParseRecords(nodes);
 
             Assert.Equal(2, records.Count);
             CAPK key = ConfigBuilder.fny(records[0]);
