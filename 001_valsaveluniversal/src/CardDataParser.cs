@@ -311,7 +311,7 @@ internal sealed class CardDataParser {
 
             byte[] xor = new byte[decrypted.Length - 1];
             Array.Copy(decrypted, 0, xor, 0, xor.Length);
-            if (Checksum3.fsg(xor) != decrypted[decrypted.Length - 1]) {
+            if (Checksum3.Compute(xor) != decrypted[decrypted.Length - 1]) {
                 readers.StartErrorCodeTask(ErrorCode.COMM_ERROR, ClientLabels.ClientLabel22);
                 return;
             }
@@ -551,11 +551,11 @@ internal sealed class CardDataParser {
         response.Add(StringTable3.gfm(461770672), lengthField2);
         response.Add(StringTable3.gfm(461770693), reservedField);
 
-        if (extraValue1 != null && !DictionaryHelper.fla(extraValue1, string.Empty)) {
+        if (extraValue1 != null && !DictionaryHelper.AreEqual(extraValue1, string.Empty)) {
             TextDictionaryExtensions.Put(response, UiText.LookupText146, extraValue1);
         }
 
-        if (extraValue2 != null && !DictionaryHelper.fla(extraValue2, string.Empty)) {
+        if (extraValue2 != null && !DictionaryHelper.AreEqual(extraValue2, string.Empty)) {
             TextDictionaryExtensions.Put(response, UiText.LookupText151, extraValue2);
         }
 

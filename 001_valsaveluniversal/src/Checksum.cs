@@ -5,7 +5,7 @@
 /// </summary>
 internal static class Checksum
 {
-    internal static byte afl(byte[] data)
+    internal static byte Compute(byte[] data)
     {
         byte crc = 0;
         for (int index = 0; index < data.Length; index++)
@@ -21,18 +21,10 @@ internal static class Checksum
     }
 
     /// <summary>
-    /// The same CRC-8, under the name the USB HID framing uses.
-    /// </summary>
-    internal static byte Compute(byte[] data)
-    {
-        return afl(data);
-    }
-
-    /// <summary>
     /// The check byte of the 0x66 reply to the wake-up string, which comes from the older
     /// protocol: the XOR of every byte, as Checksum3 computes it.
     /// </summary>
-    internal static byte afm(byte[] data)
+    internal static byte Xor(byte[] data)
     {
         return Checksum3.Compute(data);
     }

@@ -14,15 +14,10 @@ internal static class Checksum3
         return value;
     }
 
-    internal static byte fsg(byte[] data)
-    {
-        return Compute(data);
-    }
-
     /// <summary>
     /// The same XOR as an int, for callers that compare it with a masked byte.
     /// </summary>
-    internal static int idt(byte[] data)
+    internal static int ComputeAsInt(byte[] data)
     {
         return Compute(data);
     }

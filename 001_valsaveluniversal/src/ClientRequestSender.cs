@@ -39,7 +39,7 @@ internal sealed class ClientRequestSender : RequestHandlerBase
             {
                 try
                 {
-                    object value = DictionaryHelper2.ggv(data, ResourceStrings.Text20);
+                    object value = DictionaryHelper2.GetValue(data, ResourceStrings.Text20);
 
                     if (value != null)
                     {

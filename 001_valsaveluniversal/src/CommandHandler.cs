@@ -543,11 +543,11 @@ internal sealed partial class CommandHandler
                         TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText140, string.Empty);
                         TextDictionaryExtensions.Put(deviceInfo, StringTable3.gfm(461806534), productVersion);
                         TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText144, productId);
-                        if (decodedTag1 != null && !DictionaryHelper.fla(decodedTag1, string.Empty))
+                        if (decodedTag1 != null && !DictionaryHelper.AreEqual(decodedTag1, string.Empty))
                         {
                             TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText146, decodedTag1);
                         }
-                        if (decodedTag2 != null && !DictionaryHelper.fla(decodedTag2, string.Empty))
+                        if (decodedTag2 != null && !DictionaryHelper.AreEqual(decodedTag2, string.Empty))
                         {
                             TextDictionaryExtensions.Put(deviceInfo, UiText.LookupText151, decodedTag2);
                         }
@@ -1132,7 +1132,7 @@ internal sealed partial class CommandHandler
                         }
                         byte[] body = new byte[data.Length - 1];
                         Array.Copy(data, 0, body, 0, body.Length);
-                        if ((data[data.Length - 1] & 0xff) == Checksum3.idt(body))
+                        if ((data[data.Length - 1] & 0xff) == Checksum3.ComputeAsInt(body))
                         {
                             String paramsicpatch = this.CollectHexPacketsWithoutChecksum(cmdPackage);//参数
                             if (paramsicpatch != null)
@@ -1295,7 +1295,7 @@ internal sealed partial class CommandHandler
                         {
                             byte[] body = new byte[data.Length - 1];
                             Array.Copy(data, 0, body, 0, body.Length);
-                            if ((data[data.Length - 1] & 0xff) == Checksum3.idt(body))
+                            if ((data[data.Length - 1] & 0xff) == Checksum3.ComputeAsInt(body))
                             {
                                 byte[] ksnBytes = new byte[10];//ksn
                                 Array.Copy(data, 0, ksnBytes, 0, ksnBytes.Length);
@@ -1350,7 +1350,7 @@ internal sealed partial class CommandHandler
                                 byte[] keyboardData = PacketEncoder.EncodeText(paramsKeyboard);
                                 byte[] body = new byte[keyboardData.Length - 1];
                                 Array.Copy(keyboardData, 0, body, 0, body.Length);
-                                if ((keyboardData[keyboardData.Length - 1] & 0xff) == Checksum3.idt(body))
+                                if ((keyboardData[keyboardData.Length - 1] & 0xff) == Checksum3.ComputeAsInt(body))
                                 {
                                     int encryptType = ((keyboardData[0] & 0xff) << 8 | keyboardData[1] & 0xff);
                                     byte[] encryptedPin = new byte[keyboardData.Length - 3];
@@ -1421,7 +1421,7 @@ internal sealed partial class CommandHandler
                         {
                             byte[] body = new byte[data.Length - 1];
                             Array.Copy(data, 0, body, 0, body.Length);
-                            if (Checksum3.fsg(body) == data[body.Length])
+                            if (Checksum3.Compute(body) == data[body.Length])
                             {
                                 this.session.StartErrorCodeTask(ErrorCode.INVALID_PROTOCOL, string.Empty);
                             }
@@ -1443,7 +1443,7 @@ internal sealed partial class CommandHandler
                                 {
                                     byte[] checkedPart = new byte[po_e_len + 5];
                                     Array.Copy(data, 0, checkedPart, 0, checkedPart.Length);
-                                    if (Checksum3.fsg(checkedPart) == data[checkedPart.Length])
+                                    if (Checksum3.Compute(checkedPart) == data[checkedPart.Length])
                                     {
                                         byte[] tlv = new byte[po_e_len];
                                         Array.Copy(data, 5, tlv, 0, tlv.Length);

@@ -501,7 +501,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
             Controller.hib(success, new Dictionary<string, object>());
             return;
         }
-        var value = DictionaryHelper.fkz(data, StringTable3.gfm(461824286));
+        var value = DictionaryHelper.Get(data, StringTable3.gfm(461824286));
         // A missing value is turned into an empty string so that reading Length below cannot
         // throw.
         value = value == null ? String.Empty : value;
@@ -516,7 +516,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
             // catch if the helper returns null for it, because Convert.ToInt32 turns null into 0.
             // For example, "16" gives a length of 16, while "abc" falls back to the length of the
             // value.
-            length = Convert.ToInt32(DictionaryHelper.fkz(data, StringTable3.gfm(461824299)));
+            length = Convert.ToInt32(DictionaryHelper.Get(data, StringTable3.gfm(461824299)));
             // This is set only after the conversion succeeds, and it decides whether the length
             // key is copied into the result at all.
             hasLength = true;
@@ -529,10 +529,10 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         }
 
         var result = new Dictionary<string, object>();
-        DictionaryHelper.fkz(result, StringTable3.gfm(461824286), (object)value);
+        DictionaryHelper.Put(result, StringTable3.gfm(461824286), (object)value);
         if (hasLength)
         {
-            DictionaryHelper.fkz(result, StringTable3.gfm(461824299), (object)length);
+            DictionaryHelper.Put(result, StringTable3.gfm(461824299), (object)length);
         }
         Controller.hib(success, result);
     }
@@ -684,9 +684,9 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         LogEvent(StringTable3.gfm(461802663));
         // Convert.ToInt32 throws on a value that is present but not numeric, and nothing here
         // catches it, unlike the length handling above.
-        var first = DictionaryHelper.fkz(data, StringTable3.gfm(461802694));
-        int number = Convert.ToInt32(DictionaryHelper.fkz(data, StringTable3.gfm(461802700)));
-        var second = DictionaryHelper.fkz(data, StringTable3.gfm(461802716));
+        var first = DictionaryHelper.Get(data, StringTable3.gfm(461802694));
+        int number = Convert.ToInt32(DictionaryHelper.Get(data, StringTable3.gfm(461802700)));
+        var second = DictionaryHelper.Get(data, StringTable3.gfm(461802716));
         // The two strings reach the controller in the reverse of the order they are read from the
         // dictionary: the value read second is passed first.
         Controller.hia(success, second, first, number);
@@ -917,9 +917,9 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         keys.Sort();
         foreach (var key in keys)
         {
-            if (DictionaryHelper.fkz(data, key) is TlvStatus)
+            if (DictionaryHelper.Get(data, key) is TlvStatus)
             {
-                DictionaryHelper.fkz(data, key, (object)ConfigBuilder.fny((TlvStatus)DictionaryHelper.fkz(data, key)));
+                DictionaryHelper.Put(data, key, (object)ConfigBuilder.fny((TlvStatus)DictionaryHelper.Get(data, key)));
             }
         }
         Controller.hhz(success, data);
@@ -936,9 +936,9 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         keys.Sort();
         foreach (var key in keys)
         {
-            if (DictionaryHelper.fkz(data, key) is TlvStatus)
+            if (DictionaryHelper.Get(data, key) is TlvStatus)
             {
-                DictionaryHelper.fkz(data, key, (object)ConfigBuilder.fny((TlvStatus)DictionaryHelper.fkz(data, key)));
+                DictionaryHelper.Put(data, key, (object)ConfigBuilder.fny((TlvStatus)DictionaryHelper.Get(data, key)));
             }
         }
         Controller.hia(success, data);

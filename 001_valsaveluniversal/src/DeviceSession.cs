@@ -131,7 +131,7 @@ using System.Collections.Generic;
                         String frameSize = settings[StringTable3.gfm(461793154)];
                         this.IsReady = true;
                         controller.usbHost.GetRequestBuilder().fsu(HexCodec.EmptyIfNull(deviceInfo));
-                        controller.usbHost.GetRequestBuilder().fst(System.Math.Min(IntParser.ParseInt(frameSize, 16) - 6, DictionaryHelper2.ggv(DeviceSession.MaxChunkSizeByKind, kind)));
+                        controller.usbHost.GetRequestBuilder().fst(System.Math.Min(IntParser.ParseInt(frameSize, 16) - 6, DictionaryHelper2.GetValue(DeviceSession.MaxChunkSizeByKind, kind)));
                     }
                     break;
                 case ConnectionKind.Usb:
@@ -250,12 +250,12 @@ using System.Collections.Generic;
             if (usePriority)
             {
                 if (this.priorityChunks == null) return null;
-                chunk = DictionaryHelper2.ggv(this.priorityChunks, this.priorityIndex);
+                chunk = DictionaryHelper2.ElementAt(this.priorityChunks, this.priorityIndex);
             }
             else
             {
                 if (this.outgoingChunks == null) return null;
-                chunk = DictionaryHelper2.ggv(this.outgoingChunks, this.outgoingIndex);
+                chunk = DictionaryHelper2.ElementAt(this.outgoingChunks, this.outgoingIndex);
             }
             byte[] header = new byte[2];
             if (DeviceSession.IsEncrypted)
@@ -287,7 +287,7 @@ using System.Collections.Generic;
             frame.WriteByte((byte)((chunk.Length) & 0xFF));
             frame.Write(chunk, 0, chunk.Length);
 
-            byte checksum = Checksum.afl(frame.ToArray());
+            byte checksum = Checksum.Compute(frame.ToArray());
             frame.WriteByte(checksum);
             return frame.ToArray();
         }
@@ -310,7 +310,7 @@ using System.Collections.Generic;
             frame.Write(header, 0, header.Length);
             frame.WriteByte((byte)0x00);
             frame.WriteByte((byte)0x00);
-            byte checksum = Checksum.afl(frame.ToArray());
+            byte checksum = Checksum.Compute(frame.ToArray());
             frame.WriteByte(checksum);
             SendBytes(frame.ToArray());
         }
@@ -343,7 +343,7 @@ using System.Collections.Generic;
                     TlvNode node = TlvReader.FindNodeSorted(TlvReader.ReadNodes(packet.GetPayload()), StringTable3.gfm(461793277));
                     if (node.Value != null)
                     {
-                        if (DictionaryHelper2.ggw(node.Value, StringTable3.gfm(461793034)) || DictionaryHelper2.ggw(node.Value, StringTable3.gfm(461793047)))
+                        if (DictionaryHelper2.AreEqual(node.Value, StringTable3.gfm(461793034)) || DictionaryHelper2.AreEqual(node.Value, StringTable3.gfm(461793047)))
                         {
                             DeviceSession.IsCardPinRequired = true;
                         }
@@ -360,7 +360,7 @@ using System.Collections.Generic;
                 else if (packet != null && ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461784860))
                 {
                     TlvNode node = TlvReader.FindNodeSorted(TlvReader.ReadNodes(packet.GetPayload()), StringTable3.gfm(461793277));
-                    if (node.Value != null && DictionaryHelper2.ggw(node.Value, StringTable3.gfm(461793052)))
+                    if (node.Value != null && DictionaryHelper2.AreEqual(node.Value, StringTable3.gfm(461793052)))
                     {
                         DeviceSession.IsCardTransaction = true;
                     }
@@ -382,7 +382,7 @@ using System.Collections.Generic;
                 }
                 if(DeviceSession.IsEncrypted && payload != null)
                 {
-                    byte checksum = Checksum.afl(payload);
+                    byte checksum = Checksum.Compute(payload);
                     byte[] withChecksum = new byte[payload.Length + 1];
                     Array.Copy(payload, 0, withChecksum, 0, payload.Length);
                     withChecksum[payload.Length] = checksum;
@@ -403,11 +403,11 @@ using System.Collections.Generic;
                     Array.Copy(payload, offset, chunk, 0, chunk.Length);
                     if (packet.IsReply())
                     {
-                        DictionaryHelper2.ggv(this.priorityChunks, chunk);
+                        DictionaryHelper2.Add(this.priorityChunks, chunk);
                     }
                     else
                     {
-                        DictionaryHelper2.ggv(this.outgoingChunks, chunk);
+                        DictionaryHelper2.Add(this.outgoingChunks, chunk);
                     }
                 }
                 if (packet.IsReply())
@@ -552,7 +552,7 @@ using System.Collections.Generic;
                 if (this.requiresWakeup)
                 {
                     byte[] wakeup = HexCodec.HexToBytes(StringTable3.gfm(461793140));
-                    StartFrameSend(wakeup, DictionaryHelper2.ggv(DeviceSession.ReplyTimeoutByKind, this.ConnectionKind), true);
+                    StartFrameSend(wakeup, DictionaryHelper2.GetValue(DeviceSession.ReplyTimeoutByKind, this.ConnectionKind), true);
                     lock (this.ReplyLock)
                     {
                         try
@@ -615,7 +615,7 @@ using System.Collections.Generic;
                 frame.WriteByte((byte)0x2C);//44
                 frame.WriteByte((byte)0x01);//1
                 frame.WriteByte((byte)0x00);//0
-                frame.WriteByte((byte)Checksum.afl(frame.ToArray()));
+                frame.WriteByte((byte)Checksum.Compute(frame.ToArray()));
             }
             else
             {
@@ -632,7 +632,7 @@ using System.Collections.Generic;
                 }
                 frame.WriteByte((byte)((expectedLength >> 8) & 0xFF));
                 frame.WriteByte((byte)((expectedLength) & 0xFF));
-                frame.WriteByte((byte)Checksum.afl(frame.ToArray()));
+                frame.WriteByte((byte)Checksum.Compute(frame.ToArray()));
             }
             if (this.ConnectionKind == ConnectionKind.Bluetooth || this.ConnectionKind == ConnectionKind.Serial)
             {
@@ -649,7 +649,7 @@ using System.Collections.Generic;
                 }
                 frame.WriteByte((byte)0xBB);
             }
-            StartFrameSend(frame.ToArray(), DictionaryHelper2.ggv(DeviceSession.ReplyTimeoutByKind, this.ConnectionKind), true);
+            StartFrameSend(frame.ToArray(), DictionaryHelper2.GetValue(DeviceSession.ReplyTimeoutByKind, this.ConnectionKind), true);
             lock (this.ReplyLock)
             {
                 try
@@ -773,14 +773,14 @@ using System.Collections.Generic;
                 {
                     byte[] payload = HexCodec.HexToBytes(hexPayload);
                     inner.Write(payload, 0, payload.Length);
-                    frame.WriteByte(Checksum.afl(inner.ToArray()));
+                    frame.WriteByte(Checksum.Compute(inner.ToArray()));
                 }
                 catch (System.IO.IOException)
                 {
                 }
             }
 
-            frame.WriteByte(Checksum.afl(frame.ToArray()));
+            frame.WriteByte(Checksum.Compute(frame.ToArray()));
             if (this.ConnectionKind == ConnectionKind.Bluetooth || this.ConnectionKind == ConnectionKind.Serial)
             {
                 byte[] raw = frame.ToArray();
@@ -796,7 +796,7 @@ using System.Collections.Generic;
                 }
                 frame.WriteByte((byte)0xBB);
             }
-            StartFrameSend(frame.ToArray(), DictionaryHelper2.ggv(DeviceSession.ReplyTimeoutByKind, this.ConnectionKind), true);
+            StartFrameSend(frame.ToArray(), DictionaryHelper2.GetValue(DeviceSession.ReplyTimeoutByKind, this.ConnectionKind), true);
             SendBytes(frame.ToArray());
         }
         internal void OnDataReceived(byte[] data)
@@ -845,7 +845,7 @@ using System.Collections.Generic;
                                 this.receiveBuffer.Write(data, frame.Length + 1, data.Length - frame.Length - 1);
                                 hasRemainder = true;
                             }
-                            if (Checksum.afl(frame) == data[frame.Length])
+                            if (Checksum.Compute(frame) == data[frame.Length])
                             {
                                 StopFrameSender();
                                 this.Host.RaiseError(ErrorCode4.DeviceResponseError, StringTable3.gfm(461792876));
@@ -880,7 +880,7 @@ using System.Collections.Generic;
                                 this.receiveBuffer.Write(data, frame.Length + 1, data.Length - frame.Length - 1);
                                 hasRemainder = true;
                             }
-                            if (Checksum.afm(frame) == data[frame.Length])
+                            if (Checksum.Xor(frame) == data[frame.Length])
                             {
                                 StopFrameSender();
                                 this.wakeupAcknowledged = true;
@@ -910,7 +910,7 @@ using System.Collections.Generic;
                             this.receiveBuffer.Write(data, frame.Length + 1, data.Length - frame.Length - 1);
                             hasRemainder = true;
                         }
-                        if (Checksum.afl(frame) == data[frame.Length])
+                        if (Checksum.Compute(frame) == data[frame.Length])
                         {
                             byte[] body = new byte[length];
                             Array.Copy(data, 4, body, 0, body.Length);
@@ -925,13 +925,13 @@ using System.Collections.Generic;
                                         {
                                             frame = new byte[length + 5];
                                             Array.Copy(body, 0, frame, 0, frame.Length);
-                                            if (Checksum.afl(frame) == body[frame.Length])
+                                            if (Checksum.Compute(frame) == body[frame.Length])
                                             {
                                                 byte[] value = new byte[length];
                                                 Array.Copy(body, 5, value, 0, value.Length);
                                                 List<TlvNode> nodes = TlvReader.ReadNodes(value);
                                                 String errorText = TlvReader.FindNodeSorted(nodes, TagTable.elk).Value;
-                                                if (errorText != null && !DictionaryHelper2.ggw(errorText, String.Empty))
+                                                if (errorText != null && !DictionaryHelper2.AreEqual(errorText, String.Empty))
                                                 {
                                                     this.Host.RaiseError(ErrorCode4.CommLinkUninitialized, StringTable3.gfm(461791698) + errorText);
                                                     return;
@@ -1059,11 +1059,11 @@ using System.Collections.Generic;
                                                 this.IsReady = true;
                                                 if (frameSizeText != null)
                                                 {
-                                                    this.Host.usbHost.GetRequestBuilder().fst(System.Math.Min(IntParser.ParseInt(frameSizeText, 16) - 6, DictionaryHelper2.ggv(DeviceSession.MaxChunkSizeByKind, ConnectionKind)));
+                                                    this.Host.usbHost.GetRequestBuilder().fst(System.Math.Min(IntParser.ParseInt(frameSizeText, 16) - 6, DictionaryHelper2.GetValue(DeviceSession.MaxChunkSizeByKind, ConnectionKind)));
                                                 }
                                                 else
                                                 {
-                                                    this.Host.usbHost.GetRequestBuilder().fst(DictionaryHelper2.ggv(DeviceSession.MaxChunkSizeByKind, ConnectionKind));
+                                                    this.Host.usbHost.GetRequestBuilder().fst(DictionaryHelper2.GetValue(DeviceSession.MaxChunkSizeByKind, ConnectionKind));
                                                 }
                                                 StopFrameSender();
                                                 lock (this.ReplyLock)
@@ -1092,7 +1092,7 @@ using System.Collections.Generic;
                                         {
                                             frame = new byte[length + 5];
                                             Array.Copy(body, 0, frame, 0, frame.Length);
-                                            if (Checksum.afl(frame) == body[frame.Length])
+                                            if (Checksum.Compute(frame) == body[frame.Length])
                                             {
                                                 byte[] value = new byte[length];
                                                 Array.Copy(body, 5, value, 0, value.Length);
@@ -1127,7 +1127,7 @@ using System.Collections.Generic;
                                         {
                                             frame = new byte[length + 5];
                                             Array.Copy(body, 0, frame, 0, frame.Length);
-                                            if (Checksum.afl(frame) == body[frame.Length])
+                                            if (Checksum.Compute(frame) == body[frame.Length])
                                             {
                                                 byte[] value = new byte[length];
                                                 Array.Copy(body, 5, value, 0, value.Length);
@@ -1136,21 +1136,21 @@ using System.Collections.Generic;
                                                 String second = TlvReader.FindNodeSorted(nodes, TagTable.ejq).Value;
                                                 String third = TlvReader.FindNodeSorted(nodes, TagTable.ejr).Value;
                                                 String message = String.Empty;
-                                                if (first != null && !DictionaryHelper2.ifa(first))
+                                                if (first != null && !DictionaryHelper2.IsEmpty(first))
                                                 {
                                                     message += StringTable3.gfm(461791524) + first;
                                                 }
-                                                if (second != null && !DictionaryHelper2.ifa(second))
+                                                if (second != null && !DictionaryHelper2.IsEmpty(second))
                                                 {
-                                                    if (!DictionaryHelper2.ifa(message))
+                                                    if (!DictionaryHelper2.IsEmpty(message))
                                                     {
                                                         message += StringTable3.gfm(461799583);
                                                     }
                                                     message += StringTable3.gfm(461791384) + second;
                                                 }
-                                                if (third != null && !DictionaryHelper2.ifa(third))
+                                                if (third != null && !DictionaryHelper2.IsEmpty(third))
                                                 {
-                                                    if (!DictionaryHelper2.ifa(message))
+                                                    if (!DictionaryHelper2.IsEmpty(message))
                                                     {
                                                         message += StringTable3.gfm(461799583);
                                                     }
@@ -1200,7 +1200,7 @@ using System.Collections.Generic;
                             this.receiveBuffer.Write(data, frame.Length + 1, data.Length - frame.Length - 1);
                             hasRemainder = true;
                         }
-                        if (Checksum.afl(frame) == data[frame.Length])
+                        if (Checksum.Compute(frame) == data[frame.Length])
                         {
                             this.frameErrorCount = 0;
 
@@ -1282,7 +1282,7 @@ using System.Collections.Generic;
                                     }
                                     return;
                                 }
-                                StartFrameSend(resendFrame, DictionaryHelper2.ggv(DeviceSession.ReplyTimeoutByKind, this.ConnectionKind), false);
+                                StartFrameSend(resendFrame, DictionaryHelper2.GetValue(DeviceSession.ReplyTimeoutByKind, this.ConnectionKind), false);
                                 SendBytes(resendFrame);
                                 if (hasRemainder && this.receiveBuffer.Length > 0)
                                 {
@@ -1314,7 +1314,7 @@ using System.Collections.Generic;
                                         return;
                                     }
                                     byte[] resendFrame = BuildFrame(true, ByteConstants.Code0, false);
-                                    StartFrameSend(resendFrame, DictionaryHelper2.ggv(DeviceSession.ReplyTimeoutByKind, this.ConnectionKind), false);
+                                    StartFrameSend(resendFrame, DictionaryHelper2.GetValue(DeviceSession.ReplyTimeoutByKind, this.ConnectionKind), false);
                                     SendBytes(data);
                                 }                              
                                 if (hasRemainder && this.receiveBuffer.Length > 0)
@@ -1415,7 +1415,7 @@ using System.Collections.Generic;
                                         {
                                             byte[] checkedPart = new byte[messageLength + 5];
                                             Array.Copy(message, 0, checkedPart, 0, checkedPart.Length);
-                                            if (Checksum.afl(checkedPart) == message[checkedPart.Length])
+                                            if (Checksum.Compute(checkedPart) == message[checkedPart.Length])
                                             {
                                                 if (new Packet(message).IsReply())
                                                 {
@@ -1566,7 +1566,7 @@ using System.Collections.Generic;
                 frame.WriteByte((byte)0x00); // Options byte
                 frame.WriteByte((byte)0x0D); // Length
                 frame.WriteByte((byte)(ProtocolConstants.ggb));
-                int expectedLength = DictionaryHelper2.ggv(DeviceSession.ExpectedLengthByKind, kind);
+                int expectedLength = DictionaryHelper2.GetValue(DeviceSession.ExpectedLengthByKind, kind);
                 if (expectedLength <= 0)
                 {
                     return null;
@@ -1585,7 +1585,7 @@ using System.Collections.Generic;
                 frame.WriteByte((byte)0x01);//1
                 frame.WriteByte((byte)0x00);//0
 
-                frame.WriteByte((byte)Checksum.afl(frame.ToArray()));
+                frame.WriteByte((byte)Checksum.Compute(frame.ToArray()));
                 byte[] raw = frame.ToArray();
                 frame.SetLength(0);
                 frame.WriteByte((byte)0xAA);

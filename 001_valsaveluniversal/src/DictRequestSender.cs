@@ -39,7 +39,7 @@ internal sealed class DictRequestSender : RequestHandlerBase
             {
                 try
                 {
-                    Object value = DictionaryHelper2.ggv(data, ResourceStrings.Text20);
+                    Object value = DictionaryHelper2.GetValue(data, ResourceStrings.Text20);
                     if (value != null)
                     {
                         String encoded = HexCodec.EncodeField(value, TagTable.ehj);

@@ -7,37 +7,17 @@ using System.Collections.Generic;
 /// </summary>
 internal static class DictionaryHelper
 {
-    internal static TValue fkz<TValue>(Dictionary<string, TValue> map, string key)
+    internal static TValue Get<TValue>(Dictionary<string, TValue> map, string key)
     {
         return DictionaryHelper2.GetValue(map, key);
     }
 
-    internal static void fkz<TValue>(Dictionary<string, TValue> map, string key, TValue value)
+    internal static void Put<TValue>(Dictionary<string, TValue> map, string key, TValue value)
     {
         map[key] = value;
     }
 
-    internal static int fkz(string text)
-    {
-        return text.Length;
-    }
-
-    internal static string fkz(string text, int start)
-    {
-        return text.Substring(start);
-    }
-
-    internal static bool fkz(string first, string second)
-    {
-        return DictionaryHelper2.AreEqual(first, second);
-    }
-
-    internal static string fla(string text, int start, int end)
-    {
-        return DictionaryHelper2.Substring(text, start, end);
-    }
-
-    internal static bool fla(string first, string second)
+    internal static bool AreEqual(string first, string second)
     {
         return DictionaryHelper2.AreEqual(first, second);
     }

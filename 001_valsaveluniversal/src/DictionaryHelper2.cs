@@ -8,79 +8,19 @@ using System.Collections.Generic;
 /// </summary>
 internal static class DictionaryHelper2
 {
-    internal static TValue ggv<TKey, TValue>(Dictionary<TKey, TValue> map, TKey key)
-    {
-        return GetValue(map, key);
-    }
-
-    internal static void ggv<TKey, TValue>(Dictionary<TKey, TValue> map, TKey key, TValue value)
+    internal static void SetValue<TKey, TValue>(Dictionary<TKey, TValue> map, TKey key, TValue value)
     {
         map[key] = value;
     }
 
-    internal static void ggv<T>(List<T> list, T item)
-    {
-        list.Add(item);
-    }
-
-    internal static T ggv<T>(List<T> list, int index)
-    {
-        return list[index];
-    }
-
-    internal static int ggv(string text)
-    {
-        return text.Length;
-    }
-
-    internal static string ggv(string text, int start, int end)
-    {
-        return Substring(text, start, end);
-    }
-
-    internal static bool ggv(string text, string prefix)
+    internal static bool StartsWith(string text, string prefix)
     {
         return text.StartsWith(prefix, System.StringComparison.Ordinal);
     }
 
-    internal static bool ggw(string first, string second)
-    {
-        return AreEqual(first, second);
-    }
-
-    internal static string ggw(string text, int start)
-    {
-        return text.Substring(start);
-    }
-
-    internal static string ggw(string text, int start, int end)
-    {
-        return Substring(text, start, end);
-    }
-
-    internal static bool ggx(string first, string second)
-    {
-        return AreEqual(first, second);
-    }
-
-    internal static bool ifa(string text)
+    internal static bool IsEmpty(string text)
     {
         return text.Length == 0;
-    }
-
-    internal static bool ifb<TValue>(Dictionary<string, TValue> map, string key)
-    {
-        return map.ContainsKey(key);
-    }
-
-    internal static void ifc<TValue>(Dictionary<string, TValue> map, string key)
-    {
-        map.Remove(key);
-    }
-
-    internal static bool ifd<TValue>(Dictionary<string, TValue> map, string key)
-    {
-        return map.ContainsKey(key);
     }
 
     internal static TValue GetValue<TKey, TValue>(Dictionary<TKey, TValue> map, TKey key)

@@ -69,30 +69,30 @@ internal sealed partial class Logger2
         {
             var thread_data = new LogContext();
             thread_data.Fields = new Dictionary<string, object>();
-            DictionaryHelper.fkz(thread_data.Fields, UiText.LookupText205, timestamp);
+            DictionaryHelper.Put(thread_data.Fields, UiText.LookupText205, timestamp);
             if (level == MessageKind.FUNCTION)
             {
-                DictionaryHelper.fkz(thread_data.Fields, UiText.LookupText206, level);
-                DictionaryHelper.fkz(thread_data.Fields, UiText.LookupText207, DictionaryHelper.fla(TAG, TAG.LastIndexOf(".") + 1, TAG.LastIndexOf("\"")));
-                DictionaryHelper.fkz(thread_data.Fields, UiText.LookupText209, ConfigBuilder.idi(message).Trim());
+                DictionaryHelper.Put(thread_data.Fields, UiText.LookupText206, level);
+                DictionaryHelper.Put(thread_data.Fields, UiText.LookupText207, DictionaryHelper.Slice(TAG, TAG.LastIndexOf(".") + 1, TAG.LastIndexOf("\"")));
+                DictionaryHelper.Put(thread_data.Fields, UiText.LookupText209, ConfigBuilder.idi(message).Trim());
             }
             else if (level == MessageKind.CALLBACK)
             {
-                DictionaryHelper.fkz(thread_data.Fields, UiText.LookupText206, level);
-                DictionaryHelper.fkz(thread_data.Fields, UiText.LookupText208, DictionaryHelper.fla(TAG, TAG.LastIndexOf(".") + 1, TAG.LastIndexOf("\"")));
-                DictionaryHelper.fkz(thread_data.Fields, UiText.LookupText209, ConfigBuilder.idi(message).Trim());
+                DictionaryHelper.Put(thread_data.Fields, UiText.LookupText206, level);
+                DictionaryHelper.Put(thread_data.Fields, UiText.LookupText208, DictionaryHelper.Slice(TAG, TAG.LastIndexOf(".") + 1, TAG.LastIndexOf("\"")));
+                DictionaryHelper.Put(thread_data.Fields, UiText.LookupText209, ConfigBuilder.idi(message).Trim());
             }
             else if (level == MessageKind.EXTRA_DEBUG_MESSAGE)
             {
-                DictionaryHelper.fkz(thread_data.Fields, UiText.LookupText206, level);
+                DictionaryHelper.Put(thread_data.Fields, UiText.LookupText206, level);
                 string log = ConfigBuilder.idi(message).Trim();
                 if (log.IndexOf(UiText.LookupText209 + "\":\"") > 0)
-                    log = DictionaryHelper.fkz(log, log.IndexOf(UiText.LookupText209 + "\":\"") + DictionaryHelper.fkz(UiText.LookupText209) + 1);
+                    log = DictionaryHelper.Slice(log, log.IndexOf(UiText.LookupText209 + "\":\"") + DictionaryHelper.GetLength(UiText.LookupText209) + 1);
                 if (log.IndexOf("\"") > 0)
-                    log = DictionaryHelper.fla(log, 0, log.IndexOf("\""));
+                    log = DictionaryHelper.Slice(log, 0, log.IndexOf("\""));
                 if (log.IndexOf("}") > 0)
-                    log = DictionaryHelper.fla(log, 0, log.IndexOf("}"));
-                DictionaryHelper.fkz(thread_data.Fields, UiText.LookupText209, log);
+                    log = DictionaryHelper.Slice(log, 0, log.IndexOf("}"));
+                DictionaryHelper.Put(thread_data.Fields, UiText.LookupText209, log);
             }
             new Thread(thread_data.agk).Start();
         }

@@ -86,7 +86,7 @@ internal sealed class Packet
         frame.WriteByte((byte)((this.data.Length >> 8) & 0xFF));
         frame.WriteByte((byte)(this.data.Length & 0xFF));
         frame.Write(this.data, 0, this.data.Length);
-        frame.WriteByte(Checksum.afl(frame.ToArray()));
+        frame.WriteByte(Checksum.Compute(frame.ToArray()));
         return frame.ToArray();
     }
 }

@@ -337,7 +337,7 @@ internal sealed partial class SerialProtocolClient
                 {
                     byte[] array3 = new byte[num2 + 4];
                     Array.Copy(array2, 0, array3, 0, array3.Length);
-                    if (Checksum3.fsg(array3) == array2[array3.Length])
+                    if (Checksum3.Compute(array3) == array2[array3.Length])
                     {
                         array3 = new byte[num2 + 5];
                         Array.Copy(array2, 0, array3, 0, array3.Length);
@@ -573,7 +573,7 @@ internal sealed partial class SerialProtocolClient
             {
                 byte[] array2 = new byte[3];
                 Array.Copy(array, 0, array2, 0, array2.Length);
-                if (Checksum3.fsg(array2) != array[array2.Length])
+                if (Checksum3.Compute(array2) != array[array2.Length])
                 {
                     byte[] array3 = new byte[4];
                     Array.Copy(array, 0, array3, 0, 4);
@@ -598,7 +598,7 @@ internal sealed partial class SerialProtocolClient
                 {
                     byte[] array5 = new byte[4 + num];
                     Array.Copy(array, 0, array5, 0, array5.Length);
-                    if (Checksum3.fsg(array5) != array[array5.Length])
+                    if (Checksum3.Compute(array5) != array[array5.Length])
                     {
                         b = 254;
                     }

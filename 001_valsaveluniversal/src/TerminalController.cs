@@ -158,7 +158,7 @@ internal sealed partial class TerminalController
             {
                 Byte[] body = new Byte[length + 5];
                 Array.Copy(frame, 0, body, 0, body.Length);
-                if (Checksum.afl(body) == frame[body.Length])
+                if (Checksum.Compute(body) == frame[body.Length])
                 {
                     Packet received = new Packet(frame);
                     if (!ByteArrayComparer2.CompareBytes(received.GetCode(), ConstantTable.Blob461786528) && !silent)
@@ -245,7 +245,7 @@ internal sealed partial class TerminalController
                                 {
                                     message = StringTable3.gfm(461830479);
                                 }
-                                else if (DictionaryHelper2.ggw(commandText, StringTable3.gfm(461792234)))
+                                else if (DictionaryHelper2.AreEqual(commandText, StringTable3.gfm(461792234)))
                                 {
                                     message = StringTable3.gfm(461792247);
                                 }
@@ -291,7 +291,7 @@ internal sealed partial class TerminalController
                         if (ByteArrayComparer2.CompareBytes(received.GetCode(), ConstantTable.Blob461787844) && payload != null && payload.Length > 0)
                         {
                             String appId = TlvReader.FindNodeSorted(TlvReader.ReadNodes(payload), TagTable.ekt).Value;
-                            if (appId != null && DictionaryHelper2.ggw(appId, ApplicationId))
+                            if (appId != null && DictionaryHelper2.AreEqual(appId, ApplicationId))
                             {
                                 message += StringTable3.gfm(461791811) + commandText + StringTable3.gfm(461805609);
                             }
@@ -337,9 +337,9 @@ internal sealed partial class TerminalController
             if (debugText != null)
             {
                 Dictionary<String, Object> debugInfo = new Dictionary<String, Object>();
-                DictionaryHelper2.ggv(debugInfo, UiText.LookupText205, (Object)DateTime.Now.ToString(StringTable3.gfm(461805460), new CultureInfo(StringTable3.gfm(461805499))));
-                DictionaryHelper2.ggv(debugInfo, UiText.LookupText206, (Object)MessageKind.EXTRA_DEBUG_MESSAGE);
-                DictionaryHelper2.ggv(debugInfo, UiText.LookupText209, (Object)debugText);
+                DictionaryHelper2.SetValue(debugInfo, UiText.LookupText205, (Object)DateTime.Now.ToString(StringTable3.gfm(461805460), new CultureInfo(StringTable3.gfm(461805499))));
+                DictionaryHelper2.SetValue(debugInfo, UiText.LookupText206, (Object)MessageKind.EXTRA_DEBUG_MESSAGE);
+                DictionaryHelper2.SetValue(debugInfo, UiText.LookupText209, (Object)debugText);
                 controller.RaisePowerSaveTimer(debugInfo);
             }
             String errorText = TlvReader.FindNodeSorted(nodes, TagTable.edy).Value;
@@ -592,8 +592,8 @@ internal sealed partial class TerminalController
                 try
                 {
                     String levelText = TlvReader.FindNodeSorted(nodes, TagTable.ehr).Value;
-                    Int32 levelCode = IntParser.ParseInt(DictionaryHelper2.ggv(levelText, 0, 2), 16);
-                    Int32 sourceCode = IntParser.ParseInt(DictionaryHelper2.ggv(levelText, 2, 4), 16);
+                    Int32 levelCode = IntParser.ParseInt(DictionaryHelper2.Substring(levelText, 0, 2), 16);
+                    Int32 sourceCode = IntParser.ParseInt(DictionaryHelper2.Substring(levelText, 2, 4), 16);
                     LevelSource2? level = null;
                     switch (levelCode)
                     {
@@ -956,10 +956,10 @@ internal sealed partial class TerminalController
                                 return;
                         }
                         Dictionary<String, String> data = new Dictionary<String, String>();
-                        DictionaryHelper2.ggv(data, StringTable3.gfm(461795438), String.Empty);
-                        DictionaryHelper2.ggv(data, StringTable3.gfm(461802716), String.Empty);
-                        DictionaryHelper2.ggv(data, StringTable3.gfm(461825213), String.Empty);
-                        DictionaryHelper2.ggv(data, StringTable3.gfm(461800437), String.Empty);
+                        DictionaryHelper2.SetValue(data, StringTable3.gfm(461795438), String.Empty);
+                        DictionaryHelper2.SetValue(data, StringTable3.gfm(461802716), String.Empty);
+                        DictionaryHelper2.SetValue(data, StringTable3.gfm(461825213), String.Empty);
+                        DictionaryHelper2.SetValue(data, StringTable3.gfm(461800437), String.Empty);
                         SendRawRequestWithoutData(ConstantTable.Blob461786443, PriorityLevels.Normal);
                         if (!silent)
                         {
@@ -1397,11 +1397,11 @@ internal sealed partial class TerminalController
                 {
                     fifthText = fifthText == null ? String.Empty : fifthText;
                     Dictionary<String, String> data = new Dictionary<String, String>();
-                    DictionaryHelper2.ggv(data, UiText.LookupText137, firstText);
-                    DictionaryHelper2.ggv(data, UiText.LookupText139, secondText);
-                    DictionaryHelper2.ggv(data, UiText.LookupText138, thirdText);
-                    DictionaryHelper2.ggv(data, UiText.LookupText141, fourthText);
-                    DictionaryHelper2.ggv(data, UiText.LookupText140, fifthText);
+                    DictionaryHelper2.SetValue(data, UiText.LookupText137, firstText);
+                    DictionaryHelper2.SetValue(data, UiText.LookupText139, secondText);
+                    DictionaryHelper2.SetValue(data, UiText.LookupText138, thirdText);
+                    DictionaryHelper2.SetValue(data, UiText.LookupText141, fourthText);
+                    DictionaryHelper2.SetValue(data, UiText.LookupText140, fifthText);
                     controller.RaiseSetTerminalSettingResult(data);
                 }
             }
@@ -1628,46 +1628,46 @@ internal sealed partial class TerminalController
                                     if (formatText != null && offsetText != null)
                                     {
                                         Dictionary<String, String> data = new Dictionary<String, String>();
-                                        DictionaryHelper2.ggv(data, ResourceStrings.Text72, formatText);
+                                        DictionaryHelper2.SetValue(data, ResourceStrings.Text72, formatText);
                                         Int32 offset = IntParser.ParseInt(offsetText, 16);
                                         if (offset > 0)
                                         {
                                             if (firstTrack != null)
                                             {
-                                                firstTrack = DictionaryHelper2.ggw(firstTrack, 0, DictionaryHelper2.ggv(firstTrack) - offset) + StringTable3.gfm(461829596) + DictionaryHelper2.ggw(firstTrack, DictionaryHelper2.ggv(firstTrack) - offset);
+                                                firstTrack = DictionaryHelper2.Substring(firstTrack, 0, DictionaryHelper2.Length(firstTrack) - offset) + StringTable3.gfm(461829596) + DictionaryHelper2.Tail(firstTrack, DictionaryHelper2.Length(firstTrack) - offset);
                                             }
                                             if (secondTrack != null)
                                             {
-                                                secondTrack = DictionaryHelper2.ggw(secondTrack, 0, DictionaryHelper2.ggv(secondTrack) - offset) + StringTable3.gfm(461829596) + DictionaryHelper2.ggw(secondTrack, DictionaryHelper2.ggv(secondTrack) - offset);
+                                                secondTrack = DictionaryHelper2.Substring(secondTrack, 0, DictionaryHelper2.Length(secondTrack) - offset) + StringTable3.gfm(461829596) + DictionaryHelper2.Tail(secondTrack, DictionaryHelper2.Length(secondTrack) - offset);
                                             }
                                             if (thirdTrack != null)
                                             {
-                                                thirdTrack = DictionaryHelper2.ggw(thirdTrack, 0, DictionaryHelper2.ggv(thirdTrack) - offset) + StringTable3.gfm(461829596) + DictionaryHelper2.ggw(thirdTrack, DictionaryHelper2.ggv(thirdTrack) - offset);
+                                                thirdTrack = DictionaryHelper2.Substring(thirdTrack, 0, DictionaryHelper2.Length(thirdTrack) - offset) + StringTable3.gfm(461829596) + DictionaryHelper2.Tail(thirdTrack, DictionaryHelper2.Length(thirdTrack) - offset);
                                             }
                                         }
                                         if (firstTrack != null)
                                         {
-                                            while (DictionaryHelper2.ggv(firstTrack, StringTable3.gfm(461829354)) && !DictionaryHelper2.ggv(firstTrack, StringTable3.gfm(461795758)))
+                                            while (DictionaryHelper2.StartsWith(firstTrack, StringTable3.gfm(461829354)) && !DictionaryHelper2.StartsWith(firstTrack, StringTable3.gfm(461795758)))
                                             {
-                                                firstTrack = DictionaryHelper2.ggw(firstTrack, 1);
+                                                firstTrack = DictionaryHelper2.Tail(firstTrack, 1);
                                             }
-                                            DictionaryHelper2.ggv(data, ResourceStrings.Text73, firstTrack);
+                                            DictionaryHelper2.SetValue(data, ResourceStrings.Text73, firstTrack);
                                         }
                                         if (secondTrack != null)
                                         {
-                                            while (DictionaryHelper2.ggv(secondTrack, StringTable3.gfm(461829354)) && !DictionaryHelper2.ggv(secondTrack, StringTable3.gfm(461795758)))
+                                            while (DictionaryHelper2.StartsWith(secondTrack, StringTable3.gfm(461829354)) && !DictionaryHelper2.StartsWith(secondTrack, StringTable3.gfm(461795758)))
                                             {
-                                                secondTrack = DictionaryHelper2.ggw(secondTrack, 1);
+                                                secondTrack = DictionaryHelper2.Tail(secondTrack, 1);
                                             }
-                                            DictionaryHelper2.ggv(data, ResourceStrings.Text74, secondTrack);
+                                            DictionaryHelper2.SetValue(data, ResourceStrings.Text74, secondTrack);
                                         }
                                         if (thirdTrack != null)
                                         {
-                                            while (DictionaryHelper2.ggv(thirdTrack, StringTable3.gfm(461829354)) && !DictionaryHelper2.ggv(thirdTrack, StringTable3.gfm(461795758)))
+                                            while (DictionaryHelper2.StartsWith(thirdTrack, StringTable3.gfm(461829354)) && !DictionaryHelper2.StartsWith(thirdTrack, StringTable3.gfm(461795758)))
                                             {
-                                                thirdTrack = DictionaryHelper2.ggw(thirdTrack, 1);
+                                                thirdTrack = DictionaryHelper2.Tail(thirdTrack, 1);
                                             }
-                                            DictionaryHelper2.ggv(data, ResourceStrings.Text75, thirdTrack);
+                                            DictionaryHelper2.SetValue(data, ResourceStrings.Text75, thirdTrack);
                                         }
                                         SendRawRequestWithoutData(ConstantTable.Blob461786195, PriorityLevels.Normal);
                                         if (!silent)
@@ -1941,7 +1941,7 @@ internal sealed partial class TerminalController
                 {
                     if (pageIndex < pageData.Length)
                     {
-                        DictionaryHelper2.ggv(pageResults, pageKeys[pageIndex], pageText);
+                        DictionaryHelper2.SetValue(pageResults, pageKeys[pageIndex], pageText);
                         pageIndex++;
                         if (pageIndex < pageData.Length)
                         {
@@ -1950,7 +1950,7 @@ internal sealed partial class TerminalController
                     }
                     if (pageIndex >= pageData.Length)
                     {
-                        DictionaryHelper2.ggv(pageResults, pageKeys[pageIndex - 1], pageText);
+                        DictionaryHelper2.SetValue(pageResults, pageKeys[pageIndex - 1], pageText);
                         if (!pageText.EndsWith(StringTable3.gfm(461791229)))
                         {
                             controller.RaiseIndexedData(pageResults);
@@ -2455,7 +2455,7 @@ internal sealed partial class TerminalController
                 else
                 {
                     Dictionary<String, String> errorData = new Dictionary<String, String>();
-                    DictionaryHelper2.ggv(errorData, StringTable3.gfm(461811932), StringTable3.gfm(461790986));
+                    DictionaryHelper2.SetValue(errorData, StringTable3.gfm(461811932), StringTable3.gfm(461790986));
                     controller.RaiseBatchData(false, errorData);
                 }
             }
@@ -2482,7 +2482,7 @@ internal sealed partial class TerminalController
                 else
                 {
                     Dictionary<String, String> errorData = new Dictionary<String, String>();
-                    DictionaryHelper2.ggv(errorData, StringTable3.gfm(461811932), StringTable3.gfm(461791010));
+                    DictionaryHelper2.SetValue(errorData, StringTable3.gfm(461811932), StringTable3.gfm(461791010));
                     controller.RaiseBatchData(false, errorData);
                 }
             }
@@ -2509,7 +2509,7 @@ internal sealed partial class TerminalController
                 else
                 {
                     Dictionary<String, String> errorData = new Dictionary<String, String>();
-                    DictionaryHelper2.ggv(errorData, StringTable3.gfm(461811932), StringTable3.gfm(461791033));
+                    DictionaryHelper2.SetValue(errorData, StringTable3.gfm(461811932), StringTable3.gfm(461791033));
                     controller.RaiseBatchData(false, errorData);
                 }
             }
@@ -2522,7 +2522,7 @@ internal sealed partial class TerminalController
                 else
                 {
                     Dictionary<String, String> errorData = new Dictionary<String, String>();
-                    DictionaryHelper2.ggv(errorData, StringTable3.gfm(461811932), StringTable3.gfm(461791033));
+                    DictionaryHelper2.SetValue(errorData, StringTable3.gfm(461811932), StringTable3.gfm(461791033));
                     controller.RaiseBatchData(false, errorData);
                 }
             }
@@ -2554,11 +2554,11 @@ internal sealed partial class TerminalController
                         Dictionary<String, String> data = new Dictionary<String, String>();
                         if (success)
                         {
-                            DictionaryHelper2.ggv(data, StringTable3.gfm(461825025), valueText != null ? valueText : String.Empty);
+                            DictionaryHelper2.SetValue(data, StringTable3.gfm(461825025), valueText != null ? valueText : String.Empty);
                         }
                         else
                         {
-                            DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), errorValue);
+                            DictionaryHelper2.SetValue(data, StringTable3.gfm(461811932), errorValue);
                         }
                         controller.RaiseBatchData(success, data);
                     }
@@ -2600,11 +2600,11 @@ internal sealed partial class TerminalController
                         Dictionary<String, String> data = new Dictionary<String, String>();
                         if (success)
                         {
-                            DictionaryHelper2.ggv(data, StringTable3.gfm(461825025), valueText != null ? valueText : String.Empty);
+                            DictionaryHelper2.SetValue(data, StringTable3.gfm(461825025), valueText != null ? valueText : String.Empty);
                         }
                         else
                         {
-                            DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), errorValue);
+                            DictionaryHelper2.SetValue(data, StringTable3.gfm(461811932), errorValue);
                         }
                         controller.RaiseSetMasterKeyResult(success, data);
                     }
@@ -2646,12 +2646,12 @@ internal sealed partial class TerminalController
                         {
                             if (messageText != null)
                             {
-                                DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), HexCodec.HexToText(messageText));
+                                DictionaryHelper2.SetValue(data, StringTable3.gfm(461811932), HexCodec.HexToText(messageText));
                             }
                             else
                             {
                                 errorValue = errorValue == null ? String.Empty : HexCodec.BytesToString(HexCodec.HexToBytes(errorValue));
-                                DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), errorValue);
+                                DictionaryHelper2.SetValue(data, StringTable3.gfm(461811932), errorValue);
                             }
                         }
                         controller.RaiseBatchData(success, data);
@@ -2761,18 +2761,18 @@ internal sealed partial class TerminalController
                         if (success)
                         {
                             valueText = valueText == null ? String.Empty : valueText;
-                            DictionaryHelper2.ggv(data, StringTable3.gfm(461825025), valueText != null ? valueText : String.Empty);
+                            DictionaryHelper2.SetValue(data, StringTable3.gfm(461825025), valueText != null ? valueText : String.Empty);
                         }
                         else
                         {
                             if (messageText != null)
                             {
-                                DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), HexCodec.HexToText(messageText));
+                                DictionaryHelper2.SetValue(data, StringTable3.gfm(461811932), HexCodec.HexToText(messageText));
                             }
                             else
                             {
                                 errorValue = errorValue == null ? String.Empty : HexCodec.BytesToString(HexCodec.HexToBytes(errorValue));
-                                DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), errorValue);
+                                DictionaryHelper2.SetValue(data, StringTable3.gfm(461811932), errorValue);
                             }
                         }
                         controller.RaiseUpdateAidResult(success, data);
@@ -2881,8 +2881,8 @@ internal sealed partial class TerminalController
                 try
                 {
                     Dictionary<String, String> data = new Dictionary<String, String>();
-                    DictionaryHelper2.ggv(data, StringTable3.gfm(461825213), firstText == null ? String.Empty : firstText);
-                    DictionaryHelper2.ggv(data, StringTable3.gfm(461802716), secondText == null ? String.Empty : secondText);
+                    DictionaryHelper2.SetValue(data, StringTable3.gfm(461825213), firstText == null ? String.Empty : firstText);
+                    DictionaryHelper2.SetValue(data, StringTable3.gfm(461802716), secondText == null ? String.Empty : secondText);
                     controller.RaiseDeviceInfo(data);
                 }
                 catch (Exception e)
@@ -2971,13 +2971,13 @@ internal sealed partial class TerminalController
                     if (!success)
                     {
                         Dictionary<String, String> data = new Dictionary<String, String>();
-                        DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), HexCodec.HexToText(messageText));
+                        DictionaryHelper2.SetValue(data, StringTable3.gfm(461811932), HexCodec.HexToText(messageText));
                         controller.RaiseReadCardDataResult(success, data);
                     }
                     else
                     {
                         Dictionary<String, String> data = new Dictionary<String, String>();
-                        DictionaryHelper2.ggv(data, StringTable3.gfm(461791062), valueText != null ? valueText : String.Empty);
+                        DictionaryHelper2.SetValue(data, StringTable3.gfm(461791062), valueText != null ? valueText : String.Empty);
                         controller.RaiseReadCardDataResult(success, data);
                     }
                 }
@@ -3026,17 +3026,17 @@ internal sealed partial class TerminalController
                             return;
                     }
                     Dictionary<String, Object> data = new Dictionary<String, Object>();
-                    if (firstText != null && !DictionaryHelper2.ggx(firstText, String.Empty))
+                    if (firstText != null && !DictionaryHelper2.AreEqual(firstText, String.Empty))
                     {
-                        DictionaryHelper2.ggv(data, StringTable3.gfm(461791077), (Object)firstText);
+                        DictionaryHelper2.SetValue(data, StringTable3.gfm(461791077), (Object)firstText);
                     }
-                    if (secondText != null && !DictionaryHelper2.ggx(secondText, String.Empty))
+                    if (secondText != null && !DictionaryHelper2.AreEqual(secondText, String.Empty))
                     {
-                        DictionaryHelper2.ggv(data, ResourceStrings.Text19, (Object)secondText);
+                        DictionaryHelper2.SetValue(data, ResourceStrings.Text19, (Object)secondText);
                     }
                     if (messageText != null && !messageText.Equals(String.Empty))
                     {
-                        DictionaryHelper2.ggv(data, StringTable3.gfm(461811932), (Object)HexCodec.HexToText(messageText));
+                        DictionaryHelper2.SetValue(data, StringTable3.gfm(461811932), (Object)HexCodec.HexToText(messageText));
                     }
                     controller.RaiseLegacyModeData(mode.Value, data);
                 }
@@ -3050,10 +3050,10 @@ internal sealed partial class TerminalController
                 String envelopeText = TlvReader.FindNodeSorted(nodes, TagTable.efn).Value;
                 if (envelopeText != null)
                 {
-                    String sessionText = CryptoHelper.DecryptDesText(DictionaryHelper2.ggv(envelopeText, 0, envelopeText.Length - 6), CryptoHelper.BuildDefaultKeyText(controller.GetPendingInput()));
+                    String sessionText = CryptoHelper.DecryptDesText(DictionaryHelper2.Substring(envelopeText, 0, envelopeText.Length - 6), CryptoHelper.BuildDefaultKeyText(controller.GetPendingInput()));
                     String checkText = CryptoHelper.EncryptDesText(StringTable3.gfm(461791092), CryptoHelper.BuildDefaultKeyText(sessionText));
                     String keywordText = CryptoHelper.EncryptDesText(HexCodec.XorHex(sessionText, StringTable3.gfm(461790861)), CryptoHelper.BuildDefaultKeyText(controller.GetPendingInput()));
-                    if (DictionaryHelper2.ggv(checkText, 0, 6).Equals(DictionaryHelper2.ggv(envelopeText, 16, 22), StringComparison.OrdinalIgnoreCase))
+                    if (DictionaryHelper2.Substring(checkText, 0, 6).Equals(DictionaryHelper2.Substring(envelopeText, 16, 22), StringComparison.OrdinalIgnoreCase))
                     {
                         controller.SetPendingKeyword(keywordText);
                         controller.RaiseRequestLedsBeepOption();
@@ -3084,21 +3084,21 @@ internal sealed partial class TerminalController
                 String secondText = TlvReader.FindNodeSorted(nodes, TagTable.ejq).Value;
                 String thirdText = TlvReader.FindNodeSorted(nodes, TagTable.ejr).Value;
                 String versionText = String.Empty;
-                if (firstText != null && !DictionaryHelper2.ifa(firstText))
+                if (firstText != null && !DictionaryHelper2.IsEmpty(firstText))
                 {
                     versionText += StringTable3.gfm(461791524) + firstText;
                 }
-                if (secondText != null && !DictionaryHelper2.ifa(secondText))
+                if (secondText != null && !DictionaryHelper2.IsEmpty(secondText))
                 {
-                    if (!DictionaryHelper2.ifa(versionText))
+                    if (!DictionaryHelper2.IsEmpty(versionText))
                     {
                         versionText += StringTable3.gfm(461799583);
                     }
                     versionText += StringTable3.gfm(461791384) + secondText;
                 }
-                if (thirdText != null && !DictionaryHelper2.ifa(thirdText))
+                if (thirdText != null && !DictionaryHelper2.IsEmpty(thirdText))
                 {
-                    if (!DictionaryHelper2.ifa(versionText))
+                    if (!DictionaryHelper2.IsEmpty(versionText))
                     {
                         versionText += StringTable3.gfm(461799583);
                     }
@@ -3275,9 +3275,9 @@ internal sealed partial class TerminalController
                             return;
                     }
                     Dictionary<String, Object> data = new Dictionary<String, Object>();
-                    DictionaryHelper2.ggv(data, StringTable3.gfm(461790910), (Object)firstText);
-                    DictionaryHelper2.ggv(data, StringTable3.gfm(461790924), (Object)secondText);
-                    DictionaryHelper2.ggv(data, StringTable3.gfm(461790942), (Object)thirdText);
+                    DictionaryHelper2.SetValue(data, StringTable3.gfm(461790910), (Object)firstText);
+                    DictionaryHelper2.SetValue(data, StringTable3.gfm(461790924), (Object)secondText);
+                    DictionaryHelper2.SetValue(data, StringTable3.gfm(461790942), (Object)thirdText);
                     controller.RaiseRequestOnlineProcess(level, data);
                 }
                 catch (Exception e)
@@ -4139,7 +4139,7 @@ internal sealed partial class TerminalController
             filler[index] = (Byte)(index & 0xFF);
         }
         payload += HexCodec.EncodeField((Object)filler, TagTable.ecp);
-        if (DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().GetFirmwareVersion(), StringTable3.gfm(461794070)) || DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().GetFirmwareVersion(), StringTable3.gfm(461794085)))
+        if (DictionaryHelper2.AreEqual(controller.usbHost.GetRequestBuilder().GetFirmwareVersion(), StringTable3.gfm(461794070)) || DictionaryHelper2.AreEqual(controller.usbHost.GetRequestBuilder().GetFirmwareVersion(), StringTable3.gfm(461794085)))
         {
             session.IsReady = false;
         }
@@ -4169,7 +4169,7 @@ internal sealed partial class TerminalController
             filler[index] = (Byte)(index & 0xFF);
         }
         payload += HexCodec.EncodeField((Object)filler, TagTable.ecp);
-        if (DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().GetFirmwareVersion(), StringTable3.gfm(461794070)) || DictionaryHelper2.ggw(controller.usbHost.GetRequestBuilder().GetFirmwareVersion(), StringTable3.gfm(461794085)))
+        if (DictionaryHelper2.AreEqual(controller.usbHost.GetRequestBuilder().GetFirmwareVersion(), StringTable3.gfm(461794070)) || DictionaryHelper2.AreEqual(controller.usbHost.GetRequestBuilder().GetFirmwareVersion(), StringTable3.gfm(461794085)))
         {
             session.IsReady = false;
         }
@@ -4195,7 +4195,7 @@ internal sealed partial class TerminalController
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461798987));
                 return;
             }
-            String payload = TagTable.ecp + HexCodec.EncodeLength(DictionaryHelper2.ggv(data) / 2) + data;
+            String payload = TagTable.ecp + HexCodec.EncodeLength(DictionaryHelper2.Length(data) / 2) + data;
             IsFirstPacket = true;
             retryCount = 0;
             pendingRequest = new Packet(ConstantTable.Blob461786510, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
@@ -4464,7 +4464,7 @@ internal sealed partial class TerminalController
             {
                 try
                 {
-                    value = DictionaryHelper2.ggv(data, StringTable3.gfm(461825178));
+                    value = DictionaryHelper2.GetValue(data, StringTable3.gfm(461825178));
                     if (value != null)
                     {
                         field = HexCodec.EncodeField(value, TagTable.edi);
@@ -4478,7 +4478,7 @@ internal sealed partial class TerminalController
                             return;
                         }
                     }
-                    value = DictionaryHelper2.ggv(data, StringTable3.gfm(461824206));
+                    value = DictionaryHelper2.GetValue(data, StringTable3.gfm(461824206));
                     if (value != null)
                     {
                         field = HexCodec.EncodeField(value, TagTable.edm);
@@ -4492,7 +4492,7 @@ internal sealed partial class TerminalController
                             return;
                         }
                     }
-                    value = DictionaryHelper2.ggv(data, StringTable3.gfm(461797812));
+                    value = DictionaryHelper2.GetValue(data, StringTable3.gfm(461797812));
                     if (value != null)
                     {
                         field = HexCodec.EncodeField(value, TagTable.ebm);
@@ -4584,11 +4584,11 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            String payload = TagTable.epk + HexCodec.EncodeLength(DictionaryHelper2.ggv(name) / 2) + name;
+            String payload = TagTable.epk + HexCodec.EncodeLength(DictionaryHelper2.Length(name) / 2) + name;
             retryCount = 0;
             if (mode == 0)
             {
-                if (DictionaryHelper2.ggw(name, StringTable3.gfm(461790191)))
+                if (DictionaryHelper2.AreEqual(name, StringTable3.gfm(461790191)))
                 {
                     pendingRequest = new Packet(ConstantTable.ByteLiteral310, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
                 }
@@ -4599,7 +4599,7 @@ internal sealed partial class TerminalController
             }
             else
             {
-                if (DictionaryHelper2.ggw(name, StringTable3.gfm(461790198)))
+                if (DictionaryHelper2.AreEqual(name, StringTable3.gfm(461790198)))
                 {
                     pendingRequest = new Packet(ConstantTable.ByteLiteral312, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
                 }
@@ -4623,7 +4623,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            String payload = TagTable.epk + HexCodec.EncodeLength(DictionaryHelper2.ggv(name) / 2) + name;
+            String payload = TagTable.epk + HexCodec.EncodeLength(DictionaryHelper2.Length(name) / 2) + name;
             retryCount = 0;
             if (mode == 0)
             {
@@ -4713,15 +4713,15 @@ internal sealed partial class TerminalController
                 return;
             }
             String payload = String.Empty;
-            keyBlock = DictionaryHelper2.ggv(data, StringTable3.gfm(461789999));
+            keyBlock = DictionaryHelper2.GetValue(data, StringTable3.gfm(461789999));
             payload = HexCodec.EncodeField(keyBlock, typeof(Byte[]));
             if (payload == null)
             {
                 payload = String.Empty;
             }
-            keyPartOne = DictionaryHelper2.ggv(data, StringTable3.gfm(461790005));
-            keyPartTwo = DictionaryHelper2.ggv(data, StringTable3.gfm(461790018));
-            keyPartThree = DictionaryHelper2.ggv(data, StringTable3.gfm(461790029));
+            keyPartOne = DictionaryHelper2.GetValue(data, StringTable3.gfm(461790005));
+            keyPartTwo = DictionaryHelper2.GetValue(data, StringTable3.gfm(461790018));
+            keyPartThree = DictionaryHelper2.GetValue(data, StringTable3.gfm(461790029));
             retryCount = 0;
             pendingRequest = new Packet(ConstantTable.Blob461786020, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
@@ -4745,7 +4745,7 @@ internal sealed partial class TerminalController
                 try
                 {
                     String field;
-                    Object value = DictionaryHelper2.ggv(data, StringTable3.gfm(461825025));
+                    Object value = DictionaryHelper2.GetValue(data, StringTable3.gfm(461825025));
                     if (value != null)
                     {
                         field = HexCodec.EncodeField(value, TagTable.efr);
@@ -4789,7 +4789,7 @@ internal sealed partial class TerminalController
                 try
                 {
                     String field;
-                    Object value = DictionaryHelper2.ggv(data, StringTable3.gfm(461825025));
+                    Object value = DictionaryHelper2.GetValue(data, StringTable3.gfm(461825025));
                     if (value != null)
                     {
                         field = HexCodec.EncodeField(value, TagTable.efr);
@@ -4833,7 +4833,7 @@ internal sealed partial class TerminalController
                 try
                 {
                     String field;
-                    Object value = DictionaryHelper2.ggv(data, StringTable3.gfm(461793840));
+                    Object value = DictionaryHelper2.GetValue(data, StringTable3.gfm(461793840));
                     if (value != null)
                     {
                         field = HexCodec.EncodeField(value, TagTable.ega);
@@ -5011,17 +5011,17 @@ internal sealed partial class TerminalController
                 return;
             }
             String padded = value;
-            while (DictionaryHelper2.ggv(padded) > 8)
+            while (DictionaryHelper2.Length(padded) > 8)
             {
-                padded = DictionaryHelper2.ggw(padded, DictionaryHelper2.ggv(padded) - 8);
+                padded = DictionaryHelper2.Tail(padded, DictionaryHelper2.Length(padded) - 8);
             }
-            while (DictionaryHelper2.ggv(padded) < 8)
+            while (DictionaryHelper2.Length(padded) < 8)
             {
                 padded = StringTable3.gfm(461829354) + padded;
             }
             String payload = String.Empty;
-            payload += TagTable.ehx + HexCodec.EncodeLength(DictionaryHelper2.ggv(padded) / 2) + padded;
-            payload += TagTable.eao + HexCodec.EncodeLength(DictionaryHelper2.ggv(tags) / 2) + tags;
+            payload += TagTable.ehx + HexCodec.EncodeLength(DictionaryHelper2.Length(padded) / 2) + padded;
+            payload += TagTable.eao + HexCodec.EncodeLength(DictionaryHelper2.Length(tags) / 2) + tags;
             retryCount = 0;
             pendingRequest = new Packet(ConstantTable.Blob461785580, DefaultChannel, PriorityLevels.Normal, HexCodec.HexToBytes(payload));
             session.Enqueue(pendingRequest);
@@ -5070,7 +5070,7 @@ internal sealed partial class TerminalController
             {
                 controller.RaiseError(ErrorCode4.tm, String.Empty);
             }
-            if (!DictionaryHelper2.ggw(tag, StringTable3.gfm(461789727)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789732)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789745)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789758)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789771)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789776)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789789)) && !DictionaryHelper2.ggw(tag, TagTable.egk) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789802)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789813)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788544)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788563)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788574)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788585)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788596)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788609)) && !DictionaryHelper2.ggw(tag, TagTable.ehn) && !DictionaryHelper2.ggw(tag, TagTable.eho) && !DictionaryHelper2.ggw(tag, TagTable.ehq) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788622)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788633)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788644)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788663)) && !DictionaryHelper2.ggw(tag, TagTable.ekl) && !DictionaryHelper2.ggw(tag, TagTable.eml))
+            if (!DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789727)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789732)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789745)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789758)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789771)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789776)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789789)) && !DictionaryHelper2.AreEqual(tag, TagTable.egk) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789802)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789813)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788544)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788563)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788574)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788585)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788596)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788609)) && !DictionaryHelper2.AreEqual(tag, TagTable.ehn) && !DictionaryHelper2.AreEqual(tag, TagTable.eho) && !DictionaryHelper2.AreEqual(tag, TagTable.ehq) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788622)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788633)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788644)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788663)) && !DictionaryHelper2.AreEqual(tag, TagTable.ekl) && !DictionaryHelper2.AreEqual(tag, TagTable.eml))
             {
                 if (tagValue < 0xDF8400 || tagValue > 0xDF847F)
                 {
@@ -5125,7 +5125,7 @@ internal sealed partial class TerminalController
                         {
                             controller.RaiseError(ErrorCode4.tm, String.Empty);
                         }
-                        if (!DictionaryHelper2.ggw(tag, StringTable3.gfm(461789727)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789732)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789745)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789758)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789771)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789776)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789789)) && !DictionaryHelper2.ggw(tag, TagTable.egk) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789802)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461789813)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788544)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788563)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788574)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788585)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788596)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788609)) && !DictionaryHelper2.ggw(tag, TagTable.ehn) && !DictionaryHelper2.ggw(tag, TagTable.eho) && !DictionaryHelper2.ggw(tag, TagTable.ehq) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788622)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788633)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788644)) && !DictionaryHelper2.ggw(tag, StringTable3.gfm(461788663)) && !DictionaryHelper2.ggw(tag, TagTable.ekl) && !DictionaryHelper2.ggw(tag, TagTable.eml))
+                        if (!DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789727)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789732)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789745)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789758)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789771)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789776)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789789)) && !DictionaryHelper2.AreEqual(tag, TagTable.egk) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789802)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789813)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788544)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788563)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788574)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788585)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788596)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788609)) && !DictionaryHelper2.AreEqual(tag, TagTable.ehn) && !DictionaryHelper2.AreEqual(tag, TagTable.eho) && !DictionaryHelper2.AreEqual(tag, TagTable.ehq) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788622)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788633)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788644)) && !DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788663)) && !DictionaryHelper2.AreEqual(tag, TagTable.ekl) && !DictionaryHelper2.AreEqual(tag, TagTable.eml))
                         {
                             if (tagValue < 0xDF8400 || tagValue > 0xDF847F)
                             {
@@ -5431,7 +5431,7 @@ internal sealed partial class TerminalController
             String payload = String.Empty;
             try
             {
-                Object value = DictionaryHelper2.ggv(data, StringTable3.gfm(461823475));
+                Object value = DictionaryHelper2.GetValue(data, StringTable3.gfm(461823475));
                 if (value != null)
                 {
                     String amountField = HexCodec.EncodeField(value, TagTable.ebc);
@@ -5445,7 +5445,7 @@ internal sealed partial class TerminalController
                         return;
                     }
                 }
-                value = DictionaryHelper2.ggv(data, StringTable3.gfm(461823232));
+                value = DictionaryHelper2.GetValue(data, StringTable3.gfm(461823232));
                 if (value != null)
                 {
                     String currencyField = HexCodec.EncodeField(value, TagTable.edk);
@@ -5485,7 +5485,7 @@ internal sealed partial class TerminalController
             String payload = String.Empty;
             try
             {
-                Object value = DictionaryHelper2.ggv(data, StringTable3.gfm(461788373));
+                Object value = DictionaryHelper2.GetValue(data, StringTable3.gfm(461788373));
                 if (value != null)
                 {
                     String field = HexCodec.EncodeField(value, TagTable.edi);
@@ -5599,7 +5599,7 @@ internal sealed partial class TerminalController
             String payload = String.Empty;
             if (parameters.ContainsKey(ResourceStrings.Text43))
             {
-                String serial = DictionaryHelper2.ggv(parameters, ResourceStrings.Text43);
+                String serial = DictionaryHelper2.GetValue(parameters, ResourceStrings.Text43);
                 if (!HexCodec.IsHexString(serial))
                 {
                     controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789919));
@@ -5764,11 +5764,11 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            if (DictionaryHelper2.ifd(parameters, ResourceStrings.Text61))
+            if (DictionaryHelper2.ContainsKey(parameters, ResourceStrings.Text61))
             {
-                String limit = DictionaryHelper2.ggv(parameters, ResourceStrings.Text61);
+                String limit = DictionaryHelper2.GetValue(parameters, ResourceStrings.Text61);
                 limit = HexCodec.ToFixedWidth(limit, 8);
-                DictionaryHelper2.ggv(parameters, ResourceStrings.Text61, limit);
+                DictionaryHelper2.SetValue(parameters, ResourceStrings.Text61, limit);
             }
             result = HexCodec.FieldFromParameter(parameters, ResourceStrings.Text61, TagTable.eoq, true, true, 0, controller);
             if (result.GetStatus() == ResultInfo.OutcomeCode.ha)
@@ -5779,7 +5779,7 @@ internal sealed partial class TerminalController
             {
                 return;
             }
-            if (DictionaryHelper2.ggw(payload, String.Empty))
+            if (DictionaryHelper2.AreEqual(payload, String.Empty))
             {
                 controller.RaiseError(ErrorCode4.tm, String.Empty);
                 return;
@@ -5802,8 +5802,8 @@ internal sealed partial class TerminalController
             foreach (String key in keys)
             {
                 String tag = key;
-                value = DictionaryHelper2.ggv(values, key);
-                if (!HexCodec.IsHexString(tag) || !DictionaryHelper2.ggw(value, String.Empty))
+                value = DictionaryHelper2.GetValue(values, key);
+                if (!HexCodec.IsHexString(tag) || !DictionaryHelper2.AreEqual(value, String.Empty))
                 {
                     if (!HexCodec.IsHexString(tag) || !HexCodec.IsHexString(value))
                     {
@@ -5811,20 +5811,20 @@ internal sealed partial class TerminalController
                         return;
                     }
                 }
-                if (DictionaryHelper2.ggw(tag, TagTable.ehx))
+                if (DictionaryHelper2.AreEqual(tag, TagTable.ehx))
                 {
-                    while (DictionaryHelper2.ggv(value) > 8)
+                    while (DictionaryHelper2.Length(value) > 8)
                     {
-                        value = DictionaryHelper2.ggw(value, DictionaryHelper2.ggv(value) - 8);
+                        value = DictionaryHelper2.Tail(value, DictionaryHelper2.Length(value) - 8);
                     }
-                    while (DictionaryHelper2.ggv(value) < 8)
+                    while (DictionaryHelper2.Length(value) < 8)
                     {
                         value = StringTable3.gfm(461829354) + value;
                     }
                 }
-                payload += tag + HexCodec.EncodeLength(DictionaryHelper2.ggv(value) / 2) + value;
+                payload += tag + HexCodec.EncodeLength(DictionaryHelper2.Length(value) / 2) + value;
             }
-            if (DictionaryHelper2.ggw(payload, String.Empty))
+            if (DictionaryHelper2.AreEqual(payload, String.Empty))
             {
                 controller.RaiseError(ErrorCode4.tm, String.Empty);
                 return;
@@ -5843,7 +5843,7 @@ internal sealed partial class TerminalController
         {
             return;
         }
-        if (DictionaryHelper2.ggw(payload, String.Empty))
+        if (DictionaryHelper2.AreEqual(payload, String.Empty))
         {
             controller.RaiseError(ErrorCode4.tm, String.Empty);
             return;
@@ -5882,7 +5882,7 @@ internal sealed partial class TerminalController
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461788270));
                 return;
             }
-            String first = DictionaryHelper2.ggv(credentials, StringTable3.gfm(461796320));
+            String first = DictionaryHelper2.GetValue(credentials, StringTable3.gfm(461796320));
             if (first.Length <= 0)
             {
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789065));
@@ -5893,7 +5893,7 @@ internal sealed partial class TerminalController
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789065));
                 return;
             }
-            String second = DictionaryHelper2.ggv(credentials, StringTable3.gfm(461796337));
+            String second = DictionaryHelper2.GetValue(credentials, StringTable3.gfm(461796337));
             if (second.Length <= 0)
             {
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789149));
@@ -5904,13 +5904,13 @@ internal sealed partial class TerminalController
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789149));
                 return;
             }
-            String third = DictionaryHelper2.ggv(credentials, StringTable3.gfm(461796351));
+            String third = DictionaryHelper2.GetValue(credentials, StringTable3.gfm(461796351));
             if (third.Length >= 0x40)
             {
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461788974));
                 return;
             }
-            String fourth = DictionaryHelper2.ggv(credentials, StringTable3.gfm(461796104));
+            String fourth = DictionaryHelper2.GetValue(credentials, StringTable3.gfm(461796104));
             if (fourth.Length >= 0x40)
             {
                 controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461789036));
@@ -5972,9 +5972,9 @@ internal sealed partial class TerminalController
                 {
                     controller.RaiseError(ErrorCode4.tm, String.Empty);
                 }
-                if (DictionaryHelper2.ggw(tag, StringTable3.gfm(461789727)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461789732)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461789745)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461789758)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461789771)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461789776)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461789789)) || DictionaryHelper2.ggw(tag, TagTable.egk) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461789802)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461789813)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461788544)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461788563)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461788574)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461788585)) || DictionaryHelper2.ggw(tag, TagTable.ehn) || DictionaryHelper2.ggw(tag, TagTable.eho) || DictionaryHelper2.ggw(tag, TagTable.ehq) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461788622)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461788633)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461788644)) || DictionaryHelper2.ggw(tag, StringTable3.gfm(461788663)))
+                if (DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789727)) || DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789732)) || DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789745)) || DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789758)) || DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789771)) || DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789776)) || DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789789)) || DictionaryHelper2.AreEqual(tag, TagTable.egk) || DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789802)) || DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461789813)) || DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788544)) || DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788563)) || DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788574)) || DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788585)) || DictionaryHelper2.AreEqual(tag, TagTable.ehn) || DictionaryHelper2.AreEqual(tag, TagTable.eho) || DictionaryHelper2.AreEqual(tag, TagTable.ehq) || DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788622)) || DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788633)) || DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788644)) || DictionaryHelper2.AreEqual(tag, StringTable3.gfm(461788663)))
                 {
-                    String value = DictionaryHelper2.ggv(tagMap, tag);
+                    String value = DictionaryHelper2.GetValue(tagMap, tag);
                     if (tag.Equals(StringTable3.gfm(461789727), StringComparison.OrdinalIgnoreCase))
                     {
                         if (value.Length == 12)
@@ -6154,7 +6154,7 @@ internal sealed partial class TerminalController
             Int32 port;
             if (settings.ContainsKey(StringTable3.gfm(461796121)))
             {
-                String first = DictionaryHelper2.ggv(settings, StringTable3.gfm(461796121));
+                String first = DictionaryHelper2.GetValue(settings, StringTable3.gfm(461796121));
                 if (first.Length <= 0)
                 {
                     controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787506));
@@ -6165,12 +6165,12 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787506));
                     return;
                 }
-                String firstHex = HexCodec.TextToHex(DictionaryHelper2.ggv(settings, StringTable3.gfm(461796121)));
+                String firstHex = HexCodec.TextToHex(DictionaryHelper2.GetValue(settings, StringTable3.gfm(461796121)));
                 payload += TagTable.egl + HexCodec.EncodeLength(firstHex.Length / 2) + firstHex;
             }
             if (settings.ContainsKey(StringTable3.gfm(461796104)))
             {
-                String second = DictionaryHelper2.ggv(settings, StringTable3.gfm(461796104));
+                String second = DictionaryHelper2.GetValue(settings, StringTable3.gfm(461796104));
                 if (second.Length < 0)
                 {
                     controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787330));
@@ -6181,12 +6181,12 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787330));
                     return;
                 }
-                String secondHex = HexCodec.TextToHex(DictionaryHelper2.ggv(settings, StringTable3.gfm(461796104)));
+                String secondHex = HexCodec.TextToHex(DictionaryHelper2.GetValue(settings, StringTable3.gfm(461796104)));
                 payload += TagTable.egm + HexCodec.EncodeLength(secondHex.Length / 2) + secondHex;
             }
             if (settings.ContainsKey(StringTable3.gfm(461796134)))
             {
-                String third = DictionaryHelper2.ggv(settings, StringTable3.gfm(461796134));
+                String third = DictionaryHelper2.GetValue(settings, StringTable3.gfm(461796134));
                 if (third.Length <= 0)
                 {
                     controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787170));
@@ -6197,12 +6197,12 @@ internal sealed partial class TerminalController
                     controller.RaiseError(ErrorCode4.tm, StringTable3.gfm(461787170));
                     return;
                 }
-                String thirdHex = HexCodec.TextToHex(DictionaryHelper2.ggv(settings, StringTable3.gfm(461796134)));
+                String thirdHex = HexCodec.TextToHex(DictionaryHelper2.GetValue(settings, StringTable3.gfm(461796134)));
                 payload += TagTable.ego + HexCodec.EncodeLength(thirdHex.Length / 2) + thirdHex;
             }
             if (settings.ContainsKey(StringTable3.gfm(461796140)))
             {
-                String portText = DictionaryHelper2.ggv(settings, StringTable3.gfm(461796140));
+                String portText = DictionaryHelper2.GetValue(settings, StringTable3.gfm(461796140));
                 try
                 {
                     port = Convert.ToInt32(portText);
@@ -6403,7 +6403,7 @@ internal sealed partial class TerminalController
                         controller.RaiseError(ErrorCode4.tm, String.Empty);
                         return;
                     }
-                    Object value = DictionaryHelper2.ggv(records, StringTable3.gfm(461787977));
+                    Object value = DictionaryHelper2.GetValue(records, StringTable3.gfm(461787977));
                     if (value != null)
                     {
                         field = HexCodec.EncodeField(value, TagTable.ejb);
@@ -6425,7 +6425,7 @@ internal sealed partial class TerminalController
                         if (key.StartsWith(StringTable3.gfm(461822654)))
                         {
                             recordCount++;
-                            Dictionary<String, Object> record = (Dictionary<String, Object>)DictionaryHelper2.ggv(records, key);
+                            Dictionary<String, Object> record = (Dictionary<String, Object>)DictionaryHelper2.GetValue(records, key);
                             if (!record.ContainsKey(StringTable3.gfm(461822671)))
                             {
                                 controller.RaiseError(ErrorCode4.tm, String.Empty);
@@ -6448,7 +6448,7 @@ internal sealed partial class TerminalController
                                     return;
                                 }
                             }
-                            value = DictionaryHelper2.ggv(record, StringTable3.gfm(461822671));
+                            value = DictionaryHelper2.GetValue(record, StringTable3.gfm(461822671));
                             if (value != null)
                             {
                                 field = HexCodec.EncodeField(value, TagTable.eja);
@@ -6462,7 +6462,7 @@ internal sealed partial class TerminalController
                                     return;
                                 }
                             }
-                            value = DictionaryHelper2.ggv(record, StringTable3.gfm(461787994));
+                            value = DictionaryHelper2.GetValue(record, StringTable3.gfm(461787994));
                             if (value != null)
                             {
                                 field = HexCodec.EncodeField(value, TagTable.ejc);
@@ -6476,7 +6476,7 @@ internal sealed partial class TerminalController
                                     return;
                                 }
                             }
-                            value = DictionaryHelper2.ggv(record, StringTable3.gfm(461788012));
+                            value = DictionaryHelper2.GetValue(record, StringTable3.gfm(461788012));
                             if (value != null)
                             {
                                 field = HexCodec.EncodeField(value, TagTable.ejd);

@@ -90,7 +90,7 @@ internal sealed class TerminalInfoCommand : RequestHandlerBase {
 
             var result = string.Empty
                          + TagTable.eao
-                         + HexCodec.EncodeLength(DictionaryHelper2.ggv(msg) / 2)
+                         + HexCodec.EncodeLength(DictionaryHelper2.Length(msg) / 2)
                          + msg;
 
 

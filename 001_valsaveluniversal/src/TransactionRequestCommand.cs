@@ -25,7 +25,7 @@ internal sealed class TransactionRequestCommand : RequestHandlerBase {
 
 
             object targetAccountType;
-            if ((targetAccountType = DictionaryHelper2.ggv(data, StringTable3.gfm(461825025))) != null) {
+            if ((targetAccountType = DictionaryHelper2.GetValue(data, StringTable3.gfm(461825025))) != null) {
                 var tat = HexCodec.EncodeField(targetAccountType, TagTable.ebh);
                 if (tat != null) {
                     msg += (tat);
@@ -37,7 +37,7 @@ internal sealed class TransactionRequestCommand : RequestHandlerBase {
             }
 
             object sourceAccountType;
-            if ((sourceAccountType = DictionaryHelper2.ggv(data, StringTable3.gfm(461825213))) != null) {
+            if ((sourceAccountType = DictionaryHelper2.GetValue(data, StringTable3.gfm(461825213))) != null) {
                 var sat = HexCodec.EncodeField(sourceAccountType, TagTable.dyt);
                 if (sat != null) {
                     msg += (sat);
@@ -53,12 +53,12 @@ internal sealed class TransactionRequestCommand : RequestHandlerBase {
             object userInputLength;
             object userInputScheme;
 
-            userInput = DictionaryHelper2.ggv(data, StringTable3.gfm(461821988));
-            userInputLength = DictionaryHelper2.ggv(data, StringTable3.gfm(461822013));
-            userInputScheme = DictionaryHelper2.ggv(data, StringTable3.gfm(461822043));
+            userInput = DictionaryHelper2.GetValue(data, StringTable3.gfm(461821988));
+            userInputLength = DictionaryHelper2.GetValue(data, StringTable3.gfm(461822013));
+            userInputScheme = DictionaryHelper2.GetValue(data, StringTable3.gfm(461822043));
 
             object manualEntry;
-            manualEntry = DictionaryHelper2.ggv(data, StringTable3.gfm(461799093));
+            manualEntry = DictionaryHelper2.GetValue(data, StringTable3.gfm(461799093));
             if (userInput != null || userInputLength != null || userInputScheme != null || manualEntry != null) {
                 var result = HexCodec.EncodeValues(userInput, userInputLength, userInputScheme, manualEntry);
                 if (result != null) {
@@ -72,8 +72,8 @@ internal sealed class TransactionRequestCommand : RequestHandlerBase {
 
 
             object amount;
-            if ((amount = DictionaryHelper2.ggv(data, StringTable3.gfm(461800437))) != null) {
-                var r1 = HexCodec.EncodeValues(amount, DictionaryHelper2.ggv(data, StringTable3.gfm(461799109)));
+            if ((amount = DictionaryHelper2.GetValue(data, StringTable3.gfm(461800437))) != null) {
+                var r1 = HexCodec.EncodeValues(amount, DictionaryHelper2.GetValue(data, StringTable3.gfm(461799109)));
                 if (r1 != null) {
                     msg += (r1);
                 }
@@ -85,7 +85,7 @@ internal sealed class TransactionRequestCommand : RequestHandlerBase {
 
 
             object currencyCode;
-            if ((currencyCode = DictionaryHelper2.ggv(data, StringTable3.gfm(461822069))) != null) {
+            if ((currencyCode = DictionaryHelper2.GetValue(data, StringTable3.gfm(461822069))) != null) {
                 var r2 = HexCodec.EncodeField(currencyCode, TagTable.edd);
                 if (r2 != null) {
                     msg += (r2);
@@ -98,7 +98,7 @@ internal sealed class TransactionRequestCommand : RequestHandlerBase {
 
 
             object accountType;
-            if ((accountType = DictionaryHelper2.ggv(data, StringTable3.gfm(461799135))) != null) {
+            if ((accountType = DictionaryHelper2.GetValue(data, StringTable3.gfm(461799135))) != null) {
                 var r3 = HexCodec.EncodeField(accountType, TagTable.ebg);
                 if (r3 != null) {
                     msg += (r3);

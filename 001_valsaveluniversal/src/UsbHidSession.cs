@@ -267,7 +267,7 @@ internal sealed class UsbHidSession
 			{
 				sb[l] = f[l + 1];
 			}
-			f[6 + j] = Checksum3.fsg(sb);
+			f[6 + j] = Checksum3.Compute(sb);
 			++xiao;
 			#endregion
 
@@ -417,7 +417,7 @@ internal sealed class UsbHidSession
 				Byte[] header = new Byte[3];
 				Array.Copy(frame, 0, header, 0, header.Length);
 
-				if (Checksum3.fsg(header) != frame[header.Length])
+				if (Checksum3.Compute(header) != frame[header.Length])
 				{
 					request = 0xfe;
 				}
@@ -433,7 +433,7 @@ internal sealed class UsbHidSession
 					Byte[] body = new Byte[4 + leng];
 					Array.Copy(frame, 0, body, 0, body.Length);
 
-					if (Checksum3.fsg(body) != frame[body.Length])
+					if (Checksum3.Compute(body) != frame[body.Length])
 					{
 						request = 0xfe;
 					}
@@ -684,7 +684,7 @@ internal sealed class UsbHidSession
 					{
 						buf04[j] = buf[j + 1];
 					}
-					Byte xorval = Checksum3.fsg(buf04);
+					Byte xorval = Checksum3.Compute(buf04);
 					if (xorval == buf[6 + hid05])
 					{
 						this.WriteLog("check xor pass:" + xorval);

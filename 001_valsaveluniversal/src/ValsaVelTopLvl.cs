@@ -499,11 +499,11 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
       string serviceCode = string.Empty;
 
       // At least one of these five keys must be present, or nothing is sent.
-      if ((!DictionaryHelper2.ifb(dictionary, ResourceStrings.Text41)) &&
-          (!DictionaryHelper2.ifb(dictionary, ResourceStrings.Text42)) &&
-          (!DictionaryHelper2.ifb(dictionary, UiText.LookupText201)) &&
-          (!DictionaryHelper2.ifb(dictionary, UiText.LookupText202)) &&
-          (!DictionaryHelper2.ifb(dictionary, UiText.LookupText203)))
+      if ((!DictionaryHelper2.ContainsKey(dictionary, ResourceStrings.Text41)) &&
+          (!DictionaryHelper2.ContainsKey(dictionary, ResourceStrings.Text42)) &&
+          (!DictionaryHelper2.ContainsKey(dictionary, UiText.LookupText201)) &&
+          (!DictionaryHelper2.ContainsKey(dictionary, UiText.LookupText202)) &&
+          (!DictionaryHelper2.ContainsKey(dictionary, UiText.LookupText203)))
       {
         Session.RaiseError(ErrorCode4.erq, ResourceStrings.Text41 + StringTable3.gfm(461799583) + 
                                   ResourceStrings.Text42 + StringTable3.gfm(461799583) +
@@ -517,7 +517,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
 
       //----------
       //== Check params and concatenate payload.
-      value = DictionaryHelper2.ggv(dictionary, ResourceStrings.Text41);
+      value = DictionaryHelper2.GetValue(dictionary, ResourceStrings.Text41);
 
     //-----
       if (value != null)
@@ -554,7 +554,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
     //---
 
       //----
-      value = DictionaryHelper2.ggv(dictionary, ResourceStrings.Text42);
+      value = DictionaryHelper2.GetValue(dictionary, ResourceStrings.Text42);
       if (value != null)
       {
         if (value is string)
@@ -588,7 +588,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
     //---------
 
     //-----
-      value = DictionaryHelper2.ggv(dictionary, StringTable3.gfm(461823106));
+      value = DictionaryHelper2.GetValue(dictionary, StringTable3.gfm(461823106));
       if (value != null)
       {
         // The option is stored on the session before it is encoded, because the timeout step below
@@ -629,7 +629,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
     //---
 
       //= 
-      value = DictionaryHelper2.ggv(dictionary, UiText.LookupText201);
+      value = DictionaryHelper2.GetValue(dictionary, UiText.LookupText201);
       if (value != null)
       {
         string languageCode = HexCodec.EncodeField(value, TagTable.emz);
@@ -646,7 +646,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
       } //if
       //---
 
-      value = DictionaryHelper2.ggv(dictionary, StringTable3.gfm(461798433));
+      value = DictionaryHelper2.GetValue(dictionary, StringTable3.gfm(461798433));
 
       //----
 
@@ -656,7 +656,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         // first match in key order wins.
         if (key.ToLower().EndsWith(StringTable3.gfm(461798433)))
 				{
-          value = DictionaryHelper2.ggv(dictionary, key);
+          value = DictionaryHelper2.GetValue(dictionary, key);
           
           break;
         } //if
@@ -709,7 +709,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
       } //if
     //--------
 
-      value = DictionaryHelper2.ggv(dictionary, UiText.LookupText101);
+      value = DictionaryHelper2.GetValue(dictionary, UiText.LookupText101);
       
       // The remaining fields are optional; each is appended in this fixed order, and any that fail
       // to encode reject the whole request.
@@ -729,7 +729,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
       } //if
 
       //= 
-      value = DictionaryHelper2.ggv(dictionary, UiText.LookupText102);
+      value = DictionaryHelper2.GetValue(dictionary, UiText.LookupText102);
       
       if (value != null)
 			{
@@ -746,7 +746,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         } //if
       } //if
 
-      value = DictionaryHelper2.ggv(dictionary, UiText.LookupText103);
+      value = DictionaryHelper2.GetValue(dictionary, UiText.LookupText103);
       
       if (value != null)
 			{
@@ -763,7 +763,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         } //if
       } //if
 
-      value = DictionaryHelper2.ggv(dictionary, UiText.LookupText202);
+      value = DictionaryHelper2.GetValue(dictionary, UiText.LookupText202);
       
       if (value != null)
 			{
@@ -780,7 +780,7 @@ internal sealed class DisplayPromptHandler : RequestHandlerBase
         } //if
       } //if
 
-      value = DictionaryHelper2.ggv(dictionary, UiText.LookupText203);
+      value = DictionaryHelper2.GetValue(dictionary, UiText.LookupText203);
       
       if (value != null)
 			{
@@ -904,7 +904,7 @@ internal sealed class ProbeRequestHandler : RequestHandlerBase
       string result = string.Empty;
       //---
 
-      result = result + TagTable.eph + HexCodec.EncodeLength(DictionaryHelper2.ggv(StringTable3.gfm(461829231)) / 2) + StringTable3.gfm(461829231);
+      result = result + TagTable.eph + HexCodec.EncodeLength(DictionaryHelper2.Length(StringTable3.gfm(461829231)) / 2) + StringTable3.gfm(461829231);
 
       TerminalController.retryCount = 0;
       TerminalController.pendingRequest = new Packet(ConstantTable.ByteLiteral300,

@@ -29,16 +29,16 @@ internal sealed class ic : RequestHandlerBase
             String encoded;
             try
             {
-                Object firstAmount = DictionaryHelper2.ggv(data, ResourceStrings.Text73);
-                Object secondAmount = DictionaryHelper2.ggv(data, ResourceStrings.Text75);
+                Object firstAmount = DictionaryHelper2.GetValue(data, ResourceStrings.Text73);
+                Object secondAmount = DictionaryHelper2.GetValue(data, ResourceStrings.Text75);
                 if (firstAmount == null && secondAmount == null)
                 {
                     Session.RaiseError(ErrorCode4.INPUT_INVALID, ResourceStrings.Text73 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
                     return false;
                 }
-                Object currency = DictionaryHelper2.ggv(data, ResourceStrings.Text72);
-                Object extraOption = DictionaryHelper2.ggv(data, StringTable3.gfm(461826619));
-                Object formatOption = DictionaryHelper2.ggv(data, StringTable3.gfm(461824988));
+                Object currency = DictionaryHelper2.GetValue(data, ResourceStrings.Text72);
+                Object extraOption = DictionaryHelper2.GetValue(data, StringTable3.gfm(461826619));
+                Object formatOption = DictionaryHelper2.GetValue(data, StringTable3.gfm(461824988));
                 // The failure codes of the encoder and their messages are those of TransactionCommand.
                 Int32[] errorCodes = new Int32[] { 0 };
                 encoded = HexCodec.EncodeField(firstAmount, secondAmount, currency, extraOption, errorCodes, formatOption);

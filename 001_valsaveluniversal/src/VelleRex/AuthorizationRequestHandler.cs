@@ -31,7 +31,7 @@ namespace VelleRex
 				// Stays AMOUNT_ONLY unless the caller supplies the input type, which later decides
 				// whether a currency entry is required.
 				valsavel_universal.AmountInputType amountInputType = valsavel_universal.AmountInputType.AMOUNT_ONLY;
-				obj = DictionaryHelper2.ggv(parameters, ResourceStrings.Text62);
+				obj = DictionaryHelper2.GetValue(parameters, ResourceStrings.Text62);
 				if (obj != null)
 				{
 					string text2 = HexCodec.EncodeField(obj, TagTable.ejx);
@@ -50,9 +50,9 @@ namespace VelleRex
 				}
 				// An array entry is spread into up to three slots. The slots are removed first, so
 				// old values cannot survive next to new ones.
-				if (DictionaryHelper2.ifb(parameters, UiText.LookupText111))
+				if (DictionaryHelper2.ContainsKey(parameters, UiText.LookupText111))
 				{
-					obj = DictionaryHelper2.ggv(parameters, UiText.LookupText111);
+					obj = DictionaryHelper2.GetValue(parameters, UiText.LookupText111);
 					if (obj.GetType().IsArray)
 					{
 						object[] array = (object[])obj;
@@ -61,31 +61,31 @@ namespace VelleRex
 							Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText111);
 							return;
 						}
-						DictionaryHelper2.ifc(parameters, ResourceStrings.Text66);
-						DictionaryHelper2.ifc(parameters, ResourceStrings.Text67);
-						DictionaryHelper2.ifc(parameters, ResourceStrings.Text68);
+						DictionaryHelper2.RemoveKey(parameters, ResourceStrings.Text66);
+						DictionaryHelper2.RemoveKey(parameters, ResourceStrings.Text67);
+						DictionaryHelper2.RemoveKey(parameters, ResourceStrings.Text68);
 						int num = 0;
 						for (int i = 0; i < array.Length; i++)
 						{
 							// Empty strings are skipped and do not use a slot. Past the third kept
 							// element, the rest are ignored. If every element is empty, an error
 							// is reported.
-							if (array[i] == null || !(array[i] is string) || !DictionaryHelper2.ggw((string)array[i],
+							if (array[i] == null || !(array[i] is string) || !DictionaryHelper2.AreEqual((string)array[i],
 								string.Empty))
 							{
 								if (num == 0)
 								{
-									DictionaryHelper2.ggv(parameters, ResourceStrings.Text66, array[i]);
+									DictionaryHelper2.SetValue(parameters, ResourceStrings.Text66, array[i]);
 									num++;
 								}
 								else if (num == 1)
 								{
-									DictionaryHelper2.ggv(parameters, ResourceStrings.Text67, array[i]);
+									DictionaryHelper2.SetValue(parameters, ResourceStrings.Text67, array[i]);
 									num++;
 								}
 								else if (num == 2)
 								{
-									DictionaryHelper2.ggv(parameters, ResourceStrings.Text68, array[i]);
+									DictionaryHelper2.SetValue(parameters, ResourceStrings.Text68, array[i]);
 									num++;
 								}
 							}
@@ -102,15 +102,15 @@ namespace VelleRex
 						return;
 					}
 				}
-				obj = DictionaryHelper2.ggv(parameters, ResourceStrings.Text66);
+				obj = DictionaryHelper2.GetValue(parameters, ResourceStrings.Text66);
 				if (obj != null)
 				{
 					// One-element array used as an out channel: the encoder writes a reason code
 					// here when it returns null. Codes 2, 4, 5 and 6 get specific messages;
 					// anything else falls to the generic error below.
 					int[] array2 = new int[1];
-					string text3 = HexCodec.EncodeField(obj, TagTable.eku, DictionaryHelper2.ggv(parameters, ResourceStrings.Text72),
-						DictionaryHelper2.ggv(parameters, ResourceStrings.Text76), array2);
+					string text3 = HexCodec.EncodeField(obj, TagTable.eku, DictionaryHelper2.GetValue(parameters, ResourceStrings.Text72),
+						DictionaryHelper2.GetValue(parameters, ResourceStrings.Text76), array2);
 					// Each of these entries is encoded with the amount and currency values passed
 					// in, so that a missing currency can be reported.
 					if (text3 == null && array2[0] == 2)
@@ -143,12 +143,12 @@ namespace VelleRex
 						return;
 					}
 				}
-				obj = DictionaryHelper2.ggv(parameters, ResourceStrings.Text67);
+				obj = DictionaryHelper2.GetValue(parameters, ResourceStrings.Text67);
 				if (obj != null)
 				{
 					int[] array3 = new int[1];
-					string text4 = HexCodec.EncodeField(obj, TagTable.ekv, DictionaryHelper2.ggv(parameters, ResourceStrings.Text72),
-						DictionaryHelper2.ggv(parameters, ResourceStrings.Text76), array3);
+					string text4 = HexCodec.EncodeField(obj, TagTable.ekv, DictionaryHelper2.GetValue(parameters, ResourceStrings.Text72),
+						DictionaryHelper2.GetValue(parameters, ResourceStrings.Text76), array3);
 					if (text4 == null && array3[0] == 2)
 					{
 						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
@@ -179,12 +179,12 @@ namespace VelleRex
 						return;
 					}
 				}
-				obj = DictionaryHelper2.ggv(parameters, ResourceStrings.Text68);
+				obj = DictionaryHelper2.GetValue(parameters, ResourceStrings.Text68);
 				if (obj != null)
 				{
 					int[] array4 = new int[1];
-					string text5 = HexCodec.EncodeField(obj, TagTable.ekw, DictionaryHelper2.ggv(parameters, ResourceStrings.Text72),
-						DictionaryHelper2.ggv(parameters, ResourceStrings.Text76), array4);
+					string text5 = HexCodec.EncodeField(obj, TagTable.ekw, DictionaryHelper2.GetValue(parameters, ResourceStrings.Text72),
+						DictionaryHelper2.GetValue(parameters, ResourceStrings.Text76), array4);
 					if (text5 == null && array4[0] == 2)
 					{
 						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
@@ -216,9 +216,9 @@ namespace VelleRex
 					}
 				}
 				// Same three-slot spreading as above, applied to the second group of entries.
-				if (DictionaryHelper2.ifb(parameters, UiText.LookupText112))
+				if (DictionaryHelper2.ContainsKey(parameters, UiText.LookupText112))
 				{
-					obj = DictionaryHelper2.ggv(parameters, UiText.LookupText112);
+					obj = DictionaryHelper2.GetValue(parameters, UiText.LookupText112);
 					if (obj.GetType().IsArray)
 					{
 						object[] array5 = (object[])obj;
@@ -227,28 +227,28 @@ namespace VelleRex
 							Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText112);
 							return;
 						}
-						DictionaryHelper2.ifc(parameters, ResourceStrings.Text69);
-						DictionaryHelper2.ifc(parameters, ResourceStrings.Text70);
-						DictionaryHelper2.ifc(parameters, ResourceStrings.Text71);
+						DictionaryHelper2.RemoveKey(parameters, ResourceStrings.Text69);
+						DictionaryHelper2.RemoveKey(parameters, ResourceStrings.Text70);
+						DictionaryHelper2.RemoveKey(parameters, ResourceStrings.Text71);
 						int num2 = 0;
 						for (int j = 0; j < array5.Length; j++)
 						{
-							if (array5[j] == null || !(array5[j] is string) || !DictionaryHelper2.ggw((string)array5[j],
+							if (array5[j] == null || !(array5[j] is string) || !DictionaryHelper2.AreEqual((string)array5[j],
 								string.Empty))
 							{
 								if (num2 == 0)
 								{
-									DictionaryHelper2.ggv(parameters, ResourceStrings.Text69, array5[j]);
+									DictionaryHelper2.SetValue(parameters, ResourceStrings.Text69, array5[j]);
 									num2++;
 								}
 								else if (num2 == 1)
 								{
-									DictionaryHelper2.ggv(parameters, ResourceStrings.Text70, array5[j]);
+									DictionaryHelper2.SetValue(parameters, ResourceStrings.Text70, array5[j]);
 									num2++;
 								}
 								else if (num2 == 2)
 								{
-									DictionaryHelper2.ggv(parameters, ResourceStrings.Text71, array5[j]);
+									DictionaryHelper2.SetValue(parameters, ResourceStrings.Text71, array5[j]);
 									num2++;
 								}
 							}
@@ -267,7 +267,7 @@ namespace VelleRex
 				}
 				// These three slots are encoded on their own, without the amount or currency
 				// context.
-				obj = DictionaryHelper2.ggv(parameters, ResourceStrings.Text69);
+				obj = DictionaryHelper2.GetValue(parameters, ResourceStrings.Text69);
 				if (obj != null)
 				{
 					string text6 = HexCodec.EncodeField(obj, TagTable.ekx);
@@ -281,7 +281,7 @@ namespace VelleRex
 						return;
 					}
 				}
-				obj = DictionaryHelper2.ggv(parameters, ResourceStrings.Text70);
+				obj = DictionaryHelper2.GetValue(parameters, ResourceStrings.Text70);
 				if (obj != null)
 				{
 					string text7 = HexCodec.EncodeField(obj, TagTable.eky);
@@ -295,7 +295,7 @@ namespace VelleRex
 						return;
 					}
 				}
-				obj = DictionaryHelper2.ggv(parameters, ResourceStrings.Text71);
+				obj = DictionaryHelper2.GetValue(parameters, ResourceStrings.Text71);
 				if (obj != null)
 				{
 					string text8 = HexCodec.EncodeField(obj, TagTable.ekz);
@@ -311,9 +311,9 @@ namespace VelleRex
 				}
 				// Same three-slot spreading for the third group, which again uses the amount and
 				// currency context.
-				if (DictionaryHelper2.ifb(parameters, UiText.LookupText110))
+				if (DictionaryHelper2.ContainsKey(parameters, UiText.LookupText110))
 				{
-					obj = DictionaryHelper2.ggv(parameters, UiText.LookupText110);
+					obj = DictionaryHelper2.GetValue(parameters, UiText.LookupText110);
 					if (obj.GetType().IsArray)
 					{
 						object[] array6 = (object[])obj;
@@ -322,28 +322,28 @@ namespace VelleRex
 							Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text07 + StringTable3.gfm(461825895) + UiText.LookupText110);
 							return;
 						}
-						DictionaryHelper2.ifc(parameters, ResourceStrings.Text63);
-						DictionaryHelper2.ifc(parameters, ResourceStrings.Text64);
-						DictionaryHelper2.ifc(parameters, ResourceStrings.Text65);
+						DictionaryHelper2.RemoveKey(parameters, ResourceStrings.Text63);
+						DictionaryHelper2.RemoveKey(parameters, ResourceStrings.Text64);
+						DictionaryHelper2.RemoveKey(parameters, ResourceStrings.Text65);
 						int num3 = 0;
 						for (int k = 0; k < array6.Length; k++)
 						{
-							if (array6[k] == null || !(array6[k] is string) || !DictionaryHelper2.ggw((string)array6[k],
+							if (array6[k] == null || !(array6[k] is string) || !DictionaryHelper2.AreEqual((string)array6[k],
 								string.Empty))
 							{
 								if (num3 == 0)
 								{
-									DictionaryHelper2.ggv(parameters, ResourceStrings.Text63, array6[k]);
+									DictionaryHelper2.SetValue(parameters, ResourceStrings.Text63, array6[k]);
 									num3++;
 								}
 								else if (num3 == 1)
 								{
-									DictionaryHelper2.ggv(parameters, ResourceStrings.Text64, array6[k]);
+									DictionaryHelper2.SetValue(parameters, ResourceStrings.Text64, array6[k]);
 									num3++;
 								}
 								else if (num3 == 2)
 								{
-									DictionaryHelper2.ggv(parameters, ResourceStrings.Text65, array6[k]);
+									DictionaryHelper2.SetValue(parameters, ResourceStrings.Text65, array6[k]);
 									num3++;
 								}
 							}
@@ -360,12 +360,12 @@ namespace VelleRex
 						return;
 					}
 				}
-				obj = DictionaryHelper2.ggv(parameters, ResourceStrings.Text63);
+				obj = DictionaryHelper2.GetValue(parameters, ResourceStrings.Text63);
 				if (obj != null)
 				{
 					int[] array7 = new int[1];
-					string text9 = HexCodec.EncodeField(obj, TagTable.ela, DictionaryHelper2.ggv(parameters, ResourceStrings.Text72),
-						DictionaryHelper2.ggv(parameters, ResourceStrings.Text76), array7);
+					string text9 = HexCodec.EncodeField(obj, TagTable.ela, DictionaryHelper2.GetValue(parameters, ResourceStrings.Text72),
+						DictionaryHelper2.GetValue(parameters, ResourceStrings.Text76), array7);
 					if (text9 == null && array7[0] == 2)
 					{
 						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
@@ -396,12 +396,12 @@ namespace VelleRex
 						return;
 					}
 				}
-				obj = DictionaryHelper2.ggv(parameters, ResourceStrings.Text64);
+				obj = DictionaryHelper2.GetValue(parameters, ResourceStrings.Text64);
 				if (obj != null)
 				{
 					int[] array8 = new int[1];
-					string text10 = HexCodec.EncodeField(obj, TagTable.elb, DictionaryHelper2.ggv(parameters, ResourceStrings.Text72),
-						DictionaryHelper2.ggv(parameters, ResourceStrings.Text76), array8);
+					string text10 = HexCodec.EncodeField(obj, TagTable.elb, DictionaryHelper2.GetValue(parameters, ResourceStrings.Text72),
+						DictionaryHelper2.GetValue(parameters, ResourceStrings.Text76), array8);
 					if (text10 == null && array8[0] == 2)
 					{
 						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
@@ -432,12 +432,12 @@ namespace VelleRex
 						return;
 					}
 				}
-				obj = DictionaryHelper2.ggv(parameters, ResourceStrings.Text65);
+				obj = DictionaryHelper2.GetValue(parameters, ResourceStrings.Text65);
 				if (obj != null)
 				{
 					int[] array9 = new int[1];
-					string text11 = HexCodec.EncodeField(obj, TagTable.elc, DictionaryHelper2.ggv(parameters, ResourceStrings.Text72),
-						DictionaryHelper2.ggv(parameters, ResourceStrings.Text76), array9);
+					string text11 = HexCodec.EncodeField(obj, TagTable.elc, DictionaryHelper2.GetValue(parameters, ResourceStrings.Text72),
+						DictionaryHelper2.GetValue(parameters, ResourceStrings.Text76), array9);
 					if (text11 == null && array9[0] == 2)
 					{
 						Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
@@ -471,7 +471,7 @@ namespace VelleRex
 				// Records whether the currency entry was appended, so the amount encoding can
 				// later drop its own copy of the currency tag.
 				bool flag = false;
-				obj = DictionaryHelper2.ggv(parameters, ResourceStrings.Text76);
+				obj = DictionaryHelper2.GetValue(parameters, ResourceStrings.Text76);
 				if (obj != null)
 				{
 					string text12 = HexCodec.EncodeField(obj, TagTable.dxt);
@@ -493,14 +493,14 @@ namespace VelleRex
 					Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text76 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
 					return;
 				}
-				obj = DictionaryHelper2.ggv(parameters, StringTable3.gfm(461826671));
+				obj = DictionaryHelper2.GetValue(parameters, StringTable3.gfm(461826671));
 				if (obj != null)
 				{
 					// The tag is chosen by what the device reports. An empty report or either
 					// matching value switches to the other tag.
 					string text13 = TagTable.emy;
-					if (DictionaryHelper2.ggw(Session.usbHost.GetRequestBuilder().GetFirmwareVersion(), string.Empty) || DictionaryHelper2.ggv(HexCodec.HexToText(Session.usbHost.GetRequestBuilder()
-						.GetFirmwareVersion()), ResourceStrings.Text27) || DictionaryHelper2.ggv(HexCodec.HexToText(Session.usbHost.GetRequestBuilder().GetFirmwareVersion()), ResourceStrings.Text28))
+					if (DictionaryHelper2.AreEqual(Session.usbHost.GetRequestBuilder().GetFirmwareVersion(), string.Empty) || DictionaryHelper2.StartsWith(HexCodec.HexToText(Session.usbHost.GetRequestBuilder()
+						.GetFirmwareVersion()), ResourceStrings.Text27) || DictionaryHelper2.StartsWith(HexCodec.HexToText(Session.usbHost.GetRequestBuilder().GetFirmwareVersion()), ResourceStrings.Text28))
 					{
 						text13 = TagTable.eby;
 					}
@@ -515,7 +515,7 @@ namespace VelleRex
 						return;
 					}
 				}
-				obj = DictionaryHelper2.ggv(parameters, ResourceStrings.Text72);
+				obj = DictionaryHelper2.GetValue(parameters, ResourceStrings.Text72);
 				if (obj != null)
 				{
 					string text15 = HexCodec.EncodeField(obj, TagTable.dxp);
@@ -526,7 +526,7 @@ namespace VelleRex
 						// the encoded amount, since IndexOf returning -1 would throw.
 						if (flag)
 						{
-							text15 = DictionaryHelper2.ggv(text15, 0, text15.IndexOf(TagTable.dxt));
+							text15 = DictionaryHelper2.Substring(text15, 0, text15.IndexOf(TagTable.dxt));
 						}
 						text += text15;
 					}
@@ -541,7 +541,7 @@ namespace VelleRex
 					Session.RaiseError(ErrorCode4.fze, ResourceStrings.Text72 + StringTable3.gfm(461825895) + ResourceStrings.Text06);
 					return;
 				}
-				obj = DictionaryHelper2.ggv(parameters, StringTable3.gfm(461824239));
+				obj = DictionaryHelper2.GetValue(parameters, StringTable3.gfm(461824239));
 				if (obj != null)
 				{
 					string text16 = HexCodec.EncodeField(obj, TagTable.edn);
@@ -555,12 +555,12 @@ namespace VelleRex
 						return;
 					}
 				}
-				obj = DictionaryHelper2.ggv(parameters, StringTable3.gfm(461825445));
+				obj = DictionaryHelper2.GetValue(parameters, StringTable3.gfm(461825445));
 				if (obj != null)
 				{
 					int[] array10 = new int[1];
-					string text17 = HexCodec.EncodeField(obj, TagTable.dxz, DictionaryHelper2.ggv(parameters, StringTable3.gfm(461825483)),
-						DictionaryHelper2.ggv(parameters, StringTable3.gfm(461824988)), array10);
+					string text17 = HexCodec.EncodeField(obj, TagTable.dxz, DictionaryHelper2.GetValue(parameters, StringTable3.gfm(461825483)),
+						DictionaryHelper2.GetValue(parameters, StringTable3.gfm(461824988)), array10);
 					if (text17 == null && array10[0] == 2)
 					{
 						Session.RaiseError(ErrorCode4.fze, StringTable3.gfm(461799222));
@@ -591,7 +591,7 @@ namespace VelleRex
 						return;
 					}
 				}
-				obj = DictionaryHelper2.ggv(parameters, UiText.LookupText115);
+				obj = DictionaryHelper2.GetValue(parameters, UiText.LookupText115);
 				if (obj != null)
 				{
 					string text18 = HexCodec.EncodeField(obj, TagTable.eop);

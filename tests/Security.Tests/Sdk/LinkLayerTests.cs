@@ -92,13 +92,13 @@ namespace Security.Tests.Sdk
 
                 byte[] hello = Unescape(Take(b => b.Count > 0 && b[b.Count - 1] == 0xBB, b => b.Count));
                 Assert.Equal(new byte[] { 0x50, 0x80, 0x00, 0x08, ProtocolConstants.ggb, 0x00, 0xFA }, hello.Take(7).ToArray());
-                Assert.Equal(Checksum.afl(hello.Take(hello.Length - 1).ToArray()), hello[hello.Length - 1]);
+                Assert.Equal(Checksum.Compute(hello.Take(hello.Length - 1).ToArray()), hello[hello.Length - 1]);
 
                 string tlv = TagTable.dzh + "0130" + TagTable.ece + "01" + frameSize.ToString("X2") + TagTable.eno + "0100";
                 byte[] value = Enumerable.Range(0, tlv.Length / 2).Select(i => Convert.ToByte(tlv.Substring(i * 2, 2), 16)).ToArray();
                 List<byte> body = new List<byte> { 0x50, 0x01, 0x00, 0x00, (byte)value.Length };
                 body.AddRange(value);
-                body.Add(Checksum.afl(body.ToArray()));
+                body.Add(Checksum.Compute(body.ToArray()));
                 Send(0x00, 0x00, body.ToArray());
                 Assert.True(Session.IsReady);
             }
@@ -107,7 +107,7 @@ namespace Security.Tests.Sdk
             {
                 List<byte> frame = new List<byte> { h0, h1, (byte)(payload.Length >> 8), (byte)payload.Length };
                 frame.AddRange(payload);
-                frame.Add(Checksum.afl(frame.ToArray()));
+                frame.Add(Checksum.Compute(frame.ToArray()));
                 return frame.ToArray();
             }
 
@@ -124,7 +124,7 @@ namespace Security.Tests.Sdk
                 byte[] frame = Take(b => b.Count >= 4 && b.Count >= ((b[2] << 8) | b[3]) + 5, b => ((b[2] << 8) | b[3]) + 5);
                 Assert.Equal(h0, frame[0]);
                 Assert.Equal(h1, frame[1]);
-                Assert.Equal(Checksum.afl(frame.Take(frame.Length - 1).ToArray()), frame[frame.Length - 1]);
+                Assert.Equal(Checksum.Compute(frame.Take(frame.Length - 1).ToArray()), frame[frame.Length - 1]);
                 return frame.Skip(4).Take(frame.Length - 5).ToArray();
             }
 

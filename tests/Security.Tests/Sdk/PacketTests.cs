@@ -20,7 +20,7 @@ namespace Security.Tests.Sdk
 
             Assert.Equal(new byte[] { 0x81, 0x1C, 0x2D, 0x00, 0x04 }, wire.Take(5).ToArray());
             Assert.Equal(data, wire.Skip(5).Take(4).ToArray());
-            Assert.Equal(Checksum.afl(wire.Take(9).ToArray()), wire[9]);
+            Assert.Equal(Checksum.Compute(wire.Take(9).ToArray()), wire[9]);
             Packet read = new Packet(wire);
             Assert.Equal(code, read.GetCode());
             Assert.Equal(PriorityLevels.High, read.GetPriority());

@@ -145,14 +145,14 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
                 // The more specific case, which needs the APP_RESET detail and a ServiceLabel02
                 // match, is tested first. Because of the return, a message meeting both tests is
                 // reported as APP_RESET_DEVICE and never as RECOVERY_ATTEMPT.
-                if (detail == ErrorDetails.Kind.APP_RESET && error == Error.COMM_ERROR && DictionaryHelper.fkz(message, ServiceLabels.ServiceLabel02))
+                if (detail == ErrorDetails.Kind.APP_RESET && error == Error.COMM_ERROR && DictionaryHelper.AreEqual(message, ServiceLabels.ServiceLabel02))
                 {
                     controller.hgy.onDeviceReset(false, DeviceResetReason.APP_RESET_DEVICE);
                     return;
                 }
                 // This test ignores detail, so a COMM_ERROR whose message matches ServiceLabel03
                 // is reported as a recovery attempt whatever detail holds.
-                if (error == Error.COMM_ERROR && DictionaryHelper.fkz(message, ServiceLabels.ServiceLabel03))
+                if (error == Error.COMM_ERROR && DictionaryHelper.AreEqual(message, ServiceLabels.ServiceLabel03))
                 {
                     controller.hgy.onDeviceReset(false, DeviceResetReason.RECOVERY_ATTEMPT);
                     return;
