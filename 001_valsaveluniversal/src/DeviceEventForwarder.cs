@@ -61,13 +61,13 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnBluetoothConnected()
     {
         LogEvent(StringTable3.gfm(461805415));
-        Controller.hii();
+        Controller.onBTConnected();
     }
 
     void IDeviceCallbacks.OnBluetoothDisconnected()
     {
         LogEvent(StringTable3.gfm(461805439));
-        Controller.hik();
+        Controller.onBTDisconnected();
     }
 
     void IDeviceCallbacks.OnDevicePluggedIn()
@@ -108,17 +108,17 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnUsbConnected()
     {
         LogEvent(StringTable3.gfm(461805137));
-        // The static flag is set before the controller is notified, so hiq already sees it set.
+        // The static flag is set before the controller is notified, so onUsbConnected already sees it set.
         // Because it is static, it is shared by every controller instance in the process and is
         // never cleared here.
-        ValsaVelController.hhg = true;
-        Controller.hiq();
+        ValsaVelController.usbConnected = true;
+        Controller.onUsbConnected();
     }
 
     void IDeviceCallbacks.OnUsbDisconnected()
     {
         LogEvent(StringTable3.gfm(461805162));
-        Controller.hir();
+        Controller.onUsbDisconnected();
     }
 
 
@@ -127,7 +127,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         LogEvent(StringTable3.gfm(461803904));
         // The internal check-card mode goes through ConfigBuilder.fny to become the controller's
         // public type before it is raised.
-        Controller.hhz(ConfigBuilder.fny(mode));
+        Controller.onWaitingForCard(ConfigBuilder.fny(mode));
     }
 
     void IDeviceCallbacks.OnRequestSelectApplication()
@@ -178,216 +178,216 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         {
             case DisplayMessage.APPROVED:
                 {
-                    Controller.hhz(DisplayText.APPROVED, text);
+                    Controller.onRequestDisplayText(DisplayText.APPROVED, text);
                     break;
                 }
             case DisplayMessage.CALL_YOUR_BANK:
                 {
-                    Controller.hhz(DisplayText.CALL_YOUR_BANK, text);
+                    Controller.onRequestDisplayText(DisplayText.CALL_YOUR_BANK, text);
                     break;
                 }
             case DisplayMessage.CARD_ERROR:
                 {
-                    Controller.hhz(DisplayText.CARD_ERROR, text);
+                    Controller.onRequestDisplayText(DisplayText.CARD_ERROR, text);
                     break;
                 }
             case DisplayMessage.DECLINED:
                 {
-                    Controller.hhz(DisplayText.DECLINED, text);
+                    Controller.onRequestDisplayText(DisplayText.DECLINED, text);
                     break;
                 }
             case DisplayMessage.ENTER_AMOUNT:
                 {
-                    Controller.hhz(DisplayText.ENTER_AMOUNT, text);
+                    Controller.onRequestDisplayText(DisplayText.ENTER_AMOUNT, text);
                     break;
                 }
             case DisplayMessage.ENTER_PIN:
                 {
-                    Controller.hhz(DisplayText.ENTER_PIN, text);
+                    Controller.onRequestDisplayText(DisplayText.ENTER_PIN, text);
                     break;
                 }
             case DisplayMessage.INCORRECT_PIN:
                 {
-                    Controller.hhz(DisplayText.INCORRECT_PIN, text);
+                    Controller.onRequestDisplayText(DisplayText.INCORRECT_PIN, text);
                     break;
                 }
             case DisplayMessage.INSERT_CARD:
                 {
-                    Controller.hhz(DisplayText.INSERT_CARD, text);
+                    Controller.onRequestDisplayText(DisplayText.INSERT_CARD, text);
                     break;
                 }
             case DisplayMessage.LAST_PIN_TRY:
                 {
-                    Controller.hhz(DisplayText.LAST_PIN_TRY, text);
+                    Controller.onRequestDisplayText(DisplayText.LAST_PIN_TRY, text);
                     break;
                 }
             case DisplayMessage.NOT_ACCEPTED:
                 {
-                    Controller.hhz(DisplayText.NOT_ACCEPTED, text);
+                    Controller.onRequestDisplayText(DisplayText.NOT_ACCEPTED, text);
                     break;
                 }
             case DisplayMessage.PIN_OK:
                 {
-                    Controller.hhz(DisplayText.PIN_OK, text);
+                    Controller.onRequestDisplayText(DisplayText.PIN_OK, text);
                     break;
                 }
             case DisplayMessage.PLEASE_WAIT:
                 {
-                    Controller.hhz(DisplayText.PLEASE_WAIT, text);
+                    Controller.onRequestDisplayText(DisplayText.PLEASE_WAIT, text);
                     break;
                 }
             case DisplayMessage.PROCESSING:
                 {
-                    Controller.hhz(DisplayText.PROCESSING, text);
+                    Controller.onRequestDisplayText(DisplayText.PROCESSING, text);
                     break;
                 }
             case DisplayMessage.REFER_TO_YOUR_PAYMENT_DEVICE:
                 {
-                    Controller.hhz(DisplayText.REFER_TO_YOUR_PAYMENT_DEVICE, text);
+                    Controller.onRequestDisplayText(DisplayText.REFER_TO_YOUR_PAYMENT_DEVICE, text);
                     break;
                 }
             case DisplayMessage.REMOVE_CARD:
                 {
-                    Controller.hhz(DisplayText.REMOVE_CARD, text);
+                    Controller.onRequestDisplayText(DisplayText.REMOVE_CARD, text);
                     break;
                 }
             case DisplayMessage.TRANSACTION_TERMINATED:
                 {
-                    Controller.hhz(DisplayText.TRANSACTION_TERMINATED, text);
+                    Controller.onRequestDisplayText(DisplayText.TRANSACTION_TERMINATED, text);
                     break;
                 }
             case DisplayMessage.TRY_AGAIN:
                 {
-                    Controller.hhz(DisplayText.TRY_AGAIN, text);
+                    Controller.onRequestDisplayText(DisplayText.TRY_AGAIN, text);
                     break;
                 }
             case DisplayMessage.USE_MAG_STRIPE:
                 {
-                    Controller.hhz(DisplayText.USE_MAG_STRIPE, text);
+                    Controller.onRequestDisplayText(DisplayText.USE_MAG_STRIPE, text);
                     break;
                 }
             // The names differ on purpose here: the internal insert-or-tap prompt is raised as the
             // public PRESENT_CARD value.
             case DisplayMessage.INSERT_OR_TAP_CARD:
                 {
-                    Controller.hhz(DisplayText.PRESENT_CARD, text);
+                    Controller.onRequestDisplayText(DisplayText.PRESENT_CARD, text);
                     break;
                 }
             case DisplayMessage.SELECT_ACCOUNT:
                 {
-                    Controller.hhz(DisplayText.SELECT_ACCOUNT, text);
+                    Controller.onRequestDisplayText(DisplayText.SELECT_ACCOUNT, text);
                     break;
                 }
             case DisplayMessage.APPROVED_PLEASE_SIGN:
                 {
-                    Controller.hhz(DisplayText.APPROVED_PLEASE_SIGN, text);
+                    Controller.onRequestDisplayText(DisplayText.APPROVED_PLEASE_SIGN, text);
                     break;
                 }
             // Tap-again is raised as the public PRESENT_CARD_AGAIN, matching how
             // INSERT_OR_TAP_CARD is mapped to PRESENT_CARD above.
             case DisplayMessage.TAP_CARD_AGAIN:
                 {
-                    Controller.hhz(DisplayText.PRESENT_CARD_AGAIN, text);
+                    Controller.onRequestDisplayText(DisplayText.PRESENT_CARD_AGAIN, text);
                     break;
                 }
             case DisplayMessage.AUTHORISING:
                 {
-                    Controller.hhz(DisplayText.AUTHORISING, text);
+                    Controller.onRequestDisplayText(DisplayText.AUTHORISING, text);
                     break;
                 }
             case DisplayMessage.INSERT_SWIPE_OR_TRY_ANOTHER_CARD:
                 {
-                    Controller.hhz(DisplayText.INSERT_SWIPE_OR_TRY_ANOTHER_CARD, text);
+                    Controller.onRequestDisplayText(DisplayText.INSERT_SWIPE_OR_TRY_ANOTHER_CARD, text);
                     break;
                 }
             case DisplayMessage.INSERT_OR_SWIPE_CARD:
                 {
-                    Controller.hhz(DisplayText.INSERT_OR_SWIPE_CARD, text);
+                    Controller.onRequestDisplayText(DisplayText.INSERT_OR_SWIPE_CARD, text);
                     break;
                 }
             case DisplayMessage.MULTIPLE_CARDS_DETECTED:
                 {
-                    Controller.hhz(DisplayText.MULTIPLE_CARDS_DETECTED, text);
+                    Controller.onRequestDisplayText(DisplayText.MULTIPLE_CARDS_DETECTED, text);
                     break;
                 }
             case DisplayMessage.TIMEOUT:
                 {
-                    Controller.hhz(DisplayText.TIMEOUT, text);
+                    Controller.onRequestDisplayText(DisplayText.TIMEOUT, text);
                     break;
                 }
             case DisplayMessage.APPLICATION_EXPIRED:
                 {
-                    Controller.hhz(DisplayText.APPLICATION_EXPIRED, text);
+                    Controller.onRequestDisplayText(DisplayText.APPLICATION_EXPIRED, text);
                     break;
                 }
             case DisplayMessage.FINAL_CONFIRM:
                 {
-                    Controller.hhz(DisplayText.FINAL_CONFIRM, text);
+                    Controller.onRequestDisplayText(DisplayText.FINAL_CONFIRM, text);
                     break;
                 }
             case DisplayMessage.SHOW_THANK_YOU:
                 {
-                    Controller.hhz(DisplayText.SHOW_THANK_YOU, text);
+                    Controller.onRequestDisplayText(DisplayText.SHOW_THANK_YOU, text);
                     break;
                 }
             case DisplayMessage.PIN_TRY_LIMIT_EXCEEDED:
                 {
-                    Controller.hhz(DisplayText.PIN_TRY_LIMIT_EXCEEDED, text);
+                    Controller.onRequestDisplayText(DisplayText.PIN_TRY_LIMIT_EXCEEDED, text);
                     break;
                 }
             case DisplayMessage.NOT_ICC_CARD:
                 {
-                    Controller.hhz(DisplayText.NOT_ICC_CARD, text);
+                    Controller.onRequestDisplayText(DisplayText.NOT_ICC_CARD, text);
                     break;
                 }
             case DisplayMessage.CARD_INSERTED:
                 {
-                    Controller.hhz(DisplayText.CARD_INSERTED, text);
+                    Controller.onRequestDisplayText(DisplayText.CARD_INSERTED, text);
                     break;
                 }
             case DisplayMessage.CARD_REMOVED:
                 {
-                    Controller.hhz(DisplayText.CARD_REMOVED, text);
+                    Controller.onRequestDisplayText(DisplayText.CARD_REMOVED, text);
                     break;
                 }
             case DisplayMessage.NO_EMV_APPS:
                 {
-                    Controller.hhz(DisplayText.NO_EMV_APPS, text);
+                    Controller.onRequestDisplayText(DisplayText.NO_EMV_APPS, text);
                     break;
                 }
             case DisplayMessage.CTL_NO_EMV_APPS:
                 {
-                    Controller.hhz(DisplayText.CTL_NO_EMV_APPS, text);
+                    Controller.onRequestDisplayText(DisplayText.CTL_NO_EMV_APPS, text);
                     break;
                 }
             case DisplayMessage.CTL_APP_NOT_SUPPORTED:
                 {
-                    Controller.hhz(DisplayText.CTL_APP_NOT_SUPPORTED, text);
+                    Controller.onRequestDisplayText(DisplayText.CTL_APP_NOT_SUPPORTED, text);
                     break;
                 }
             case DisplayMessage.CTL_TRANSACTION_LIMIT_EXCEEDED:
                 {
-                    Controller.hhz(DisplayText.CTL_TRANSACTION_LIMIT_EXCEEDED, text);
+                    Controller.onRequestDisplayText(DisplayText.CTL_TRANSACTION_LIMIT_EXCEEDED, text);
                     break;
                 }
             case DisplayMessage.INVALID_INPUT:
                 {
-                    Controller.hhz(DisplayText.INVALID_INPUT, text);
+                    Controller.onRequestDisplayText(DisplayText.INVALID_INPUT, text);
                     break;
                 }
             case DisplayMessage.TOO_MANY_TAPS:
                 {
-                    Controller.hhz(DisplayText.TOO_MANY_TAPS, text);
+                    Controller.onRequestDisplayText(DisplayText.TOO_MANY_TAPS, text);
                     break;
                 }
             case DisplayMessage.INCORRECT_CARD_DATA:
                 {
-                    Controller.hhz(DisplayText.INCORRECT_CARD_DATA, text);
+                    Controller.onRequestDisplayText(DisplayText.INCORRECT_CARD_DATA, text);
                     break;
                 }
             case DisplayMessage.ERROR_STATUS_WORD:
                 {
-                    Controller.hhz(DisplayText.ERROR_STATUS_WORD, text);
+                    Controller.onRequestDisplayText(DisplayText.ERROR_STATUS_WORD, text);
                     break;
                 }
         }
@@ -420,12 +420,12 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         {
             case sl.PHONE:
                 {
-                    Controller.hhz(PinEntrySource.PHONE);
+                    Controller.onRequestPinEntry(PinEntrySource.PHONE);
                     break;
                 }
             case sl.KEYPAD:
                 {
-                    Controller.hhz(PinEntrySource.KEYPAD);
+                    Controller.onRequestPinEntry(PinEntrySource.KEYPAD);
                     break;
                 }
         }
@@ -441,7 +441,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     {
         LogEvent(StringTable3.gfm(461803552));
         // The flag is accepted but not forwarded; the controller gets the list alone.
-        Controller.hhz(items);
+        Controller.onRequestSelectApplication(items);
     }
 
     void IDeviceCallbacks.OnRequestBypassAmountConfirmation()
@@ -459,19 +459,19 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnRequestHandleAmountInput(AmountInputType inputType)
     {
         LogEvent(StringTable3.gfm(461804423));
-        Controller.hhz(inputType);
+        Controller.onRequestSetAmount(inputType);
     }
 
     void IDeviceCallbacks.OnRequestFinalConfirm()
     {
         LogEvent(StringTable3.gfm(461804450));
-        Controller.hiy();
+        Controller.onRequestSetAmount();
     }
 
     void IDeviceCallbacks.OnReturnDisplayMessageResult(string text)
     {
         LogEvent(StringTable3.gfm(461804476));
-        Controller.him(text);
+        Controller.onRequestOnlineProcess(text);
     }
 
     void IDeviceCallbacks.OnReturnEncryptedCardData(Dictionary<string, string> data)
@@ -498,7 +498,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         // dictionary, never null, so handlers can read from it without a null check.
         if (data == null)
         {
-            Controller.hib(success, new Dictionary<string, object>());
+            Controller.onReturnReadDisplaySettingsResult(success, new Dictionary<string, object>());
             return;
         }
         var value = DictionaryHelper.Get(data, StringTable3.gfm(461824286));
@@ -534,7 +534,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         {
             DictionaryHelper.Put(result, StringTable3.gfm(461824299), (object)length);
         }
-        Controller.hib(success, result);
+        Controller.onReturnReadDisplaySettingsResult(success, result);
     }
 
     void IDeviceCallbacks.OnReturnCaptureScreenData(string text)
@@ -546,13 +546,13 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnReturnStartPairingResult(bool success)
     {
         LogEvent(StringTable3.gfm(461804362));
-        Controller.hic(success);
+        Controller.onReturnCancelCheckCardResult(success);
     }
 
     void IDeviceCallbacks.OnReturnEmvReportResult(ReaderStatusA status, Dictionary<string, string> data)
     {
         LogEvent(StringTable3.gfm(461804396));
-        Controller.hhz(ConfigBuilder.fny(status), data);
+        Controller.onReturnCheckCardResult(ConfigBuilder.fny(status), data);
     }
 
     void IDeviceCallbacks.OnReturnReadMifareUltralightResult(Dictionary<string, string> data)
@@ -564,7 +564,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         {
             data.Add(StringTable3.gfm(461804201), StringTable3.gfm(461804217));
         }
-        Controller.hhz(data);
+        Controller.onReturnDeviceInfo(data);
     }
 
     void IDeviceCallbacks.OnReturnGetBatteryLevelResult(bool success)
@@ -620,7 +620,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
 
     void IDeviceCallbacks.OnReturnPowerOnIccResult(bool success, string ksn, string atr, int atrLength)
     {
-        Controller.hhz(success, ksn, atr, atrLength);
+        Controller.onReturnPowerOnIccResult(success, ksn, atr, atrLength);
     }
 
     void IDeviceCallbacks.OnReturnTransactionResult(bool success)
@@ -636,7 +636,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnReturnReaderStatus(ReaderStatusA status, string text)
     {
         LogEvent(StringTable3.gfm(461802762));
-        Controller.hhz(ConfigBuilder.fny(status), text);
+        Controller.onReturnCheckCardResult(ConfigBuilder.fny(status), text);
     }
 
     void IDeviceCallbacks.OnUnraisedText(string text)
@@ -647,7 +647,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnReturnResult(qe status, string text)
     {
         LogEvent(StringTable3.gfm(461802820));
-        Controller.hhz(ConfigBuilder.fny(status), text);
+        Controller.onReturnPhoneNumber(ConfigBuilder.fny(status), text);
     }
 
     void IDeviceCallbacks.OnReturnProtocolData(ProtocolMode mode, Dictionary<string, string> data)
@@ -660,13 +660,13 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
             // together with its data.
             case ProtocolMode.INPUT_INVALID:
                 {
-                    Controller.hhz(Error.INPUT_INVALID, String.Empty);
+                    Controller.onError(Error.INPUT_INVALID, String.Empty);
                     break;
                 }
             default:
                 {
                     {
-                        Controller.hhz(ConfigBuilder.fny(mode), data);
+                        Controller.onReturnPinEntryResult(ConfigBuilder.fny(mode), data);
                         break;
                     }
                 }
@@ -695,13 +695,13 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnRequestSelection(az value)
     {
         LogEvent(StringTable3.gfm(461802730));
-        Controller.hhz(ConfigBuilder.fny(value));
+        Controller.onBatteryLow(ConfigBuilder.fny(value));
     }
 
     void IDeviceCallbacks.OnReturnTlvStatus(TlvStatus status, string text)
     {
         LogEvent(StringTable3.gfm(461802500));
-        Controller.hhz(ConfigBuilder.fny(status), text);
+        Controller.onReturnUpdateTerminalSettingResult(ConfigBuilder.fny(status), text);
     }
 
     void IDeviceCallbacks.OnReturnConfigData(Dictionary<string, object> data)
@@ -709,7 +709,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         // This reuses the same log string as the TlvStatus callback just above it, so the two
         // events produce identical log lines.
         LogEvent(StringTable3.gfm(461802500));
-        Controller.hia(ConfigBuilder.fny(data));
+        Controller.onReturnReadAIDResult(ConfigBuilder.fny(data));
     }
 
     void IDeviceCallbacks.OnReturnCommandResult(string text)
@@ -723,25 +723,25 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         LogEvent(StringTable3.gfm(461802573));
         // The error-only overload passes an empty dictionary, so the controller gets the same
         // shape as when an error arrives with data.
-        Controller.hhz(ConfigBuilder.fny(error), new Dictionary<string, string>());
+        Controller.onReturnTransactionResult(ConfigBuilder.fny(error), new Dictionary<string, string>());
     }
 
     void IDeviceCallbacks.OnError(ErrorCodeA error, string text)
     {
         LogEvent(StringTable3.gfm(461802573));
-        Controller.hhz(ConfigBuilder.fny(error), text);
+        Controller.onReturnTransactionResult(ConfigBuilder.fny(error), text);
     }
 
     void IDeviceCallbacks.OnReturnTlvStatus(TlvStatus status)
     {
         LogEvent(StringTable3.gfm(461802611));
-        Controller.hhz(ConfigBuilder.fny(status));
+        Controller.onReturnUpdateTerminalSettingResult(ConfigBuilder.fny(status));
     }
 
     void IDeviceCallbacks.OnReturnTlvUpdateResults(Dictionary<string, TlvStatus> data)
     {
         LogEvent(StringTable3.gfm(461803423));
-        Controller.hia(ConfigBuilder.fny(data));
+        Controller.onReturnUpdateAIDResult(ConfigBuilder.fny(data));
     }
 
     void IDeviceCallbacks.OnReturnIndexedData(Dictionary<int, string> data)
@@ -774,7 +774,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnRequestPrompt(PromptKind prompt)
     {
         LogEvent(StringTable3.gfm(461803386));
-        Controller.hhz(ConfigBuilder.fny(prompt));
+        Controller.onRequestProduceAudioTone(ConfigBuilder.fny(prompt));
     }
 
     void IDeviceCallbacks.OnTrackDataCancelled()
@@ -801,7 +801,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnError(ErrorCode4 error, string text)
     {
         LogEvent(StringTable3.gfm(461803251));
-        Controller.hhz(ConfigBuilder.fny(error), text);
+        Controller.onError(ConfigBuilder.fny(error), text);
     }
 
     void IDeviceCallbacks.OnRequestEnableInputAmount(string text)
@@ -845,7 +845,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnPeripheralWillSleep()
     {
         LogEvent(StringTable3.gfm(461801895));
-        Controller.hjb();
+        Controller.onEnterStandbyMode();
     }
 
     void IDeviceCallbacks.OnScanQrCodeResult()
@@ -857,7 +857,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnReturnCheckCardResult(ParsedFields fields)
     {
         LogEvent(StringTable3.gfm(461801947));
-        Controller.hhz(ConfigBuilder.fny(fields));
+        Controller.onReturnCAPKDetail(ConfigBuilder.fny(fields));
     }
 
     void IDeviceCallbacks.OnReturnCheckCardResult(List<ParsedFields> fieldsList)
@@ -870,7 +870,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         {
             keys.Add(ConfigBuilder.fny(fieldsList[index]));
         }
-        Controller.hhz(keys);
+        Controller.onReturnCAPKList(keys);
     }
 
     void IDeviceCallbacks.OnReturnGetPosInfoResult(string text)
@@ -894,7 +894,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnReturnEmvTagData(Dictionary<string, string> data)
     {
         LogEvent(StringTable3.gfm(461801831));
-        Controller.hib(data);
+        Controller.onReturnEmvReportList(data);
     }
 
     void IDeviceCallbacks.OnReturnBatchData(bool success, Dictionary<string, string> data)
@@ -922,7 +922,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
                 DictionaryHelper.Put(data, key, (object)ConfigBuilder.fny((TlvStatus)DictionaryHelper.Get(data, key)));
             }
         }
-        Controller.hhz(success, data);
+        Controller.onReturnApduResult(success, data);
     }
 
     /// <summary>
@@ -941,19 +941,19 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
                 DictionaryHelper.Put(data, key, (object)ConfigBuilder.fny((TlvStatus)DictionaryHelper.Get(data, key)));
             }
         }
-        Controller.hia(success, data);
+        Controller.onReturnReadGprsSettingsResult(success, data);
     }
 
     void IDeviceCallbacks.OnReturnTlvCheckResult(bool success, Dictionary<string, TlvStatus> data)
     {
         LogEvent(StringTable3.gfm(461801716));
-        Controller.hhz(success, ConfigBuilder.fny(data));
+        Controller.onReturnUpdateGprsSettingsResult(success, ConfigBuilder.fny(data));
     }
 
     void IDeviceCallbacks.OnReturnTlvUpdateResult(bool success, Dictionary<string, TlvStatus> data)
     {
         LogEvent(StringTable3.gfm(461801507));
-        Controller.hia(success, ConfigBuilder.fny(data));
+        Controller.onReturnUpdateWiFiSettingsResult(success, ConfigBuilder.fny(data));
     }
 
     void IDeviceCallbacks.OnReturnEncryptDataResult(bool success, string text)
@@ -964,7 +964,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
 
     void IDeviceCallbacks.OnReturnKeyUpdateResult(bool success, Dictionary<string, string> data)
     {
-        Controller.hib(success, data);
+        Controller.onReturnInjectSessionKeyResult(success, data);
     }
 
     void IDeviceCallbacks.OnReturnIccResult(bool success, string first, string second, int number, string third)
@@ -981,7 +981,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnLegacyEnvelope(LegacyEnvelopeState state, string text)
     {
         LogEvent(StringTable3.gfm(461802387));
-        Controller.hhz(ConfigBuilder.fny(state), text);
+        Controller.onSessionError(ConfigBuilder.fny(state), text);
     }
 
     void IDeviceCallbacks.OnReturnStartBeepResult(int value)
@@ -1044,19 +1044,19 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnReturnLegacyModeData(LegacyMode mode, Dictionary<string, object> data)
     {
         LogEvent(StringTable3.gfm(461802053));
-        Controller.hhz(ConfigBuilder.fny(mode), data);
+        Controller.onReturnNfcDetectCardResult(ConfigBuilder.fny(mode), data);
     }
 
     void IDeviceCallbacks.OnReturnSessionData(Dictionary<string, object> data)
     {
         LogEvent(StringTable3.gfm(461802089));
-        Controller.hhz(ConfigBuilder.fny(data));
+        Controller.onReturnReadTerminalSettingResult(ConfigBuilder.fny(data));
     }
 
     void IDeviceCallbacks.OnReturnTlvResults(Dictionary<string, TlvStatus> data)
     {
         LogEvent(StringTable3.gfm(461800843));
-        Controller.hhz(ConfigBuilder.fny(data));
+        Controller.onReturnUpdateTerminalSettingsResult(ConfigBuilder.fny(data));
     }
 
     void IDeviceCallbacks.OnRequestLedsBeepOption()
@@ -1073,7 +1073,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
 
     void IDeviceCallbacks.OnPowerConnected(PowerSource powerSource, BatteryStatus batteryStatus)
     {
-        Controller.hhz(powerSource, batteryStatus);
+        Controller.onPowerConnected(powerSource, batteryStatus);
     }
 
     void IDeviceCallbacks.OnPowerSourceChanged(PowerSource powerSource)
@@ -1084,7 +1084,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnDeviceReset(bool success, DeviceResetReason reason)
     {
         LogEvent(StringTable3.gfm(461800922));
-        Controller.hhz(success, reason);
+        Controller.onDeviceReset(success, reason);
     }
 
     void IDeviceCallbacks.OnReturnBluetoothRssi(int value)
@@ -1101,7 +1101,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnRequestFinalConfirm(PrioritySource source, int value)
     {
         LogEvent(StringTable3.gfm(461800712));
-        Controller.hhz(ConfigBuilder.fny(source), value);
+        Controller.onReturnAccountSelectionResult(ConfigBuilder.fny(source), value);
     }
 
     void IDeviceCallbacks.OnReturnWaitingForCardResult(bool success)
@@ -1131,7 +1131,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnRequestPersistentConfigData(OrderSource source)
     {
         LogEvent(StringTable3.gfm(461800653));
-        Controller.hhz(ConfigBuilder.fny(source));
+        Controller.onReturnDisplayPromptResult(ConfigBuilder.fny(source));
     }
 
     void IDeviceCallbacks.OnFirmwareUpdateEnd()
@@ -1149,7 +1149,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnRequestOnlineProcess(LevelSource source, Dictionary<string, object> data)
     {
         LogEvent(StringTable3.gfm(461800493));
-        Controller.hhz(ConfigBuilder.fny(source), data);
+        Controller.onReturnVasResult(ConfigBuilder.fny(source), data);
     }
 
     void IDeviceCallbacks.OnAudioTimeout()
@@ -1184,7 +1184,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
 
     void IDeviceCallbacks.OnEmvCardDataResult(bool success, string text)
     {
-        Controller.hic(success, text);
+        Controller.onReturnEmvCardDataResult(success, text);
     }
 
     void IDeviceCallbacks.OnReadError(string text)
@@ -1204,7 +1204,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
 
     void IDeviceCallbacks.OnRequestNfcPpse(ModeCode mode)
     {
-        Controller.hhz(ConfigBuilder.fny(mode));
+        Controller.onReturnFunctionKey(ConfigBuilder.fny(mode));
     }
 
     void IDeviceCallbacks.OnReturnBatteryStatus(int first, int second, string text)
@@ -1239,7 +1239,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
 
     void IDeviceCallbacks.OnReturnBarcodeResult(bool success, string text)
     {
-        Controller.hid(success, text);
+        Controller.onReturnControlLEDResult(success, text);
     }
 
     void IDeviceCallbacks.OnReturnTransferResult(bool success, string first, string second)
@@ -1249,12 +1249,12 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
 
     void IDeviceCallbacks.OnReturnExchangeResult(bool success, string text)
     {
-        Controller.hie(success, text);
+        Controller.onReturnUpdateDisplayStringResult(success, text);
     }
 
     void IDeviceCallbacks.OnReturnUpdateResult(bool success, string text)
     {
-        Controller.hif(success, text);
+        Controller.onReturnUpdateDisplaySettingsResult(success, text);
     }
 
     void IDeviceCallbacks.OnReturnSignatureResult(bool success)

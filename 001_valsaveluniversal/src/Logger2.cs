@@ -65,7 +65,7 @@ internal sealed partial class Logger2
         {
         }
 
-        if (POSController != null && POSController.hgy != null)
+        if (POSController != null && POSController.listener != null)
         {
             var thread_data = new LogContext();
             thread_data.Fields = new Dictionary<string, object>();

@@ -8,7 +8,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
     /// The application's entry to the reader. It owns the internal stack (TransactionContext,
     /// DeviceController and its terminal and session) and hands each request to it; the events the
     /// stack raises come back through DeviceEventForwarder and ControllerCallbacks to the hXX
-    /// methods here, which pass them to the application's listener hgy.
+    /// methods here, which pass them to the application's listener.
     /// </summary>
     public partial class ValsaVelController
     {
@@ -18,17 +18,17 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
         /// <summary>
         /// Set once a USB link has reported itself connected; never cleared.
         /// </summary>
-        internal static bool hhg = false;
+        internal static bool usbConnected = false;
 
-        internal ValsaVelControllerListener hgy;
-        internal InternalListener hgz;
+        internal ValsaVelControllerListener listener;
+        internal InternalListener internalListener;
 
         private readonly TransactionContext context;
         private readonly DeviceController device;
 
         private ValsaVelController(ValsaVelControllerListener listener)
         {
-            hgy = listener;
+            this.listener = listener;
             context = new TransactionContext(this, new ErrorDetails());
             device = DeviceController.GetInstance(context);
             device.SetCallbacks(new DeviceEventForwarder(this));
@@ -49,7 +49,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
                 }
                 else
                 {
-                    instance.hgy = listener;
+                    instance.listener = listener;
                 }
                 return instance;
             }
@@ -196,37 +196,37 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
         // Events of the internal stack, one per forwarder callback. Where this listener has no
         // callback for an event, the method only ends it here.
 
-        internal void hiq()
+        internal void onUsbConnected()
         {
-            hgy.onUsbConnected();
+            listener.onUsbConnected();
         }
 
-        internal void hir()
+        internal void onUsbDisconnected()
         {
-            hgy.onUsbDisconnected();
+            listener.onUsbDisconnected();
         }
 
-        internal void hii()
+        internal void onBTConnected()
         {
-            hgy.onBTConnected();
+            listener.onBTConnected();
         }
 
-        internal void hik()
+        internal void onBTDisconnected()
         {
-            hgy.onBTDisconnected();
+            listener.onBTDisconnected();
         }
 
         /// <summary>
         /// The reader asks for the amount (the request whose answer setAmount sends).
         /// </summary>
-        internal void hiy()
+        internal void onRequestSetAmount()
         {
-            hgy.onRequestSetAmount();
+            listener.onRequestSetAmount();
         }
 
-        internal void hhz(AmountInputType inputType)
+        internal void onRequestSetAmount(AmountInputType inputType)
         {
-            hgy.onRequestSetAmount();
+            listener.onRequestSetAmount();
         }
 
         /// <summary>
@@ -234,12 +234,12 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
         /// </summary>
         internal void onRequestFinalConfirm()
         {
-            hgy.onRequestFinalConfirm();
+            listener.onRequestFinalConfirm();
         }
 
-        internal void hjb()
+        internal void onEnterStandbyMode()
         {
-            hgy.onEnterStandbyMode();
+            listener.onEnterStandbyMode();
         }
 
         internal void hio() { }
@@ -260,19 +260,19 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
         internal void hit() { }
         internal void hhz(bool audioPlugged, bool reserved) { }
 
-        internal void hhz(Dictionary<string, string> deviceInfo)
+        internal void onReturnDeviceInfo(Dictionary<string, string> deviceInfo)
         {
-            hgy.onReturnDeviceInfo(deviceInfo);
+            listener.onReturnDeviceInfo(deviceInfo);
         }
 
-        internal void hhz(CheckCardMode mode)
+        internal void onWaitingForCard(CheckCardMode mode)
         {
-            hgy.onWaitingForCard(mode);
+            listener.onWaitingForCard(mode);
         }
 
-        internal void hhz(CheckCardResult result, Dictionary<string, string> data)
+        internal void onReturnCheckCardResult(CheckCardResult result, Dictionary<string, string> data)
         {
-            hgy.onReturnCheckCardResult(result, ToPublic(data));
+            listener.onReturnCheckCardResult(result, ToPublic(data));
         }
 
         /// <summary>
@@ -295,35 +295,35 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
             return data;
         }
 
-        internal void hhz(CheckCardResult result, string text)
+        internal void onReturnCheckCardResult(CheckCardResult result, string text)
         {
-            hhz(result, new Dictionary<string, string>());
+            onReturnCheckCardResult(result, new Dictionary<string, string>());
         }
 
-        internal void hhz(PinEntrySource source)
+        internal void onRequestPinEntry(PinEntrySource source)
         {
-            hgy.onRequestPinEntry(source);
+            listener.onRequestPinEntry(source);
         }
 
-        internal void hhz(PinEntryResult result, Dictionary<string, string> data)
+        internal void onReturnPinEntryResult(PinEntryResult result, Dictionary<string, string> data)
         {
-            hgy.onReturnPinEntryResult(result, data);
+            listener.onReturnPinEntryResult(result, data);
         }
 
         /// <summary>
         /// The reader's online request: the TLV data for the host to authorise.
         /// </summary>
-        internal void him(string tlv)
+        internal void onRequestOnlineProcess(string tlv)
         {
             new OnlineProcessRelay() { tlv = tlv, controller = this }.Notify();
         }
 
-        internal void hhz(TransactionResult result, Dictionary<string, string> data)
+        internal void onReturnTransactionResult(TransactionResult result, Dictionary<string, string> data)
         {
             new TransactionResultRelay() { result = result, controller = this }.Notify();
         }
 
-        internal void hhz(TransactionResult result, string message)
+        internal void onReturnTransactionResult(TransactionResult result, string message)
         {
             new TransactionResultRelay() { result = result, controller = this }.Notify();
         }
@@ -331,12 +331,12 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
         /// <summary>
         /// The reply to cancelCheckCard.
         /// </summary>
-        internal void hic(bool success)
+        internal void onReturnCancelCheckCardResult(bool success)
         {
-            hgy.onReturnCancelCheckCardResult(success);
+            listener.onReturnCancelCheckCardResult(success);
         }
 
-        internal void hhz(DisplayText text, string language)
+        internal void onRequestDisplayText(DisplayText text, string language)
         {
             new DisplayTextRelay() { text = text, message = language, controller = this }.Notify();
         }
@@ -345,176 +345,176 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
         /// An error goes to the listener as a device reset or an error, and to the internal
         /// listener as its fixed text, with the kind of the last error the context recorded.
         /// </summary>
-        internal void hhz(Error error, string message)
+        internal void onError(Error error, string message)
         {
             ErrorRelay relay = new ErrorRelay() { error = error, message = message, detail = context.GetEventSink().GetKind(), controller = this };
             relay.NotifyErrorOrReset();
-            if (hgz != null)
+            if (internalListener != null)
             {
                 relay.NotifyInternal();
             }
         }
 
-        internal void hhz(SessionError error, string message)
+        internal void onSessionError(SessionError error, string message)
         {
-            hgy.onSessionError(error, message);
+            listener.onSessionError(error, message);
         }
 
-        internal void hhz(bool success, DeviceResetReason reason)
+        internal void onDeviceReset(bool success, DeviceResetReason reason)
         {
-            hgy.onDeviceReset(success, reason);
+            listener.onDeviceReset(success, reason);
         }
 
-        internal void hhz(PowerSource source, BatteryStatus status)
+        internal void onPowerConnected(PowerSource source, BatteryStatus status)
         {
             new PowerConnectedRelay() { source = source, status = status, controller = this }.Notify();
         }
 
         internal void hhz(PowerSource source) { }
 
-        internal void hhz(BatteryStatus status)
+        internal void onBatteryLow(BatteryStatus status)
         {
             new BatteryLowRelay() { status = status, controller = this }.Notify();
         }
 
-        internal void hhz(List<string> applications)
+        internal void onRequestSelectApplication(List<string> applications)
         {
             new SelectApplicationRelay() { applications = applications, controller = this }.Notify();
         }
 
-        internal void hhz(AccountSelectionResult result, int selectedAccount)
+        internal void onReturnAccountSelectionResult(AccountSelectionResult result, int selectedAccount)
         {
             new AccountSelectionRelay() { result = result, selectedAccount = selectedAccount, controller = this }.Notify();
         }
 
-        internal void hhz(CAPK capk)
+        internal void onReturnCAPKDetail(CAPK capk)
         {
             new CapkDetailRelay() { capk = capk, controller = this }.Notify();
         }
 
-        internal void hhz(List<CAPK> capkList)
+        internal void onReturnCAPKList(List<CAPK> capkList)
         {
-            hgy.onReturnCAPKList(capkList);
+            listener.onReturnCAPKList(capkList);
         }
 
-        internal void hhz(ContactlessStatusTone tone)
+        internal void onRequestProduceAudioTone(ContactlessStatusTone tone)
         {
-            hgy.onRequestProduceAudioTone(tone);
+            listener.onRequestProduceAudioTone(tone);
         }
 
-        internal void hhz(DisplayPromptResult result)
+        internal void onReturnDisplayPromptResult(DisplayPromptResult result)
         {
             new DisplayPromptRelay() { result = result, controller = this }.Notify();
         }
 
-        internal void hhz(FunctionKey key)
+        internal void onReturnFunctionKey(FunctionKey key)
         {
             new FunctionKeyRelay() { key = key, controller = this }.Notify();
         }
 
-        internal void hhz(NfcDetectCardResult result, Dictionary<string, object> data)
+        internal void onReturnNfcDetectCardResult(NfcDetectCardResult result, Dictionary<string, object> data)
         {
             new NfcDetectCardRelay() { result = result, data = data, controller = this }.Notify();
         }
 
-        internal void hhz(PhoneEntryResult result, string phoneNumber)
+        internal void onReturnPhoneNumber(PhoneEntryResult result, string phoneNumber)
         {
             new PhoneNumberRelay() { result = result, phoneNumber = phoneNumber, controller = this }.Notify();
         }
 
-        internal void hhz(VASResult result, Dictionary<string, object> data)
+        internal void onReturnVasResult(VASResult result, Dictionary<string, object> data)
         {
             new VasResultRelay() { result = result, data = data, controller = this }.Notify();
         }
 
-        internal void hhz(TerminalSettingStatus status)
+        internal void onReturnUpdateTerminalSettingResult(TerminalSettingStatus status)
         {
             new TerminalSettingRelay() { status = status, controller = this }.Notify();
         }
 
-        internal void hhz(TerminalSettingStatus status, string message)
+        internal void onReturnUpdateTerminalSettingResult(TerminalSettingStatus status, string message)
         {
             new TerminalSettingRelay() { status = status, controller = this }.Notify();
         }
 
-        internal void hhz(Dictionary<string, TerminalSettingStatus> statuses)
+        internal void onReturnUpdateTerminalSettingsResult(Dictionary<string, TerminalSettingStatus> statuses)
         {
-            hgy.onReturnUpdateTerminalSettingsResult(statuses);
+            listener.onReturnUpdateTerminalSettingsResult(statuses);
         }
 
-        internal void hhz(Dictionary<string, object> data)
+        internal void onReturnReadTerminalSettingResult(Dictionary<string, object> data)
         {
             new ReadTerminalSettingRelay() { data = data, controller = this }.Notify();
         }
 
-        internal void hhz(bool success, Dictionary<string, TerminalSettingStatus> statuses)
+        internal void onReturnUpdateGprsSettingsResult(bool success, Dictionary<string, TerminalSettingStatus> statuses)
         {
             new GprsSettingsRelay() { success = success, statuses = statuses, controller = this }.Notify();
         }
 
-        internal void hia(bool success, Dictionary<string, TerminalSettingStatus> statuses)
+        internal void onReturnUpdateWiFiSettingsResult(bool success, Dictionary<string, TerminalSettingStatus> statuses)
         {
-            hgy.onReturnUpdateWiFiSettingsResult(success, statuses);
+            listener.onReturnUpdateWiFiSettingsResult(success, statuses);
         }
 
-        internal void hia(Dictionary<string, TerminalSettingStatus> statuses)
+        internal void onReturnUpdateAIDResult(Dictionary<string, TerminalSettingStatus> statuses)
         {
-            hgy.onReturnUpdateAIDResult(statuses);
+            listener.onReturnUpdateAIDResult(statuses);
         }
 
-        internal void hia(Dictionary<string, object> data)
+        internal void onReturnReadAIDResult(Dictionary<string, object> data)
         {
-            hgy.onReturnReadAIDResult(data);
+            listener.onReturnReadAIDResult(data);
         }
 
-        internal void hhz(bool success, Dictionary<string, object> data)
+        internal void onReturnApduResult(bool success, Dictionary<string, object> data)
         {
             new ApduRelay() { success = success, data = data, controller = this }.Notify();
         }
 
-        internal void hia(bool success, Dictionary<string, object> data)
+        internal void onReturnReadGprsSettingsResult(bool success, Dictionary<string, object> data)
         {
-            hgy.onReturnReadGprsSettingsResult(success, data);
+            listener.onReturnReadGprsSettingsResult(success, data);
         }
 
-        internal void hib(bool success, Dictionary<string, object> data)
+        internal void onReturnReadDisplaySettingsResult(bool success, Dictionary<string, object> data)
         {
             new ReadDisplaySettingsRelay() { data = data, scope = new adl() { hps = success, hpt = this } }.Notify();
         }
 
-        internal void hhz(bool success, string ksn, string atr, int atrLength)
+        internal void onReturnPowerOnIccResult(bool success, string ksn, string atr, int atrLength)
         {
             new PowerOnIccRelay() { success = success, ksn = ksn, atr = atr, atrLength = atrLength, controller = this }.Notify();
         }
 
-        internal void hic(bool success, string tlv)
+        internal void onReturnEmvCardDataResult(bool success, string tlv)
         {
-            hgy.onReturnEmvCardDataResult(success, tlv);
+            listener.onReturnEmvCardDataResult(success, tlv);
         }
 
-        internal void hib(bool success, Dictionary<string, string> data)
+        internal void onReturnInjectSessionKeyResult(bool success, Dictionary<string, string> data)
         {
-            hgy.onReturnInjectSessionKeyResult(success, data);
+            listener.onReturnInjectSessionKeyResult(success, data);
         }
 
-        internal void hif(bool success, string message)
+        internal void onReturnUpdateDisplaySettingsResult(bool success, string message)
         {
             new DisplaySettingsRelay() { success = success, message = message, controller = this }.Notify();
         }
 
-        internal void hie(bool success, string message)
+        internal void onReturnUpdateDisplayStringResult(bool success, string message)
         {
-            hgy.onReturnUpdateDisplayStringResult(success, message);
+            listener.onReturnUpdateDisplayStringResult(success, message);
         }
 
-        internal void hid(bool success, string message)
+        internal void onReturnControlLEDResult(bool success, string message)
         {
             new ControlLedRelay() { success = success, message = message, controller = this }.Notify();
         }
 
-        internal void hib(Dictionary<string, string> data)
+        internal void onReturnEmvReportList(Dictionary<string, string> data)
         {
-            hgy.onReturnEmvReportList(data);
+            listener.onReturnEmvReportList(data);
         }
 
         internal void hhz(bool success, Dictionary<string, string> data) { }

@@ -8,13 +8,13 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
         {
             internal void Notify()
             {
-                hpz.hgy.onReturnEnableInputAmountResult(hpy);
+                hpz.listener.onReturnEnableInputAmountResult(hpy);
             }
         }
 
         /// <summary>
         /// Holds the location string until Notify forwards it to the application's callback object
-        /// hgy; the field must be set before Notify runs.
+        /// listener; the field must be set before Notify runs.
         /// </summary>
         private sealed class CapkLocationRelay
         {
@@ -22,11 +22,11 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
             public ValsaVelController controller;
 
             /// <summary>
-            /// Calls hgy without a null check, so hgy must already be assigned when this runs.
+            /// Calls listener without a null check, so listener must already be assigned when this runs.
             /// </summary>
             internal void Notify()
             {
-                controller.hgy.onReturnCAPKLocation(location);
+                controller.listener.onReturnCAPKLocation(location);
             }
         }
 
@@ -44,7 +44,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnPowerOnIccResult(success, ksn, atr, atrLength);
+                controller.listener.onReturnPowerOnIccResult(success, ksn, atr, atrLength);
             }
         }
 
@@ -55,13 +55,13 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onRequestOnlineProcess(tlv);
+                controller.listener.onRequestOnlineProcess(tlv);
             }
         }
 
         /// <summary>
-        /// One error record with three ways to report it: straight to hgy, as an internal status to
-        /// hgz, or as either a reset or an error.
+        /// One error record with three ways to report it: straight to listener, as an internal status to
+        /// internalListener, or as either a reset or an error.
         /// </summary>
         private sealed class ErrorRelay
         {
@@ -75,11 +75,11 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
             /// </summary>
             internal void NotifyError()
             {
-                controller.hgy.onError(error, message);
+                controller.listener.onError(error, message);
             }
 
             /// <summary>
-            /// Each matching error code sends one fixed text from StringTable3 to hgz with success
+            /// Each matching error code sends one fixed text from StringTable3 to internalListener with success
             /// set to true. Codes not listed here send nothing at all.
             /// </summary>
             internal void NotifyInternal()
@@ -88,51 +88,51 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
                 // value at most one of them can match.
                 if (error == Error.COMM_ERROR)
                 {
-                    controller.hgz.onInternalFunction1(true, StringTable3.gfm(461831141));
+                    controller.internalListener.onInternalFunction1(true, StringTable3.gfm(461831141));
                 }
                 if (error == Error.DEVICE_BUSY)
                 {
-                    controller.hgz.onInternalFunction1(true, StringTable3.gfm(461830915));
+                    controller.internalListener.onInternalFunction1(true, StringTable3.gfm(461830915));
                 }
                 if (error == Error.INPUT_INVALID)
                 {
-                    controller.hgz.onInternalFunction1(true, StringTable3.gfm(461830929));
+                    controller.internalListener.onInternalFunction1(true, StringTable3.gfm(461830929));
                 }
                 if (error == Error.UNKNOWN)
                 {
-                    controller.hgz.onInternalFunction1(true, StringTable3.gfm(461830949));
+                    controller.internalListener.onInternalFunction1(true, StringTable3.gfm(461830949));
                 }
                 if (error == Error.CMD_NOT_AVAILABLE)
                 {
-                    controller.hgz.onInternalFunction1(true, StringTable3.gfm(461830967));
+                    controller.internalListener.onInternalFunction1(true, StringTable3.gfm(461830967));
                 }
                 if (error == Error.AUDIO_IS_STARTING)
                 {
-                    controller.hgz.onInternalFunction1(true, StringTable3.gfm(461830999));
+                    controller.internalListener.onInternalFunction1(true, StringTable3.gfm(461830999));
                 }
                 if (error == Error.AUDIO_IS_STOPPING)
                 {
-                    controller.hgz.onInternalFunction1(true, StringTable3.gfm(461831023));
+                    controller.internalListener.onInternalFunction1(true, StringTable3.gfm(461831023));
                 }
                 if (error == Error.BLUETOOTH_IS_CONNECTING)
                 {
-                    controller.hgz.onInternalFunction1(true, StringTable3.gfm(461830791));
+                    controller.internalListener.onInternalFunction1(true, StringTable3.gfm(461830791));
                 }
                 if (error == Error.BLUETOOTH_IS_DISCONNECTING)
                 {
-                    controller.hgz.onInternalFunction1(true, StringTable3.gfm(461830817));
+                    controller.internalListener.onInternalFunction1(true, StringTable3.gfm(461830817));
                 }
                 if (error == Error.FAIL_TO_START_AUDIO)
                 {
-                    controller.hgz.onInternalFunction1(true, StringTable3.gfm(461830848));
+                    controller.internalListener.onInternalFunction1(true, StringTable3.gfm(461830848));
                 }
                 if (error == Error.FAIL_TO_START_BT)
                 {
-                    controller.hgz.onInternalFunction1(true, StringTable3.gfm(461830878));
+                    controller.internalListener.onInternalFunction1(true, StringTable3.gfm(461830878));
                 }
                 if (error == Error.FAIL_TO_START_USB)
                 {
-                    controller.hgz.onInternalFunction1(true, StringTable3.gfm(461830904));
+                    controller.internalListener.onInternalFunction1(true, StringTable3.gfm(461830904));
                 }
             }
 
@@ -147,19 +147,19 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
                 // reported as APP_RESET_DEVICE and never as RECOVERY_ATTEMPT.
                 if (detail == ErrorDetails.Kind.APP_RESET && error == Error.COMM_ERROR && DictionaryHelper.AreEqual(message, ServiceLabels.ServiceLabel02))
                 {
-                    controller.hgy.onDeviceReset(false, DeviceResetReason.APP_RESET_DEVICE);
+                    controller.listener.onDeviceReset(false, DeviceResetReason.APP_RESET_DEVICE);
                     return;
                 }
                 // This test ignores detail, so a COMM_ERROR whose message matches ServiceLabel03
                 // is reported as a recovery attempt whatever detail holds.
                 if (error == Error.COMM_ERROR && DictionaryHelper.AreEqual(message, ServiceLabels.ServiceLabel03))
                 {
-                    controller.hgy.onDeviceReset(false, DeviceResetReason.RECOVERY_ATTEMPT);
+                    controller.listener.onDeviceReset(false, DeviceResetReason.RECOVERY_ATTEMPT);
                     return;
                 }
                 // Reached for every error that neither reset rule caught, including a COMM_ERROR
                 // whose message matches neither label.
-                controller.hgy.onError(error, message);
+                controller.listener.onError(error, message);
             }
         }
 
@@ -171,12 +171,12 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnControlLEDResult(success, message);
+                controller.listener.onReturnControlLEDResult(success, message);
             }
         }
 
         /// <summary>
-        /// Unlike most relays here, this one checks hgz for null first, so if hgz is unset the data
+        /// Unlike most relays here, this one checks internalListener for null first, so if internalListener is unset the data
         /// is dropped without any call.
         /// </summary>
         private sealed class InternalDataRelay
@@ -186,9 +186,9 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                if (controller.hgz != null)
+                if (controller.internalListener != null)
                 {
-                    controller.hgz.onInternalFunction2(data);
+                    controller.internalListener.onInternalFunction2(data);
                 }
             }
         }
@@ -209,7 +209,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnTransactionResult(result);
+                controller.listener.onReturnTransactionResult(result);
             }
         }
 
@@ -220,7 +220,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnAmount(data);
+                controller.listener.onReturnAmount(data);
             }
         }
 
@@ -232,7 +232,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnReadDisplayStringResult(success, data);
+                controller.listener.onReturnReadDisplayStringResult(success, data);
             }
         }
 
@@ -243,7 +243,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnReadTerminalSettingResult(data);
+                controller.listener.onReturnReadTerminalSettingResult(data);
             }
         }
 
@@ -255,7 +255,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnAccountSelectionResult(result, selectedAccount);
+                controller.listener.onReturnAccountSelectionResult(result, selectedAccount);
             }
         }
 
@@ -266,7 +266,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnCAPKDetail(capk);
+                controller.listener.onReturnCAPKDetail(capk);
             }
         }
 
@@ -277,7 +277,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onRequestSelectApplication(applications);
+                controller.listener.onRequestSelectApplication(applications);
             }
         }
 
@@ -295,8 +295,8 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
             {
                 // The argument is a percentage, and 100d means the update is finished whatever the
                 // value of success.
-                controller.hgy.onReturnUpdateDisplaySettingsProgress(100d);
-                controller.hgy.onReturnUpdateDisplaySettingsResult(success, message);
+                controller.listener.onReturnUpdateDisplaySettingsProgress(100d);
+                controller.listener.onReturnUpdateDisplaySettingsResult(success, message);
             }
         }
 
@@ -307,7 +307,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onBatteryLow(status);
+                controller.listener.onBatteryLow(status);
             }
         }
 
@@ -319,12 +319,12 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnNfcDetectCardResult(result, data);
+                controller.listener.onReturnNfcDetectCardResult(result, data);
             }
         }
 
         /// <summary>
-        /// Same null guard as InternalDataRelay: if hgz is unset, nothing is sent.
+        /// Same null guard as InternalDataRelay: if internalListener is unset, nothing is sent.
         /// </summary>
         private sealed class InternalStatusRelay
         {
@@ -334,9 +334,9 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                if (controller.hgz != null)
+                if (controller.internalListener != null)
                 {
-                    controller.hgz.onInternalFunction1(success, message);
+                    controller.internalListener.onInternalFunction1(success, message);
                 }
             }
         }
@@ -358,7 +358,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnBatchData(tlv);
+                controller.listener.onReturnBatchData(tlv);
             }
         }
 
@@ -370,7 +370,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnUpdateGprsSettingsResult(success, statuses);
+                controller.listener.onReturnUpdateGprsSettingsResult(success, statuses);
             }
         }
 
@@ -385,7 +385,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                scope.hpt.hgy.onReturnReadDisplaySettingsResult(scope.hps, data);
+                scope.hpt.listener.onReturnReadDisplaySettingsResult(scope.hps, data);
             }
         }
 
@@ -396,7 +396,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnDisplayPromptResult(result);
+                controller.listener.onReturnDisplayPromptResult(result);
             }
         }
 
@@ -407,7 +407,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnDisableInputAmountResult(success);
+                controller.listener.onReturnDisableInputAmountResult(success);
             }
         }
 
@@ -418,7 +418,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnUpdateCAPKResult(success);
+                controller.listener.onReturnUpdateCAPKResult(success);
             }
         }
 
@@ -429,7 +429,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnPowerOffIccResult(success);
+                controller.listener.onReturnPowerOffIccResult(success);
             }
         }
 
@@ -441,7 +441,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onRequestDisplayText(text, message);
+                controller.listener.onRequestDisplayText(text, message);
             }
         }
 
@@ -453,7 +453,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onError(error, message);
+                controller.listener.onError(error, message);
             }
         }
 
@@ -465,7 +465,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnVasResult(result, data);
+                controller.listener.onReturnVasResult(result, data);
             }
         }
 
@@ -485,7 +485,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnReversalData(tlv);
+                controller.listener.onReturnReversalData(tlv);
             }
         }
 
@@ -496,7 +496,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnUpdateTerminalSettingResult(status);
+                controller.listener.onReturnUpdateTerminalSettingResult(status);
             }
         }
 
@@ -511,7 +511,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                scope.hpt.hgy.onReturnReadDisplaySettingsResult(scope.hps, data);
+                scope.hpt.listener.onReturnReadDisplaySettingsResult(scope.hps, data);
             }
         }
 
@@ -522,7 +522,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnFunctionKey(key);
+                controller.listener.onReturnFunctionKey(key);
             }
         }
 
@@ -534,7 +534,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnPhoneNumber(result, phoneNumber);
+                controller.listener.onReturnPhoneNumber(result, phoneNumber);
             }
         }
 
@@ -545,7 +545,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnRemoveCAPKResult(success);
+                controller.listener.onReturnRemoveCAPKResult(success);
             }
         }
 
@@ -557,7 +557,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onReturnApduResult(success, data);
+                controller.listener.onReturnApduResult(success, data);
             }
         }
 
@@ -568,7 +568,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onRequestDisplayLEDIndicator(status);
+                controller.listener.onRequestDisplayLEDIndicator(status);
             }
         }
 
@@ -580,7 +580,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onError(error, message);
+                controller.listener.onError(error, message);
             }
         }
 
@@ -592,7 +592,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
             internal void Notify()
             {
-                controller.hgy.onPowerConnected(source, status);
+                controller.listener.onPowerConnected(source, status);
             }
         }
     }

@@ -5,7 +5,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
     /// <summary>
     /// The application's side of ValsaVelController: every event of the reader arrives through one
     /// of these methods, on a worker thread. The controller keeps the listener given to
-    /// getInstance in hgy and the relays call it without a null check.
+    /// getInstance in its listener field and the relays call it without a null check.
     /// </summary>
     public interface ValsaVelControllerListener
     {
