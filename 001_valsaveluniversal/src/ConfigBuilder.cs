@@ -4,7 +4,7 @@ using Lorbetix.ValsaVel.ClassicDesktop;
 
 /// <summary>
 /// Turns reader values into what the reports and the public listener take: numbers from reply
-/// fields, filtered settings, and (fny) the internal result kinds as the public enums of
+/// fields, filtered settings, and (ToPublic) the internal result kinds as the public enums of
 /// Lorbetix.ValsaVel.ClassicDesktop. Where an internal enum only has reader codes, a value maps to
 /// the public member at the same position; where the public enum has no counterpart, the nearest
 /// one is used and the member says so.
@@ -46,7 +46,7 @@ internal static class ConfigBuilder
     /// <summary>
     /// A log message as text; null becomes empty.
     /// </summary>
-    internal static string idi(string message)
+    internal static string MessageText(string message)
     {
         return message ?? string.Empty;
     }
@@ -69,7 +69,7 @@ internal static class ConfigBuilder
 
     // ---- internal kinds to public enums
 
-    internal static Lorbetix.ValsaVel.ClassicDesktop.CheckCardMode fny(valsavel_universal.CheckCardMode mode)
+    internal static Lorbetix.ValsaVel.ClassicDesktop.CheckCardMode ToPublic(valsavel_universal.CheckCardMode mode)
     {
         switch (mode)
         {
@@ -101,7 +101,7 @@ internal static class ConfigBuilder
     /// are result numbers. Extended (key type 248) has no public counterpart and reads as
     /// MAG_HEAD_FAIL; State10 reads as CARD_NOT_SUPPORTED.
     /// </summary>
-    internal static CheckCardResult fny(ReaderStatusA status)
+    internal static CheckCardResult ToPublic(ReaderStatusA status)
     {
         if (status == ReaderStatusA.Uninitialized) return CheckCardResult.NO_CARD;
         if (status == ReaderStatusA.Encrypted) return CheckCardResult.INSERTED_CARD;
@@ -121,7 +121,7 @@ internal static class ConfigBuilder
     /// Phone number entry result, in member order: qf entered (it carries the digits), qg
     /// timeout, qh cancel (raised when a cancel is acknowledged), qi wrong length, qj bypass.
     /// </summary>
-    internal static PhoneEntryResult fny(qe kind)
+    internal static PhoneEntryResult ToPublic(qe kind)
     {
         if (kind == qe.qf) return PhoneEntryResult.ENTERED;
         if (kind == qe.qg) return PhoneEntryResult.TIMEOUT;
@@ -135,7 +135,7 @@ internal static class ConfigBuilder
     /// is acknowledged), ny timeout, nz wrong length, oa incorrect PIN. ob (reader code 6) has no
     /// public counterpart and reads as CANCEL.
     /// </summary>
-    internal static PinEntryResult fny(ProtocolMode mode)
+    internal static PinEntryResult ToPublic(ProtocolMode mode)
     {
         if (mode == ProtocolMode.nv) return PinEntryResult.ENTERED;
         if (mode == ProtocolMode.nw) return PinEntryResult.BYPASS;
@@ -149,7 +149,7 @@ internal static class ConfigBuilder
     /// Battery state, reader codes 1 to 4 in member order. ba (code 0, battery fine) is never
     /// raised and has no public counterpart; it reads as NOT_CHARGING.
     /// </summary>
-    internal static BatteryStatus fny(az state)
+    internal static BatteryStatus ToPublic(az state)
     {
         if (state == az.be) return BatteryStatus.LOW;
         if (state == az.bf) return BatteryStatus.CRITICALLY_LOW;
@@ -160,7 +160,7 @@ internal static class ConfigBuilder
     /// <summary>
     /// Terminal setting status: both enums list the same results in the same order.
     /// </summary>
-    internal static TerminalSettingStatus fny(TlvStatus status)
+    internal static TerminalSettingStatus ToPublic(TlvStatus status)
     {
         switch (status)
         {
@@ -185,12 +185,12 @@ internal static class ConfigBuilder
         }
     }
 
-    internal static Dictionary<string, TerminalSettingStatus> fny(Dictionary<string, TlvStatus> data)
+    internal static Dictionary<string, TerminalSettingStatus> ToPublic(Dictionary<string, TlvStatus> data)
     {
         Dictionary<string, TerminalSettingStatus> result = new Dictionary<string, TerminalSettingStatus>();
         foreach (KeyValuePair<string, TlvStatus> entry in data)
         {
-            result[entry.Key] = fny(entry.Value);
+            result[entry.Key] = ToPublic(entry.Value);
         }
         return result;
     }
@@ -198,12 +198,12 @@ internal static class ConfigBuilder
     /// <summary>
     /// A copy of data with each TlvStatus value converted; other values are kept as they are.
     /// </summary>
-    internal static Dictionary<string, object> fny(Dictionary<string, object> data)
+    internal static Dictionary<string, object> ToPublic(Dictionary<string, object> data)
     {
         Dictionary<string, object> result = new Dictionary<string, object>();
         foreach (KeyValuePair<string, object> entry in data)
         {
-            result[entry.Key] = entry.Value is TlvStatus ? fny((TlvStatus)entry.Value) : entry.Value;
+            result[entry.Key] = entry.Value is TlvStatus ? ToPublic((TlvStatus)entry.Value) : entry.Value;
         }
         return result;
     }
@@ -211,7 +211,7 @@ internal static class ConfigBuilder
     /// <summary>
     /// Transaction result: CodeN is the public result number N.
     /// </summary>
-    internal static TransactionResult fny(ErrorCodeA code)
+    internal static TransactionResult ToPublic(ErrorCodeA code)
     {
         return (TransactionResult)(int)code;
     }
@@ -221,7 +221,7 @@ internal static class ConfigBuilder
     /// not answer the pending request (wf). The public API has no prompt kind; they read as the
     /// two contactless tones, SUCCESS and ALERT, in that order.
     /// </summary>
-    internal static ContactlessStatusTone fny(PromptKind prompt)
+    internal static ContactlessStatusTone ToPublic(PromptKind prompt)
     {
         return prompt == PromptKind.we ? ContactlessStatusTone.SUCCESS : ContactlessStatusTone.ALERT;
     }
@@ -230,7 +230,7 @@ internal static class ConfigBuilder
     /// The public error for an internal one; internal errors with no public counterpart (result
     /// codes, device faults, battery and illegal-state errors) read as UNKNOWN.
     /// </summary>
-    internal static Error fny(ErrorCode4 error)
+    internal static Error ToPublic(ErrorCode4 error)
     {
         if (error == ErrorCode4.DeviceBusy) return Error.DEVICE_BUSY;
         if (error == ErrorCode4.INPUT_INVALID || error == ErrorCode4.INPUT_INVALID_FORMAT || error == ErrorCode4.INPUT_OUT_OF_RANGE || error == ErrorCode4.INVALID_INPUT || error == ErrorCode4.InvalidArgument || error == ErrorCode4.InvalidInput || error == ErrorCode4.tm || error == ErrorCode4.erq || error == ErrorCode4.fze) return Error.INPUT_INVALID;
@@ -249,7 +249,7 @@ internal static class ConfigBuilder
     /// A key record as a CAPK, field by field in declaration order (Code to location, Title to
     /// rid, and so on), the pairing RecordConverter uses for these fields.
     /// </summary>
-    internal static CAPK fny(ParsedFields fields)
+    internal static CAPK ToPublic(ParsedFields fields)
     {
         return new CAPK() { location = fields.Code, rid = fields.Title, index = fields.Author, exponent = fields.Genre, modulus = fields.Summary, checksum = fields.Url, size = fields.Notes };
     }
@@ -259,7 +259,7 @@ internal static class ConfigBuilder
     /// vendor token is set) and the numbered states map in member order; Aborted (the link
     /// aborted the exchange) reads as INVALID_SESSION.
     /// </summary>
-    internal static SessionError fny(LegacyEnvelopeState state)
+    internal static SessionError ToPublic(LegacyEnvelopeState state)
     {
         if (state == LegacyEnvelopeState.qj) return SessionError.FIRMWARE_NOT_SUPPORTED;
         if (state == LegacyEnvelopeState.ql) return SessionError.INVALID_VENDOR_TOKEN;
@@ -270,7 +270,7 @@ internal static class ConfigBuilder
     /// <summary>
     /// NFC card detection result, reader codes 0 to 6 (go to gv) in member order.
     /// </summary>
-    internal static NfcDetectCardResult fny(LegacyMode mode)
+    internal static NfcDetectCardResult ToPublic(LegacyMode mode)
     {
         return (NfcDetectCardResult)(int)mode;
     }
@@ -278,7 +278,7 @@ internal static class ConfigBuilder
     /// <summary>
     /// VAS result, qr to qx in member order.
     /// </summary>
-    internal static VASResult fny(LevelSource source)
+    internal static VASResult ToPublic(LevelSource source)
     {
         return (VASResult)(int)source;
     }
@@ -286,7 +286,7 @@ internal static class ConfigBuilder
     /// <summary>
     /// Account selection result, Priority0 to Priority3 in member order.
     /// </summary>
-    internal static AccountSelectionResult fny(PrioritySource source)
+    internal static AccountSelectionResult ToPublic(PrioritySource source)
     {
         return (AccountSelectionResult)(int)source;
     }
@@ -295,7 +295,7 @@ internal static class ConfigBuilder
     /// Display prompt result by number: 0 (rz, an acknowledged cancel) cancelled by command, then
     /// display end, confirm, cancel and timeout.
     /// </summary>
-    internal static DisplayPromptResult fny(OrderSource source)
+    internal static DisplayPromptResult ToPublic(OrderSource source)
     {
         return (DisplayPromptResult)(int)source;
     }
@@ -304,7 +304,7 @@ internal static class ConfigBuilder
     /// Firmware update result. The public API has no type for it, so the reader's result code
     /// (1 to 6 for ib to ij) is passed on.
     /// </summary>
-    internal static int fny(LevelSource2 result)
+    internal static int ToPublic(LevelSource2 result)
     {
         if (result == LevelSource2.ib) return 1;
         if (result == LevelSource2.id) return 2;
@@ -319,7 +319,7 @@ internal static class ConfigBuilder
     /// reader's code is passed on: 1 for qd, 2 for qf, 0 for the OFF and ON names, which the
     /// reader never sends.
     /// </summary>
-    internal static int fny(FlagSource part)
+    internal static int ToPublic(FlagSource part)
     {
         if (part == FlagSource.qd) return 1;
         if (part == FlagSource.qf) return 2;
@@ -329,7 +329,7 @@ internal static class ConfigBuilder
     /// <summary>
     /// Function key: the reader's codes 1 to 4 arrive as the four members in order.
     /// </summary>
-    internal static FunctionKey fny(ModeCode key)
+    internal static FunctionKey ToPublic(ModeCode key)
     {
         if (key == ModeCode.Success) return FunctionKey.F1;
         if (key == ModeCode.FailedFtl) return FunctionKey.F2;

@@ -125,9 +125,9 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnRequestCheckCard(valsavel_universal.CheckCardMode mode)
     {
         LogEvent(StringTable3.gfm(461803904));
-        // The internal check-card mode goes through ConfigBuilder.fny to become the controller's
+        // The internal check-card mode goes through ConfigBuilder.ToPublic to become the controller's
         // public type before it is raised.
-        Controller.onWaitingForCard(ConfigBuilder.fny(mode));
+        Controller.onWaitingForCard(ConfigBuilder.ToPublic(mode));
     }
 
     void IDeviceCallbacks.OnRequestSelectApplication()
@@ -552,7 +552,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnReturnEmvReportResult(ReaderStatusA status, Dictionary<string, string> data)
     {
         LogEvent(StringTable3.gfm(461804396));
-        Controller.onReturnCheckCardResult(ConfigBuilder.fny(status), data);
+        Controller.onReturnCheckCardResult(ConfigBuilder.ToPublic(status), data);
     }
 
     void IDeviceCallbacks.OnReturnReadMifareUltralightResult(Dictionary<string, string> data)
@@ -636,7 +636,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnReturnReaderStatus(ReaderStatusA status, string text)
     {
         LogEvent(StringTable3.gfm(461802762));
-        Controller.onReturnCheckCardResult(ConfigBuilder.fny(status), text);
+        Controller.onReturnCheckCardResult(ConfigBuilder.ToPublic(status), text);
     }
 
     void IDeviceCallbacks.OnUnraisedText(string text)
@@ -647,7 +647,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnReturnResult(qe status, string text)
     {
         LogEvent(StringTable3.gfm(461802820));
-        Controller.onReturnPhoneNumber(ConfigBuilder.fny(status), text);
+        Controller.onReturnPhoneNumber(ConfigBuilder.ToPublic(status), text);
     }
 
     void IDeviceCallbacks.OnReturnProtocolData(ProtocolMode mode, Dictionary<string, string> data)
@@ -666,7 +666,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
             default:
                 {
                     {
-                        Controller.onReturnPinEntryResult(ConfigBuilder.fny(mode), data);
+                        Controller.onReturnPinEntryResult(ConfigBuilder.ToPublic(mode), data);
                         break;
                     }
                 }
@@ -695,13 +695,13 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnRequestSelection(az value)
     {
         LogEvent(StringTable3.gfm(461802730));
-        Controller.onBatteryLow(ConfigBuilder.fny(value));
+        Controller.onBatteryLow(ConfigBuilder.ToPublic(value));
     }
 
     void IDeviceCallbacks.OnReturnTlvStatus(TlvStatus status, string text)
     {
         LogEvent(StringTable3.gfm(461802500));
-        Controller.onReturnUpdateTerminalSettingResult(ConfigBuilder.fny(status), text);
+        Controller.onReturnUpdateTerminalSettingResult(ConfigBuilder.ToPublic(status), text);
     }
 
     void IDeviceCallbacks.OnReturnConfigData(Dictionary<string, object> data)
@@ -709,7 +709,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         // This reuses the same log string as the TlvStatus callback just above it, so the two
         // events produce identical log lines.
         LogEvent(StringTable3.gfm(461802500));
-        Controller.onReturnReadAIDResult(ConfigBuilder.fny(data));
+        Controller.onReturnReadAIDResult(ConfigBuilder.ToPublic(data));
     }
 
     void IDeviceCallbacks.OnReturnCommandResult(string text)
@@ -723,25 +723,25 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         LogEvent(StringTable3.gfm(461802573));
         // The error-only overload passes an empty dictionary, so the controller gets the same
         // shape as when an error arrives with data.
-        Controller.onReturnTransactionResult(ConfigBuilder.fny(error), new Dictionary<string, string>());
+        Controller.onReturnTransactionResult(ConfigBuilder.ToPublic(error), new Dictionary<string, string>());
     }
 
     void IDeviceCallbacks.OnError(ErrorCodeA error, string text)
     {
         LogEvent(StringTable3.gfm(461802573));
-        Controller.onReturnTransactionResult(ConfigBuilder.fny(error), text);
+        Controller.onReturnTransactionResult(ConfigBuilder.ToPublic(error), text);
     }
 
     void IDeviceCallbacks.OnReturnTlvStatus(TlvStatus status)
     {
         LogEvent(StringTable3.gfm(461802611));
-        Controller.onReturnUpdateTerminalSettingResult(ConfigBuilder.fny(status));
+        Controller.onReturnUpdateTerminalSettingResult(ConfigBuilder.ToPublic(status));
     }
 
     void IDeviceCallbacks.OnReturnTlvUpdateResults(Dictionary<string, TlvStatus> data)
     {
         LogEvent(StringTable3.gfm(461803423));
-        Controller.onReturnUpdateAIDResult(ConfigBuilder.fny(data));
+        Controller.onReturnUpdateAIDResult(ConfigBuilder.ToPublic(data));
     }
 
     void IDeviceCallbacks.OnReturnIndexedData(Dictionary<int, string> data)
@@ -774,7 +774,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnRequestPrompt(PromptKind prompt)
     {
         LogEvent(StringTable3.gfm(461803386));
-        Controller.onRequestProduceAudioTone(ConfigBuilder.fny(prompt));
+        Controller.onRequestProduceAudioTone(ConfigBuilder.ToPublic(prompt));
     }
 
     void IDeviceCallbacks.OnTrackDataCancelled()
@@ -801,7 +801,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnError(ErrorCode4 error, string text)
     {
         LogEvent(StringTable3.gfm(461803251));
-        Controller.onError(ConfigBuilder.fny(error), text);
+        Controller.onError(ConfigBuilder.ToPublic(error), text);
     }
 
     void IDeviceCallbacks.OnRequestEnableInputAmount(string text)
@@ -857,7 +857,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnReturnCheckCardResult(ParsedFields fields)
     {
         LogEvent(StringTable3.gfm(461801947));
-        Controller.onReturnCAPKDetail(ConfigBuilder.fny(fields));
+        Controller.onReturnCAPKDetail(ConfigBuilder.ToPublic(fields));
     }
 
     void IDeviceCallbacks.OnReturnCheckCardResult(List<ParsedFields> fieldsList)
@@ -868,7 +868,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         var keys = new List<CAPK>();
         for (int index = 0; index < fieldsList.Count(); ++index)
         {
-            keys.Add(ConfigBuilder.fny(fieldsList[index]));
+            keys.Add(ConfigBuilder.ToPublic(fieldsList[index]));
         }
         Controller.onReturnCAPKList(keys);
     }
@@ -919,7 +919,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         {
             if (DictionaryHelper.Get(data, key) is TlvStatus)
             {
-                DictionaryHelper.Put(data, key, (object)ConfigBuilder.fny((TlvStatus)DictionaryHelper.Get(data, key)));
+                DictionaryHelper.Put(data, key, (object)ConfigBuilder.ToPublic((TlvStatus)DictionaryHelper.Get(data, key)));
             }
         }
         Controller.onReturnApduResult(success, data);
@@ -938,7 +938,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
         {
             if (DictionaryHelper.Get(data, key) is TlvStatus)
             {
-                DictionaryHelper.Put(data, key, (object)ConfigBuilder.fny((TlvStatus)DictionaryHelper.Get(data, key)));
+                DictionaryHelper.Put(data, key, (object)ConfigBuilder.ToPublic((TlvStatus)DictionaryHelper.Get(data, key)));
             }
         }
         Controller.onReturnReadGprsSettingsResult(success, data);
@@ -947,13 +947,13 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnReturnTlvCheckResult(bool success, Dictionary<string, TlvStatus> data)
     {
         LogEvent(StringTable3.gfm(461801716));
-        Controller.onReturnUpdateGprsSettingsResult(success, ConfigBuilder.fny(data));
+        Controller.onReturnUpdateGprsSettingsResult(success, ConfigBuilder.ToPublic(data));
     }
 
     void IDeviceCallbacks.OnReturnTlvUpdateResult(bool success, Dictionary<string, TlvStatus> data)
     {
         LogEvent(StringTable3.gfm(461801507));
-        Controller.onReturnUpdateWiFiSettingsResult(success, ConfigBuilder.fny(data));
+        Controller.onReturnUpdateWiFiSettingsResult(success, ConfigBuilder.ToPublic(data));
     }
 
     void IDeviceCallbacks.OnReturnEncryptDataResult(bool success, string text)
@@ -981,7 +981,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnLegacyEnvelope(LegacyEnvelopeState state, string text)
     {
         LogEvent(StringTable3.gfm(461802387));
-        Controller.onSessionError(ConfigBuilder.fny(state), text);
+        Controller.onSessionError(ConfigBuilder.ToPublic(state), text);
     }
 
     void IDeviceCallbacks.OnReturnStartBeepResult(int value)
@@ -1044,19 +1044,19 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnReturnLegacyModeData(LegacyMode mode, Dictionary<string, object> data)
     {
         LogEvent(StringTable3.gfm(461802053));
-        Controller.onReturnNfcDetectCardResult(ConfigBuilder.fny(mode), data);
+        Controller.onReturnNfcDetectCardResult(ConfigBuilder.ToPublic(mode), data);
     }
 
     void IDeviceCallbacks.OnReturnSessionData(Dictionary<string, object> data)
     {
         LogEvent(StringTable3.gfm(461802089));
-        Controller.onReturnReadTerminalSettingResult(ConfigBuilder.fny(data));
+        Controller.onReturnReadTerminalSettingResult(ConfigBuilder.ToPublic(data));
     }
 
     void IDeviceCallbacks.OnReturnTlvResults(Dictionary<string, TlvStatus> data)
     {
         LogEvent(StringTable3.gfm(461800843));
-        Controller.onReturnUpdateTerminalSettingsResult(ConfigBuilder.fny(data));
+        Controller.onReturnUpdateTerminalSettingsResult(ConfigBuilder.ToPublic(data));
     }
 
     void IDeviceCallbacks.OnRequestLedsBeepOption()
@@ -1101,7 +1101,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnRequestFinalConfirm(PrioritySource source, int value)
     {
         LogEvent(StringTable3.gfm(461800712));
-        Controller.onReturnAccountSelectionResult(ConfigBuilder.fny(source), value);
+        Controller.onReturnAccountSelectionResult(ConfigBuilder.ToPublic(source), value);
     }
 
     void IDeviceCallbacks.OnReturnWaitingForCardResult(bool success)
@@ -1131,7 +1131,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnRequestPersistentConfigData(OrderSource source)
     {
         LogEvent(StringTable3.gfm(461800653));
-        Controller.onReturnDisplayPromptResult(ConfigBuilder.fny(source));
+        Controller.onReturnDisplayPromptResult(ConfigBuilder.ToPublic(source));
     }
 
     void IDeviceCallbacks.OnFirmwareUpdateEnd()
@@ -1149,7 +1149,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
     void IDeviceCallbacks.OnRequestOnlineProcess(LevelSource source, Dictionary<string, object> data)
     {
         LogEvent(StringTable3.gfm(461800493));
-        Controller.onReturnVasResult(ConfigBuilder.fny(source), data);
+        Controller.onReturnVasResult(ConfigBuilder.ToPublic(source), data);
     }
 
     void IDeviceCallbacks.OnAudioTimeout()
@@ -1160,12 +1160,12 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
 
     void IDeviceCallbacks.OnReturnUpdateFirmwareResult(LevelSource2 source)
     {
-        Controller.hhz(ConfigBuilder.fny(source));
+        Controller.hhz(ConfigBuilder.ToPublic(source));
     }
 
     void IDeviceCallbacks.OnRequestUpdateFirmware(FlagSource source)
     {
-        Controller.hhz(ConfigBuilder.fny(source));
+        Controller.hhz(ConfigBuilder.ToPublic(source));
     }
 
     /// <summary>
@@ -1204,7 +1204,7 @@ internal sealed class DeviceEventForwarder : IDeviceCallbacks
 
     void IDeviceCallbacks.OnRequestNfcPpse(ModeCode mode)
     {
-        Controller.onReturnFunctionKey(ConfigBuilder.fny(mode));
+        Controller.onReturnFunctionKey(ConfigBuilder.ToPublic(mode));
     }
 
     void IDeviceCallbacks.OnReturnBatteryStatus(int first, int second, string text)

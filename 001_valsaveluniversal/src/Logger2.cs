@@ -74,18 +74,18 @@ internal sealed partial class Logger2
             {
                 DictionaryHelper.Put(thread_data.Fields, UiText.LookupText206, level);
                 DictionaryHelper.Put(thread_data.Fields, UiText.LookupText207, DictionaryHelper.Slice(TAG, TAG.LastIndexOf(".") + 1, TAG.LastIndexOf("\"")));
-                DictionaryHelper.Put(thread_data.Fields, UiText.LookupText209, ConfigBuilder.idi(message).Trim());
+                DictionaryHelper.Put(thread_data.Fields, UiText.LookupText209, ConfigBuilder.MessageText(message).Trim());
             }
             else if (level == MessageKind.CALLBACK)
             {
                 DictionaryHelper.Put(thread_data.Fields, UiText.LookupText206, level);
                 DictionaryHelper.Put(thread_data.Fields, UiText.LookupText208, DictionaryHelper.Slice(TAG, TAG.LastIndexOf(".") + 1, TAG.LastIndexOf("\"")));
-                DictionaryHelper.Put(thread_data.Fields, UiText.LookupText209, ConfigBuilder.idi(message).Trim());
+                DictionaryHelper.Put(thread_data.Fields, UiText.LookupText209, ConfigBuilder.MessageText(message).Trim());
             }
             else if (level == MessageKind.EXTRA_DEBUG_MESSAGE)
             {
                 DictionaryHelper.Put(thread_data.Fields, UiText.LookupText206, level);
-                string log = ConfigBuilder.idi(message).Trim();
+                string log = ConfigBuilder.MessageText(message).Trim();
                 if (log.IndexOf(UiText.LookupText209 + "\":\"") > 0)
                     log = DictionaryHelper.Slice(log, log.IndexOf(UiText.LookupText209 + "\":\"") + DictionaryHelper.GetLength(UiText.LookupText209) + 1);
                 if (log.IndexOf("\"") > 0)

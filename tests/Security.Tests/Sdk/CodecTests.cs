@@ -105,7 +105,7 @@ namespace Security.Tests.Sdk
             List<ParsedFields> records = HexCodec.ParseRecords(nodes);
 
             Assert.Equal(2, records.Count);
-            CAPK key = ConfigBuilder.fny(records[0]);
+            CAPK key = ConfigBuilder.ToPublic(records[0]);
             Assert.Equal(new[] { "01", "02", "03", "04", "05", "06", "07" },
                 new[] { key.location, key.rid, key.index, key.exponent, key.modulus, key.checksum, key.size });
             Assert.Equal("09", records[1].Code);
