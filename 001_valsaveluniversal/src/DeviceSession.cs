@@ -130,8 +130,8 @@ using System.Collections.Generic;
                         _ = settings[StringTable3.gfm(461792367)];
                         String frameSize = settings[StringTable3.gfm(461793154)];
                         this.IsReady = true;
-                        controller.usbHost.GetRequestBuilder().fsu(HexCodec.EmptyIfNull(deviceInfo));
-                        controller.usbHost.GetRequestBuilder().fst(System.Math.Min(IntParser.ParseInt(frameSize, 16) - 6, DictionaryHelper2.GetValue(DeviceSession.MaxChunkSizeByKind, kind)));
+                        controller.usbHost.GetRequestBuilder().SetSerialNumber(HexCodec.EmptyIfNull(deviceInfo));
+                        controller.usbHost.GetRequestBuilder().SetChunkSize(System.Math.Min(IntParser.ParseInt(frameSize, 16) - 6, DictionaryHelper2.GetValue(DeviceSession.MaxChunkSizeByKind, kind)));
                     }
                     break;
                 case ConnectionKind.Usb:
@@ -397,9 +397,9 @@ using System.Collections.Generic;
                 {
                     this.outgoingChunks = new List<byte[]>();
                 }
-                for (int offset = 0; offset < payload.Length; offset += this.Host.usbHost.GetRequestBuilder().idv())
+                for (int offset = 0; offset < payload.Length; offset += this.Host.usbHost.GetRequestBuilder().GetChunkSize())
                 {
-                    byte[] chunk = new byte[Math.Min(this.Host.usbHost.GetRequestBuilder().idv(), payload.Length - offset)];
+                    byte[] chunk = new byte[Math.Min(this.Host.usbHost.GetRequestBuilder().GetChunkSize(), payload.Length - offset)];
                     Array.Copy(payload, offset, chunk, 0, chunk.Length);
                     if (packet.IsReply())
                     {
@@ -947,36 +947,36 @@ using System.Collections.Generic;
                                                 String countText = TlvReader.FindNodeSorted(nodes, TagTable.ekl).Value;
                                                 String marker = TlvReader.FindNodeSorted(nodes, TagTable.dzz).Value;
                                                 String capabilities = TlvReader.FindNodeSorted(nodes, TagTable.eno).Value;
-                                                this.Host.usbHost.GetRequestBuilder().fsu(HexCodec.EmptyIfNull(deviceInfo));
+                                                this.Host.usbHost.GetRequestBuilder().SetSerialNumber(HexCodec.EmptyIfNull(deviceInfo));
                                                 if (versionHex != null)
                                                 {
-                                                    this.Host.usbHost.GetRequestBuilder().fst(HexCodec.BytesToString(HexCodec.HexToBytes(versionHex)));
+                                                    this.Host.usbHost.GetRequestBuilder().SetFirmwareVersion(HexCodec.BytesToString(HexCodec.HexToBytes(versionHex)));
                                                 }
                                                 else
                                                 {
-                                                    this.Host.usbHost.GetRequestBuilder().fst(String.Empty);
+                                                    this.Host.usbHost.GetRequestBuilder().SetFirmwareVersion(String.Empty);
                                                 }
-                                                this.Host.usbHost.GetRequestBuilder().fsu(TerminalController.DefaultLimit);
+                                                this.Host.usbHost.GetRequestBuilder().SetLimit(TerminalController.DefaultLimit);
                                                 if (amountText != null)
                                                 {
-                                                    this.Host.usbHost.GetRequestBuilder().fst(HexCodec.IntToText(IntParser.ParseInt(amountText, 16)));
+                                                    this.Host.usbHost.GetRequestBuilder().SetFirmwareVersion(HexCodec.IntToText(IntParser.ParseInt(amountText, 16)));
                                                 }
                                                 else
                                                 {
-                                                    this.Host.usbHost.GetRequestBuilder().fst((MoneyAmount)0);
+                                                    this.Host.usbHost.GetRequestBuilder().SetAmount((MoneyAmount)0);
 
                                                 }
                                                 if (limitText != null)
                                                 {
-                                                    this.Host.usbHost.GetRequestBuilder().fsu(IntParser.ParseInt(limitText, 16));
+                                                    this.Host.usbHost.GetRequestBuilder().SetLimit(IntParser.ParseInt(limitText, 16));
                                                 }
                                                 if (this.handler != null)
                                                 {
-                                                    this.handler.PingWithCode(this.Host.usbHost.GetRequestBuilder().idy());
+                                                    this.handler.PingWithCode(this.Host.usbHost.GetRequestBuilder().GetLimit());
                                                 }
                                                 if (this.responseHandler is PlaceholderCommand)
                                                 {
-                                                    ((PlaceholderCommand)this.responseHandler).SetPriority(this.Host.usbHost.GetRequestBuilder().idy());
+                                                    ((PlaceholderCommand)this.responseHandler).SetPriority(this.Host.usbHost.GetRequestBuilder().GetLimit());
                                                 }
                                                 if (this.configWait != null)
                                                 {
@@ -994,25 +994,25 @@ using System.Collections.Generic;
                                                 {
                                                     try
                                                     {
-                                                        this.Host.usbHost.GetRequestBuilder().fsv(IntParser.ParseInt(optionText, 16));
+                                                        this.Host.usbHost.GetRequestBuilder().SetOption(IntParser.ParseInt(optionText, 16));
                                                     }
                                                     catch (System.Exception)
                                                     { }
                                                 }
-                                                this.Host.usbHost.GetRequestBuilder().fst(false);
+                                                this.Host.usbHost.GetRequestBuilder().SetFlag(false);
                                                 if (flagText != null)
                                                 {
                                                     try
                                                     {
                                                         if (IntParser.ParseInt(flagText, 16) > 0)
                                                         {
-                                                            this.Host.usbHost.GetRequestBuilder().fst(true);
+                                                            this.Host.usbHost.GetRequestBuilder().SetFlag(true);
                                                         }
                                                     }
                                                     catch (System.Exception)
                                                     { }
                                                 }
-                                                this.Host.usbHost.GetRequestBuilder().fsx(0);
+                                                this.Host.usbHost.GetRequestBuilder().SetCount(0);
                                                 if (countText != null)
                                                 {
                                                     try
@@ -1020,7 +1020,7 @@ using System.Collections.Generic;
                                                         int count = IntParser.ParseInt(countText, 16);
                                                         if (count > 0)
                                                         {
-                                                            this.Host.usbHost.GetRequestBuilder().fsx(count);
+                                                            this.Host.usbHost.GetRequestBuilder().SetCount(count);
                                                         }
                                                     }
                                                     catch (System.Exception)
@@ -1039,31 +1039,31 @@ using System.Collections.Generic;
                                                     byte[] capabilityBytes = HexCodec.HexToBytes(capabilities);
                                                     if ((capabilityBytes[capabilityBytes.Length - 1] & 0x01) == 0x01)
                                                     {
-                                                        this.Host.usbHost.GetRequestBuilder().fsu(true);
+                                                        this.Host.usbHost.GetRequestBuilder().SetFirstCapability(true);
                                                     }
                                                     else
                                                     {
-                                                        this.Host.usbHost.GetRequestBuilder().fsu(false);
+                                                        this.Host.usbHost.GetRequestBuilder().SetFirstCapability(false);
                                                     }
 
                                                     if (((capabilityBytes[capabilityBytes.Length - 1] >> 1) & 0x01) == 0x01)
                                                     {
-                                                        this.Host.usbHost.GetRequestBuilder().fsv(true);
+                                                        this.Host.usbHost.GetRequestBuilder().SetSecondCapability(true);
                                                     }
                                                     else
                                                     {
-                                                        this.Host.usbHost.GetRequestBuilder().fsv(false);
+                                                        this.Host.usbHost.GetRequestBuilder().SetSecondCapability(false);
 
                                                     }
                                                 }
                                                 this.IsReady = true;
                                                 if (frameSizeText != null)
                                                 {
-                                                    this.Host.usbHost.GetRequestBuilder().fst(System.Math.Min(IntParser.ParseInt(frameSizeText, 16) - 6, DictionaryHelper2.GetValue(DeviceSession.MaxChunkSizeByKind, ConnectionKind)));
+                                                    this.Host.usbHost.GetRequestBuilder().SetChunkSize(System.Math.Min(IntParser.ParseInt(frameSizeText, 16) - 6, DictionaryHelper2.GetValue(DeviceSession.MaxChunkSizeByKind, ConnectionKind)));
                                                 }
                                                 else
                                                 {
-                                                    this.Host.usbHost.GetRequestBuilder().fst(DictionaryHelper2.GetValue(DeviceSession.MaxChunkSizeByKind, ConnectionKind));
+                                                    this.Host.usbHost.GetRequestBuilder().SetChunkSize(DictionaryHelper2.GetValue(DeviceSession.MaxChunkSizeByKind, ConnectionKind));
                                                 }
                                                 StopFrameSender();
                                                 lock (this.ReplyLock)

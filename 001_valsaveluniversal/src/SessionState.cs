@@ -1,7 +1,7 @@
 /// <summary>
 /// What the reader reported about itself when the link was opened: device info, version, limits,
 /// the default amount, option and capability bits, and the payload size of one link frame, which
-/// the session uses to cut messages into chunks (idv).
+/// the session uses to cut messages into chunks (GetChunkSize).
 /// </summary>
 internal sealed class SessionState
 {
@@ -16,62 +16,62 @@ internal sealed class SessionState
     private bool secondCapability;
     private int count;
 
-    internal void fst(int chunkSize)
+    internal void SetChunkSize(int chunkSize)
     {
         this.chunkSize = chunkSize;
     }
 
-    internal void fst(string version)
+    internal void SetFirmwareVersion(string version)
     {
         this.version = version;
     }
 
-    internal void fst(MoneyAmount amount)
+    internal void SetAmount(MoneyAmount amount)
     {
         this.amount = amount;
     }
 
-    internal void fst(bool flag)
+    internal void SetFlag(bool flag)
     {
         this.flag = flag;
     }
 
-    internal void fsu(string deviceInfo)
+    internal void SetSerialNumber(string deviceInfo)
     {
         this.deviceInfo = deviceInfo;
     }
 
-    internal void fsu(int limit)
+    internal void SetLimit(int limit)
     {
         this.limit = limit;
     }
 
-    internal void fsu(bool capability)
+    internal void SetFirstCapability(bool capability)
     {
         this.firstCapability = capability;
     }
 
-    internal void fsv(int option)
+    internal void SetOption(int option)
     {
         this.option = option;
     }
 
-    internal void fsv(bool capability)
+    internal void SetSecondCapability(bool capability)
     {
         this.secondCapability = capability;
     }
 
-    internal void fsx(int count)
+    internal void SetCount(int count)
     {
         this.count = count;
     }
 
-    internal int idv()
+    internal int GetChunkSize()
     {
         return this.chunkSize;
     }
 
-    internal int idy()
+    internal int GetLimit()
     {
         return this.limit;
     }
