@@ -959,7 +959,7 @@ using System.Collections.Generic;
                                                 this.Host.usbHost.GetRequestBuilder().SetLimit(TerminalController.DefaultLimit);
                                                 if (amountText != null)
                                                 {
-                                                    this.Host.usbHost.GetRequestBuilder().SetFirmwareVersion(HexCodec.IntToText(IntParser.ParseInt(amountText, 16)));
+                                                    this.Host.usbHost.GetRequestBuilder().SetAmount(HexCodec.ToAmount(IntParser.ParseInt(amountText, 16)));
                                                 }
                                                 else
                                                 {

@@ -245,9 +245,12 @@ internal static class HexCodec
         return DateTime.Now.ToString("HH:mm:ss.fff", CultureInfo.InvariantCulture);
     }
 
-    internal static string IntToText(int value)
+    /// <summary>
+    /// The default amount the reader reports, as SessionState keeps it.
+    /// </summary>
+    internal static MoneyAmount ToAmount(int value)
     {
-        return value.ToString(CultureInfo.InvariantCulture);
+        return (MoneyAmount)value;
     }
 
     /// <summary>
