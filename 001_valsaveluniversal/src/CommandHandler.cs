@@ -24,14 +24,14 @@ internal sealed partial class CommandHandler
 
     private void Acknowledge(CommandMessage cmdPackage)
     {
-        this.lastCommandId = cmdPackage.dlu;
-        this.lastCommandData = cmdPackage.cdm;
-        this.session.SendCommandCode(cmdPackage.dlu);
+        this.lastCommandId = cmdPackage.Command;
+        this.lastCommandData = cmdPackage.Data;
+        this.session.SendCommandCode(cmdPackage.Command);
     }
 
     private string CollectHexPackets(CommandMessage iCmdPackage)
     {
-        byte[] packet = iCmdPackage.cdm;
+        byte[] packet = iCmdPackage.Data;
         int total = (int)packet[0] & 0xff;
         int serial = (int)packet[1] & 0xff;
         if (serial == 1)
@@ -41,7 +41,7 @@ internal sealed partial class CommandHandler
         }
         if (this.packetCount + 1 != serial)
         {
-            this.session.SendCommandCodeWithPrefix(iCmdPackage.dlu);
+            this.session.SendCommandCodeWithPrefix(iCmdPackage.Command);
             return null;
         }
         this.packetBuffer.Write(packet, 2, packet.Length - 2);
@@ -60,7 +60,7 @@ internal sealed partial class CommandHandler
     /// <param name="iCmdPackage">命令包。</param>
     private string CollectTextPackets(CommandMessage iCmdPackage)
     {
-        byte[] packet = iCmdPackage.cdq();
+        byte[] packet = iCmdPackage.GetData();
         int total = (int)packet[0] & 0xff;
         int serial = (int)packet[1] & 0xff;
         if (serial == 1)
@@ -70,7 +70,7 @@ internal sealed partial class CommandHandler
         }
         if (this.packetCount + 1 != serial)
         {
-            this.session.SendCommandCodeWithPrefix(iCmdPackage.dlu);
+            this.session.SendCommandCodeWithPrefix(iCmdPackage.Command);
             return null;
         }
         this.packetBuffer.Write(packet, 2, packet.Length - 2);
@@ -89,7 +89,7 @@ internal sealed partial class CommandHandler
     /// <param name="iCmdPackage">命令包。</param>
     private string CollectHexPacketsWithoutChecksum(CommandMessage iCmdPackage)
     {
-        byte[] packet = iCmdPackage.cdm;
+        byte[] packet = iCmdPackage.Data;
         byte[] trimmed = new byte[packet.Length - 1];
         Array.Copy(packet, 0, trimmed, 0, trimmed.Length);
         int total = (int)trimmed[0] & 0xff;
@@ -101,7 +101,7 @@ internal sealed partial class CommandHandler
         }
         if (this.packetCount + 1 != serial)
         {
-            this.session.SendCommandCodeWithPrefix(iCmdPackage.dlu);
+            this.session.SendCommandCodeWithPrefix(iCmdPackage.Command);
             return null;
         }
         this.packetBuffer.Write(trimmed, 2, trimmed.Length - 2);
@@ -160,8 +160,8 @@ internal sealed partial class CommandHandler
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
     internal void HandleCommand(CommandMessage cmdPackage)
     {
-        byte id = cmdPackage.dlu;
-        if (cmdPackage.dlv != 0x00 && id == this.lastCommandId && this.SameBytes(cmdPackage.cdm, this.lastCommandData))//校验是否有返回
+        byte id = cmdPackage.Command;
+        if (cmdPackage.Flags != 0x00 && id == this.lastCommandId && this.SameBytes(cmdPackage.Data, this.lastCommandData))//校验是否有返回
         {
             this.Acknowledge(cmdPackage);
             return;
@@ -236,7 +236,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 113://设备固件版本号
                     {
-                        byte[] f = cmdPackage.cdm;
+                        byte[] f = cmdPackage.Data;
                         Dictionary<string, string> versions = new Dictionary<string, string>() { { StringTable3.gfm(461795438), string.Empty }, { StringTable3.gfm(461802716), string.Empty }, { StringTable3.gfm(461825213), string.Empty }, { StringTable3.gfm(461800437), string.Empty } };
                         if (f[0] == 0x00)
                         {
@@ -291,7 +291,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 135://设置蓝牙
                     {
-                        byte[] cb = cmdPackage.cdm;
+                        byte[] cb = cmdPackage.Data;
                         if (cb.Length == 1)
                         {
                             if (cb[0] == 0x00)
@@ -318,7 +318,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 5://断开
                     this.Acknowledge(cmdPackage);
-                    if (cmdPackage.cdm != null && cmdPackage.cdm.Length != 0)
+                    if (cmdPackage.Data != null && cmdPackage.Data.Length != 0)
                     {
                         this.session.IncludeTags = true;
                     }
@@ -375,7 +375,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 9://设备信息
                     {
-                        byte[] info = cmdPackage.cdm;
+                        byte[] info = cmdPackage.Data;
                         Dictionary<string, string> deviceInfo = new Dictionary<string, string>();
                         string bootloaderVersion = string.Empty;
                         string firmwareVersion = string.Empty;
@@ -597,8 +597,8 @@ internal sealed partial class CommandHandler
                     break;
                 case 17:
                     {
-                        byte[] recordData = cmdPackage.cdm;
-                        int typeCode = cmdPackage.cdm[0] & 0xff;
+                        byte[] recordData = cmdPackage.Data;
+                        int typeCode = cmdPackage.Data[0] & 0xff;
                         CardDataType dataType;
                         if (typeCode == 0)
                         {
@@ -670,7 +670,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 29:
                     {
-                        string readData = BitConverter.ToString(cmdPackage.cdm).Replace("-", string.Empty);
+                        string readData = BitConverter.ToString(cmdPackage.Data).Replace("-", string.Empty);
                         this.Acknowledge(cmdPackage);
                         this.session.StartReadCardTask(readData);
                     }
@@ -682,7 +682,7 @@ internal sealed partial class CommandHandler
                 case 33:
                     {
                         ConfigItem item;
-                        switch (cmdPackage.cdm[0])
+                        switch (cmdPackage.Data[0])
                         {
                             case 3:
                                 item = ConfigItem.Code3;
@@ -755,7 +755,7 @@ internal sealed partial class CommandHandler
                     {
                         ThreadStarter starter = new ThreadStarter();
                         starter.Owner = this;
-                        int flag = cmdPackage.cdm[0] & 0xff;
+                        int flag = cmdPackage.Data[0] & 0xff;
                         this.Acknowledge(cmdPackage);
                         if (flag == 0)
                         {
@@ -785,7 +785,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 51:
                     {
-                        byte resultCode = cmdPackage.cdm[0];
+                        byte resultCode = cmdPackage.Data[0];
                         ReadResult result;
                         if (resultCode == 0xF8)
                         {
@@ -819,7 +819,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 125:
                     {
-                        byte status = cmdPackage.cdm[0];
+                        byte status = cmdPackage.Data[0];
                         this.Acknowledge(cmdPackage);
                         if (status != 0x00)
                         {
@@ -829,7 +829,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 145://外设参数; 只用于流程一,
                     {
-                        byte[] parameters = cmdPackage.cdq();
+                        byte[] parameters = cmdPackage.GetData();
                         this.Acknowledge(cmdPackage);
                         if (this.session.Pending)
                         {
@@ -862,7 +862,7 @@ internal sealed partial class CommandHandler
                         if (this.session.Pending)
                         {
                             this.session.Pending = false;
-                            List<TreeNode> nodes = TlvParser2.TryParseTlv(cmdPackage.cdq());
+                            List<TreeNode> nodes = TlvParser2.TryParseTlv(cmdPackage.GetData());
 
                             String resultValue = TlvParser2.FindTag(nodes, StringTable2.ResourceText032).Source;
 
@@ -919,7 +919,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 45://IC卡通道开启
                     {
-                        byte[] data = cmdPackage.cdm;
+                        byte[] data = cmdPackage.Data;
                         if (data == null || data.Length == 0)
                         {
                             this.Acknowledge(cmdPackage);
@@ -937,7 +937,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 115://IC卡数据交换
                     {
-                        byte[] data = cmdPackage.cdm;
+                        byte[] data = cmdPackage.Data;
                         if (data[0] == 0x00)
                         {
                             byte[] response = new byte[data.Length - 1];
@@ -969,8 +969,8 @@ internal sealed partial class CommandHandler
                     break;
                 case 89://IC卡通道关闭
                     {
-                        int ids = cmdPackage.cdm[0] & 0xff;
-                        bool stu = cmdPackage.cdm[1] == 0x01 ? true : false;
+                        int ids = cmdPackage.Data[0] & 0xff;
+                        bool stu = cmdPackage.Data[1] == 0x01 ? true : false;
                         this.Acknowledge(cmdPackage);
                         this.session.StartIndexTask(ids - 1, stu);
                     }
@@ -981,7 +981,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 71:
                     {
-                        byte pn_sta = cmdPackage.cdq()[0];
+                        byte pn_sta = cmdPackage.GetData()[0];
                         this.Acknowledge(cmdPackage);
                         if (pn_sta == 0x00)
                         {
@@ -1011,11 +1011,11 @@ internal sealed partial class CommandHandler
                     break;
                 case 73:
                     {
-                        byte pn_staCode = cmdPackage.cdq()[0];
+                        byte pn_staCode = cmdPackage.GetData()[0];
                         if (pn_staCode == 0x00)
                         {
-                            byte[] voltageBytes = new byte[cmdPackage.cdq().Length - 1];
-                            Array.Copy(cmdPackage.cdq(), 1, voltageBytes, 0, voltageBytes.Length);
+                            byte[] voltageBytes = new byte[cmdPackage.GetData().Length - 1];
+                            Array.Copy(cmdPackage.GetData(), 1, voltageBytes, 0, voltageBytes.Length);
                             string batteryvoltage = PacketEncoder.EncodeBytesToText(voltageBytes);
                             this.Acknowledge(cmdPackage);
                             this.session.StartErrorTextTask(SlotState.Normal, batteryvoltage);
@@ -1044,7 +1044,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 95://复位结果
                     {
-                        byte[] bt = cmdPackage.cdm;
+                        byte[] bt = cmdPackage.Data;
                         int tct = bt[0] & 0xff;
                         int fct = bt[1] & 0xff;
                         byte state = bt[2];
@@ -1072,7 +1072,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 87://获取密钥kek
                     {
-                        byte[] data = cmdPackage.cdm;
+                        byte[] data = cmdPackage.Data;
                         byte[] typeBytes = new byte[2];
                         Array.Copy(data, 0, typeBytes, 0, typeBytes.Length);
                         String helloic = BitConverter.ToString(typeBytes).Replace("-", string.Empty);
@@ -1123,7 +1123,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 67://打补丁
                     {
-                        byte[] data = cmdPackage.cdm;
+                        byte[] data = cmdPackage.Data;
                         if (data.Length == 1)
                         {
                             this.Acknowledge(cmdPackage);
@@ -1220,14 +1220,14 @@ internal sealed partial class CommandHandler
                     }
                     break;
                 case 103:
-                    if (cmdPackage.cdq() == null || cmdPackage.cdq().Length == 0)
+                    if (cmdPackage.GetData() == null || cmdPackage.GetData().Length == 0)
                     {
                         this.Acknowledge(cmdPackage);
                         this.session.StartSpecialTask("");
                     }
                     else
                     {
-                        List<TreeNode> dictionaryTags = TlvParser2.TryParseTlv(cmdPackage.cdq());
+                        List<TreeNode> dictionaryTags = TlvParser2.TryParseTlv(cmdPackage.GetData());
                         String firmwareidStr = (TlvParser2.FindTag(dictionaryTags, StringTable2.ResourceText133).Source);
                         if (firmwareidStr == null)
                         {
@@ -1243,7 +1243,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 105:
                     this.Acknowledge(cmdPackage);
-                    if (cmdPackage.cdq()[0] == 0x00)
+                    if (cmdPackage.GetData()[0] == 0x00)
                     {
                         this.session.StartHeadTask(true);
                     }
@@ -1273,7 +1273,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 69:
                     {
-                        byte[] data = cmdPackage.cdm;
+                        byte[] data = cmdPackage.Data;
                         string printData = string.Empty;
                         if (data != null && data.Length != 0)
                         {
@@ -1285,7 +1285,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 39:
                     {
-                        byte[] data = cmdPackage.cdm;
+                        byte[] data = cmdPackage.Data;
                         if (data == null || data.Length == 0)
                         {
                             this.Acknowledge(cmdPackage);
@@ -1315,7 +1315,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 41:
                     {
-                        byte status = cmdPackage.cdq()[0];
+                        byte status = cmdPackage.GetData()[0];
                         this.Acknowledge(cmdPackage);
                         if (status == 0x00)
                         {
@@ -1329,7 +1329,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 121:
                     {
-                        byte[] data = cmdPackage.cdq();
+                        byte[] data = cmdPackage.GetData();
                         if (data == null || data.Length == 0)
                         {
                             this.Acknowledge(cmdPackage);
@@ -1378,7 +1378,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 81:
                     {
-                        byte[] sessionKeyData = cmdPackage.cdq();
+                        byte[] sessionKeyData = cmdPackage.GetData();
                         byte[] configBytes = new byte[2];
                         if (sessionKeyData.Length >= 8)
                         {
@@ -1398,7 +1398,7 @@ internal sealed partial class CommandHandler
                     break;
                 case 83:
                     {
-                        String pay_process_req = TlvParser2.FindTag(TlvParser2.TryParseTlv(cmdPackage.cdq()), StringTable2.ResourceText157).Source;
+                        String pay_process_req = TlvParser2.FindTag(TlvParser2.TryParseTlv(cmdPackage.GetData()), StringTable2.ResourceText157).Source;
                         String pay_process_muka = TripleDesCipher.DesDecryptHex(TextDictionaryExtensions.Slice(pay_process_req, 0, pay_process_req.Length - 6), TripleDesCipher.BuildDesKeyHex(this.session.GetStatusText()));
                         String pay_process_check = TripleDesCipher.DesEncryptHex(StringTable3.gfm(461791092), TripleDesCipher.BuildDesKeyHex(pay_process_muka));
                         String pay_process_key = TripleDesCipher.DesEncryptHex(DataCodec.XorHex(pay_process_muka, StringTable3.gfm(461790861)), TripleDesCipher.BuildDesKeyHex(this.session.GetStatusText()));
@@ -1416,7 +1416,7 @@ internal sealed partial class CommandHandler
                     }
                 default:
                     {
-                        byte[] data = cmdPackage.cdq();
+                        byte[] data = cmdPackage.GetData();
                         if (data[0] == 0x50 && data[1] == 0x01)
                         {
                             byte[] body = new byte[data.Length - 1];

@@ -1,17 +1,17 @@
 /// <summary>
-/// A command frame of the older reader: command byte dlu, flags byte dlv and data cdm. Once the
-/// device id is known (cdn, key cdo), data is sent DES-encrypted under that key and flag 0x40 is
-/// set, the form in which the link clients decrypt the reader's frames.
+/// A command frame of the older reader: a command byte, a flags byte and data. Once the device id
+/// is known (Encrypted, with its bytes in Key), data is sent DES-encrypted under that key and flag
+/// 0x40 is set, the form in which the link clients decrypt the reader's frames.
 /// </summary>
 internal sealed class CommandMessage : BaseMessage
 {
-    internal static bool cdn;
-    internal static byte[] cdo;
-    internal static bool cdp;
+    internal static bool Encrypted;
+    internal static byte[] Key;
+    internal static bool ExtendedTimeout;
 
-    internal byte dlu;
-    internal byte dlv;
-    internal byte[] cdm;
+    internal byte Command;
+    internal byte Flags;
+    internal byte[] Data;
 
     internal CommandMessage(byte command, byte[] data)
         : this(command, 0, data)
@@ -20,14 +20,14 @@ internal sealed class CommandMessage : BaseMessage
 
     internal CommandMessage(byte command, byte flags, byte[] data)
     {
-        this.dlu = command;
-        this.dlv = flags;
-        this.cdm = data;
+        this.Command = command;
+        this.Flags = flags;
+        this.Data = data;
     }
 
-    internal byte[] cdq()
+    internal byte[] GetData()
     {
-        return this.cdm;
+        return this.Data;
     }
 
     /// <summary>
@@ -36,9 +36,9 @@ internal sealed class CommandMessage : BaseMessage
     /// </summary>
     internal override byte[] BuildPayload()
     {
-        byte flags = this.dlv;
-        byte[] data = this.cdm;
-        if (CommandMessage.cdn && data != null && data.Length > 0)
+        byte flags = this.Flags;
+        byte[] data = this.Data;
+        if (CommandMessage.Encrypted && data != null && data.Length > 0)
         {
             int filler = (8 - (data.Length + 1) % 8) % 8;
             byte[] padded = new byte[data.Length + filler + 1];
@@ -47,9 +47,9 @@ internal sealed class CommandMessage : BaseMessage
             {
                 padded[i] = (byte)filler;
             }
-            data = TripleDesCipher.DesEncrypt(padded, CommandMessage.cdo);
+            data = TripleDesCipher.DesEncrypt(padded, CommandMessage.Key);
             flags |= 0x40;
         }
-        return PacketEncoder.BuildPacket(this.dlu, flags, data);
+        return PacketEncoder.BuildPacket(this.Command, flags, data);
     }
 }

@@ -309,16 +309,16 @@ internal sealed partial class DeviceSession2
     }
 
     /// <summary>
-    /// Dispatches a reader reply by its dlv status byte, with dlu naming the command it answers.
+    /// Dispatches a reader reply by its Status byte, with Command naming the command it answers.
     /// Each branch also releases the link's pending slot so that the next queued message can go
     /// out.
     /// </summary>
     internal void HandleResponse(ResponseMessage response)
     {
-        // A status of 0xf0 or 0xf2 is handled as a timeout, unless dlu is 0xff, which is ignored.
-        if (response.dlv == (byte)0xf0 || response.dlv == 0xf2)
+        // A status of 0xf0 or 0xf2 is handled as a timeout, unless Command is 0xff, which is ignored.
+        if (response.Status == (byte)0xf0 || response.Status == 0xf2)
         {
-            if (response.dlu == (byte)0xff)
+            if (response.Command == (byte)0xff)
             {
                 return;
             }
@@ -333,19 +333,19 @@ internal sealed partial class DeviceSession2
 
             return;
         }
-        else if (response.dlv == (byte)0xf1)
+        else if (response.Status == (byte)0xf1)
         {
             // On status 0xf1, only a reply matching the command that is still awaiting its ack is
             // acted on. Stale replies are dropped without clearing anything.
             if (linkMode == ConnectionState.Bluetooth)
             {
-                if (serialClient.GetPendingId() == response.dlu)
+                if (serialClient.GetPendingId() == response.Command)
                 {
-                    if (response.dlu == (byte)0x7e)
+                    if (response.Command == (byte)0x7e)
                     {
                         StartAuthTask(false);
                     }
-                    else if (response.dlu == (byte)0x5c)
+                    else if (response.Command == (byte)0x5c)
                     {
                         if (Encrypted)
                         {
@@ -356,7 +356,7 @@ internal sealed partial class DeviceSession2
                             StartBeepTask(false);
                         }
                     }
-                    else if (response.dlu == (byte)0x50)
+                    else if (response.Command == (byte)0x50)
                     {
                         StartResetTask();
                     }
@@ -370,13 +370,13 @@ internal sealed partial class DeviceSession2
             }
             else if (linkMode == ConnectionState.Usb)
             {
-                if (usbSession.GetActiveCommandId() == response.dlu)
+                if (usbSession.GetActiveCommandId() == response.Command)
                 {
-                    if (response.dlu == (byte)0x7e)
+                    if (response.Command == (byte)0x7e)
                     {
                         StartAuthTask(false);
                     }
-                    else if (response.dlu == (byte)0x5c)
+                    else if (response.Command == (byte)0x5c)
                     {
                         if (Encrypted)
                         {
@@ -397,7 +397,7 @@ internal sealed partial class DeviceSession2
                 return;
             }
         }
-        else if (response.dlv == (byte)0xf3)
+        else if (response.Status == (byte)0xf3)
         {
             // Status 0xf3 reports a communication error and then releases the pending command, so
             // the queue does not stall.
@@ -412,20 +412,20 @@ internal sealed partial class DeviceSession2
             }
             return;
         }
-        else if (response.dlv == 0xf4)
+        else if (response.Status == 0xf4)
         {
             return;
         }
-        else if (response.dlv == 0xf5)
+        else if (response.Status == 0xf5)
         {
             // Status 0xf5 completes the command: the auth, LED or beep task gets true, and for
             // 0x68 the next receipt chunk is sent. A session START event is reported in every
             // case.
-            if (response.dlu == (byte)0x7e)
+            if (response.Command == (byte)0x7e)
             {
                 StartAuthTask(true);
             }
-            else if (response.dlu == (byte)0x5c)
+            else if (response.Command == (byte)0x5c)
             {
                 if (Encrypted)
                 {
@@ -436,7 +436,7 @@ internal sealed partial class DeviceSession2
                     StartBeepTask(true);
                 }
             }
-            else if (response.dlu == (byte)0x68)
+            else if (response.Command == (byte)0x68)
             {
                 // Each acknowledged 0x68 sends the next 240-byte receipt chunk. The chain ends
                 // when SendReceiptChunk finds no bytes left.
@@ -453,7 +453,7 @@ internal sealed partial class DeviceSession2
             }
             return;
         }
-        else if (response.dlv == 0xf6)
+        else if (response.Status == 0xf6)
         {
             StartSessionTask(SessionFlag.PROCESSING);
             if (linkMode == ConnectionState.Bluetooth)
@@ -466,7 +466,7 @@ internal sealed partial class DeviceSession2
             }
             return;
         }
-        else if (response.dlx() == 0xf8)
+        else if (response.GetStatus() == 0xf8)
         {
             StartMessageTask(MessageSeverity.SUCCESS_CHIP, string.Empty);
             if (linkMode == ConnectionState.Bluetooth)
@@ -475,7 +475,7 @@ internal sealed partial class DeviceSession2
             }
             return;
         }
-        else if (response.dlx() == 0xf9)
+        else if (response.GetStatus() == 0xf9)
         {
             StartMessageTask(MessageSeverity.SUCCESS_CHIP, string.Empty);
             if (linkMode == ConnectionState.Bluetooth)
@@ -496,11 +496,11 @@ internal sealed partial class DeviceSession2
             {
                 usbSession.ClearPendingIfMatch(response);
             }
-            if (response.dlu == (byte)0x7e)
+            if (response.Command == (byte)0x7e)
             {
                 StartAuthTask(true);
             }
-            else if (response.dlu == 0x5c)
+            else if (response.Command == 0x5c)
             {
                 if (Encrypted)
                 {
@@ -514,7 +514,7 @@ internal sealed partial class DeviceSession2
             else
             {
                 // Decimal 104 is the receipt command 0x68.
-                if (response.dlw() == 104)
+                if (response.GetCommand() == 104)
                 {
                     SendReceiptChunk();
                 }
@@ -525,11 +525,11 @@ internal sealed partial class DeviceSession2
 
     /// <summary>
     /// Drops the pending outbound message when a frame answers a different command than the last
-    /// one sent, or when its dlv is 0. The frame itself is always passed to the command handler.
+    /// one sent, or when its Status is 0. The frame itself is always passed to the command handler.
     /// </summary>
     internal void QueueFrame(CommandMessage frame)
     {
-        if (commandHandler.GetLastCommand() != frame.dlu || frame.dlv == 0)
+        if (commandHandler.GetLastCommand() != frame.Command || frame.Flags == 0)
         {
             if (linkMode == ConnectionState.Bluetooth)
             {
@@ -3256,8 +3256,8 @@ internal sealed partial class DeviceSession2
     {
 
         deviceId = string.Empty;
-        CommandMessage.cdn = false;
-        CommandMessage.cdo = null;
+        CommandMessage.Encrypted = false;
+        CommandMessage.Key = null;
     }
 
     internal string GetDeviceId()
@@ -3266,15 +3266,15 @@ internal sealed partial class DeviceSession2
     }
 
     /// <summary>
-    /// Stores the id and its bytes on CommandMessage, with cdn set to true. The id must be hex text
-    /// for HexToBytes.
+    /// Stores the id and its bytes on CommandMessage, with Encrypted set to true. The id must be hex
+    /// text for HexToBytes.
     /// </summary>
     internal void SetDeviceId(string id)
     {
 
         deviceId = id;
-        CommandMessage.cdn = true;
-        CommandMessage.cdo = DataCodec.HexToBytes(deviceId);
+        CommandMessage.Encrypted = true;
+        CommandMessage.Key = DataCodec.HexToBytes(deviceId);
     }
 
     internal bool HasDeviceId()

@@ -1,30 +1,30 @@
 /// <summary>
 /// The short acknowledgement frame of the older reader: lead byte 0xF1, the command it answers
-/// (dlu) and a status byte (dlv).
+/// (Command) and a status byte (Status).
 /// </summary>
 internal sealed class ResponseMessage : BaseMessage
 {
-    internal byte dlu;
-    internal byte dlv;
+    internal byte Command;
+    internal byte Status;
 
     internal ResponseMessage(byte command, byte status)
     {
-        this.dlu = command;
-        this.dlv = status;
+        this.Command = command;
+        this.Status = status;
     }
 
-    internal byte dlw()
+    internal byte GetCommand()
     {
-        return this.dlu;
+        return this.Command;
     }
 
-    internal byte dlx()
+    internal byte GetStatus()
     {
-        return this.dlv;
+        return this.Status;
     }
 
     internal override byte[] BuildPayload()
     {
-        return PacketEncoder.BuildShortPacket(this.dlu, this.dlv);
+        return PacketEncoder.BuildShortPacket(this.Command, this.Status);
     }
 }

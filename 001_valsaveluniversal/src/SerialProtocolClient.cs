@@ -689,11 +689,11 @@ internal sealed partial class SerialProtocolClient
 
         if (this.pendingPacket != null)
         {
-            if (this.pendingPacket.dlu == 126)
+            if (this.pendingPacket.Command == 126)
             {
                 this.session.StartAuthTask(false);
             }
-            else if (this.pendingPacket.dlu == 92)
+            else if (this.pendingPacket.Command == 92)
             {
                 if (this.session.Encrypted)
                 {
@@ -716,14 +716,14 @@ internal sealed partial class SerialProtocolClient
     {
         if (this.pendingPacket != null)
         {
-            return this.pendingPacket.dlu;
+            return this.pendingPacket.Command;
         }
         return 0;
     }
 
     internal void OnAckReceived(ResponseMessage response)
     {
-        if (this.pendingPacket != null && response.dlu == this.pendingPacket.dlu)
+        if (this.pendingPacket != null && response.Command == this.pendingPacket.Command)
         {
             this.ClearPending();
         }
@@ -738,9 +738,9 @@ internal sealed partial class SerialProtocolClient
         {
             return;
         }
-        // The timeout is 2000 ms per attempt, or 18000 ms when CommandMessage.cdp is set.
+        // The timeout is 2000 ms per attempt, or 18000 ms when CommandMessage.ExtendedTimeout is set.
         int num = 2000;
-        if (CommandMessage.cdp)
+        if (CommandMessage.ExtendedTimeout)
         {
             num *= 9;
         }

@@ -505,7 +505,7 @@ internal sealed class UsbHidSession
 	{
 		if (pendingCommand != null)
 		{
-			return pendingCommand.dlu;
+			return pendingCommand.Command;
 		}
 		return 0;
 	}
@@ -515,7 +515,7 @@ internal sealed class UsbHidSession
 	{
 		if (pendingCommand != null)
 		{
-			if (status.dlu == pendingCommand.dlu)
+			if (status.Command == pendingCommand.Command)
 			{
 				ClearPending();
 			}
@@ -529,7 +529,7 @@ internal sealed class UsbHidSession
 		if (pendingCommand!=null) {
 			//card read timeout
 			Int32 timeout=2000;
-			if (CommandMessage.cdp) {
+			if (CommandMessage.ExtendedTimeout) {
 				timeout=timeout*3;
 			}
 			check_cmd_send_timer=new System.Timers.Timer(timeout);
