@@ -20,12 +20,12 @@ using System.Threading;
         {
             private Timer timer;
 
-            internal void avh()
+            internal void Start()
             {
                 this.timer = new Timer(Expire, null, SendQueueWorker2.IntervalMs, Timeout.Infinite);
             }
 
-            internal void avg()
+            internal void Stop()
             {
                 lock (this)
                 {
@@ -53,12 +53,12 @@ using System.Threading;
         {
             private Timer timer;
 
-            internal void avs()
+            internal void Start()
             {
                 this.timer = new Timer(Expire, null, ResponseWorker2.IntervalMs, Timeout.Infinite);
             }
 
-            internal void avr()
+            internal void Stop()
             {
                 lock (this)
                 {
@@ -87,14 +87,14 @@ using System.Threading;
         /// </summary>
         internal sealed partial class ReceiveWorker2
         {
-            internal void avm()
+            internal void Start()
             {
                 Thread thread = new Thread(Run);
                 thread.IsBackground = true;
                 thread.Start();
             }
 
-            internal void avl()
+            internal void Stop()
             {
                 this.isStopped = true;
                 lock (this.session.QueueSignal)

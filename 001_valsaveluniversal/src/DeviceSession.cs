@@ -152,7 +152,7 @@ using System.Collections.Generic;
                     return;
             }
             this.receiveWorker = new ReceiveWorker2(this);
-            this.receiveWorker.avm();
+            this.receiveWorker.Start();
             if (this.ConnectionKind == ConnectionKind.Bluetooth || this.ConnectionKind == ConnectionKind.Serial || this.ConnectionKind == ConnectionKind.Usb)
             {
                 Task.Factory.StartNew(RunHandshake);
@@ -186,7 +186,7 @@ using System.Collections.Generic;
                 {
                     Monitor.PulseAll(this.ReadySignal);
                 }
-                this.receiveWorker.avl();
+                this.receiveWorker.Stop();
             }
             StopFrameSender();
             Log(StringTable3.gfm(461793178));
@@ -1534,19 +1534,19 @@ using System.Collections.Generic;
         {
             if (this.sendQueueWorker != null)
             {
-                this.sendQueueWorker.avg();
+                this.sendQueueWorker.Stop();
             }
             this.sendQueueWorker = new SendQueueWorker2(this);
-            this.sendQueueWorker.avh();
+            this.sendQueueWorker.Start();
         }
         internal void StartResponseWorker()
         {
             if (this.responseWorker != null)
             {
-                this.responseWorker.avr();
+                this.responseWorker.Stop();
             }
             this.responseWorker = new ResponseWorker2(this);
-            this.responseWorker.avs();
+            this.responseWorker.Start();
         }
         internal byte[] BuildInitCommand(ConnectionKind kind)
         {
