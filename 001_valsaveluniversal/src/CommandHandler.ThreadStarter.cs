@@ -6,7 +6,7 @@ internal sealed partial class CommandHandler
 {
     private sealed partial class ThreadStarter
     {
-        internal void eqx()
+        internal void Run()
         {
             Owner.session.StartSwitchTask(Enabled);
         }

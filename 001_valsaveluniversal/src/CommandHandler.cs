@@ -765,7 +765,7 @@ internal sealed partial class CommandHandler
                         {
                             starter.Enabled = false;
                         }
-                        new Thread(new ThreadStart(starter.eqx)).Start();
+                        new Thread(new ThreadStart(starter.Run)).Start();
                     }
                     break;
                 case 50:

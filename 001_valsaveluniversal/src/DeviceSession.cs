@@ -119,10 +119,10 @@ using System.Collections.Generic;
                     this.command = new WorkerTask(controller, this, connectionName, connectionPort, connectionAddress, context);
                     this.responseHandler.Complete();
                     this.command.Execute();
-                    ProtocolConstants.gfx = controller;
-                    ProtocolConstants.gfy = terminal;
-                    ProtocolConstants.gfz = (PlaybackDevice)this.responseHandler;
-                    ProtocolConstants.gga = (WorkerTask)this.command;
+                    ProtocolConstants.AudioController = controller;
+                    ProtocolConstants.AudioTerminal = terminal;
+                    ProtocolConstants.AudioPlayback = (PlaybackDevice)this.responseHandler;
+                    ProtocolConstants.AudioTask = (WorkerTask)this.command;
                     if (settings != null)
                     {
                         _ = settings[UiText.LookupText132];
@@ -215,7 +215,7 @@ using System.Collections.Generic;
             {
                 if (packet != null)
                 {
-                    if (!ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786510) && !packet.IsReply() && ProtocolConstants.gfw)
+                    if (!ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786510) && !packet.IsReply() && ProtocolConstants.AudioExchangeRunning)
                     {
                         this.Host.RaiseError(ErrorCode4.DeviceBusy, String.Empty);
                         return;
@@ -280,7 +280,7 @@ using System.Collections.Generic;
             MemoryStream frame = new MemoryStream();
             if (this.ConnectionKind == ConnectionKind.Audio)
             {
-                frame.WriteByte((byte)(ProtocolConstants.ggb));
+                frame.WriteByte(ProtocolConstants.ProtocolByte);
             }    
             frame.Write(header, 0, header.Length);
             frame.WriteByte((byte)((chunk.Length >> 8) & 0xFF));
@@ -305,7 +305,7 @@ using System.Collections.Generic;
             MemoryStream frame = new MemoryStream();
             if (this.ConnectionKind == ConnectionKind.Audio)
             {
-                frame.WriteByte((byte)(ProtocolConstants.ggb));
+                frame.WriteByte(ProtocolConstants.ProtocolByte);
             }   
             frame.Write(header, 0, header.Length);
             frame.WriteByte((byte)0x00);
@@ -524,16 +524,16 @@ using System.Collections.Generic;
                 try
                 {
                     int byteCount = packet.GetPayload().Length;
-                    if (ProtocolConstants.ggc > 11000)
+                    if (ProtocolConstants.AudioBitRate > 11000)
                     {
-                        byteCount += (int)Math.Ceiling(ProtocolConstants.gge * 3.675) + (int)Math.Ceiling(ProtocolConstants.ggf * 3.675);
+                        byteCount += (int)Math.Ceiling(ProtocolConstants.LeadInBytes * 3.675) + (int)Math.Ceiling(ProtocolConstants.LeadOutBytes * 3.675);
                     }
                     else
                     {
-                        byteCount += ProtocolConstants.gge + ProtocolConstants.ggf;
+                        byteCount += ProtocolConstants.LeadInBytes + ProtocolConstants.LeadOutBytes;
                     }
                     // Calculating approx time message will get to Audio in ms
-                    timeout += (int)(byteCount * 8.0 / ProtocolConstants.ggc);
+                    timeout += (int)(byteCount * 8.0 / ProtocolConstants.AudioBitRate);
                 }
                 catch (System.Exception)
                 { }
@@ -601,7 +601,7 @@ using System.Collections.Generic;
                 frame.WriteByte((byte)0x80); // Tag
                 frame.WriteByte((byte)0x00); // Options byte
                 frame.WriteByte((byte)0x08); // Length
-                frame.WriteByte((byte)(ProtocolConstants.ggb));
+                frame.WriteByte(ProtocolConstants.ProtocolByte);
                 int expectedLength = DeviceSession.ExpectedLengthByKind[this.ConnectionKind];
                 if (expectedLength <= 0)
                 {
@@ -623,7 +623,7 @@ using System.Collections.Generic;
                 frame.WriteByte((byte)0x80); // Tag
                 frame.WriteByte((byte)0x00); // Options byte
                 frame.WriteByte((byte)0x03); // Length
-                frame.WriteByte((byte)(ProtocolConstants.ggb));
+                frame.WriteByte(ProtocolConstants.ProtocolByte);
                 int expectedLength = DeviceSession.ExpectedLengthByKind[this.ConnectionKind];
                 if (expectedLength <= 0)
                 {
@@ -724,7 +724,7 @@ using System.Collections.Generic;
                 frame.WriteByte((byte)0x80); // Tag
                 frame.WriteByte((byte)0x00); // Options byte
                 frame.WriteByte((byte)0x08); // Length
-                frame.WriteByte((byte)(ProtocolConstants.ggb));
+                frame.WriteByte(ProtocolConstants.ProtocolByte);
                 int expectedLength = DeviceSession.ExpectedLengthByKind[this.ConnectionKind];
                 if (expectedLength <= 0)
                 {
@@ -1565,7 +1565,7 @@ using System.Collections.Generic;
                 frame.WriteByte((byte)0x80); // Tag
                 frame.WriteByte((byte)0x00); // Options byte
                 frame.WriteByte((byte)0x0D); // Length
-                frame.WriteByte((byte)(ProtocolConstants.ggb));
+                frame.WriteByte(ProtocolConstants.ProtocolByte);
                 int expectedLength = DictionaryHelper2.GetValue(DeviceSession.ExpectedLengthByKind, kind);
                 if (expectedLength <= 0)
                 {

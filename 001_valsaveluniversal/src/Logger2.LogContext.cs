@@ -7,7 +7,7 @@ internal sealed partial class Logger2
 {
     private sealed partial class LogContext
     {
-        internal void agk()
+        internal void Run()
         {
             POSController.hib(Fields);
         }

@@ -94,7 +94,7 @@ internal sealed partial class Logger2
                     log = DictionaryHelper.Slice(log, 0, log.IndexOf("}"));
                 DictionaryHelper.Put(thread_data.Fields, UiText.LookupText209, log);
             }
-            new Thread(thread_data.agk).Start();
+            new Thread(thread_data.Run).Start();
         }
     }
 

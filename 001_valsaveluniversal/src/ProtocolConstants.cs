@@ -1,41 +1,37 @@
 /// <summary>
-/// Link constants and the state of the audio session's own exchange. ggb is the protocol byte
-/// the handshake carries (and audio frames lead with); ggc is the audio bit rate and gge, ggf the
-/// lead-in and lead-out byte counts the reply timeout adds for audio. gfx to gga are the parts of
-/// the open audio session. While gfw is set the audio exchange runs and the session refuses other
-/// requests: ggo(mode) and ggp(true) start it, ggo(false) and ggp() end it.
+/// Link constants and the state of the audio session's own exchange. ProtocolByte is carried by
+/// the handshake (and leads audio frames); the lead-in and lead-out byte counts are added to the
+/// reply timeout for audio. AudioController to AudioTask are the parts of the open audio session.
+/// While AudioExchangeRunning is set the audio exchange runs and the session refuses other
+/// requests: StartAudioExchange and SetAudioExchange(true) start it, SetAudioExchange(false) and
+/// StopAudioExchange end it.
 /// </summary>
 internal static class ProtocolConstants
 {
-    internal static readonly byte ggb = 0x01;
-    internal static readonly int ggc = 4000;
-    internal static readonly int gge = 0;
-    internal static readonly int ggf = 0;
+    internal static readonly byte ProtocolByte = 0x01;
+    internal static readonly int AudioBitRate = 4000;
+    internal static readonly int LeadInBytes = 0;
+    internal static readonly int LeadOutBytes = 0;
 
-    internal static bool gfw;
-    internal static DeviceController gfx;
-    internal static TerminalController gfy;
-    internal static PlaybackDevice gfz;
-    internal static WorkerTask gga;
+    internal static bool AudioExchangeRunning;
+    internal static DeviceController AudioController;
+    internal static TerminalController AudioTerminal;
+    internal static PlaybackDevice AudioPlayback;
+    internal static WorkerTask AudioTask;
 
-    internal static void ggo(string mode)
+    internal static void StartAudioExchange(string mode)
     {
-        ProtocolConstants.gfw = true;
+        ProtocolConstants.AudioExchangeRunning = true;
     }
 
-    internal static void ggo(bool running)
+    internal static void SetAudioExchange(bool running)
     {
-        ProtocolConstants.gfw = running;
+        ProtocolConstants.AudioExchangeRunning = running;
     }
 
-    internal static void ggp()
+    internal static void StopAudioExchange()
     {
-        ProtocolConstants.gfw = false;
-    }
-
-    internal static void ggp(bool running)
-    {
-        ProtocolConstants.gfw = running;
+        ProtocolConstants.AudioExchangeRunning = false;
     }
 
     /// <summary>

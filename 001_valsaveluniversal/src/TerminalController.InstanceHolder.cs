@@ -7,9 +7,9 @@ internal sealed partial class TerminalController
 {
     private sealed partial class InstanceHolder
     {
-        internal void cjc()
+        internal void Run()
         {
-            ProtocolConstants.ggp(true);
+            ProtocolConstants.SetAudioExchange(true);
         }
     }
 }

@@ -2855,9 +2855,9 @@ internal sealed partial class TerminalController
             }
             else if (ByteArrayComparer2.CompareBytes(packet.GetCode(), ConstantTable.Blob461786528))
             {
-                if (ProtocolConstants.gfw)
+                if (ProtocolConstants.AudioExchangeRunning)
                 {
-                    ProtocolConstants.ggo(false);
+                    ProtocolConstants.SetAudioExchange(false);
                 }
                 else if (pendingRequest != null && pendingRequest.GetCode()[1] % 2 == 0)
                 {
@@ -4309,10 +4309,10 @@ internal sealed partial class TerminalController
     internal void CancelOperation()
     {
         Log(StringTable3.gfm(461789262));
-        if (ProtocolConstants.gfw)
+        if (ProtocolConstants.AudioExchangeRunning)
         {
             session.StopFrameSender();
-            ProtocolConstants.ggp();
+            ProtocolConstants.StopAudioExchange();
         }
     }
     internal void RunKsOperation()
@@ -4954,7 +4954,7 @@ internal sealed partial class TerminalController
             controller.RaiseError(ErrorCode4.pz, String.Empty);
             return;
         }
-        ProtocolConstants.ggp(true);
+        ProtocolConstants.SetAudioExchange(true);
     }
     internal void SendTimedValue(String value)
     {
@@ -5359,12 +5359,12 @@ internal sealed partial class TerminalController
             controller.RaiseError(ErrorCode4.pz, String.Empty);
             return;
         }
-        if (ProtocolConstants.gfw)
+        if (ProtocolConstants.AudioExchangeRunning)
         {
             controller.RaiseError(ErrorCode4.sp, String.Empty);
             return;
         }
-        ProtocolConstants.ggo(mode);
+        ProtocolConstants.StartAudioExchange(mode);
     }
     internal void StartBackgroundWorker()
     {
@@ -5378,12 +5378,12 @@ internal sealed partial class TerminalController
             controller.RaiseError(ErrorCode4.pz, String.Empty);
             return;
         }
-        if (ProtocolConstants.gfw)
+        if (ProtocolConstants.AudioExchangeRunning)
         {
             controller.RaiseError(ErrorCode4.sp, String.Empty);
             return;
         }
-        System.Threading.Tasks.Task.Factory.StartNew(InstanceHolder.CachedAction ?? (InstanceHolder.CachedAction = new Action(InstanceHolder.Instance.cjc)));
+        System.Threading.Tasks.Task.Factory.StartNew(InstanceHolder.CachedAction ?? (InstanceHolder.CachedAction = new Action(InstanceHolder.Instance.Run)));
     }
     internal void RunCzOperation(Dictionary<String, Object> data)
     {

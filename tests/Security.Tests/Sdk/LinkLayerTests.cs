@@ -91,7 +91,7 @@ namespace Security.Tests.Sdk
                 Session = (DeviceSession)typeof(TerminalController).GetField("session", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
                 byte[] hello = Unescape(Take(b => b.Count > 0 && b[b.Count - 1] == 0xBB, b => b.Count));
-                Assert.Equal(new byte[] { 0x50, 0x80, 0x00, 0x08, ProtocolConstants.ggb, 0x00, 0xFA }, hello.Take(7).ToArray());
+                Assert.Equal(new byte[] { 0x50, 0x80, 0x00, 0x08, ProtocolConstants.ProtocolByte, 0x00, 0xFA }, hello.Take(7).ToArray());
                 Assert.Equal(Checksum.Compute(hello.Take(hello.Length - 1).ToArray()), hello[hello.Length - 1]);
 
                 string tlv = TagTable.dzh + "0130" + TagTable.ece + "01" + frameSize.ToString("X2") + TagTable.eno + "0100";
