@@ -1501,10 +1501,10 @@ internal sealed class DeviceController
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
-    internal void RunWjOperation()
+    internal void CancelTransaction()
     {
         if (this.CheckState(true, true, true, false, true, true))
-            terminal.RunWjOperation();
+            terminal.CancelTransaction();
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -1780,11 +1780,11 @@ internal sealed class DeviceController
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
-    internal void RunSOperation(bool isAborted)
+    internal void SendFinalConfirmResult(bool isAborted)
     {
         if (this.CheckState(true, true, true, false, true, true))
         {
-            terminal.RunSOperation(isAborted);
+            terminal.SendFinalConfirmResult(isAborted);
         }
     }
 
@@ -1908,10 +1908,10 @@ internal sealed class DeviceController
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
-    internal void RunCzOperation(Dictionary<String, Object> commandData)
+    internal void StartEmv(Dictionary<String, Object> commandData)
     {
         if (this.CheckState(true, true, true, false, true, true))
-            terminal.RunCzOperation(commandData);
+            terminal.StartEmv(commandData);
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -1929,10 +1929,10 @@ internal sealed class DeviceController
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
-    internal void RunIiOperation(Dictionary<String, Object> result)
+    internal void StartPinEntry(Dictionary<String, Object> result)
     {
         if (this.CheckState(true, true, true, false, true, true))
-            terminal.RunIiOperation(result);
+            terminal.StartPinEntry(result);
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]

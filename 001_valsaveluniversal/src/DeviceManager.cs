@@ -1132,7 +1132,7 @@ this.SendGoTextAsync(ResponseSet.INPUT_INVALID,string.Empty);
 }
 // The check-card mode is always set to INSERT here, whatever the caller intended.
 request.Add(StringTable3.gfm(461825158),valsavel_universal.CheckCardMode.INSERT);
-this.controller.RunCzOperation(request);
+this.controller.StartEmv(request);
 }else{
 // The legacy side converts the option itself and does not add a mode.
 this.legacyListener.fvv(RecordConverter.ConvertEmvOptionToHz(option));
@@ -1357,7 +1357,7 @@ TextAndDictionaryExtensions.SetObjectValue(request,UiText.LookupText115,TextAndD
 if(data.ContainsKey(UiText.LookupText120)==true){
 TextAndDictionaryExtensions.SetObjectValue(request,UiText.LookupText120,TextAndDictionaryExtensions.GetFormatValue(data,UiText.LookupText120));
 }
-this.controller.RunCzOperation(request);
+this.controller.StartEmv(request);
 }else{
 // The legacy path supports only START and START_WITH_FORCE_ONLINE. They are sent back as their
 // string forms.
@@ -1621,7 +1621,7 @@ this.SendGoTextAsync(ResponseSet.NOT_CONNECTED,string.Empty);
 if(this.CheckCallbacks()==false){
 }else{
 if(DeviceManager.controllerActive==true){
-this.controller.RunSOperation(flag);
+this.controller.SendFinalConfirmResult(flag);
 }else{
 this.legacyListener.fwc(flag);
 }

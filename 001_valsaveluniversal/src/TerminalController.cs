@@ -4531,7 +4531,7 @@ internal sealed partial class TerminalController
     {
         new CountReporter(controller, this, session).ReportCount(count);
     }
-    internal void RunWjOperation()
+    internal void CancelTransaction()
     {
         new CancelTransactionCommand(controller, this, session).Execute();
     }
@@ -5209,7 +5209,7 @@ internal sealed partial class TerminalController
     {
         new RecordSender(controller, this, session).SendRecord(data);
     }
-    internal void RunSOperation(Boolean flag)
+    internal void SendFinalConfirmResult(Boolean flag)
     {
         new DeviceCommand(controller, this, session).SendStatusCommand(flag);
     }
@@ -5385,7 +5385,7 @@ internal sealed partial class TerminalController
         }
         System.Threading.Tasks.Task.Factory.StartNew(InstanceHolder.CachedAction ?? (InstanceHolder.CachedAction = new Action(InstanceHolder.Instance.Run)));
     }
-    internal void RunCzOperation(Dictionary<String, Object> data)
+    internal void StartEmv(Dictionary<String, Object> data)
     {
         Log(StringTable3.gfm(461788330));
         new TransactionCommand(controller, this, session).SendTransaction(data);
@@ -5412,7 +5412,7 @@ internal sealed partial class TerminalController
     {
         new VasConfigUploader(controller, this, session).BuildAndSendConfig(data);
     }
-    internal void RunIiOperation(Dictionary<String, Object> data)
+    internal void StartPinEntry(Dictionary<String, Object> data)
     {
         new ii(controller, this, session).cjj(data);
     }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Entry of the terminal's RunIiOperation, the PIN entry request: it sends Blob461786386, the
+/// Entry of the terminal's StartPinEntry, the PIN entry request: it sends Blob461786386, the
 /// request that nothing else sends and whose reply Blob461786399 the terminal reads as the PIN
 /// entry's progress and result. The keys of the dictionary that the request would carry are not
 /// recoverable, so it goes without data.

@@ -108,7 +108,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
         public void startEmv(Dictionary<string, object> data)
         {
-            device.RunCzOperation(ToInternal(data));
+            device.StartEmv(ToInternal(data));
         }
 
         public bool setAmount(Dictionary<string, object> data)
@@ -118,12 +118,12 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
         public void startPinEntry(Dictionary<string, object> data)
         {
-            device.RunIiOperation(ToInternal(data));
+            device.StartPinEntry(ToInternal(data));
         }
 
         public void sendFinalConfirmResult(bool isConfirmed)
         {
-            device.RunSOperation(isConfirmed);
+            device.SendFinalConfirmResult(isConfirmed);
         }
 
         public void sendOnlineProcessResult(string tlv)
@@ -133,7 +133,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
         public void cancelCheckCard()
         {
-            device.RunWjOperation();
+            device.CancelTransaction();
         }
 
         /// <summary>
