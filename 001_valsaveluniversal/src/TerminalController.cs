@@ -5345,7 +5345,7 @@ internal sealed partial class TerminalController
     }
     internal Boolean RunIcCheck(Dictionary<String, Object> data)
     {
-        return new ic(controller, this, session).cjf(data);
+        return new SetAmountCommand(controller, this, session).SetAmount(data);
     }
     internal void SetPinMode(String mode)
     {
@@ -5414,7 +5414,7 @@ internal sealed partial class TerminalController
     }
     internal void StartPinEntry(Dictionary<String, Object> data)
     {
-        new ii(controller, this, session).cjj(data);
+        new PinEntryRequest(controller, this, session).StartPinEntry(data);
     }
     internal void SendAmountData(Dictionary<String, Object> data)
     {

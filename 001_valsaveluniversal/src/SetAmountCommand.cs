@@ -8,9 +8,9 @@ using System.Collections.Generic;
 /// block goes out at once as Blob461786200; otherwise it is kept in PendingCommandText, which the
 /// amount request and the start-EMV request take from there.
 /// </summary>
-internal sealed class ic : RequestHandlerBase
+internal sealed class SetAmountCommand : RequestHandlerBase
 {
-    internal ic(DeviceController controller, TerminalController terminal, DeviceSession session) : base(controller, terminal, session)
+    internal SetAmountCommand(DeviceController controller, TerminalController terminal, DeviceSession session) : base(controller, terminal, session)
     {
     }
 
@@ -18,7 +18,7 @@ internal sealed class ic : RequestHandlerBase
     /// Returns true when the amount was accepted (sent or kept), false when the terminal is not
     /// ready or no amount is given or the block fails to encode; every failure is reported.
     /// </summary>
-    internal bool cjf(Dictionary<String, Object> data)
+    internal bool SetAmount(Dictionary<String, Object> data)
     {
         lock (State.syncLock)
         {

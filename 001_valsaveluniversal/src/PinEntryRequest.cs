@@ -7,13 +7,13 @@ using System.Collections.Generic;
 /// entry's progress and result. The keys of the dictionary that the request would carry are not
 /// recoverable, so it goes without data.
 /// </summary>
-internal sealed class ii : RequestHandlerBase
+internal sealed class PinEntryRequest : RequestHandlerBase
 {
-    internal ii(DeviceController controller, TerminalController terminal, DeviceSession session) : base(controller, terminal, session)
+    internal PinEntryRequest(DeviceController controller, TerminalController terminal, DeviceSession session) : base(controller, terminal, session)
     {
     }
 
-    internal void cjj(Dictionary<String, Object> data)
+    internal void StartPinEntry(Dictionary<String, Object> data)
     {
         lock (State.syncLock)
         {
