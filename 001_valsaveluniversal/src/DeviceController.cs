@@ -1876,9 +1876,9 @@ internal sealed class DeviceController
     /// Returns false without calling the terminal when CheckState fails.
     /// </summary>
     [MethodImpl(MethodImplOptions.Synchronized)]
-    internal Boolean TryProcessCommand(Dictionary<String, Object> featurePresence)
+    internal Boolean SetAmount(Dictionary<String, Object> data)
     {
-        return this.CheckState(true, true, true, false, true, true) && terminal.RunIcCheck(featurePresence);
+        return this.CheckState(true, true, true, false, true, true) && terminal.SetAmount(data);
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]

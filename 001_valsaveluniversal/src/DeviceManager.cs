@@ -747,7 +747,7 @@ return false;
 ProductType productType=RecordConverter.ToTransactionKind(purchaseType);
 TextAndDictionaryExtensions.SetObjectValue(data,StringTable3.gfm(461826619),productType);
 }
-return this.controller.TryProcessCommand(data);
+return this.controller.SetAmount(data);
 }else{
 // In the legacy path, missing or wrongly typed fields do not fail. They become empty strings, and
 // the purchase type defaults to GOODS.
@@ -797,7 +797,7 @@ data.Add(StringTable3.gfm(461825445),first);
 data.Add(StringTable3.gfm(461825456),second);
 data.Add(StringTable3.gfm(461825483),third);
 data.Add(StringTable3.gfm(461826619),RecordConverter.ToTransactionKind(purchaseType));
-return this.controller.TryProcessCommand(data);
+return this.controller.SetAmount(data);
 }else{
 return this.legacyListener.fvv(first,second,third,RecordConverter.ConvertGwToIq(purchaseType));
 }

@@ -5343,7 +5343,7 @@ internal sealed partial class TerminalController
             session.Enqueue(pendingRequest);
         }
     }
-    internal Boolean RunIcCheck(Dictionary<String, Object> data)
+    internal Boolean SetAmount(Dictionary<String, Object> data)
     {
         return new SetAmountCommand(controller, this, session).SetAmount(data);
     }

@@ -113,7 +113,7 @@ namespace Lorbetix.ValsaVel.ClassicDesktop
 
         public bool setAmount(Dictionary<string, object> data)
         {
-            return device.TryProcessCommand(ToInternal(data));
+            return device.SetAmount(ToInternal(data));
         }
 
         public void startPinEntry(Dictionary<string, object> data)
