@@ -19,13 +19,4 @@ internal static class Checksum
         }
         return crc;
     }
-
-    /// <summary>
-    /// The check byte of the 0x66 reply to the wake-up string, which comes from the older
-    /// protocol: the XOR of every byte, as Checksum3 computes it.
-    /// </summary>
-    internal static byte Xor(byte[] data)
-    {
-        return Checksum3.Compute(data);
-    }
 }

@@ -13,12 +13,4 @@ internal static class Checksum3
         }
         return value;
     }
-
-    /// <summary>
-    /// The same XOR as an int, for callers that compare it with a masked byte.
-    /// </summary>
-    internal static int ComputeAsInt(byte[] data)
-    {
-        return Compute(data);
-    }
 }

@@ -1132,7 +1132,7 @@ internal sealed partial class CommandHandler
                         }
                         byte[] body = new byte[data.Length - 1];
                         Array.Copy(data, 0, body, 0, body.Length);
-                        if ((data[data.Length - 1] & 0xff) == Checksum3.ComputeAsInt(body))
+                        if ((data[data.Length - 1] & 0xff) == Checksum3.Compute(body))
                         {
                             String paramsicpatch = this.CollectHexPacketsWithoutChecksum(cmdPackage);//参数
                             if (paramsicpatch != null)
@@ -1295,7 +1295,7 @@ internal sealed partial class CommandHandler
                         {
                             byte[] body = new byte[data.Length - 1];
                             Array.Copy(data, 0, body, 0, body.Length);
-                            if ((data[data.Length - 1] & 0xff) == Checksum3.ComputeAsInt(body))
+                            if ((data[data.Length - 1] & 0xff) == Checksum3.Compute(body))
                             {
                                 byte[] ksnBytes = new byte[10];//ksn
                                 Array.Copy(data, 0, ksnBytes, 0, ksnBytes.Length);
@@ -1350,7 +1350,7 @@ internal sealed partial class CommandHandler
                                 byte[] keyboardData = PacketEncoder.EncodeText(paramsKeyboard);
                                 byte[] body = new byte[keyboardData.Length - 1];
                                 Array.Copy(keyboardData, 0, body, 0, body.Length);
-                                if ((keyboardData[keyboardData.Length - 1] & 0xff) == Checksum3.ComputeAsInt(body))
+                                if ((keyboardData[keyboardData.Length - 1] & 0xff) == Checksum3.Compute(body))
                                 {
                                     int encryptType = ((keyboardData[0] & 0xff) << 8 | keyboardData[1] & 0xff);
                                     byte[] encryptedPin = new byte[keyboardData.Length - 3];

@@ -880,7 +880,7 @@ using System.Collections.Generic;
                                 this.receiveBuffer.Write(data, frame.Length + 1, data.Length - frame.Length - 1);
                                 hasRemainder = true;
                             }
-                            if (Checksum.Xor(frame) == data[frame.Length])
+                            if (Checksum3.Compute(frame) == data[frame.Length])
                             {
                                 StopFrameSender();
                                 this.wakeupAcknowledged = true;

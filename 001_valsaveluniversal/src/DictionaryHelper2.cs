@@ -55,11 +55,6 @@ internal static class DictionaryHelper2
         map[key] = value;
     }
 
-    internal static void SetValue<TValue>(Dictionary<string, TValue> map, string key, TValue value)
-    {
-        map[key] = value;
-    }
-
     internal static bool ContainsKey<TValue>(Dictionary<string, TValue> map, string key)
     {
         return map.ContainsKey(key);
