@@ -67,7 +67,7 @@ namespace WebMoneyPayManClient
                 WT("w3s.request", false) +
                 WT("reqn", true, reqn.ToString()) +
                 WT("agentid", true, invoiceParams.AgentId.ToString()) +
-                WT("сrs_id", true, invoiceParams.CrsId.ToString()) +
+                WT("crs_id", true, invoiceParams.CrsId.ToString()) +
                 WT("poscode", true, invoiceParams.Poscode.ToString()) +
                 WT("sign", true, GetSign(rezstr).ToString()) +
                 WT("sendinvoice", false);
@@ -88,9 +88,9 @@ namespace WebMoneyPayManClient
                 var txtRecoderResponse = response.Content.ReadAsStringAsync().Result;
                 var respXml = XDocument.Load(new StringReader(txtRecoderResponse));
 
-                XElement retvalEl = respXml.Root.Elements().Select(x => x.Element("retval")).First();
-                XElement retdescEl = respXml.Root.Elements().Select(x => x.Element("retdesc")).First();
-                XElement reqn0El = respXml.Root.Elements().Select(x => x.Element("reqn")).First();
+                XElement retvalEl = respXml.Elements().Select(x => x.Element("retval")).First();
+                XElement retdescEl = respXml.Elements().Select(x => x.Element("retdesc")).First();
+                XElement reqn0El = respXml.Elements().Select(x => x.Element("reqn")).First();
 
                 // The counter is incremented only after the response XML is parsed. A malformed
                 // response throws before this point, and the number is not advanced.
@@ -173,7 +173,7 @@ namespace WebMoneyPayManClient
                     WT("w3s.request", false) +
                     WT("reqn", true, reqN.ToString()) +
                     WT("agentid", true, pars.AgentId.ToString()) +
-                    WT("сrs_id", true, pars.CrsId.ToString()) +
+                    WT("crs_id", true, pars.CrsId.ToString()) +
                     WT("wmid", true, pars.WMID.ToString()) +
                     WT("posid", true, pars.Poscode.ToString()) +
                     WT("sign", true, GetSign(strToSign)) +

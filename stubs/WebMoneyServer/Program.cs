@@ -136,13 +136,12 @@ namespace WebMoneyServer
                 {
                     var s = req.Element("sendinvoice");
                     string pos = req.Element("poscode").Value, order = s.Element("orderid").Value, amount = s.Element("amount").Value;
-                    string signed = req.Element("agentid").Value + pos + reqn + req.Element("сrs_id").Value + s.Element("wmid").Value + order
+                    string signed = req.Element("agentid").Value + pos + reqn + req.Element("crs_id").Value + s.Element("wmid").Value + order
                         + decimal.Parse(amount, CultureInfo.InvariantCulture).ToString("0.00", CultureInfo.InvariantCulture);
                     string error = CheckSign(req, signed, pos, false);
                     if (error == null)
                         NewInvoice(pos, order, amount, long.Parse(s.Element("wmid").Value));
-                    // This answer nests its fields one level below the root.
-                    return new XElement("w3s.response", XElement.Parse(Response(error, reqn))).ToString();
+                    return Response(error, reqn);
                 }
             }
             return null;
