@@ -56,6 +56,7 @@ internal sealed class DeviceController
         terminal = new TerminalController(this);
         bluetoothManager = new BluetoothManager(this);
         deviceProfile = new DeviceProfile(this);
+        capabilities = new StubCapabilities();
         this.SetState(DeviceState.STATE_INITIALIZING);
         audioStopLock = new Object();
         audioStateLock = new Object();

@@ -2496,6 +2496,11 @@ internal sealed partial class DeviceSession2
             StartErrorCodeTask(ErrorCode.INPUT_INVALID, string.Empty);
             return;
         }
+        if (code == null)
+        {
+            StartErrorCodeTask(ErrorCode.INPUT_INVALID, string.Empty);
+            return;
+        }
         TagCode[] tags;
         try
         {
@@ -3323,8 +3328,8 @@ internal sealed partial class DeviceSession2
         {
             SetLinkMode(ConnectionState.Usb);
             // ConfigBytes is reset on USB, so the optional fields that depend on the reader's
-            // config are not sent until it is filled again.
-            ConfigBytes = new byte[0];
+            // config are not sent until it is filled again (null sorts lower than any value).
+            ConfigBytes = null;
             usbSession.Connect();
             return;
         }
@@ -3343,7 +3348,7 @@ internal sealed partial class DeviceSession2
         if (linkMode == ConnectionState.None)
         {
             SetLinkMode(ConnectionState.Usb);
-            ConfigBytes = new byte[0];
+            ConfigBytes = null;
             usbSession.ConnectTo(name);
             return;
         }

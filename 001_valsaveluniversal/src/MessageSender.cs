@@ -15,10 +15,11 @@ internal sealed class MessageSender : RequestHandlerBase
         {
             if (State.EnsureReady())
             {
-                // A non-hex message is reported, but the command is still built and queued.
+                // A non-hex message is reported and not sent.
                 if (!HexCodec.IsHex(message))
                 {
                     Session.RaiseError(ErrorCode4.Notice, StringTable3.Get(461798568));
+                    return;
                 }
                 var str = string.Empty;
                 str = str + TagTable.MessageHeader + HexCodec.ToHexByte(DictionaryHelper2.Length(message) / 2) + message;

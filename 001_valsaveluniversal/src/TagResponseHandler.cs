@@ -125,14 +125,15 @@ internal sealed class TagResponseHandler : HandlerBase
 
                         Dictionary<string, TlvStatus> responseDict = new Dictionary<string, TlvStatus>();
 
-                        // Sorting the keys makes the order fixed. This matters because the loop
-                        // reports for the first key only and then stops.
+                        // Sorting the keys makes the order fixed, so the plain status is the
+                        // lowest sorted key's that no branch below reports.
                         List<string> keys = new List<string>(terminalStatusListDict.Keys);
                         keys.Sort();
+                        TlvStatus? plainStatus = null;
 
-                        // Every path through this loop either returns or breaks after one report.
-                        // So only the lowest sorted key is ever examined, and any other entries
-                        // are ignored.
+                        // Every key is examined: in Basic mode the terminal setting status key
+                        // ends the loop with its settings result, in Extended mode the update
+                        // result and action code keys are gathered and sent after it.
                         foreach (string key in keys)
                         {
                             TlvStatus status;
@@ -145,18 +146,16 @@ internal sealed class TagResponseHandler : HandlerBase
                             }
 
                             // In Basic mode only the terminal setting status key produces a
-                            // settings result. Any other key falls through and is sent as a plain
-                            // status.
+                            // settings result. Any other key falls through to the plain status.
                             if (resultSink.checkCardMode == ResponseMode.Basic && key.Equals(TagTable.DEVICE_UPDATE_EMV_SETTINGS_COMMAND_TERMINAL_SETTING_STATUS_TAG, StringComparison.OrdinalIgnoreCase))
                             {
                                 DictionaryHelper2.SetValue(responseDict, StringTable3.Get(461796163), status);
                                 resultSink.RaiseTlvCheckResult(success, responseDict);
-                                break;
+                                return;
                             }
 
                             // In Extended mode, the update result key and the three action code
-                            // keys each fill a single-entry map before SendActionCodesResult is
-                            // called.
+                            // keys each fill their entry of the map sent after the loop.
                             if (resultSink.checkCardMode == ResponseMode.Extended)
                             {
                                 if (key.Equals(TagTable.DEVICE_UPDATE_EMV_SETTINGS_COMMAND_TERMINAL_SETTING_UPDATE_RESULT_TAG, StringComparison.OrdinalIgnoreCase) || key.Equals(TagTable.DEVICE_UPDATE_EMV_SETTINGS_COMMAND_TERMINAL_ACTION_CODES_DENIAL_STATUS_TAG, StringComparison.OrdinalIgnoreCase) || key.Equals(TagTable.DEVICE_UPDATE_EMV_SETTINGS_COMMAND_TERMINAL_ACTION_CODES_MAX_STATUS_TAG, StringComparison.OrdinalIgnoreCase) || key.Equals(TagTable.DEVICE_UPDATE_EMV_SETTINGS_COMMAND_TERMINAL_ACTION_CODES_DEFAULT_STATUS_TAG, StringComparison.OrdinalIgnoreCase))
@@ -177,15 +176,24 @@ internal sealed class TagResponseHandler : HandlerBase
                                     {
                                         DictionaryHelper2.SetValue(responseDict, StringTable3.Get(461796140), status);
                                     }
-                                    resultSink.RaiseTlvUpdateResult(success, responseDict);
-                                    break;
+                                    continue;
                                 }
                             }
 
-                            // This is reached for any key or mode not handled above, and sends
-                            // just that key's status.
-                            resultSink.RaiseTlvStatus(status);
-                            break;
+                            // This is reached for any key or mode not handled above; the first
+                            // such key's status is sent when no result is.
+                            if (plainStatus == null)
+                            {
+                                plainStatus = status;
+                            }
+                        }
+                        if (responseDict.Count > 0)
+                        {
+                            resultSink.RaiseTlvUpdateResult(success, responseDict);
+                        }
+                        else if (plainStatus != null)
+                        {
+                            resultSink.RaiseTlvStatus(plainStatus.Value);
                         }
                     }
                     catch (Exception)

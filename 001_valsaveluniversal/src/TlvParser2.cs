@@ -102,9 +102,8 @@ internal sealed class TlvParser2
             else if (IsTag(node, 461783200))
             {
                 fieldName = StringTable3.Get(461799542);
-                // Only the first three hex characters are kept; a value shorter than that would
-                // throw.
-                node.Source = TextDictionaryExtensions.Slice(node.Source, 0, 3);
+                // Only the first three hex characters are kept; a shorter value is kept whole.
+                node.Source = TextDictionaryExtensions.Slice(node.Source, 0, Math.Min(3, node.Source.Length));
             }
             else if (IsTag(node, 461783215) || IsTag(node, 461783222))
             {

@@ -212,7 +212,7 @@ internal sealed class UsbHidSession2
         {
             // A write failure in WriteData is not seen here, so the packet still becomes pending
             // and the timer still starts.
-            byte[] data = ((OutboundPacket)message).ToBytes();
+            byte[] data = message.CombineBlocks();
             WriteData(data);
             if (message.GetType() == typeof(OutboundPacket))
             {

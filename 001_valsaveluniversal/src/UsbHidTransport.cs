@@ -178,13 +178,14 @@ internal sealed class DeviceProfile : MessageBase
 
 	public override void Close()
 	{
-		this.device.USB_HID_Dev_Close();
+		// The poll loop ends when it sees Enabled false, before the device is closed under it.
+		base.Enabled = false;
 		if (this.pollTask != null)
 		{
 			this.pollTask.Wait(1000);
 			this.pollTask = null;
 		}
-		base.Enabled = false;
+		this.device.USB_HID_Dev_Close();
 	}
 
 	public override bool IsReady()
@@ -397,7 +398,7 @@ internal sealed class DeviceProfile : MessageBase
 
 	public void StartPolling()
 	{
-		this.pollTask = Task.Factory.StartNew<Task>(new Func<Task>(this.PollLoopAsync));
+		this.pollTask = Task.Factory.StartNew<Task>(new Func<Task>(this.PollLoopAsync)).Unwrap();
 	}
 
 	public void DrainFeatureReports()
@@ -459,7 +460,11 @@ internal sealed class DeviceProfile : MessageBase
 				num--;
 			}
 		}
-		this.pendingCount--;
+		// A read window without a report releases one outstanding wait, if there is one.
+		if (this.pendingCount > 0)
+		{
+			this.pendingCount--;
+		}
 		return false;
 	}
 
@@ -518,6 +523,7 @@ internal sealed class DeviceProfile : MessageBase
 			if (array[num3 + 5] != Checksum.Compute(array2))
 			{
 				this.controller.RaiseError(ErrorCode4.CommunicationError, ServiceLabels.ServiceLabel28);
+				this.pendingCount = 0;
 				return false;
 			}
 			this.Deliver(array, 1, num3);

@@ -586,6 +586,7 @@ internal sealed class SingleValueCommand : RequestHandlerBase
 			if (!HexCodec.IsHex(value))
 			{
 				Session.RaiseError(ErrorCode4.InvalidInput, StringTable3.Get(461798568));
+				return;
 			}
 			string payload = string.Empty;
 			payload = payload + TagTable.ValueTag + HexCodec.IntToHex(DictionaryHelper2.GetHexLength(value) / 2) + value;

@@ -6,8 +6,9 @@ namespace VelleRex
 	internal static class TextAndDictionaryExtensions
 	{
 		/// <summary>
-		/// Takes an end index, not a length: "abcdef".Substring(1, 4) gives "bcd". End before start
-		/// makes the length negative and throws.
+		/// Takes an end index, not a length: TextAndDictionaryExtensions.Substring("abcdef", 1, 4)
+		/// gives "bcd". Called as "abcdef".Substring(1, 4), string's own method (a length) is
+		/// taken instead. End before start makes the length negative and throws.
 		/// </summary>
 		public static string Substring(this string @this, int start, int end)
 		{

@@ -121,8 +121,8 @@ namespace VelleRex
 		}
 
 		/// <summary>
-		/// Inverse of TripleDesEncrypt: the subkeys are applied in the same slots, with the
-		/// direction of each step reversed.
+		/// Inverse of TripleDesEncrypt: the subkeys are applied in reverse order (third, second,
+		/// first), with the direction of each step reversed.
 		/// </summary>
 		internal static bool TripleDesDecrypt(byte[] data, byte[] key, out byte[] result)
 		{
@@ -156,10 +156,10 @@ namespace VelleRex
 				System.Array.Copy(key, array3, 8);
 			}
 			byte[] array4;
-			DesCipher3.Decrypt(data, array, out array4);
+			DesCipher3.Decrypt(data, array3, out array4);
 			byte[] array5;
 			DesCipher3.Encrypt(array4, array2, out array5);
-			DesCipher3.Decrypt(array5, array3, out result);
+			DesCipher3.Decrypt(array5, array, out result);
 			return true;
 		}
 

@@ -5,9 +5,9 @@ using Xunit;
 namespace Security.Tests.Sdk
 {
     /// <summary>
-    /// DES (DesCipher3) and 3DES EDE (TripleDesHelper), which the session key envelope and the
-    /// derived keys rest on, against published vectors: FIPS 46 examples, the NIST SP 800-67
-    /// three-key example and the ANSI X9.24 DUKPT two-key example.
+    /// DES (DesCipher3) and 3DES EDE (TripleDesHelper, and TripleDesCrypto2's decrypt), which the
+    /// session key envelope and the derived keys rest on, against published vectors: FIPS 46
+    /// examples, the NIST SP 800-67 three-key example and the ANSI X9.24 DUKPT two-key example.
     /// </summary>
     public class CipherTests
     {
@@ -53,6 +53,8 @@ namespace Security.Tests.Sdk
             Assert.True(TripleDesHelper.EncryptBlocks(Hex("5468652071756663"), Hex("0123456789ABCDEF23456789ABCDEF01456789ABCDEF0123"), out cipher));
             Assert.Equal(Hex("A826FD8CE53B855F"), cipher);
             Assert.True(TripleDesHelper.DecryptBlocks(cipher, Hex("0123456789ABCDEF23456789ABCDEF01456789ABCDEF0123"), out plain));
+            Assert.Equal(Hex("5468652071756663"), plain);
+            Assert.True(VelleRex.TripleDesCrypto2.TripleDesDecrypt(cipher, Hex("0123456789ABCDEF23456789ABCDEF01456789ABCDEF0123"), out plain));
             Assert.Equal(Hex("5468652071756663"), plain);
 
             // A single DES key is used three times, which is plain DES.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Text;
@@ -110,6 +111,25 @@ namespace Security.Tests.Sdk
             reader.Use(ConnectionMode.USB, "{\"type\":\"none\"}");
             Assert.False(controller.setAmount(new Dictionary<string, object> { { "currencyCode", "484" } }));
             Assert.Equal(Error.INPUT_INVALID, reader.Events.Await("onError")[0]);
+        }
+
+        [Fact]
+        public void NonHexCommandIsRefusedAndNotSent()
+        {
+            reader.Use(ConnectionMode.USB, "{\"type\":\"none\"}");
+            TerminalController.pendingRequest = null;
+            DeviceController.GetInstance(null).RunSjOperation("0A1G");
+            Assert.Null(TerminalController.pendingRequest);
+        }
+
+        [Fact]
+        public void IdleUsbPollOwesNoReply()
+        {
+            reader.Use(ConnectionMode.USB, "{\"type\":\"none\"}");
+            // Each idle read window of the poll loop (one second) must not count as a reply.
+            Thread.Sleep(2500);
+            DeviceProfile profile = (DeviceProfile)typeof(DeviceController).GetField("deviceProfile", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(DeviceController.GetInstance(null));
+            Assert.False(profile.WaitForPending(300, 0));
         }
 
         [Fact]
