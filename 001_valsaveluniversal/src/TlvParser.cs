@@ -62,7 +62,7 @@ internal sealed class TlvParser
       else if (tlvBean.Id.Equals(StringTable3.gfm(461783200), StringComparison.OrdinalIgnoreCase))
       {
         empty = StringTable3.gfm(461799542);
-        tlvBean.Value = DictionaryHelper2.Slice(tlvBean.Value, 0, 3);
+        tlvBean.Value = DictionaryHelper2.Slice(tlvBean.Value, 0, Math.Min(3, tlvBean.Value.Length));
       }
       else if (tlvBean.Id.Equals(StringTable3.gfm(461783215), StringComparison.OrdinalIgnoreCase) || tlvBean.Id.Equals(StringTable3.gfm(461783222), StringComparison.OrdinalIgnoreCase))
         empty = StringTable3.gfm(461800201);

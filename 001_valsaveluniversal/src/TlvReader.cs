@@ -77,9 +77,9 @@ internal sealed class TlvReader {
             }
             else if (node.Id.Equals(StringTable3.Get(461783200), System.StringComparison.OrdinalIgnoreCase)) {
                 key = StringTable3.Get(461799542);
-                // Keeps only the first three characters of the value. Another tag maps to the same
-                // field name, so whichever comes later in sorted order wins.
-                node.Value = DictionaryHelper2.Substring(node.Value, 0, 3);
+                // Keeps only the first three characters of the value (a shorter value whole). Another
+                // tag maps to the same field name, so whichever comes later in sorted order wins.
+                node.Value = DictionaryHelper2.Substring(node.Value, 0, System.Math.Min(3, node.Value.Length));
             }
             else if (node.Id.Equals(StringTable3.Get(461783215), System.StringComparison.OrdinalIgnoreCase) || node.Id.Equals(StringTable3.Get(461783222), System.StringComparison.OrdinalIgnoreCase)) {
                 key = StringTable3.Get(461800201);
